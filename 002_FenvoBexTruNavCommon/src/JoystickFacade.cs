@@ -1,0 +1,9 @@
+namespace FenvoBex.TruNav.Common
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class JoystickFacade
+    {
+    }
+}
