@@ -117,6 +117,7 @@ namespace VwSettings
             // Navigating raises webpage_Navigated, which later sets _filePath again from the URL
             // and runs the storage allocation check on the saved file.
             this.webpage.Navigate("file://" + xmlPath);
+            this.RaiseNavigatedOnMono(xmlPath);
             this.SetStatusMessage(xmlPath);
             this.ShowProgressBar(false, 0);
             this._filePath = xmlPath;
@@ -193,6 +194,7 @@ namespace VwSettings
                 Tvn40SettingsConfig config = new Tvn40SettingsConfig(this.IpText.Text, 3000);
                 config.BaseXml = xml;
                 this.webpage.Navigate("file://" + dlg.FileName);
+                this.RaiseNavigatedOnMono(dlg.FileName);
                 this._filePath = dlg.FileName;
 
                 this.UpdateTab(config);
@@ -452,6 +454,21 @@ namespace VwSettings
         }
 
         /// <summary>
+        /// Mono's WebBrowser has no engine and never raises Navigated: show the file as text in its
+        /// place, and raise Navigated once the caller is done, as the browser would.
+        /// </summary>
+        /// <param name="path">File navigated to</param>
+        void RaiseNavigatedOnMono(string path)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                this.tabPageWebView.Controls.Clear();
+                this.tabPageWebView.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = File.ReadAllText(path) });
+                this.BeginInvoke(new MethodInvoker(() => this.webpage_Navigated(this.webpage, new WebBrowserNavigatedEventArgs(new Uri("file://" + path)))));
+            }
+        }
+
+        /// <summary>
         /// Get storage allocation 
         /// </summary>
         /// <param name="xml">Xml string</param>
@@ -462,7 +479,7 @@ namespace VwSettings
 
             // Any model other than the enum's default value skips the sum and reports 100, so no
             // warning is shown for those models.
-            if (config.Device.General.Model != default(Caldaro.Types.eTVxNModel))
+            if (config.Device.General.Model != default(CaldaRoConfigurationDeviceGeneralModel))
             {
                 return 100;
             }
@@ -511,8 +528,10 @@ namespace VwSettings
         private void buttonEdit_Click(object sender, EventArgs e)
         {
             Process p = new Process();
-            p.StartInfo.FileName = "notepad.exe";
-            p.StartInfo.Arguments = this._filePath;
+            // notepad is absent off Windows; xmessage (x11-utils) shows the file there.
+            bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
+            p.StartInfo.FileName = unix ? "xmessage" : "notepad.exe";
+            p.StartInfo.Arguments = (unix ? "-file " : string.Empty) + this._filePath;
             p.Start();
         }
 
