@@ -10,7 +10,7 @@ namespace FenvoBex.TruNav.Common
     /// </summary>
     public class AccessControlDriverDictionary
     {
-        private Dictionary<TruNav.AccessControlPanel, TruNav.AccessControlDriver> _driversByPanel = new Dictionary<TruNav.AccessControlPanel, TruNav.AccessControlDriver>();
+        private Dictionary<AccessControlPanel, AccessControlDriver> _driversByPanel = new Dictionary<AccessControlPanel, AccessControlDriver>();
 
         public int Count
         {
@@ -35,7 +35,7 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        public bool Contains(TruNav.AccessControlPanel panel)
+        public bool Contains(AccessControlPanel panel)
         {
             lock (this)
             {
@@ -47,7 +47,7 @@ namespace FenvoBex.TruNav.Common
                 // Matching goes through AreSamePanel on each driver's own Panel, not the
                 // dictionary key, so a lookup finds a driver even when a different panel instance
                 // with equal values is passed.
-                foreach (TruNav.AccessControlDriver driver in _driversByPanel.Values)
+                foreach (AccessControlDriver driver in _driversByPanel.Values)
                     if (this.AreSamePanel(driver.Panel, panel))
                         return true;
                 return false;
@@ -55,7 +55,7 @@ namespace FenvoBex.TruNav.Common
         }
 
         /// <summary>Override the == operator?  That could be dangerous, because it would be hard to control where else it was being used.  Since we want to control this comparison here, I'm using this simple compare function.</summary>
-        private bool AreSamePanel(TruNav.AccessControlPanel p1, TruNav.AccessControlPanel p2)
+        private bool AreSamePanel(AccessControlPanel p1, AccessControlPanel p2)
         {
             // Two panels match only when runtime type, Type, Id, Address and Port are all equal;
             // Title is ignored. A null on either side never matches.
@@ -82,7 +82,7 @@ namespace FenvoBex.TruNav.Common
             return true;
         }
 
-        public AccessControlDriver GetDeviceDriver(TruNav.AccessControlPanel panel)
+        public AccessControlDriver GetDeviceDriver(AccessControlPanel panel)
         {
             lock (this)
             {
@@ -121,7 +121,7 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        public void Add(TruNav.AccessControlPanel panel, TruNav.AccessControlDriver deviceDriver)
+        public void Add(AccessControlPanel panel, AccessControlDriver deviceDriver)
         {
             lock (this)
             {
@@ -135,7 +135,7 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        public bool Remove(TruNav.AccessControlPanel panel)
+        public bool Remove(AccessControlPanel panel)
         {
             lock (this)
             {
@@ -149,7 +149,7 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        public void Remove(TruNav.AccessControlDriver deviceDriver)
+        public void Remove(AccessControlDriver deviceDriver)
         {
             lock (this)
             {
@@ -158,7 +158,7 @@ namespace FenvoBex.TruNav.Common
 
                 // Returning right after the removal keeps the enumeration from continuing over a
                 // changed collection, which would throw.
-                foreach (TruNav.AccessControlPanel panel in _driversByPanel.Keys)
+                foreach (AccessControlPanel panel in _driversByPanel.Keys)
                     if ((object)_driversByPanel[panel] == (object)deviceDriver)
                     {
                         _driversByPanel.Remove(panel);

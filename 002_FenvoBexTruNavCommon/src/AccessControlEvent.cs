@@ -32,7 +32,7 @@ namespace FenvoBex.TruNav.Common
         {
             get
             {
-                DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Pridevio);
+                DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 return dateTime.AddSeconds(Timestamp);
             }
         }

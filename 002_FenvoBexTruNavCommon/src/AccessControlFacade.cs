@@ -23,7 +23,7 @@ namespace FenvoBex.TruNav.Common
                 if (door.Panel == null)
                     throw new ArgumentNullException("door.Panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 // A driver built here is not added to the dictionary, so a panel that was never
                 // connected gets a fresh driver, with its event hooks, on every command.
@@ -61,7 +61,7 @@ namespace FenvoBex.TruNav.Common
                 if (door.Panel == null)
                     throw new ArgumentNullException("door.Panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(door.Panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(door.Panel);
@@ -92,7 +92,7 @@ namespace FenvoBex.TruNav.Common
                 if (door.Panel == null)
                     throw new ArgumentNullException("door.Panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(door.Panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(door.Panel);
@@ -123,7 +123,7 @@ namespace FenvoBex.TruNav.Common
                 if (door.Panel == null)
                     throw new ArgumentNullException("door.Panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(door.Panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(door.Panel);
@@ -154,7 +154,7 @@ namespace FenvoBex.TruNav.Common
                 if (door.Panel == null)
                     throw new ArgumentNullException("door.Panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(door.Panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(door.Panel);
@@ -179,7 +179,7 @@ namespace FenvoBex.TruNav.Common
         {
             try
             {
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 // Unlike the single-door commands, panel is not checked for null, and the catch
                 // block then formats panel fields.
@@ -206,7 +206,7 @@ namespace FenvoBex.TruNav.Common
         {
             try
             {
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
@@ -231,7 +231,7 @@ namespace FenvoBex.TruNav.Common
         {
             try
             {
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
@@ -259,7 +259,7 @@ namespace FenvoBex.TruNav.Common
                 if (panel == null)
                     throw new ArgumentNullException("panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
@@ -287,7 +287,7 @@ namespace FenvoBex.TruNav.Common
                 if (panel == null)
                     throw new ArgumentNullException("panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
@@ -348,7 +348,7 @@ namespace FenvoBex.TruNav.Common
 
         public void DisconnectSync(AccessControlPanel panel)
         {
-            TruNav.AccessControlDriver driver = null;
+            AccessControlDriver driver = null;
 
             try
             {
@@ -384,9 +384,9 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        private AccessControlDriver DeviceDriverInitialize(TruNav.AccessControlPanel panel)
+        private AccessControlDriver DeviceDriverInitialize(AccessControlPanel panel)
         {
-            TruNav.AccessControlDriver driver = CreateAccessControlDriver(panel);
+            AccessControlDriver driver = CreateAccessControlDriver(panel);
 
             return driver;
         }
@@ -404,7 +404,7 @@ namespace FenvoBex.TruNav.Common
             return string.Format("{0} ({1})", panel.Title, panel.Address);
         }
 
-        private AccessControlDriver GetDeviceDriverWithoutConnecting(TruNav.AccessControlPanel panel)
+        private AccessControlDriver GetDeviceDriverWithoutConnecting(AccessControlPanel panel)
         {
             if (panel == null)
                 throw new ArgumentNullException("panel");
@@ -414,7 +414,7 @@ namespace FenvoBex.TruNav.Common
                 return _knownAccessControlDrivers.GetDeviceDriver(panel);
 
             // Otherwise, initalize a new one and get that
-            TruNav.AccessControlDriver driver = DeviceDriverInitialize(panel);
+            AccessControlDriver driver = DeviceDriverInitialize(panel);
             // Only this path stores a new driver; DeviceDriverInitialize alone leaves it
             // unregistered.
             _knownAccessControlDrivers.Add(panel, driver);
@@ -427,7 +427,7 @@ namespace FenvoBex.TruNav.Common
             if (panel == null)
                 throw new ArgumentNullException("panel");
 
-            TruNav.AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
+            AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
 
             // Hook up control events
             driver.LogInfo += FireLogInfo;
@@ -441,19 +441,19 @@ namespace FenvoBex.TruNav.Common
             return driver;
         }
 
-        private void Driver_NotificationReceived(TruNav.AccessControlPanel panel, NotificationAccessControl notification)
+        private void Driver_NotificationReceived(AccessControlPanel panel, NotificationAccessControl notification)
         {
             FireNotificationReceived(panel, notification);
         }
 
-        public List<AccessControlEvent> GetEventsForDoor(AccessControlPanel panel, TruNav.AccessControlDoor door)
+        public List<AccessControlEvent> GetEventsForDoor(AccessControlPanel panel, AccessControlDoor door)
         {
             if (panel == null)
                 throw new ArgumentNullException("panel");
 
             // Builds a new driver on each call, with no event hooks and not registered, so its log
             // and error events reach no listener.
-            TruNav.AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
+            AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
 
             return driver.GetEventsForDoor(door);
         }
@@ -463,12 +463,12 @@ namespace FenvoBex.TruNav.Common
             if (panel == null)
                 throw new ArgumentException("panel");
 
-            TruNav.AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
+            AccessControlDriver driver = new FenvoBex.TruNav.Common.TruPortalDriver(panel);
 
             return driver.GetEventsForPanel(panel);
         }
         #region LogInfo
-        public delegate void AccessControlPanelStringHandler(TruNav.AccessControlPanel panel, string text);
+        public delegate void AccessControlPanelStringHandler(AccessControlPanel panel, string text);
 
         public event AccessControlPanelStringHandler LogInfo;
 
@@ -497,7 +497,7 @@ namespace FenvoBex.TruNav.Common
         #endregion
 
         #region LogError
-        public delegate void AccessControlPanelExceptionHandler(TruNav.AccessControlPanel panel, Exception ex);
+        public delegate void AccessControlPanelExceptionHandler(AccessControlPanel panel, Exception ex);
 
         public event AccessControlPanelExceptionHandler Exception;
 
@@ -511,11 +511,11 @@ namespace FenvoBex.TruNav.Common
         #endregion
 
         #region NotificationReceived
-        public delegate void AccessControlPanelNotificationHandler(TruNav.AccessControlPanel panel, NotificationAccessControl notification);
+        public delegate void AccessControlPanelNotificationHandler(AccessControlPanel panel, NotificationAccessControl notification);
 
         public event AccessControlPanelNotificationHandler NotificationReceived;
 
-        public void FireNotificationReceived(TruNav.AccessControlPanel panel, NotificationAccessControl notification)
+        public void FireNotificationReceived(AccessControlPanel panel, NotificationAccessControl notification)
         {
             if (NotificationReceived == null)
                 return;
@@ -533,7 +533,7 @@ namespace FenvoBex.TruNav.Common
                 if (panel == null)
                     throw new ArgumentNullException("panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
@@ -568,7 +568,7 @@ namespace FenvoBex.TruNav.Common
                 if (panel == null)
                     throw new ArgumentNullException("panel");
 
-                TruNav.AccessControlDriver driver;
+                AccessControlDriver driver;
 
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);

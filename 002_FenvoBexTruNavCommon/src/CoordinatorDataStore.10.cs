@@ -18,17 +18,6 @@ namespace FenvoBex.TruNav.Common
             public String Username;
         }
 
-        private delegate void DataSetHandler(DataSet dataSet);
-
-        #endregion
-
-        #region Delegates
-
-        public delegate void DeviceChangedHandler();
-        public delegate void LastActivityChangedHandler(LastActivity activity);
-        public delegate void NotificationHandler(FenvoBex.Hal.Notification notification);
-        public delegate void UniversalHandler();
-
         #endregion
 
         #region User Management

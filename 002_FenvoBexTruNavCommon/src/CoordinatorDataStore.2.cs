@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 
 using FenvoBex.Hal;
-using Pridevio.Ats.Utilities;
 using Encoder = FenvoBex.Hal.Encoder;
 
 namespace FenvoBex.TruNav.Common
@@ -897,7 +896,7 @@ namespace FenvoBex.TruNav.Common
             return diagnostics;
         }
 
-        private DataStore.DiagnosticRow CreateDiagnosticsRow(DeviceDiagnostics diagnostics)
+        private DataStore.DiagnosticRow CreateDiagnosticsRow(Hal.DeviceDiagnostics diagnostics)
         {
             // Existing rows for the device are removed first, so at most one diagnostic row per
             // device remains. The new row is returned without being added to the table.
@@ -934,14 +933,14 @@ namespace FenvoBex.TruNav.Common
 
             StringBuilder sb = new StringBuilder();
 
-            foreach (DeviceDiagnostics.Disk disk in diagnostics.Disks)
+            foreach (Hal.DeviceDiagnostics.Disk disk in diagnostics.Disks)
             {
                 sb.AppendFormat("{0},", disk.TemperatureC);
             }
             row.DiskTemperaturesCelsius = sb.ToString().TrimEnd(new char[] { ',' });
 
             sb.Clear();
-            foreach (DeviceDiagnostics.Disk disk in diagnostics.Disks)
+            foreach (Hal.DeviceDiagnostics.Disk disk in diagnostics.Disks)
             {
                 // Health values use ", " as the separator, and the text is cut to 50 characters
                 // before trimming. For example, healths 1 and 2 give "1, 2, ", which becomes "1,
@@ -955,7 +954,7 @@ namespace FenvoBex.TruNav.Common
 
 
             sb.Clear();
-            foreach (DeviceDiagnostics.Disk disk in diagnostics.Disks)
+            foreach (Hal.DeviceDiagnostics.Disk disk in diagnostics.Disks)
             {
                 sb.AppendFormat("{0},", disk.Name);
             }
@@ -963,14 +962,14 @@ namespace FenvoBex.TruNav.Common
             row.PhysicalDiskCount = diagnostics.Disks.Count;
 
             sb.Clear();
-            foreach (DeviceDiagnostics.Disk disk in diagnostics.Disks)
+            foreach (Hal.DeviceDiagnostics.Disk disk in diagnostics.Disks)
             {
                 sb.AppendFormat("{0},", disk.CapacityTb.ToString());
             }
             row.PdDiskSizes = sb.ToString().TrimEnd(new char[] { ',' });
 
             sb.Clear();
-            foreach (DeviceDiagnostics.Fan fan in diagnostics.Fans)
+            foreach (Hal.DeviceDiagnostics.Fan fan in diagnostics.Fans)
             {
                 sb.AppendFormat("{0},", fan.Status);
             }
@@ -986,7 +985,7 @@ namespace FenvoBex.TruNav.Common
             if (string.IsNullOrEmpty(diagnostics.LogicalDiskSizes))
             {
                 float totalSizeInTB = 0;
-                foreach (DeviceDiagnostics.Disk diagnosticsDisk in diagnostics.Disks)
+                foreach (Hal.DeviceDiagnostics.Disk diagnosticsDisk in diagnostics.Disks)
                 {
                     totalSizeInTB += diagnosticsDisk.CapacityTb;
                 }

@@ -141,9 +141,9 @@ namespace FenvoBex.TruNav.Common
 			row.ConnectionType = leaseDevice.ConnectionType;
 			row.ConnectionPriority = leaseDevice.ConnectionPriority;
 			row._Active = Convert.ToByte(true);
-			// Both timestamps are written from one PridevioNow read, so the row starts with identical
+			// Both timestamps are written from one UtcNow read, so the row starts with identical
 			// creation and heartbeat times.
-			row._RlmDateTime = row.HeartBeat = DateTime.PridevioNow;
+			row._RlmDateTime = row.HeartBeat = DateTime.UtcNow;
 			return row;
 		}
 
@@ -208,7 +208,7 @@ namespace FenvoBex.TruNav.Common
 			row.ConnectionType = leaseDevice.ConnectionType;
 			row.ConnectionPriority = leaseDevice.ConnectionPriority;
 			row._Active = Convert.ToByte(true);
-			row._RlmDateTime = row.HeartBeat = DateTime.PridevioNow;
+			row._RlmDateTime = row.HeartBeat = DateTime.UtcNow;
 			return row;
 		}
 
@@ -230,7 +230,7 @@ namespace FenvoBex.TruNav.Common
 			row.ConnectionType = leaseDevice.ConnectionType;
 			row.ConnectionPriority = leaseDevice.ConnectionPriority;
 			row._Active = Convert.ToByte(true);
-			row._RlmDateTime = row.HeartBeat = DateTime.PridevioNow;
+			row._RlmDateTime = row.HeartBeat = DateTime.UtcNow;
 			// The row is sent to the database before AcceptChanges; if the adapter throws, the row
 			// keeps its pending changes.
 			DataAdapter.LeaseDeviceUpdate(row);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using FenvoBex.Hal;
+using Encoder = FenvoBex.Hal.Encoder;
 using System.Text;
 using System.Data;
 using System.Drawing.Imaging;

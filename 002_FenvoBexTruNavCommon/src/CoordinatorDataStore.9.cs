@@ -660,7 +660,7 @@ namespace FenvoBex.TruNav.Common
             }
             catch (AuthenticationException ex)
             {
-                if (ex.Result != AuthenticationResult.Success)
+                if (ex.Result != AuthenticationResult.LoginSuccess)
                 {
                     throw ex;
                 }

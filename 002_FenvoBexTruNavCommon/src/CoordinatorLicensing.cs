@@ -255,7 +255,7 @@ namespace FenvoBex.TruNav.Common
             }
 
             // Just get the status from the sdk directly.
-            LicenseStatus status = _qlmLicense.GetStatus();
+            LicenseStatus status = (LicenseStatus)_qlmLicense.GetStatus();
 
             // We want to do our own calculation of expired/active/evaluation. So we don't trust
             // the sdk's values. So we use it's "evaluating" status but check our own variables
@@ -296,7 +296,7 @@ namespace FenvoBex.TruNav.Common
         {
             get
             {
-                LicenseStatus qlmStatus = _qlmLicense.GetStatus();
+                LicenseStatus qlmStatus = (LicenseStatus)_qlmLicense.GetStatus();
 
                 // If withing the sdk we can detect permanent, then its always legit
                 if (qlmStatus.HasFlag(LicenseStatus.Permanent))
@@ -563,10 +563,18 @@ namespace FenvoBex.TruNav.Common
                 StringBuilder FileSysName = new StringBuilder();
                 // A zero return from GetVolumeInformation means failure, and the property returns
                 // null.
-                if (GetVolumeInformation(FirstFixedDrive, VolLabel, (uint)VolLabel.Capacity, ref serNum,
-                    ref maxCompLen, ref FileSysFlags, FileSysName, (uint)FileSysName.Capacity) == 0)
+                try
                 {
-                    return null;
+                    if (GetVolumeInformation(FirstFixedDrive, VolLabel, (uint)VolLabel.Capacity, ref serNum,
+                        ref maxCompLen, ref FileSysFlags, FileSysName, (uint)FileSysName.Capacity) == 0)
+                    {
+                        return null;
+                    }
+                }
+                catch (TypeLoadException)
+                {
+                    // No kernel32 call here (Mono on Linux): the machine name stands in for the serial.
+                    return Environment.MachineName;
                 }
                 return Convert.ToString(serNum);
             }

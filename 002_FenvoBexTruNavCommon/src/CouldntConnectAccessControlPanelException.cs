@@ -10,7 +10,7 @@ namespace FenvoBex.TruNav.Common
         /// A null panel gives a generic message instead of failing while formatting Title, Address
         /// and Port.
         /// </summary>
-        public CouldntConnectAccessControlPanelException(TruNav.AccessControlPanel panel, Exception innerException) :
+        public CouldntConnectAccessControlPanelException(AccessControlPanel panel, Exception innerException) :
 			base(
 			(panel == null ? 
 			"Couldn't connect to unknown device" :

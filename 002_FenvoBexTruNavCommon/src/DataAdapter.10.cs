@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.Web;
 using System.Web.Security;
-using FenvoBex.TruNav.Logger;
 
 namespace FenvoBex.TruNav.Common
 {
@@ -266,7 +265,7 @@ namespace FenvoBex.TruNav.Common
 
                 // Maps the adapter's default first result table onto the LeaseCamera table name so
                 // the merge targets the typed table.
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 ds = SqliteDataSetGet(cmd, tableMapping);
             }
@@ -291,7 +290,7 @@ namespace FenvoBex.TruNav.Common
                 
                 // The procedure may return a second result set; "Table1" is the default name for
                 // it, and mapping it to the same table folds both into LeaseCamera.
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName,
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName,
                                                        "Table1", _dataStore.LeaseCamera.TableName};
 
                 SqlServerParameterAdd(cmd, "@" + LeaseCameraTable.CAMERA_ID_FIELD, SqlDbType.Int, cameraId);
@@ -354,7 +353,7 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters.Add(new SQLiteParameter("@" + LeaseCameraTable.LEASE_CAMERA_ID_FIELD));
                 cmd.Parameters["@" + LeaseCameraTable.LEASE_CAMERA_ID_FIELD].Value = leaseCameraId;
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 ds = SqliteDataSetGet(cmd, tableMapping);
             }
@@ -377,7 +376,7 @@ namespace FenvoBex.TruNav.Common
 
                 SqlCommand cmd = SqlServerCommandCreate(connection, "SN2_SP_LeaseCameraGetByLeaseCameraId");
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName,
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName,
                                                        "Table1", _dataStore.LeaseCamera.TableName};
 
                 SqlServerParameterAdd(cmd, "@" + LeaseCameraTable.LEASE_CAMERA_ID_FIELD, SqlDbType.Int, leaseCameraId);
@@ -451,7 +450,7 @@ LeaseCameraTable.CAMERA_ID_FIELD;
                 cmd.Parameters.Add(new SQLiteParameter("@" + LeaseCameraTable.CAMERA_ID_FIELD));
                 cmd.Parameters["@" + LeaseCameraTable.CAMERA_ID_FIELD].Value = cameraId;
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 // Only the first result set is mapped, so the extra device id column must exist in
                 // LeaseCamera or be dropped by the schema-ignoring merge.
@@ -477,7 +476,7 @@ LeaseCameraTable.CAMERA_ID_FIELD;
 
                 SqlCommand cmd = SqlServerCommandCreate(connection, "SN2_SP_LeaseCameraGetByLeaseDeviceIdAndCameraId");
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 SqlServerParameterAdd(cmd, "@" + LeaseDeviceTable.LEASE_DEVICE_ID_FIELD, SqlDbType.Int, leaseDeviceId);
                 SqlServerParameterAdd(cmd, "@" + LeaseCameraTable.CAMERA_ID_FIELD, SqlDbType.Int, cameraId);
@@ -552,7 +551,7 @@ LeaseDeviceTable.LEASE_DEVICE_ID_FIELD + ")";
                 cmd.Parameters.Add(new SQLiteParameter("@" + LeaseDeviceTable.LEASE_DEVICE_ID_FIELD));
                 cmd.Parameters["@" + LeaseDeviceTable.LEASE_DEVICE_ID_FIELD].Value = leaseDeviceId;
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 ds = SqliteDataSetGet(cmd, tableMapping);
             }
@@ -576,7 +575,7 @@ LeaseDeviceTable.LEASE_DEVICE_ID_FIELD + ")";
 
                 SqlCommand cmd = SqlServerCommandCreate(connection, "SN2_SP_LeaseCameraGetByLeaseDeviceId");
 
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseCamera.TableName };
 
                 SqlServerParameterAdd(cmd, "@" + LeaseDeviceTable.LEASE_DEVICE_ID_FIELD, SqlDbType.Int, leaseDeviceId);
 
@@ -913,7 +912,7 @@ LeaseDeviceTable.LEASE_DEVICE_ID_FIELD + ")";
                 // Only the first result set is mapped to LeaseDevice; the transfer-request rows
                 // keep the adapter's default name for the second table, and how they merge depends
                 // on MergeUsingIgnoreSchema.
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseDevice.TableName };
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseDevice.TableName };
 
                 ds = SqliteDataSetGet(cmd, tableMapping);
             }
@@ -938,7 +937,7 @@ LeaseDeviceTable.LEASE_DEVICE_ID_FIELD + ")";
                 SqlCommand cmd = SqlServerCommandCreate(connection, "SN2_SP_LeaseDeviceGetByLeaseDeviceId");
 
                 // As with the SQLite path, only the first result set is renamed to LeaseDevice.
-                String[] tableMapping = new String[] { System.Data.Common.DataAdapter.DefaultSourceTableName, _dataStore.LeaseDevice.TableName};
+                String[] tableMapping = new String[] { System.Data.Common.DbDataAdapter.DefaultSourceTableName, _dataStore.LeaseDevice.TableName};
 
                 SqlServerParameterAdd(cmd, "@" + LeaseDeviceTable.LEASE_DEVICE_ID_FIELD, SqlDbType.Int, LeaseDeviceId);
 

@@ -7,8 +7,6 @@ namespace FenvoBex.TruNav.Common
     using System.ServiceModel;
     using System.Windows;
 
-    using FenvoBex.TruNav.Logging;
-    using FenvoBex.TruNav.Security.Client;
 
     using CommunicationException = System.ServiceModel.CommunicationException;
 

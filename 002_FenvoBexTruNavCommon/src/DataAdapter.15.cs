@@ -9,7 +9,6 @@ namespace FenvoBex.TruNav.Common
     using System.Data.SqlClient;
     using System.Management;
     using Microsoft.Win32;
-    using FenvoBex.TruNav.Common.DataStoreTableAdapters;
     using System.ServiceProcess;
     using System.Data.Common;
 using System.Resources;

@@ -5,13 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Xml;
 using FenvoBex.TruNav.Common.Properties;
-using FenvoBex.TruNav.Common.Rlm;
-using FenvoBex.TruNav.CommonInterfaces;
-using FenvoBex.TruNav.Log;
-using FenvoBex.TruNav.Log.Formatters;
-using FenvoBex.TruNav.PartialIngestion.Settings;
-using FenvoBex.TruNav.PartialIngestion.Types;
-using FenvoBex.TruNav.Wrappers.Threading;
 
 namespace FenvoBex.TruNav.Common
 {
@@ -1087,14 +1080,14 @@ namespace FenvoBex.TruNav.Common
         #region User Authentication
 
         /// <summary>
-        /// Strong authentication allows 3 attempts; any other setting allows 10000, which in
+        /// High authentication complexity allows 3 attempts; any other setting allows 10000, which in
         /// practice means no limit.
         /// </summary>
         private int UserAuthenticateMaxAttempts
         {
             get
             {
-                return _settings.Server.Business.AuthenticationComplexity == ServerSettings.AuthenticationStrength.Strong ? 3 : 10000;
+                return _settings.Server.Business.AuthenticationComplexity == AuthenticationComplexityEnum.High ? 3 : 10000;
             }
         }
 

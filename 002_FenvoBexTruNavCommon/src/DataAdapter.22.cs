@@ -117,8 +117,6 @@ namespace FenvoBex.TruNav.Common
             }
         }
 
-        private delegate void DataSetHandler(DataSet ds);
-
         private delegate DataStore DataStoreFetcher();
 
         private delegate void UniversalHandler();

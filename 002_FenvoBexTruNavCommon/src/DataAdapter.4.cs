@@ -22,29 +22,10 @@ namespace FenvoBex.TruNav.Common
     /// class also hides the details of the underlying database and
     /// any direct access to the Data Store and its tables.
     /// </summary>
-    public class DataAdapter
+    public partial class DataAdapter
     {
         #region Private, Readonly Variables
-
-        /// <summary>
-        /// This is the Data Store containing all of the
-        /// Comms Coordinator database tables.
-        /// </summary>
-        private DataStore _dataStore;
-        private ClientWebService _clientWebService;
-        private string _connectionString;
         #endregion
-        public string ConnectionString
-        {
-            get;
-            set;
-        }
-
-        public DatabaseType DatabaseType
-        {
-            get;
-            set;
-        }
         #region Custom View Methods
 
         /// <summary>

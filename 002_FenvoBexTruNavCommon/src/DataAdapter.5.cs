@@ -4,10 +4,7 @@ namespace FenvoBex.TruNav.Common
     using System.Data.SQLite;
     using System.Security.Cryptography.X509Certificates;
 
-    using FenvoBex.TruNav.Hal;
-    using FenvoBex.TruNav.Log;
 
-    using ValueMember = Hal.ValueMember;
 
     /// <summary>
     /// Class to act as a data adapter for the project.
@@ -209,6 +206,16 @@ namespace FenvoBex.TruNav.Common
                 this.SqliteCommandDispose(command);
                 this.SqliteConnectionClose(connection);
             }
+        }
+
+        /// <summary>
+        /// Each operation opens and closes its own connection, so only the web service clients
+        /// are let go here.
+        /// </summary>
+        public void Dispose()
+        {
+            _clientWebService = null;
+            _clientWebServiceForLastActivityTracking = null;
         }
     }
 }

@@ -309,7 +309,7 @@ namespace FenvoBex.TruNav.Common
 
             // The result that was just loaded is serialized and encrypted, not the whole
             // _dataStore. The caller receives only the encrypted bytes.
-            byte[] Root = GetDataContractXml(dataSet);
+            string Root = GetDataContractXml(dataSet);
             byte[] encrypted = Encrypter.Encrypt(Root);
 
             return encrypted;

@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Data.SqlClient;
 using System.Linq;
 
-using Hal;
 
 namespace FenvoBex.TruNav.Common
 {

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Documents;
 using System.Windows.Forms;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Data;
 using System.Data.Odbc;
 using System.Threading;
@@ -24,7 +19,6 @@ using System.ServiceProcess;
 using System.IO;
 using QlmLicenseLib;
 using FenvoBex.TruNav;
-using FenvoBex.TruNav.Log;
 
 
 namespace FenvoBex.TruNav.Common

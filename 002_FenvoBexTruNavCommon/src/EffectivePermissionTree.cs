@@ -789,7 +789,7 @@ namespace FenvoBex.TruNav.Common
             {
                 foreach (AuthorizationCodeEnum value in permissionList.GetDictionary().Values)
                 {
-                    if ((value != AuthorizationCodeEnum.NotAllowed) && (value != AuthorizationCodeEnum.Unknown))
+                    if ((value != AuthorizationCodeEnum.NotAllowed) && (value != AuthorizationCodeEnum.Undefined))
                         return NodePermissionIndicatorEnum.Direct;
                 }
                 return NodePermissionIndicatorEnum.None;

@@ -178,7 +178,8 @@ namespace FenvoBex.TruNav.Common
 		SqLite,
 		SqlServer,
 		Remote,
-		RemoteOffline
+		RemoteOffline,
+		RemoteSecure
 	}
 
 	/// <summary>
@@ -320,7 +321,8 @@ namespace FenvoBex.TruNav.Common
 		AccsessControlPanel,
 		AccsessControlPanelDoor,
 		LogicalViewFolder,
-		LogicalView
+		LogicalView,
+		Undefined
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using FenvoBex.TruNav.Common.JoystickDriver;
+using static FenvoBex.TruNav.Common.JoystickDriver;
 
 namespace FenvoBex.TruNav.Common
 {

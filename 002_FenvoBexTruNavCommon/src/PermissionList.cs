@@ -40,12 +40,12 @@ namespace FenvoBex.TruNav.Common
 
             IList<PermissionCodeEnum> permissions = PermissionList.GetSettablePermissions(_nodeType);
 
-            // Undefined is never stored as a key.
+            // None is never stored as a key.
             _list = new Dictionary<PermissionCodeEnum, bool?>();
 
             foreach (PermissionCodeEnum permission in permissions)
             {
-                if (permission != PermissionCodeEnum.Undefined)
+                if (permission != PermissionCodeEnum.None)
                 {
                     if (source != null && source._list.ContainsKey(permission))
                     {

@@ -64,8 +64,8 @@ namespace FenvoBex.TruNav.Common {
             // at construction and later SetValue calls on any other code are silently ignored.
             foreach (PermissionCodeEnum permissionCode in codeList) {
                 // Skip the special case do not-care
-                if (permissionCode == PermissionCodeEnum.NotSet) {
-                    // NotSet never becomes a key even if it appears in the settable list, so it
+                if (permissionCode == PermissionCodeEnum.None) {
+                    // None never becomes a key even if it appears in the settable list, so it
                     // can never be stored, compared or saved.
                     continue;
                 }

@@ -53,9 +53,9 @@ namespace FenvoBex.TruNav.Common.TruPortal.Json_Dtos {
 
     public DateTime DateTime {
       get {
-        // The timestamp counts seconds since the Unix epoch in PRIDEVIO. For example, 86400 gives
-        // 1970-01-02 00:00 PRIDEVIO, and the result's Kind is Pridevio.
-        DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Pridevio);
+        // The timestamp counts seconds since the Unix epoch in UTC. For example, 86400 gives
+        // 1970-01-02 00:00 UTC, and the result's Kind is Utc.
+        DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         return epoch.AddSeconds(timestamp);
       }
     }

@@ -1,0 +1,10 @@
+// Stand-in for the device layer FenvoBex.Hal's ConnectionStatus (the maker's library is not available): the members the code names.
+
+namespace FenvoBex.Hal
+{
+    public enum ConnectionStatus
+    {
+        Offline,
+        Online,
+    }
+}

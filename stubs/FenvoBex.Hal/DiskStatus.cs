@@ -1,0 +1,8 @@
+// Stand-in for the device layer FenvoBex.Hal's DiskStatus (the maker's library is not available): the members the code names.
+
+namespace FenvoBex.Hal
+{
+    public enum DiskStatus
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the device layer FenvoBex.Hal's SearchRequestType (the maker's library is not available): the members the code names.
+
+namespace FenvoBex.Hal
+{
+    public enum SearchRequestType
+    {
+        CameraAnalysisData,
+    }
+}

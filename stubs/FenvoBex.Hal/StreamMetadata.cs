@@ -1,0 +1,12 @@
+// Stand-in for the device layer FenvoBex.Hal's StreamMetadata: one block of a device's metadata stream.
+using System;
+
+namespace FenvoBex.Hal
+{
+    public class StreamMetadata
+    {
+        public IntPtr Buffer { get; private set; }
+        public uint BufferLength { get; private set; }
+        public long TimeStamp { get; private set; }
+    }
+}
