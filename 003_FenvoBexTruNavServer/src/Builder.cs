@@ -99,7 +99,7 @@ namespace FenvoBex.TruNav.Server
                     // Logging is initialized here so the failure is written even if it was not set
                     // up earlier; this runs on every failed probe.
                     string logDir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), @"Lorreria\TruVision Navigator\Logs");
-                    CoordinatorLogging.Initialize(LogLevel.Informational, logDir);
+                    CoordinatorLogging.Initialize(LogLevel.Info, logDir);
 
                     //Log if sql server is running but connection failed.
                     CoordinatorLogging.LogError("Sql server connection error:", ex);

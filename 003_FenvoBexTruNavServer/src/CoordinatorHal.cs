@@ -3,6 +3,7 @@ using System.Windows.Threading;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
 using System.Collections.Generic;
+using DeviceDiagnostics = FenvoBex.Hal.DeviceDiagnostics;
 
 namespace FenvoBex.TruNav.Server
 {

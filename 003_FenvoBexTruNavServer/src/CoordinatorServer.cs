@@ -4,6 +4,7 @@ using FenvoBex.TruNav.Common;
 using FenvoBex.Hal;
 using System.Windows.Threading;
 using System.Threading;
+using DeviceDiagnostics = FenvoBex.Hal.DeviceDiagnostics;
 
 namespace FenvoBex.TruNav.Server
 {

@@ -7,24 +7,18 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Timers;
-using System.Windows.Interop;
 using FenvoBex.Hal;
 using System.Windows.Threading;
 
 
-using FenvoBex.Recorders.Hikvision;
-using FenvoBex.Recorders.Avigilon;
-using FenvoBex.Cameras.methodVideo;
-using FenvoBex.Cameras.panasonic;
 
 using FenvoBex;
-using FenvoBex.Recorders.American_Dynamics;
  
 
 using System.Net.Sockets;
  
-using FenvoBex.Recorders;
 using FenvoBex.TruNav.Common;
+using DeviceDiagnostics = FenvoBex.Hal.DeviceDiagnostics;
 
 namespace FenvoBex.TruNav.Server
 {
@@ -1033,8 +1027,8 @@ namespace FenvoBex.TruNav.Server
                 && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail != string.Empty)
             {
                 Builder.CoordinatorEmail.SendMessage(
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
                     CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
+                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
                     Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail,
                     string.Empty,
                     subject,
@@ -1045,8 +1039,8 @@ namespace FenvoBex.TruNav.Server
                 && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail != string.Empty)
             {
                 Builder.CoordinatorEmail.SendMessage(
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
                     CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
+                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
                     Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail,
                     string.Empty,
                     subject,

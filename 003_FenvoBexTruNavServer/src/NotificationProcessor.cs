@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
 using Timer = System.Timers.Timer;
+using Encoder = FenvoBex.Hal.Encoder;
 
 namespace FenvoBex.TruNav.Server
 {
@@ -692,7 +693,7 @@ namespace FenvoBex.TruNav.Server
         }
 
         /// <summary>
-        /// A remote server, or a user allowed to edit remote servers, sees everything. With no
+        /// A remote server, or a user allowed to view notifications server-wide, sees everything. With no
         /// camera numbers, the device-level permission decides.
         /// </summary>
         private bool UserHasPermissionToViewNotification(Notification notification, Device device)
@@ -702,15 +703,15 @@ namespace FenvoBex.TruNav.Server
                 return true;
             }
 
-            // If you can edit remote servers, then you can see all notifications
-            if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.RemoteDeviceList, 0, PermissionCodeEnum.EditRemoteServers))
+            // If you can view notifications server-wide, then you can see all notifications
+            if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Server, 0, PermissionCodeEnum.ViewNotifications))
             {
                 return true;
             }
 
             if (notification.CameraNumbers == null)
             {
-                return Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Device, device.Id, PermissionCodeEnum.EditRemoteServers);
+                return Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Device, device.Id, PermissionCodeEnum.ViewNotifications);
             }
 
             // One authorized camera is enough to allow the notification. An unknown camera number
@@ -724,7 +725,7 @@ namespace FenvoBex.TruNav.Server
                     return false;
                 }
 
-                if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Camera, camera.Id, PermissionCodeEnum.EditRemoteServers))
+                if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Camera, camera.Id, PermissionCodeEnum.ViewNotifications))
                 {
                     return true;
                 }
@@ -744,7 +745,7 @@ namespace FenvoBex.TruNav.Server
                 return true;
             }
 
-            if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.RemoteDeviceList, 0, PermissionCodeEnum.ViewAccessPortalNotifications))
+            if (Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Server, 0, PermissionCodeEnum.ManageAccessNotifications))
             {
                 return true;
             }
@@ -754,7 +755,7 @@ namespace FenvoBex.TruNav.Server
                 return false;
             }
 
-            return Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.AccessPanel, panel.Id, PermissionCodeEnum.ViewAccessPortalNotifications);
+            return Builder.CoordinatorDataStore.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.AccsessControlPanel, panel.Id, PermissionCodeEnum.ManageAccessNotifications);
         }
 
         #endregion
@@ -1010,9 +1011,9 @@ namespace FenvoBex.TruNav.Server
         /// </summary>
         private void SendEmail(Notification notification, string subject, string body, string emailAddress)
         {
-            var adminName = CoordinatorText.GetText(TextId.Everyone);
+            var senderAddress = CoordinatorText.GetText(TextId.Common_TruNavEmailAddress);
             var serverName = CoordinatorText.GetText(TextId.TruNavServer);
-            Builder.CoordinatorEmail.SendMessage(adminName, serverName, emailAddress, string.Empty, subject, body);
+            Builder.CoordinatorEmail.SendMessage(senderAddress, serverName, emailAddress, string.Empty, subject, body);
             FireEmailSent(body, emailAddress);
             CoordinatorLogging.LogInfo(string.Format("{0} notification from device at {1} emailed to ({2})", notification.Type, notification.DeviceAddress, emailAddress));
         }

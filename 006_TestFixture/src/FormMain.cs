@@ -9,6 +9,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using FenvoBex.Hal;
 using FormDeviceAdd = FenvoBex.Hal.FormDeviceAdd;
+using Encoder = FenvoBex.Hal.Encoder;
 
 namespace TestFixture
 {
@@ -195,6 +196,8 @@ namespace TestFixture
 
             // The log viewer starts hidden, which matches the unchecked menu item.
             LogViewerShowHide(false);
+
+            AddTestDevicesToToolStrip(TestDevicesFileLoad() ?? new TestDevices());
         }
 
         private void Hal_ConfigurationDeviceRetrieving(Device device)

@@ -125,8 +125,9 @@ namespace FenvoBex.TruNav.Service
             Builder.CoordinatorDataStore.Dispatcher = Dispatcher.CurrentDispatcher;
             Builder.CoordinatorDataStore.DataAdapter.Dispatcher = Dispatcher.CurrentDispatcher;
 
-            // Stop is checked every 50 ms, with Windows Forms messages processed between checks;
-            // Set in OnStop ends the loop within one interval.
+            // Stop is checked every 50 ms; the dispatcher runs calls made to this thread in the
+            // calling thread, so there are no messages to process between checks. Set in OnStop
+            // ends the loop within one interval.
             while (true)
             {
                 // Poll for the stop event...
@@ -134,22 +135,8 @@ namespace FenvoBex.TruNav.Service
                 {
                     break;
                 }
-                HandleEvents();
             }
 
-        }
-
-        private void HandleEvents()
-        {
-            try
-            {
-                // An exception from a message handler is logged and the loop keeps running.
-                System.Windows.Forms.Application.DoEvents();
-            }
-            catch (Exception ex)
-            {
-                CoordinatorLogging.LogError("Service exception in message pump", ex);
-            }
         }
         
         private void StartWebService()
@@ -191,7 +178,6 @@ namespace FenvoBex.TruNav.Service
                 {
                     // Serves the service description over HTTP GET on the same address.
                     behavior.HttpGetEnabled = true;
-                    behavior.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
                 }
                 _webService.Description.Behaviors.Add(behavior);
 

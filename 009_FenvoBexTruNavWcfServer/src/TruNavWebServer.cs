@@ -82,10 +82,10 @@ namespace FenvoBex.TruNav.WcfServer
             {
                 if (File.Exists(filePathAbsolute))
                 {
+                    DateTime ifModifiedSince;
                     var incomingRequest = WebOperationContext.Current.IncomingRequest;
-                    if (incomingRequest.IfModifiedSince == null ||
-                        (incomingRequest.IfModifiedSince != null &&
-                         incomingRequest.IfModifiedSince < File.GetCreationTime(filePathAbsolute)))
+                    if (!DateTime.TryParse(incomingRequest.Headers[HttpRequestHeader.IfModifiedSince], out ifModifiedSince) ||
+                         ifModifiedSince < File.GetCreationTime(filePathAbsolute))
                     {
                         WebOperationContext.Current.OutgoingResponse.StatusCode = HttpStatusCode.OK;
                         return File.OpenRead(filePathAbsolute);

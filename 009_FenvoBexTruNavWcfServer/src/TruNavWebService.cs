@@ -79,6 +79,13 @@ namespace FenvoBex.TruNav.WcfServer
 
         public void ProvideFault(Exception error, MessageVersion ver, ref Message msg)
         {
+            // Mono hands the operation's FaultException over wrapped in a
+            // TargetInvocationException; the fault is sent with its own code.
+            var fault = (error is TargetInvocationException ? error.InnerException : error) as FaultException;
+            if (fault != null)
+            {
+                msg = Message.CreateMessage(ver, fault.CreateMessageFault(), fault.Action);
+            }
         }
 
         /// <summary>

@@ -132,8 +132,7 @@ namespace FenvoBex.Hal
             {
                 Raise(ConfigurationDeviceChanging, device);
                 RecorderClient.Request(device, file, "CONFIG-SET");
-                device.Settings = Encoding.UTF8.GetString(file);
-                UpdateDeviceCameras(device);
+                TakeConfiguration(device, Encoding.UTF8.GetString(file));
                 Raise(ConfigurationDeviceFileUploaded, device, filename);
                 Raise(ConfigurationDeviceChanged, device);
             });
@@ -343,14 +342,23 @@ namespace FenvoBex.Hal
             {
                 Raise(ConfigurationDeviceChanging, device);
                 RecorderClient.Request(device, Encoding.UTF8.GetBytes(xml), "CONFIG-SET");
-                device.Settings = xml;
-                UpdateDeviceCameras(device);
-                foreach (Camera camera in device.Cameras)
-                {
-                    camera.Title = ChannelOf(LoadXml(xml), camera.Number).Attributes["Title"].Value;
-                }
+                TakeConfiguration(device, xml);
                 Raise(ConfigurationDeviceChanged, device);
             });
+        }
+
+        /// <summary>
+        /// Keeps the configuration the device took, with the channels and camera titles it names.
+        /// </summary>
+        private void TakeConfiguration(Device device, string xml)
+        {
+            device.Settings = xml;
+            UpdateDeviceCameras(device);
+            XmlDocument configuration = LoadXml(xml);
+            foreach (Camera camera in device.Cameras)
+            {
+                camera.Title = ChannelOf(configuration, camera.Number).GetAttribute("Title");
+            }
         }
 
         private static XmlDocument LoadXml(string xml)

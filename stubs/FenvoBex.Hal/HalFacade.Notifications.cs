@@ -38,7 +38,15 @@ namespace FenvoBex.Hal
                 if (!_listeners.ContainsKey(device.NotificationPort))
                 {
                     TcpListener listener = new TcpListener(IPAddress.Loopback, device.NotificationPort);
-                    listener.Start();
+                    try
+                    {
+                        listener.Start();
+                    }
+                    catch (SocketException ex)
+                    {
+                        Raise(LogWarning, string.Format("Notifications of {0} not received: port {1}: {2}", device.Title, device.NotificationPort, ex.Message));
+                        return;
+                    }
                     _listeners.Add(device.NotificationPort, listener);
                     Thread thread = new Thread(() => Listen(listener));
                     thread.IsBackground = true;

@@ -291,7 +291,7 @@ namespace FenvoBex.Hal
         public AnalyticsDisplayRule GetDisplayAnalyticRules(Video video)
         {
             AnalyticsDisplayRule rules;
-            return _analyticsRules.TryGetValue(video, out rules) ? rules : 0;
+            return _analyticsRules.TryGetValue(video, out rules) ? rules : AnalyticsDisplayRule.Unknown;
         }
 
         internal void SetState(Video video, VideoState state)

@@ -23,6 +23,7 @@ namespace FenvoBex.Hal
             _close.Width = 20;
             _close.Dock = DockStyle.Right;
             _close.FlatStyle = FlatStyle.Flat;
+            _close.ForeColor = Color.White;
             _close.Click += (sender, e) => CloseClicked?.Invoke(this, EventArgs.Empty);
             _time.Dock = DockStyle.Right;
             _time.Width = 190;

@@ -368,7 +368,7 @@ namespace ClientOnlySetupUi
 
             message = "##### " + message;
 #pragma warning disable 612
-            Engine.Log(LogLevel.Verbose, message);
+            Engine.Log(Microsoft.Tools.WindowsInstallerXml.Bootstrapper.LogLevel.Verbose, message);
 #pragma warning restore 612
         }
 

@@ -70,7 +70,7 @@ namespace CustomActionLibrary
             }
 
             // add port
-            Type type = Type.GetTypeFromProgID("HNetCfg.FwOpenPort", false);
+            Type type = GetTypeFromProgID("HNetCfg.FwOpenPort");
             // Uses the legacy FwMgr globally-open-ports list for the current profile only. The
             // default protocol is left as is.
             port = Activator.CreateInstance(type) as NetFwTypeLib.INetFwOpenPort;
@@ -115,8 +115,24 @@ namespace CustomActionLibrary
             get
             {
                 // Creates a new manager object on every access; nothing is cached.
-                Type type = Type.GetTypeFromProgID("HNetCfg.FwMgr", false);
+                Type type = GetTypeFromProgID("HNetCfg.FwMgr");
                 return Activator.CreateInstance(type) as NetFwTypeLib.INetFwMgr;
+            }
+        }
+
+        /// <summary>
+        /// Where the runtime has no COM (Mono), the class comes from the NetFwTypeLib assembly,
+        /// which names it by its ProgID.
+        /// </summary>
+        private static Type GetTypeFromProgID(string progId)
+        {
+            try
+            {
+                return Type.GetTypeFromProgID(progId, false);
+            }
+            catch (NotImplementedException)
+            {
+                return typeof(NetFwTypeLib.INetFwMgr).Assembly.GetType(progId);
             }
         }
 

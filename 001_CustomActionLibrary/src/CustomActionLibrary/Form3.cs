@@ -14,9 +14,10 @@ namespace CustomActionLibrary
     public enum CameraOrder { ByTitle, ByNumber }
 
     /// <summary>
-    /// SqLite is 0, SqlServer 1 and Remote 2. A default or zeroed DatabaseType is therefore SqLite.
+    /// SqLite is 0, SqlServer 1, Remote 2 and RemoteOffline 3. A default or zeroed DatabaseType is
+    /// therefore SqLite.
     /// </summary>
-    public enum DatabaseType { SqLite, SqlServer, Remote }
+    public enum DatabaseType { SqLite, SqlServer, Remote, RemoteOffline }
 
     /// <summary>
     /// Off is 0, so a default LogLevel turns logging off. Error, Warning and Info follow as 1, 2
@@ -30,9 +31,10 @@ namespace CustomActionLibrary
     public enum PermissionsModelEnum { Simple, Advanced }
 
     /// <summary>
-    /// Disabled is 0, so a default PosMode is Disabled.
+    /// Disabled is 0, so a default PosMode is Disabled. Continuous, Event and PositionMode are the
+    /// device layer's modes, which the programs write into Settings.xml.
     /// </summary>
-    public enum PosMode { Disabled, InBand, OutOfBand }
+    public enum PosMode { Disabled, InBand, OutOfBand, Continuous, Event, PositionMode }
 
     /// <summary>
     /// Each member's value is its position, starting at 0, so Common_ApplicationName is 0.
@@ -125,7 +127,7 @@ namespace CustomActionLibrary
         FormMessage_CaptionInstallationFailed,
         FormMessage_CantUpgradeFromOldVersion,
 
-        MessageBox_BrileRioRunning,
+        MessageBox_TruNavRunning,
         MessageBox_NotAdministrator,
 
         Message_BrileRioClientFound,
@@ -157,7 +159,7 @@ namespace CustomActionLibrary
 
         Message_DowngradeNotAllowed,
 
-        Message_BrileRioServerFound,
+        Message_TruNavServerFound,
 
         Form3_Completion_OperationInstallation,
         Form3_Completion_OperationUninstallation,
@@ -167,8 +169,8 @@ namespace CustomActionLibrary
         Form3_Completion_ResultFailed,
         Form3_Completion_UnexpectedTermination,
         Form3_CompletionCaption_ProductUninstalled,
-        Form3_Completion_BrileRioRemovedMessage,
-        Form3_Completion_BrileRioProductNotUninstalled,
+        Form3_Completion_TruNavRemovedMessage,
+        Form3_Completion_TruNavProductNotUninstalled,
         Form3_CompletionCaption_ProductInstalled,
         Form3_CompletionCaption_ProductNotInstalled,
         Form3_CompletionMessage_ProductInstalled,
@@ -176,7 +178,7 @@ namespace CustomActionLibrary
         BrileRio_ServiceDescription,
 
         SqliteWorkerMessage_Caption,
-        SqliteWorkerBrileRioOpen_Message,
+        SqliteWorkerTruNavOpen_Message,
         SqliteWorkerFileInUse_MessageCaption,
         SqliteWorkerCannotDeleteFile_Message,
         SqliteWorket_DatabaseBackupError,
@@ -186,7 +188,7 @@ namespace CustomActionLibrary
         SqlServer_DbRenameFailed,
         SqlServer_DbUpgradeError,
         SqlServer_ErrorDbSetup,
-        SqlServer_FailedToGetMostRecentBrileRioDatabase,
+        SqlServer_FailedToGetMostRecentTruNavDatabase,
         SqlServer_SqlPackageError,
         SqlServer_SqlPackageExeFailed,
 

@@ -21,7 +21,7 @@ namespace CustomActionLibrary
 		/// <summary>
 		/// Evaluated once, when the class is first used.
 		/// </summary>
-		private static bool isWindowsServer = IsOS(OS_ANYSERVER);
+		private static bool isWindowsServer = Environment.OSVersion.Platform == PlatformID.Win32NT && IsOS(OS_ANYSERVER);
 		
 		
 		/// <summary>

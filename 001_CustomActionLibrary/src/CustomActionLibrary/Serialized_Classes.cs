@@ -107,6 +107,8 @@ namespace CustomActionLibrary
         public bool NotificationProcessor_EmailOnVcaAlarm;
         public bool NotificationProcessor_EmailOnCameraTampering;
         public bool NotificationProcessor_EmailOnTrulogix;
+        public bool NotificationProcessor_EmailOnAccessPortal;
+        public bool NotificationProcessor_EmailOnDeviceOnOffLine;
         public string NotificationProcessor_EmailIndividualOnAlarm;
         public string NotificationProcessor_EmailIndividualOnVideoLoss;
         public string NotificationProcessor_EmailIndividualOnMotion;
@@ -115,6 +117,8 @@ namespace CustomActionLibrary
         public string NotificationProcessor_EmailIndividualOnVcaAlarm;
         public string NotificationProcessor_EmailIndividualOnCameraTampering;
         public string NotificationProcessor_EmailIndividualOnTrulogix;
+        public string NotificationProcessor_EmailIndividualOnAccessPortal;
+        public string NotificationProcessor_EmailIndividualOnDeviceOnOffLine;
 
         [XmlElement("NotificationProcessor_TimerInterval")]
         public string NotificationTimerIntervalAsString
