@@ -264,17 +264,17 @@ namespace FenvoBex.Hal
         /// </summary>
         public Image ExportSnapshotLive(Camera camera, ref DateTime time)
         {
-            byte[] jpeg = RecorderClient.Request(camera.Device, "FRAME", camera.Number, "LIVE", "main");
+            byte[] frame = RecorderClient.Request(camera.Device, "FRAME", camera.Number, "LIVE", "main");
             time = DateTime.Now;
-            return Decode(jpeg);
+            return Decode(frame.Skip(1).ToArray());
         }
 
         public void ExportSnapshotRetrieve(Video video, DateTime time)
         {
             Background(() =>
             {
-                byte[] jpeg = RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, time.Ticks, StreamOf(video));
-                Raise(ExportSnapshotRetrieved, video, Decode(jpeg), time);
+                byte[] frame = RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, time.Ticks, StreamOf(video));
+                Raise(ExportSnapshotRetrieved, video, Decode(frame.Skip(1).ToArray()), time);
             });
         }
 
@@ -336,7 +336,8 @@ namespace FenvoBex.Hal
 
         /// <summary>
         /// The picture at the pump's clock, from its file or its device; null where nothing was
-        /// recorded.
+        /// recorded. A device's picture also tells whether it shows motion (VideoIndicatorChanged
+        /// when that changes).
         /// </summary>
         internal byte[] FetchFrame(Video video, VideoPump pump, out DateTime frameTime)
         {
@@ -347,7 +348,14 @@ namespace FenvoBex.Hal
             frameTime = pump.Live ? DateTime.Now : pump.Position;
             try
             {
-                return RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, pump.Live ? "LIVE" : pump.Position.Ticks.ToString(CultureInfo.InvariantCulture), StreamOf(video));
+                byte[] frame = RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, pump.Live ? "LIVE" : pump.Position.Ticks.ToString(CultureInfo.InvariantCulture), StreamOf(video));
+                VideoIndicator indicators = frame[0] == 1 ? VideoIndicator.Video | VideoIndicator.Motion : VideoIndicator.Video;
+                if (indicators != pump.Indicators)
+                {
+                    pump.Indicators = indicators;
+                    Raise(VideoIndicatorChanged, video, indicators);
+                }
+                return frame.Skip(1).ToArray();
             }
             catch (HalException ex)
             {

@@ -40,6 +40,7 @@ namespace FenvoBex.Hal
         public DateTime Position { get; set; }
         public DateTime FrameTime { get; private set; }
         public byte[] FrameJpeg { get; private set; }
+        public VideoIndicator Indicators { get; set; }
 
         public void Start()
         {
