@@ -79,7 +79,7 @@ namespace FenvoBex.TruNav.Common
 					// No lock or expiration found
 					sqliteCommand.CommandText = "Update User set FailedloginCount = 0 where UserName = @UserName AND PasswordHash =  @Password AND _Active =1 AND SystemAccount = 0";
 					sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
-					sqliteCommand.Parameters["@userName"].Value = userName;
+					sqliteCommand.Parameters["@UserName"].Value = userName;
 					sqliteCommand.Parameters.Add(new SQLiteParameter("@Password"));
 					sqliteCommand.Parameters["@Password"].Value = passwordHash;
 					sqliteCommand.ExecuteNonQuery();
@@ -106,7 +106,7 @@ namespace FenvoBex.TruNav.Common
 					// limit.
 					sqliteCommand.CommandText = "Select userId from user where UserName=@UserName AND (ExpiryDate IS NOT NULL AND ExpiryDate <= DATETIME('now', 'localtime')) AND SystemAccount = 0 AND _Active =1 ";
 					sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
-					sqliteCommand.Parameters["@userName"].Value = userName;
+					sqliteCommand.Parameters["@UserName"].Value = userName;
 					commandResult = sqliteCommand.ExecuteScalar();
 					if (commandResult != null)
 					{
@@ -164,7 +164,7 @@ namespace FenvoBex.TruNav.Common
                 sqliteCommand = SqliteCommandCreate(connection);
                 sqliteCommand.CommandText = "Select FailedloginCount from user where UserName = @UserName AND _Active = 1 AND SystemAccount = 0";
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
-                sqliteCommand.Parameters["@userName"].Value = userName;
+                sqliteCommand.Parameters["@UserName"].Value = userName;
                 var commandResult = sqliteCommand.ExecuteScalar();
                 if (commandResult == null)
                 {

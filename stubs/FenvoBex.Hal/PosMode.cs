@@ -4,6 +4,9 @@ namespace FenvoBex.Hal
 {
     public enum PosMode
     {
+        Disabled,
+        InBand,
+        OutOfBand,
         Continuous,
         Event,
         PositionMode,

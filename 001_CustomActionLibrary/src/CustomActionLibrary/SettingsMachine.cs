@@ -316,6 +316,8 @@ namespace CustomActionLibrary
 		////Version 6 and above properties added to:
 		public bool WarnUserAboutLicenseExpiration = true;
 		public int TimeoutInSeconds = 30;
+		public string SelectedLanguageCode = string.Empty;
+		public bool HardDecodeGpuEnabled;
 
         /// <summary>
         /// Region ID; DefaultRegionId is 244.

@@ -1,0 +1,9 @@
+// Stand-in for the Windows Firewall COM type library (NetFwTypeLib, HNetCfg): the members Firewall.cs calls.
+namespace NetFwTypeLib
+{
+    public interface INetFwProfile
+    {
+        INetFwOpenPorts GloballyOpenPorts { get; }
+        INetFwAuthorizedApplications AuthorizedApplications { get; }
+    }
+}

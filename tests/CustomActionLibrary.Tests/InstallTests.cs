@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using Microsoft.Deployment.WindowsInstaller;
+using Xunit;
+
+namespace CustomActionLibrary.Tests
+{
+    /// <summary>
+    /// Runs the custom actions as Windows Installer does, on this machine's settings folder, with the
+    /// choices a setup UI saves in TruNav.settings.
+    /// </summary>
+    [Collection("Install")]
+    public class InstallTests : IDisposable
+    {
+        static readonly string UserPropertiesFile =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TruNav.settings");
+
+        public InstallTests()
+        {
+            Uninstall();
+        }
+
+        public void Dispose()
+        {
+            Uninstall();
+        }
+
+        internal static void Uninstall()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(UserPropertiesFile));
+            new UserProperties { DeleteAllDataOnUninstall = true }.Save();
+            Assert.Equal(ActionResult.Success, CustomActions.Uninstall(new Session()));
+        }
+
+        internal static void Install(UserProperties choices)
+        {
+            choices.Save();
+            Assert.Equal(ActionResult.Success, CustomActions.Install(new Session()));
+        }
+
+        [Fact]
+        public void Standalone_WritesSqliteSettingsAndTheBlankDatabase()
+        {
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
+
+            var settings = SettingsMachine.Load();
+            Assert.True(settings.IsStandaloneMode);
+            Assert.Equal(DatabaseType.SqLite, settings.DatabaseTypeServer);
+            Assert.Equal(Sqlite.Filepath, settings.DatabaseConnectionString);
+            Assert.True(File.Exists(Sqlite.Filepath));
+        }
+
+        [Fact]
+        public void ClientServer_PointsTheClientAtThisServersWebService_AndOpensItsPort()
+        {
+            Install(new UserProperties { UseInternalDatabase = true, WebServicePort = 19750 });
+
+            var settings = SettingsMachine.Load();
+            Assert.Equal(DatabaseType.Remote, settings.DatabaseTypeClient);
+            Assert.Equal(DatabaseType.SqLite, settings.DatabaseTypeServer);
+            Assert.Equal(Environment.MachineName, settings.WebServerName);
+            Assert.Equal(19750, settings.WebServerPort);
+            Assert.True(new Firewall().IsPortOpen(19750));
+        }
+
+        [Fact]
+        public void ClientOnly_HasNoDatabase_AndKeepsTheServerOfTheEarlierSettings()
+        {
+            Install(new UserProperties { UseInternalDatabase = true, WebServicePort = 19751 });
+            Install(new UserProperties { ClientOnlySetupFilePath = "ClientOnlySetup.exe", WebServicePort = 19752 });
+
+            var settings = SettingsMachine.Load();
+            Assert.Equal(DatabaseType.Remote, settings.DatabaseTypeClient);
+            Assert.Equal(DatabaseType.Remote, settings.DatabaseTypeServer);
+            Assert.Equal("", settings.DatabaseConnectionString);
+            Assert.Equal(string.Format("http://{0}:19752/TruNavWebService", Environment.MachineName), settings.WebServiceUri);
+        }
+
+        [Fact]
+        public void Uninstall_RemovesWhatInstallMade()
+        {
+            Install(new UserProperties { UseInternalDatabase = true, WebServicePort = 19753 });
+
+            Uninstall();
+
+            Assert.False(Directory.Exists(SettingsFile.SettingsFolder));
+            Assert.False(File.Exists(UserPropertiesFile));
+            Assert.False(new Firewall().IsPortOpen(19753));
+        }
+
+        [Fact]
+        public void Reinstall_RunsTheUpgradeStepsCleanOnTheBlankDatabase()
+        {
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, OldTrunavVersion = "7.0" });
+
+            using (var connection = Sqlite.GetSqliteConnection())
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT COUNT(*) FROM User WHERE IsForceLoggedOut = 0";
+                Assert.Equal(2L, command.ExecuteScalar());
+            }
+        }
+    }
+}
