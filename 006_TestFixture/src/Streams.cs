@@ -307,7 +307,8 @@ namespace TestFixture
                 // last.
                 string path = String.Format("{0}\\Snapshot {1} {2}.{3}", textBoxFilePath.Text, _video.Camera.Device.Model, _video.Camera.Title, "bmp");
 
-                bitmap.Save(path);
+                // Saved through a file stream, since Mono's GDI+ takes the path as written.
+                using (var file = File.Create(path)) bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
 
                 FireStatusMessage("Snapshot Successful");
             }
