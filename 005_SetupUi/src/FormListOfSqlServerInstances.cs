@@ -75,7 +75,10 @@ namespace SetupUi {
                     instances.Add(String.Format("(local)\\{0}", localInstance));
             }
 
-            var table = SqlDataSourceEnumerator.Instance.GetDataSources();
+            // Mono has no network enumerator; the local instances are still listed without it.
+            var table = new DataTable();
+            try { table = SqlDataSourceEnumerator.Instance.GetDataSources(); }
+            catch (NotImplementedException) { }
             foreach (DataRow row in table.Rows) {
 
                 string serverName = row["ServerName"] as string;

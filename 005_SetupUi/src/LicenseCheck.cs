@@ -261,7 +261,7 @@ namespace SetupUi
                 return LicenseStatus.Tampered;
             }
 
-            LicenseStatus result = _qlmLicense.GetStatus();
+            LicenseStatus result = (LicenseStatus)_qlmLicense.GetStatus();
 
             if (result.HasFlag(LicenseStatus.Evaluating))
             {
@@ -295,7 +295,7 @@ namespace SetupUi
             // this is only "tampered" unless it wasn't already locked to a different computer, in which case it is not tampered
             get
             {
-                LicenseStatus status = _qlmLicense.GetStatus();
+                LicenseStatus status = (LicenseStatus)_qlmLicense.GetStatus();
                 if (status.HasFlag(LicenseStatus.Permanent))
                     return false; // Permanent version of license which is locked to a hard device, so return false. 
                 if (_license == null) return false;

@@ -145,7 +145,9 @@ namespace SetupUi
             string sourceFile = fileInfo.FullName;
             if (!File.Exists(sourceFile)) return;
 
-            Process.Start("notepad.exe", sourceFile);
+            // notepad is absent off Windows; xmessage (x11-utils) shows the file there.
+            bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
+            Process.Start(unix ? "xmessage" : "notepad.exe", (unix ? "-file " : string.Empty) + sourceFile);
         }
 
         private void ShowMessages()

@@ -3,6 +3,7 @@ namespace QlmLicenseLib
 {
     public enum EStoreKeysOptions
     {
-        eHideKeys
+        eHideKeys,
+        EStoreKeysPerMachine
     }
 }

@@ -3,6 +3,7 @@ namespace QlmLicenseLib
 {
     public enum EStoreKeysTo
     {
-        eStoreKeysToRegistry
+        eStoreKeysToRegistry,
+        ERegistry
     }
 }

@@ -61,6 +61,7 @@ namespace CustomActionLibrary
         {
             // Save builds a new file from scratch, so any key not added here is dropped from the
             // file.
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             var properties = new PropertiesFile(FilePath); 
             properties.Add("InstallationFolder", InstallationFolder);
             properties.Add("SqlServerInstanceName", SqlServerInstanceName);
