@@ -521,7 +521,7 @@ namespace FenvoBex.TruNav.Common
                         folder.Title = row.Title;
                         // The parent is a freshly built object from the table, not the cached
                         // instance with the same id.
-                        folder.Parent = DeviceFolderGet(row.ParentFolderId);
+                        folder.Parent = row.IsParentFolderIdNull() ? null : DeviceFolderGet(row.ParentFolderId);
                     }
                 }
             }

@@ -198,8 +198,8 @@ namespace FenvoBex.TruNav.Common
                 // UserName and DeviceTitle come from the joins.
                 SqliteCmd.CommandText = @"SELECT ConnLease.*,U.UserName, Div.Title AS DeviceTitle FROM LeaseDevice ConnLease INNER JOIN User U ON ConnLease.UserId = U.UserId INNER JOIN Device Div ON ConnLease.DeviceId = Div.DeviceId WHERE ConnLease.DeviceID = @DeviceId AND ConnLease._Active = 1";
 
-                SqliteCmd.Parameters.Add(new SQLiteParameter("@DeviceID"));
-                SqliteCmd.Parameters["@DeviceID"].Value = deviceId;
+                SqliteCmd.Parameters.Add(new SQLiteParameter("@DeviceId"));
+                SqliteCmd.Parameters["@DeviceId"].Value = deviceId;
 
                 string[] tables = new[] { "Table", _dataStore.LeaseDevice.TableName };
                 result = SqliteDataSetGet(SqliteCmd, tables);

@@ -197,8 +197,8 @@ namespace FenvoBex.TruNav.Common
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@CameraId"));
                 sqliteCommand.Parameters["@CameraId"].Value = row.CameraId;
 
-                sqliteCommand.Parameters.Add(new SQLiteParameter("@LastModifyDate"));
-                sqliteCommand.Parameters["@LastModifyDate"].Value = row.LastModifyDate;
+                sqliteCommand.Parameters.Add(new SQLiteParameter("@LastModifyDAte"));
+                sqliteCommand.Parameters["@LastModifyDAte"].Value = row.LastModifyDate;
 
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@UserId"));
                 sqliteCommand.Parameters["@UserId"].Value = row.UserId;
@@ -409,8 +409,8 @@ namespace FenvoBex.TruNav.Common
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@Port"));
                 sqliteCommand.Parameters["@Port"].Value = row.Port;
 
-                sqliteCommand.Parameters.Add(new SQLiteParameter("@Username"));
-                sqliteCommand.Parameters["@Username"].Value = row.UserName;
+                sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
+                sqliteCommand.Parameters["@UserName"].Value = row.UserName;
 
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@Password"));
                 sqliteCommand.Parameters["@Password"].Value = row.Password;
@@ -737,8 +737,8 @@ namespace FenvoBex.TruNav.Common
 
                 // One parameter serves every statement in the batch; SQLite matches parameter
                 // names without regard to case, so @cameraId and @CameraId bind to the same value.
-                sqliteCommand.Parameters.Add(new SQLiteParameter("@cameraId"));
-                sqliteCommand.Parameters["@cameraId"].Value = cameraId;
+                sqliteCommand.Parameters.Add(new SQLiteParameter("@CameraId"));
+                sqliteCommand.Parameters["@CameraId"].Value = cameraId;
                 // All six statements run as one batch inside a single ExecuteNonQuery call.
                 sqliteCommand.ExecuteNonQuery();
             }

@@ -371,7 +371,7 @@ namespace FenvoBex.TruNav.Common
 
             // A parent id below -1, such as -2, is reported as a duplicate without querying the
             // database, so callers see DuplicateTitleException for it.
-            if(row.ParentFolderId < -1)
+            if(parentId < -1)
                 return true;
 
             SQLiteCommand cmd = SqliteCommandCreate(conn);

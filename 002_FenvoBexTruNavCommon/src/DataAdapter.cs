@@ -434,14 +434,14 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters["@SerialNumber"].Value = row.IsSerialNumberNull() == true ? Convert.DBNull : row.SerialNumber;
                 cmd.Parameters.Add(new SQLiteParameter("@Model"));
                 cmd.Parameters["@Model"].Value = row.Model;
-                cmd.Parameters.Add(new SQLiteParameter("@Username"));
+                cmd.Parameters.Add(new SQLiteParameter("@UserName"));
                 if (row.IsUsernameNull() == true)
                 {
-                    cmd.Parameters["@Username"].Value = DBNull.Value;
+                    cmd.Parameters["@UserName"].Value = DBNull.Value;
                 }
                 else
                 {
-                    cmd.Parameters["@Username"].Value = row.Username;
+                    cmd.Parameters["@UserName"].Value = row.Username;
                 }
 
                 cmd.Parameters.Add(new SQLiteParameter("@Password"));
@@ -456,14 +456,14 @@ namespace FenvoBex.TruNav.Common
 
                 cmd.Parameters.Add(new SQLiteParameter("@IsSslEnable"));
                 cmd.Parameters["@IsSslEnable"].Value = row.IsSslEnable;
-                cmd.Parameters.Add(new SQLiteParameter("@Settings"));
+                cmd.Parameters.Add(new SQLiteParameter("@settings"));
                 if (row.IsSettingsNull() == true)
                 {
-                    cmd.Parameters["@Settings"].Value = DBNull.Value;
+                    cmd.Parameters["@settings"].Value = DBNull.Value;
                 }
                 else
                 {
-                    cmd.Parameters["@Settings"].Value = row.Settings;
+                    cmd.Parameters["@settings"].Value = row.Settings;
                 }
                 cmd.Parameters.Add(new SQLiteParameter("@RlmUserName"));
                 cmd.Parameters["@RlmUserName"].Value = row._RlmUserName;
@@ -633,14 +633,14 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters["@SerialNumber"].Value = row.IsSerialNumberNull() == true ? Convert.DBNull : row.SerialNumber;
                 cmd.Parameters.Add(new SQLiteParameter("@Model"));
                 cmd.Parameters["@Model"].Value = row.Model;
-                cmd.Parameters.Add(new SQLiteParameter("@Username"));
+                cmd.Parameters.Add(new SQLiteParameter("@UserName"));
                 if (row.IsUsernameNull() == true)
                 {
-                    cmd.Parameters["@Username"].Value = DBNull.Value;
+                    cmd.Parameters["@UserName"].Value = DBNull.Value;
                 }
                 else
                 {
-                    cmd.Parameters["@Username"].Value = row.Username;
+                    cmd.Parameters["@UserName"].Value = row.Username;
                 }
                 cmd.Parameters.Add(new SQLiteParameter("@Password"));
                 if (row.IsPasswordNull() == true)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 namespace FenvoBex.TruNav.Common
@@ -771,7 +772,7 @@ namespace FenvoBex.TruNav.Common
         private void InitializeIndicators()
         {
             _nodeIndicators = new Dictionary<DirectoryNodeType, Dictionary<int, NodePermissionIndicatorEnum>>();
-            foreach (DirectoryNodeType nodeType in Enum.GetValues(typeof(DirectoryNodeType)))
+            foreach (DirectoryNodeType nodeType in Enum.GetValues(typeof(DirectoryNodeType)).Cast<DirectoryNodeType>().Distinct())
             {
                 _nodeIndicators.Add(nodeType, new Dictionary<int, NodePermissionIndicatorEnum>());
             }

@@ -26,7 +26,14 @@ namespace FenvoBex.TruNav.Common
 		HeldOpen,
 		Locked,
 		Unlocked,
-		LockedOut
+		LockedOut,
+		// Open doors and doors between states.
+		LockOut = LockedOut,
+		Open,
+		Opening,
+		Closing,
+		Locking,
+		Unlocking
 	}
 
 	[Serializable]
@@ -65,7 +72,12 @@ namespace FenvoBex.TruNav.Common
 		/// Unknown is 0, so an unset panel type defaults to it.
 		/// </summary>
 		Unknown,
-		TruPortal
+		TruPortal,
+		// Further panel kinds the client names.
+		AccessControlPanel,
+		Panel,
+		Q7,
+		StandAlone
 	}
 
 	/// <summary>
@@ -97,7 +109,26 @@ namespace FenvoBex.TruNav.Common
 		Map,
 		WebSite,
 		AccessControlPanel,
-		LogicalView
+		LogicalView,
+		// Further events the client writes to the audit history.
+		AccessControlPanelAdd,
+		AccessPanelConfigure,
+		AlarmOut,
+		ApplicationStop,
+		AuditNavigatorWebsite,
+		BackupDatabase,
+		Configuration,
+		DeviceConfig,
+		DeviceConfigurationChanged,
+		Event,
+		Export,
+		FirmwareUploaded,
+		LogicalViewFolderAdd,
+		Permission,
+		RestoreDatabase,
+		UserAdd,
+		VideoExport,
+		VideoExported
 	}
 
 	/// <summary>
@@ -135,7 +166,14 @@ namespace FenvoBex.TruNav.Common
 		Undefined,
 		NotAllowed,
 		Allowed,
-		Denied
+		Denied,
+		// The client's names for the codes above.
+		None = Undefined,
+		Allow = Allowed,
+		Authorized = Allowed,
+		Yes = Allowed,
+		YesPropagate = Allowed,
+		Deny = Denied
 	}
 
 	/// <summary>
@@ -144,7 +182,11 @@ namespace FenvoBex.TruNav.Common
 	[Serializable]
 	public enum CameraOrder	{
 		ByTitle,
-		ByNumber
+		ByNumber,
+		// The client's names: CCTV order is by camera number.
+		CCTV = ByNumber,
+		Title = ByTitle,
+		Number = ByNumber
 	}
 
 	/// <summary>
@@ -179,7 +221,15 @@ namespace FenvoBex.TruNav.Common
 		SqlServer,
 		Remote,
 		RemoteOffline,
-		RemoteSecure
+		RemoteSecure,
+		// The client's names: SQL Server through the server, and the offline stores.
+		SQLite = SqLite,
+		MsSql = Remote,
+		None = RemoteOffline,
+		OfflineSQLite = RemoteOffline,
+		XML = RemoteOffline,
+		XmlBackup = RemoteOffline,
+		MSAccess100 = RemoteOffline
 	}
 
 	/// <summary>
@@ -322,7 +372,35 @@ namespace FenvoBex.TruNav.Common
 		AccsessControlPanelDoor,
 		LogicalViewFolder,
 		LogicalView,
-		Undefined
+		Undefined,
+		// The client's names for the node types above.
+		Root = Server,
+		System = Server,
+		FolderRoot = Server,
+		Management = Server,
+		ganSystemController = Server,
+		All = Undefined,
+		None = Undefined,
+		Folder = DeviceFolder,
+		FolderDevice = DeviceFolder,
+		ganRecorder = Device,
+		ganCamera = Camera,
+		PanoramicCamera = Camera,
+		MapDirectory = MapFolder,
+		MapItem = Map,
+		WebFolder = WebsiteFolder,
+		FolderWebsite = WebsiteFolder,
+		WebsiteDirectory = WebsiteFolder,
+		WebPage = Website,
+		WebSite = Website,
+		WebsiteItem = Website,
+		AccessControlDirectory = AccsessControlPanelFolder,
+		AccessControlPanelFolder = AccsessControlPanelFolder,
+		FolderAccessControlPanel = AccsessControlPanelFolder,
+		AccessControlPanel = AccsessControlPanel,
+		AccessControlItem = AccsessControlPanel,
+		Panel = AccsessControlPanel,
+		AccessControlDoor = AccsessControlPanelDoor
 	}
 
 	/// <summary>
@@ -350,7 +428,11 @@ namespace FenvoBex.TruNav.Common
 		TVK200,
 		TVK400,
 		NSI_CST100,
-		Other
+		Other,
+		// The client's names for the joysticks above.
+		Tvk200 = TVK200,
+		Tvk400 = TVK400,
+		NSICST100 = NSI_CST100
 	}
 
   /// <summary>
@@ -383,7 +465,39 @@ namespace FenvoBex.TruNav.Common
     Tiles09_1,
     Tiles09_2,
     Tiles13_1,
-    Tiles13_2
+    Tiles13_2,
+		// The client's names for the layouts above, by their tiles.
+		OneByOne = Grid1,
+		One = Grid1,
+		Single = Grid1,
+		Layout1_1 = Grid1,
+		TwoByTwo = Grid4,
+		Four = Grid4,
+		Layout2x2_4 = Grid4,
+		ThreeByThree = Grid9,
+		Layout3x3 = Grid9,
+		FourByFour = Grid16,
+		Layout4x4 = Grid16,
+		Layout16 = Grid16,
+		Tile16x9 = Grid16,
+		FiveByFive = Grid25,
+		TwoByOne = Tiles02_Horizontal,
+		Layout1_1_2 = Tiles02_Horizontal,
+		OneByTwo = Tiles02_Vertical,
+		ThreeByOne = Tiles03_Horizontal,
+		OneByThree = Tiles03_Vertical,
+		OneByFour = Tiles04_Horizontal,
+		OneByFive = Tiles05_1,
+		PlusFive = Tiles05_2,
+		OneByNine = Tiles09_1,
+		FiveByOnePlusNine = Tiles09_2,
+		FourByThree = Tiles12_1,
+		OneByTwelve = Tiles13_1,
+		OneByThirteen = Tiles13_2,
+		TwoByOnePlusTwelve = Tiles14_1,
+		OneByTwenty = Tiles20_1,
+		TwoByOnePlusTwenty = Tiles21_1,
+		OnePlusSeven = 21
   };
 
   /// <summary>
@@ -395,7 +509,14 @@ namespace FenvoBex.TruNav.Common
     UserAllowed,
     UserDenied,
     UserTimedOut,
-    WaitingForResponse
+    WaitingForResponse,
+		// The client's names for the answers above, and an empty answer.
+		Allow = UserAllowed,
+		Deny = UserDenied,
+		RequestRejected = UserDenied,
+		Timeout = UserTimedOut,
+		NotResponded = WaitingForResponse,
+		NilResult
   }
   
 	[Serializable]
@@ -416,7 +537,21 @@ namespace FenvoBex.TruNav.Common
 		Tampered = 128,
 		MachineInvalid = 256,
 		NeedsActivation = 512,
-		ExceededAllowedInstances = 1024
+		ExceededAllowedInstances = 1024,
+		// The client's names for the states above, and states only the client shows.
+		NotFound = None,
+		IsPreEvaluation = PreEvaluation,
+		IsPermanent = Permanent,
+		IsEvaluating = Evaluating,
+		IsInvalid = Invalid,
+		IsExpired = Expired,
+		IsLocked = Tampered,
+		IsNotActivated = NeedsActivation,
+		IsActive = 2048,
+		IsExpiringSoon = 4096,
+		IsKeyInvalid = 8192,
+		IsNotEvaluated = 16384,
+		IsRejected = 32768
 	}
 
 	[Serializable]
@@ -450,7 +585,9 @@ namespace FenvoBex.TruNav.Common
 		Off,
 		Error,
 		Warning,
-		Info
+		Info,
+		// The client's level for errors it also shows in the status bar.
+		Critical
 	}
 
 	/// <summary>
@@ -465,7 +602,12 @@ namespace FenvoBex.TruNav.Common
 		Asterisk,
 		BusHorn,
 		DiveHorn,
-		Buzzer
+		Buzzer,
+		// The client's names for the sounds above.
+		HandSound = Hand,
+		BatteryCritical = Exclamation,
+		Info = Asterisk,
+		DiversHorn = DiveHorn
 	}
 
 	[Serializable]
@@ -517,6 +659,120 @@ namespace FenvoBex.TruNav.Common
 		ManageAccessControlPanel = 21,
 		OperateAccessControlPanel = 22,
 		ManageAccessNotifications = 23,
+		// The client's names for the permissions above; each stands for the permission it is set to.
+		Undefined = None,
+		ManageServerSettings = ConfigureServer,
+		SystemSettings = ConfigureServer,
+		SystemSetup = ConfigureServer,
+		EditProvisioning = ConfigureServer,
+		BackupExport = ConfigureServer,
+		RenewChallengeCode = ConfigureServer,
+		ResetIpDriver = ConfigureServer,
+		Write = ConfigureServer,
+		ManageUsers = ManagerUsersPermissions,
+		ManageAccounts = ManagerUsersPermissions,
+		ManageUsersAndPermission = ManagerUsersPermissions,
+		ViewGroups = ManagerUsersPermissions,
+		AddSubGroup = ManagerUsersPermissions,
+		ModifyGroup = ManagerUsersPermissions,
+		DeleteGroup = ManagerUsersPermissions,
+		Edit = ManageDeviceFolders,
+		Modify = ManageDeviceFolders,
+		LogicalView_Create = ManageDeviceFolders,
+		LogicalView_Modify = ManageDeviceFolders,
+		RunManagementEdit = ManageDeviceFolders,
+		AddDevice = ManageDevices,
+		CanAddDevice = ManageDevices,
+		ConfigureDevice = ManageDevices,
+		DeleteDevice = ManageDevices,
+		DeviceManage = ManageDevices,
+		DeviceManager = ManageDevices,
+		ModifyDevice = ManageDevices,
+		ModifyDeviceAndCameras = ManageDevices,
+		ModifyDevicesAndCameras = ManageDevices,
+		ManageEquipment = ManageDevices,
+		RecorderAdd = ManageDevices,
+		RefreshDevice = ManageDevices,
+		RevertToFactoryDefault = ManageDevices,
+		UpgradeDevice = ManageDevices,
+		FileTransfer = ManageDevices,
+		Camera_Modify = ManageDevices,
+		Camera_Update = ManageDevices,
+		PanoramicCamera_Modify = ManageDevices,
+		PanoramicCamera_Update = ManageDevices,
+		AssignCamerasToPanoramicCameras = ManageDevices,
+		ConfigureEvents = ManageDevices,
+		permRecorderConfigSetup = ManageDevices,
+		permRecorderConfigSystemUpdates = ManageDevices,
+		ViewDeviceRemoval = ManageDevices,
+		ViewAsSuperDevice = ManageDevices,
+		RunHealthAndDiagnostics = ViewDeviceDiagnostics,
+		ViewEquipment = ViewDeviceDiagnostics,
+		RunManagementView = ViewDeviceDiagnostics,
+		ViewQCReview = ViewDeviceDiagnostics,
+		SearchEventLogs = ViewNotifications,
+		SearchPlaybackVideo = WatchPlaybackVideo,
+		WatchPlayback = WatchPlaybackVideo,
+		Playback = WatchPlaybackVideo,
+		VideoPlaybackView = WatchPlaybackVideo,
+		FindVideo = WatchPlaybackVideo,
+		Camera_Search = WatchPlaybackVideo,
+		WatchLiveMainStreamVideo = WatchVideoHBW,
+		Camera_Export = ExportVideo,
+		PanoramicCamera_Export = ExportVideo,
+		DiskAnalysis = ViewDiskAnalysis,
+		PreviewLiveVideo = WatchLiveVideo,
+		WatchLive = WatchLiveVideo,
+		WatchLive1Stream = WatchLiveVideo,
+		Camera_View = WatchLiveVideo,
+		Read = WatchLiveVideo,
+		ViewDevices = WatchLiveVideo,
+		AccessToTreeview = WatchLiveVideo,
+		ControlPanTilt = PanTiltZoom,
+		PtzControlPresetTourControl = PanTiltZoom,
+		permTriggerAlarms = TriggerOutputs,
+		permManageDigitalIO = TriggerOutputs,
+		MapView = ViewMaps,
+		CoordinatorViewMap = ViewMaps,
+		ConfigureMaps = ManageMaps,
+		DeleteMap = ManageMaps,
+		ModifyMap = ManageMaps,
+		Map_Modify = ManageMaps,
+		MapFolder_Modify = ManageMaps,
+		Root_Modify_Maps = ManageMaps,
+		OperateMaps = ManageMaps,
+		WatchPlaybackMainStreamVideo = WatchPlaybackVideoHBW,
+		ViewWebsites = ViewWebsite,
+		Root_View_Websites = ViewWebsite,
+		ManageWebsites = ManageWebsite,
+		ModifyWebsite = ManageWebsite,
+		ModifyWebsiteGroup = ManageWebsite,
+		DeleteWebsiteGroup = ManageWebsite,
+		WebPageRootAdd = ManageWebsite,
+		WebSiteModifyTopLevel = ManageWebsite,
+		WebSiteReorder = ManageWebsite,
+		WebsiteFolder_Modify = ManageWebsite,
+		Website_Modify = ManageWebsite,
+		ManageClientSettings = ConfigureClient,
+		UserSettings = ConfigureClient,
+		AccessControlModifiy = ManageAccessControlPanel,
+		AccessControlPanelFolder_Modify = ManageAccessControlPanel,
+		AccessControlPanelRootAdd = ManageAccessControlPanel,
+		AddPanel = ManageAccessControlPanel,
+		DeletePanel = ManageAccessControlPanel,
+		ModifyPanel = ManageAccessControlPanel,
+		ManageAccessControlPanels = ManageAccessControlPanel,
+		PanelInitialization = ManageAccessControlPanel,
+		Root_Configure_AccessControlPanel = ManageAccessControlPanel,
+		AcViewSettings = ManageAccessControlPanel,
+		AccessControlDoorLockoutOrReinstate = OperateAccessControlPanel,
+		AccessControlPanel_Modify_LockState = OperateAccessControlPanel,
+		AccessControlPanel_Refresh_All = OperateAccessControlPanel,
+		Root_Modify_AccessControlPanelLockState = OperateAccessControlPanel,
+		DragDoorToVideoPlayer = OperateAccessControlPanel,
+		ViewAccessControlPanels = OperateAccessControlPanel,
+		CoordinatorViewPanel = OperateAccessControlPanel,
+		AccessView = OperateAccessControlPanel,
 
 	}
 
@@ -527,7 +783,12 @@ namespace FenvoBex.TruNav.Common
 	public enum PermissionDisplayView
 	{
 		Simple,
-		Advanced
+		Advanced,
+		// Legacy and central show the simple model, hybrid and distributed the advanced one.
+		Legacy = Simple,
+		Central = Simple,
+		Hybrid = Advanced,
+		Distributed = Advanced
 	}
 
 	/// <summary>
@@ -536,7 +797,11 @@ namespace FenvoBex.TruNav.Common
 	[Serializable]
 	public enum PermissionsModelEnum	{
 		Simple,
-		Advanced
+		Advanced,
+		// Legacy is the simple model; hybrid and distributed are the advanced one, with groups.
+		LEGACY = Simple,
+		HYBRID = Advanced,
+		Distributed = Advanced
 	}
 
 	/// <summary>
@@ -553,7 +818,14 @@ namespace FenvoBex.TruNav.Common
 		Failed,
 		InProgress,
 		Pending,
-		Successful
+		Successful,
+		// The client's names for the states above.
+		Canceled = Cancelled,
+		Cancelling = CancelRequested,
+		New = Pending,
+		Scheduled = Pending,
+		Processing = InProgress,
+		DownloadingVideo = InProgress
 	}
 
 	/// <summary>
@@ -565,7 +837,10 @@ namespace FenvoBex.TruNav.Common
 		BulkConfig,
 		FirmwareUpload,
 		DatabaseBackUp,
-		DatabaseRestore
+		DatabaseRestore,
+		// The client's names for the tasks above.
+		BulkConfiguration = BulkConfig,
+		DatabaseBackup = DatabaseBackUp
 	}
 
   [Serializable]
@@ -580,7 +855,9 @@ namespace FenvoBex.TruNav.Common
 	[Serializable]
 	public enum ServiceType	{
 		TruNavService,
-		Ntp
+		Ntp,
+		// The device service that reads the licence.
+		Hikvision
 	}
 
 	/// <summary>

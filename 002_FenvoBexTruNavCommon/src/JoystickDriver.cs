@@ -510,7 +510,12 @@ namespace FenvoBex.TruNav.Common
             ToggleSubstream = 2,
             ToggleLocalRecording = 3,
             Logout = 4,
-            DisplayVideoContextMenu = 5
+            DisplayVideoContextMenu = 5,
+            // The client's names for the commands above.
+            Snapshot = CaptureSnapshot,
+            Maximize = ToggleFullscreen,
+            Stream = ToggleSubstream,
+            Record = ToggleLocalRecording
         }
 
         /// <summary>
@@ -559,6 +564,36 @@ namespace FenvoBex.TruNav.Common
             DialLeft = 27,
             DialRight = 28,
             None = 1000,
+            // The client's names for the buttons above, and the keys of the larger joysticks.
+            Button_0 = Zero,
+            Button_1 = One,
+            Button_2 = Two,
+            Button_3 = Three,
+            Button_4 = Four,
+            Button_5 = Five,
+            Button_6 = Six,
+            Button_7 = Seven,
+            Button_8 = Eight,
+            Button_9 = Nine,
+            Button_13 = Monitor,
+            Button_PtzPreset = CameraPreset,
+            Button_PtzZoomIn = ZoomIn,
+            Button_PtzZoomOut = ZoomOut,
+            Button_Iris_Close = IrisClose,
+            Button_Iris_Open = IrisOpen,
+            Button_Focus_Far = FocusFar,
+            Button_Focus_Near = FofcusNear,
+            Button_Dial_Left = DialLeft,
+            Button_Dial_Right = DialRight,
+            Button_ALT = 1001,
+            Button_Forward = 1002,
+            Button_Live = 1003,
+            Button_Maximize = 1004,
+            Button_Menu = 1005,
+            Button_Play = 1006,
+            Button_Playback = 1007,
+            Button_Rewind = 1008,
+            Button_Snapshot = 1009
         }
     }
 }

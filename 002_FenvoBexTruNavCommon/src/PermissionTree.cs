@@ -37,7 +37,7 @@ namespace FenvoBex.TruNav.Common {
             _tree = new Dictionary<DirectoryNodeType, Dictionary<int, PermissionList>>();
             // Each enum value gets its own empty dictionary, so lookups by any DirectoryNodeType
             // never miss at the outer level.
-            foreach (DirectoryNodeType nodeType in Enum.GetValues(typeof(DirectoryNodeType))) {
+            foreach (DirectoryNodeType nodeType in Enum.GetValues(typeof(DirectoryNodeType)).Cast<DirectoryNodeType>().Distinct()) {
                 _tree.Add(nodeType, new Dictionary<int, PermissionList>());
             }
         }
@@ -295,7 +295,7 @@ namespace FenvoBex.TruNav.Common {
                 foreach (int nodeId in tree._tree[nodeType].Keys) {
                     DataStore.UserRightDirectoryRow directoryRow = dataStore.UserRightDirectory.AddUserRightDirectoryRow(
                         userRow,
-                        nodeType.ToString(),  // DirectoryNodeTypeCode
+                        EnumNames.First(nodeType),  // DirectoryNodeTypeCode
                         nodeId,  // DirectoryNodeId
                         (byte)1,  // IsServerLocal
                         "Admin", // PropertyUpdatedBy
@@ -329,7 +329,7 @@ namespace FenvoBex.TruNav.Common {
                 foreach (int nodeId in tree._tree[nodeType].Keys) {
                     DataStore.UserGroupRightDirectoryRow directoryRow = dataStore.UserGroupRightDirectory.AddUserGroupRightDirectoryRow(
                         userGroupRow,
-                        nodeType.ToString(),  // DirectoryNodeTypeCode
+                        EnumNames.First(nodeType),  // DirectoryNodeTypeCode
                         nodeId,  // DirectoryNodeId
                         (byte)1,  // IsServerLocal
                         "Admin", // PropertyUpdatedBy

@@ -594,7 +594,7 @@ namespace FenvoBex.TruNav.Common {
                 if (permission != null) {
                     dataStore.UserGroupRightPermission.AddUserGroupRightPermissionRow(
                         directoryRow,
-                        permissionCode.ToString(),  // PermissionCode
+                        EnumNames.First(permissionCode),  // PermissionCode
                         (permission == true) ? (byte)1 : (byte)0,  // Allowed
                         (byte)1,  // IsServerLocal
                         "Admin", // PropertyUpdatedBy
@@ -628,7 +628,7 @@ namespace FenvoBex.TruNav.Common {
                 if (permission != null) {
                     dataStore.UserRightPermission.AddUserRightPermissionRow(
                         directoryRow,
-                        permissionCode.ToString(),  // PermissionCode
+                        EnumNames.First(permissionCode),  // PermissionCode
                         (permission == true) ? (byte)1 : (byte)0,  // Allowed
                         (byte)1,  // IsServerLocal
                         "Admin", // PropertyUpdatedBy

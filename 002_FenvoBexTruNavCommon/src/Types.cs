@@ -15,6 +15,8 @@ namespace FenvoBex.TruNav.Common
         /// </summary>
         Camera = 0,
         Map = 1,
-        Website = 2
+        Website = 2,
+        // The client's name for a camera showing live video.
+        CameraLive = Camera
     }
 }

@@ -34,13 +34,13 @@ namespace FenvoBex.TruNav.Client
 
             ExportFolder(sb, deviceFolder);
 
-            Device[] childDevices = Builder.CoordinatorDataStore.DeviceGetChildren(deviceFolder);
+            Device[] childDevices = Builder.CoordinatorDataStore.DeviceGetChildren(deviceFolder).ToArray();
             foreach (Device device in childDevices)
             {
                 ExportDevice(sb, device);
             }
 
-            DeviceFolder[] childDeviceFolders = Builder.CoordinatorDataStore.DeviceFolderGetChildren(deviceFolder);
+            DeviceFolder[] childDeviceFolders = Builder.CoordinatorDataStore.DeviceFolderGetChildren(deviceFolder).ToArray();
             foreach (DeviceFolder deviceFolderChild in childDeviceFolders)
             {
                 ExportFolderWithChildren(sb, deviceFolderChild);

@@ -5,22 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
 using FenvoBex.TruNav.Server;
-using FenvoBex.TruNav.DeviceManager;
-using FenvoBex.TruNav.DiagnosticReport;
-using FenvoBex.TruNav.CameraCheck;
 using System.Drawing;
-using FenvoBex.TruNav.PtzTour;
-using FenvoBex.TruNav.StorageCalculator;
-using FenvoBex.TruNav.ThumbnailViewer;
-using FenvoBex.TruNav.Forensic;
-using FenvoBex.TruNav.ExportVideo;
-using FenvoBex.TruNav.AccessControl;
-using FenvoBex.TruNav.FormMapConfigure;
-using FenvoBex.TruNav.Map;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using FenvoBex.TruNav.Bookmark;
-using FenvoBex.TruNav.DigitalOutputStatus;
 
 namespace FenvoBex.TruNav.Client
 {
@@ -86,7 +73,7 @@ namespace FenvoBex.TruNav.Client
         public static FormSearch FormCameraSearch;
         public static FormEventCenter FormEventCenter;
         public static FormTasks FormTasks;
-        public static FormStorageCalc FormStorageCalc;
+        public static DeviceManager.FormStorageCalculator FormStorageCalc;
         public static FormBookmarkManager FormBookmarkManager;
         public static CpuMonitor CpuMonitor;
         // Binds privileges to user session
@@ -176,7 +163,6 @@ namespace FenvoBex.TruNav.Client
             // forms.
             FormEventCenter = new FormEventCenter(FormMain);
             FormTasks = new FormTasks(FormMain);
-            FormStorageCalc = new FormStorageCalc();
             ThumbnailViewer = new ThumbnailViewer.ThumbnailViewer();
             FormBookmarkManager = new FormBookmarkManager();
 
@@ -187,10 +173,12 @@ namespace FenvoBex.TruNav.Client
             CoordinatorBookmarks = new CoordinatorBookmarks();
 
             // *** Forensic build must follow UI items because of CoordinatorExportVideo dependency...
-            FenvoBex.TruNav.DeviceManager.Builder.Build();
+            DeviceManager.Builder.Build();
+            // The storage calculator is the device manager's, made by its build.
+            FormStorageCalc = DeviceManager.Builder.FormStorageCalculator;
             // Set only after the DeviceManager build has run, so that build sees the flag's
             // earlier value.
-            FenvoBex.TruNav.DeviceManager.Builder.IsStandalone = false;
+            DeviceManager.Builder.IsStandalone = false;
 
             // Created after every form and coordinator, so privileges can be bound to all of them
             // for the user session.

@@ -2,16 +2,8 @@ using System;
 using System.Windows.Forms;
 
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Common.Commands;
-using FenvoBex.TruNav.Common.Common;
 using FenvoBex.Hal;
 
-using FenvoBex.Hal.Configuration;
-using FenvoBex.Hal.DiskAnalysis;
-using FenvoBex.Hal.ImageAnalysis;
-using FenvoBex.Hal.Firmware;
-using FenvoBex.Hal.Platform;
-using FenvoBex.Hal.Recording;
 
 
 

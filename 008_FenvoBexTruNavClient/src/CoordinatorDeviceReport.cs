@@ -198,7 +198,7 @@ namespace FenvoBex.TruNav.Client
                     Builder.CoordinatorHal.DiagnosticsRetrieve(_device);
                     DateTime timeAfter = DateTime.Now.AddDays(1);
 
-                    foreach (DeviceDiagnostics diagnostics in Builder.CoordinatorDataStore.DeviceDiagnosticsPopulate(deviceIds, timeAfter))
+                    foreach (Common.DeviceDiagnostics diagnostics in Builder.CoordinatorDataStore.DeviceDiagnosticsPopulate(deviceIds, timeAfter))
                     {
                         // Only this device's entry is bound; if several match, the last one wins.
                         if (diagnostics.Device.Id == _device.Id)

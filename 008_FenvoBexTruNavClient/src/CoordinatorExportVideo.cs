@@ -118,7 +118,7 @@ namespace FenvoBex.TruNav.Client
             return tasks;
         }
 
-        private ScheduledTaskVideoExport CreateExportVideoTask(Camera camera, DateTime startDateTime, DateTime endDateTime)
+        public ScheduledTaskVideoExport CreateExportVideoTask(Camera camera, DateTime startDateTime, DateTime endDateTime)
         {
             ScheduledTaskVideoExport task = new ScheduledTaskVideoExport();
             task.ScheduledTime = DateTime.Now;

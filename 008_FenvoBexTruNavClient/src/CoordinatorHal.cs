@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using FenvoBex.Hal;
+using DeviceDiagnostics = FenvoBex.Hal.DeviceDiagnostics;
 using FenvoBex.Hal.DeviceDriver;
 using FenvoBex.TruNav.Common;
 
@@ -792,7 +793,7 @@ namespace FenvoBex.TruNav.Client
             return _hal.DeviceCurrentStorageMode(device);
         }
 
-        public DeviceCapabilities GetDeviceCapabilities(DeviceType deviceType)
+        public Hal.DeviceCapabilities GetDeviceCapabilities(DeviceType deviceType)
         {
             return _hal.GetDeviceCapabilities(deviceType);
         }

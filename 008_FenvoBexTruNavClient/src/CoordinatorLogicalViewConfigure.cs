@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 
-using FenvoBex.ConfigurationInterface;
 using FenvoBex.Hal;
-using FenvoBex.Logging;
 using FenvoBex.TruNav.Client.Properties;
 using TruNavCommon = FenvoBex.TruNav.Common;
 

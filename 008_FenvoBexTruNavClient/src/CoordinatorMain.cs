@@ -531,6 +531,7 @@ namespace FenvoBex.TruNav.Client
                 Builder.CoordinatorServer.Start();
                 Builder.CoordinatorServer.NotificationReceived += Builder.CoordinatorViewer.CoordinatorDataStore_LastActivityChangedNotification;
                 Builder.CoordinatorServer.NotificationReceived += Builder.CoordinatorMapControl.CoordinatorDataStore_LastActivityChangedNotification;
+                Builder.CoordinatorServer.NotificationReceived += Builder.Notifier.CoordinatorDataStore_LastActivityChangedNotification;
                 Builder.CoordinatorServer.PingStatusMonitor += Builder.CoordinatorNavigator.CoordinatorServer_DevicePingResponseReceived;
                 SystemEvents.TimeChanged += SystemEvents_TimeChanged;
             }

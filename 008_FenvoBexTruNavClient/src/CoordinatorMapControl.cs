@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Configuration;
 
 namespace FenvoBex.TruNav.Client
 {

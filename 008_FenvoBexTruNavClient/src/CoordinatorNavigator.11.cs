@@ -4,11 +4,9 @@ using System.Text;
 using System.Windows.Forms;
 
 using FenvoBex.Hal;
+using Encoder = FenvoBex.Hal.Encoder;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Client.Diagnostic;
 using System.Drawing;
-using FenvoBex.TruNav.Client.FirmwareUpload;
-using Belladex.Fs.Communications;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -73,7 +73,7 @@ namespace FenvoBex.TruNav.Client
         protected void DeviceFoldersAdd(TreeNode parentNode)
         {
             DeviceFolder parentFolder = (parentNode == null) ? null : parentNode.Tag as DeviceFolder;
-            DeviceFolder[] childDeviceFolders = Builder.CoordinatorDataStore.DeviceFolderGetChildren(parentFolder);
+            DeviceFolder[] childDeviceFolders = Builder.CoordinatorDataStore.DeviceFolderGetChildren(parentFolder).ToArray();
             if (parentNode == null)
             {
                 parentNode = _navigator.TreeNodeDevices;

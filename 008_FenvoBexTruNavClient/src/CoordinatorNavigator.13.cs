@@ -5,8 +5,6 @@ using FenvoBex.Hal;
 using TextId = FenvoBex.TruNav.Common.TextId;
 using DirectoryNodeType = FenvoBex.TruNav.Common.DirectoryNodeType;
 using PermissionCodeEnum = FenvoBex.TruNav.Common.PermissionCodeEnum;
-using FenvoBex.Hal.Control;
-using FenvoBex.TruNav.Client.Dialogs;
 using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client {
@@ -325,6 +323,19 @@ namespace FenvoBex.TruNav.Client {
             Builder.CoordinatorDataStore.UserDelete( user );
             _navigator.DeleteUser( node );
             this.SelectUsersNode();
+        }
+
+        /// <summary>
+        /// Renames the user in the store; an empty name, or one another user has, keeps the old name.
+        /// </summary>
+        public string Navigator_UserNameEdited( User user, string newName ) {
+            newName = newName.Trim();
+            if( newName.Length == 0 || newName == user.Name || Builder.CoordinatorDataStore.UserNameExists( newName ) ) {
+                return user.Name;
+            }
+            Builder.CoordinatorDataStore.UserRename( user, newName );
+            Builder.CoordinatorDataStore.UserUpdate( user );
+            return user.Name;
         }
 
         private void SelectUsersNode(){

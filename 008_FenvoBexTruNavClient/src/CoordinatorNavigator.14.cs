@@ -2,12 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using FenvoBex.Hal;
-using FenvoBex.TruNav.Client.Builder.Events;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Controls;
-using FenvoBex.TruNav.Enums;
-using FenvoBex.TruNav.ServerInterface;
-using FenvoBex.TruNav.SVC;
 
 namespace FenvoBex.TruNav.Client
 {

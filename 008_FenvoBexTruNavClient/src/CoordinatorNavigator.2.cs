@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using FenvoBex.TruNav.Common;
 using System.Web.UI;
-using FenvoBex.TruNav.Discovery;
 using DeviceManager;
 
 

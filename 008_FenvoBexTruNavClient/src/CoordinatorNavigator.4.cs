@@ -3,11 +3,8 @@ using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using FenvoBex.TruNav.Server;
 using System.IO;
-using TruVision.Common.Images;
 using System.Xml.Serialization;
-using FenvoBex.TruNav.Server.Services;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using FenvoBex.Hal;
-using FenvoBex.Pdf;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Server;
-using FenvoBex.TruNav.Server.Service;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -8,6 +8,7 @@ using FenvoBex.TruNav.Common;
 using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
 using FenvoBex.Hal;
+using DeviceDiagnostics = FenvoBex.Hal.DeviceDiagnostics;
 
 namespace FenvoBex.TruNav.Client
 {
@@ -432,7 +433,7 @@ namespace FenvoBex.TruNav.Client
         public void Navigator_DeviceProperties(TreeNode node, Device device)
         {
             string oldAddress;
-            ushort oldPort;
+            int oldPort;
             DeviceType oldType;
             VideoStreamingProtocol oldStreamingProtocol;
             string oldUsername, oldPassword;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Common.Communication;
 
 namespace FenvoBex.TruNav.Client
 {

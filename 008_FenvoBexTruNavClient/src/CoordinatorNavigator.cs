@@ -37,11 +37,6 @@ namespace FenvoBex.TruNav.Client
 
         private FormDeviceDiagnostics _formDiagnostics;
 
-        public Navigator Navigator 
-        { 
-            get { return _navigator; } 
-        }
-
         private bool _retrievingDeviceConfiguration;
 
         private FormDevicesFirmwareUpload _formServerFirmwareUploadDevice;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using FenvoBex.Hal;
+using Encoder = FenvoBex.Hal.Encoder;
 using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client

@@ -88,6 +88,10 @@ namespace FenvoBex.TruNav.Client
             treeNodeLogicalViews = LogicalViewsNodeAdd();
             treeNodeLogicalViews.Expand();
 
+            // Users and groups
+            PopulateUsers();
+            PopulateGroups();
+
 
             Program.CleanMemory();
         }

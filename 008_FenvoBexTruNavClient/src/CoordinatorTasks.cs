@@ -216,7 +216,7 @@ namespace FenvoBex.TruNav.Client
             if (!Builder.CoordinatorSettings.Machine.IsStandaloneMode)
             {
                 // restarts the server service
-                Builder.CoordinatorServices.RestartService(ServiceType.CoordinatorServer);
+                Builder.CoordinatorServices.RestartService(ServiceType.TruNavService);
             }
             Builder.CoordinatorMain.ShutdownApplication();
 

@@ -6,9 +6,7 @@ using System.Windows.Forms;
 using System.Windows.Threading;
 
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Diagnostic;
 using FenvoBex.Hal;
-using FenvoBex.TruNav.Security;
 
 namespace FenvoBex.TruNav.Client
 {

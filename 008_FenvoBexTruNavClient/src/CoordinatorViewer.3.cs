@@ -103,7 +103,7 @@ namespace FenvoBex.TruNav.Client
 
 		private void Viewer_ObjectCountingStatistics(Tile tile, bool isChecked)
 		{
-			FormObjectCountingViewer formObjectCountingViewer = Builder.CoordinatorHal.ObjectCountingStatisticsGetUiForm(tile.VideoPlayer.Video.Camera);
+			FormObjectCountingViewer formObjectCountingViewer = (FormObjectCountingViewer)Builder.CoordinatorHal.ObjectCountingStatisticsGetUiForm(tile.VideoPlayer.Video.Camera);
 			formObjectCountingViewer.ShowDialog(Builder.FormMain);
 		}
 

@@ -271,6 +271,20 @@ namespace FenvoBex.TruNav.Client
             return viewer.TileGet(map);
         }
 
+        private Tile TileGet(object content)
+        {
+            foreach (Viewer viewer in TabbedViewer.Viewers)
+            {
+                Tile tile = viewer.TileGet(content);
+                if (tile != null)
+                {
+                    return tile;
+                }
+            }
+
+            return null;
+        }
+
         private Tile TileGet(WebsiteControl website)
         {
             foreach (Viewer viewer in TabbedViewer.Viewers)

@@ -4,11 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using FenvoBex.Hal;
-using FenvoBex.Hal.PTZ;
-using FenvoBex.TruNav.Client.PTZ;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Server.Frame;
-using TruVisionNavigator.GroupConfiguration;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -4,11 +4,8 @@ using System.Drawing;
 using System.Windows.Threading;
 using System.Windows.Forms;
 using System.Threading;
-using FenvoBex.Core;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Server.Relm;
-using FenvoBex.Hal.Interfaces;
 
 namespace FenvoBex.TruNav.Client
 {

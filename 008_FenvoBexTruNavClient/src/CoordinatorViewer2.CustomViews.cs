@@ -363,11 +363,11 @@ namespace FenvoBex.TruNav.Client
                 }
                 if (customViewItem.AnalyticsVca)
                 {
-                    Builder.CoordinatorHal.SetDisplayVideoAnalyticsRules(video, AnalyticsDisplayRule.VisualContent, on: true);
+                    Builder.CoordinatorHal.SetDisplayVideoAnalyticsRules(video, AnalyticsDisplayRule.VisualContent, show: true);
                 }
                 if (customViewItem.AnalyticsMotion)
                 {
-                    Builder.CoordinatorHal.SetDisplayVideoAnalyticsRules(video, AnalyticsDisplayRule.Motion, on: true);
+                    Builder.CoordinatorHal.SetDisplayVideoAnalyticsRules(video, AnalyticsDisplayRule.Motion, show: true);
                 }
             }
             else

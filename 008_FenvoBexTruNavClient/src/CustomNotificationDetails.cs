@@ -6,7 +6,6 @@ namespace FenvoBex.TruNav.Client
     using System.Windows.Forms;
     using FenvoBex.Hal;
     using FenvoBex.TruNav.Common;
-    using FenvoBex.TruNav.Common.IPC.Hal;
 
     /// <summary>
     /// UI for creating a custom notification

@@ -294,7 +294,7 @@ namespace FenvoBex.TruNav.Client
             PopulateSupportedStreamingTypes();
 
 
-            DeviceCapabilities capabilities = Builder.CoordinatorHal.GetDeviceCapabilities(DeviceType);
+            Hal.DeviceCapabilities capabilities = Builder.CoordinatorHal.GetDeviceCapabilities(DeviceType);
 
             // Changing the type discards the entered port. DefaultPort must lie in 1..65535 or
             // this throws.

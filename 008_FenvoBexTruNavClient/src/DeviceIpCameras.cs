@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using FenvoBex.Hal;
-using FenvoBex.TruNav.Server;
 using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client

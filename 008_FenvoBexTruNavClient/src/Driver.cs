@@ -302,11 +302,15 @@ namespace FenvoBex.TruNav.Client
         public event VendorExceptionHandler Exception;
 
         /// <summary>
-        /// Unlike the overload below, this raises the event directly, with no null check and no
-        /// switch to the UI thread.
+        /// Unlike the overload below, this raises the event directly, with no switch to the UI
+        /// thread. With no subscriber the event is skipped.
         /// </summary>
         protected void FireException(Exception ex)
         {
+            if (Exception == null)
+            {
+                return;
+            }
             Exception(_vendor, ex);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Hal.Generic;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Networking;
 using FenvoBex.TruNav.Client.Properties;
 
 namespace FenvoBex.TruNav.Client

@@ -1697,7 +1697,6 @@ namespace FenvoBex.TruNav.Client
             this.bindingSourceEventCenter.AllowNew = false;
             this.bindingSourceEventCenter.DataMember = "EventCenter";
             this.bindingSourceEventCenter.DataSource = this.dataStore;
-            this.bindingSourceEventCenter.Sort = "_RlmDateTime DESC";
             this.bindingSourceEventCenter.ListChanged += new System.ComponentModel.ListChangedEventHandler(this.bindingSourceEventCenter_ListChanged);
             // 
             // dataStore
@@ -1948,6 +1947,9 @@ namespace FenvoBex.TruNav.Client
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.bindingSourceEventCenter)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataStore)).EndInit();
+            // Sorted once the data set and the source have ended their initialization: Mono gives the
+            // source its list only then.
+            this.bindingSourceEventCenter.Sort = "_RlmDateTime DESC";
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             this.panelTop.ResumeLayout(false);
             this.panelTop.PerformLayout();

@@ -4,11 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Timers;
-using FenvoBex.TruNav.BusinessLogic;
-using FenvoBex.TruNav.Dal;
-using FenvoBex.TruNav.Wcf;
-using FenvoBex.TruNav.Pdf;
-using FenvoBex.TruNav.Rtsp;
 
 namespace FenvoBex.TruNav.Client
 {

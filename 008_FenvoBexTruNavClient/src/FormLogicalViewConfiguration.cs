@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using FenvoBex.Hal;
-using FenvoBex.Logging;
 using FenvoBex.TruNav.Client.Properties;
 using TruNavCommon = FenvoBex.TruNav.Common;
 

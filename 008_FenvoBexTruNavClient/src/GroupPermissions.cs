@@ -8,6 +8,7 @@ using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client
 {
+    using Server = FenvoBex.TruNav.Common.Server;
     public class GroupPermissions : UserControl
     {
         /// <summary>

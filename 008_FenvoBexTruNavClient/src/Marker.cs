@@ -9,9 +9,6 @@ using System.Xml;
 
 using FenvoBex.TruNav.Common;
 using FenvoBex.TruNav.Client.Properties;
-using FenvoBex.TruNav.Common.Model.Serializable;
-using FenvoBex.TruNav.Common.Model.Serializable.Point;
-using FenvoBex.TruNav.Hal;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruVisionNavigator.Properties;
 
 namespace FenvoBex.TruNav.Client {
     /// <summary>
@@ -17,7 +16,7 @@ namespace FenvoBex.TruNav.Client {
     public class MarkerAlarmOutput : Marker {
 		#region Enums ////////////////////////////////////////////////////////////////////
 
-		public enum AlarmTriggerState : int { None = 0, Off, On }
+		public enum AlarmTriggerState : int { None = 0, Off, On, Initial = Off, Normal = Off, NotTriggered = Off, Set = On, Triggered = On }
 
 		#endregion /////////////////////////////////////////////////////////////////////////
 

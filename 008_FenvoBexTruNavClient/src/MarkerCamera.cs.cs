@@ -14,7 +14,8 @@ namespace FenvoBex.TruNav.Client
             Close,
             Open,
             Motion,
-            Alarm
+            Alarm,
+            Offline
         }
 
         private CameraState _state;

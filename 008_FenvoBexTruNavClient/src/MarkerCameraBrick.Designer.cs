@@ -182,7 +182,7 @@ namespace FenvoBex.TruNav.Client {
             node = node.NextSibling; // <CameraId>...</CameraId>
 
             CameraId = int.Parse(node.InnerText);
-            Hal.Camera camera = this.Builder.CoordinatorDataStore.CameraGet(CameraId);
+            Hal.Camera camera = Builder.CoordinatorDataStore.CameraGet(CameraId);
             if (camera != null) {
                 Text = String.Format("{0} on {1}", camera.Title, camera.Device.Title);
             }

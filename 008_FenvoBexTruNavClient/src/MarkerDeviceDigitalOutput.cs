@@ -18,7 +18,12 @@ namespace FenvoBex.TruNav.Client
         {
             None = 0,
             Off = 1,
-            On = 2
+            On = 2,
+            Initial = Off,
+            Normal = Off,
+            Set = On,
+            Triggered = On,
+            NotTriggered = Off
         }
 
         private AlarmTriggerState _state;
@@ -40,6 +45,14 @@ namespace FenvoBex.TruNav.Client
         {
             get { return _triggerOutputNumber; }
             set { _triggerOutputNumber = value; Tag = value;}
+        }
+
+        /// <summary>
+        /// The slot of the device output, which the marker keeps as its output number.
+        /// </summary>
+        public int DeviceSlot
+        {
+            get { return _triggerOutputNumber; }
         }
         /// <summary>
         /// Starts in edit mode, so the menu offers only Delete until IsReadOnly is set to true.

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using FenvoBex.TruNav.Client.Builder;
 using FenvoBex.TruNav.Client.Properties;
 using FenvoBex.TruNav.Common;
 using TextId = FenvoBex.TruNav.Common.TextId;
@@ -166,8 +165,8 @@ namespace FenvoBex.TruNav.Client
         private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
             // Both the map and the panel must be viewable by the current user.
-            bool isViewMapPermitted = CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Map, Map.Id, PermissionCodeEnum.CoordinatorViewMap);
-            bool isViewPanelPermitted = CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Panel, PanelId, PermissionCodeEnum.CoordinatorViewPanel);
+            bool isViewMapPermitted = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Map, Map.Id, PermissionCodeEnum.CoordinatorViewMap);
+            bool isViewPanelPermitted = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Panel, PanelId, PermissionCodeEnum.CoordinatorViewPanel);
 
             if (!isViewMapPermitted || !isViewPanelPermitted)
             {

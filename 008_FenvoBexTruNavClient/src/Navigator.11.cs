@@ -3,13 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using FenvoBex.Common;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
 
 
 namespace FenvoBex.TruNav.Client
 {
+	using Server = FenvoBex.TruNav.Common.Server;
 	public partial class Navigator : UserControl
 	{
 

@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Client.Properties;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Common.Messages.Controller;
-using FenvoBex.TruNav.Common.Messages.Hal;
-using FenvoBex.TruNav.Common.Messages.NodeType;
-using FenvoBex.TruNav.Common.Messages.NodeType.Device;
-using FenvoBex.TruNav.Common.Messages;
-using FenvoBex.TruNav.Client.Icons;
-using FenvoBex.TruNav.Common.Util;
 using FenvoBex.Hal;
 
 namespace FenvoBex.TruNav.Client

@@ -116,14 +116,6 @@ namespace FenvoBex.TruNav.Client
 
     #region Events
 
-    public delegate void NodeCameraHandler(TreeNode node, Camera camera);
-
-    public delegate string NodeCameraStringHandler(TreeNode node, Camera camera, string val);
-
-    public delegate bool BoolNodeCameraHandler(TreeNode node, Camera camera);
-
-    public delegate List<ToolStripMenuItem> GetPtzSequencesHandler(Camera camera);
-
     public event NodeCameraHandler CameraDoubleClicked;
 
     private void FireCameraDoubleClicked(TreeNode node, Camera camera)
@@ -841,12 +833,6 @@ namespace FenvoBex.TruNav.Client
     #region Events
 
     #region Navigator Delegates
-
-    public delegate bool BoolNodeHandler(TreeNode node);
-
-    public delegate void NodeHandler(TreeNode node);
-
-    public delegate void NodesSelectionHandler(List<TreeNode> nodes);
 
     #endregion
 

@@ -7,25 +7,8 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Common.Gui;
 using FenvoBex.TruNav.Client.Properties;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Common.ApiClient;
-using FenvoBex.TruNav.Common.Config;
-using FenvoBex.TruNav.Common.Driver.Config;
-using FenvoBex.TruNav.Common.Driver.MilestoneExport;
-using FenvoBex.TruNav.Common.Gui;
-using FenvoBex.TruNav.Common.Guid;
-using FenvoBex.TruNav.Common.ServiceApi;
-using FenvoBex.TruNav.Common.ToolsGui;
-using FenvoBex.TruNav.Common.TruNavSerivceSdk;
-using FenvoBex.TruNav.StreamClient;
-using FenvoBex.TruNav.StreamClient.Automation;
-using FenvoBex.TruNav.StreamClient.CameraControl;
-using FenvoBex.TruNav.StreamClient.Gui;
-using FenvoBex.TruNav.StreamClient.Recorder;
-using FenvoBex.TruNav.StreamClient.Recorder.Clips;
-using FenvoBex.TruNav.StreamClient.Security;
 
 namespace FenvoBex.TruNav.Client
 {
@@ -44,8 +27,8 @@ namespace FenvoBex.TruNav.Client
 
                 // A node with a null Tag is never treated as a folder, and both device folders and
                 // logical view folders count as folders.
-                bool isXFolder = (tx.Tag != null) && ((tx.Tag is Folder) || (tx.Tag is LogicalViewFolder));
-                bool isYFolder = (ty.Tag != null) && ((ty.Tag is Folder) || (ty.Tag is LogicalViewFolder));
+                bool isXFolder = (tx.Tag != null) && ((tx.Tag is DeviceFolder) || (tx.Tag is LogicalViewFolder));
+                bool isYFolder = (ty.Tag != null) && ((ty.Tag is DeviceFolder) || (ty.Tag is LogicalViewFolder));
 
                 // Folders are placed before non-folders only when the two nodes share a parent.
                 // Two folders, or two non-folders, fall through to the text comparison below.
@@ -138,76 +121,11 @@ namespace FenvoBex.TruNav.Client
 
         #region Private Members
 
-        /// This is the imagelist that will provides the icons for the control.
-        private ImageList imageList;
-
-        /// Parent form if this control is wrapped in a Form.
-        private Form parentForm;
-
-        /// The 'Add Device' menu item.
-        private ToolStripMenuItem toolStripMenuItemDevicesAddDevice;
-
-        /// The 'Add Device Manually' menu item.
-        private ToolStripMenuItem toolStripMenuItemDevicesAddDeviceManually;
-
-        /// The 'Add Device From List' menu item.
-        private ToolStripMenuItem toolStripMenuItemDevicesAddDeviceFromList;
-
-        /// The cuurent device that is in context (right mouse menu).
-        private Device currentDevice;
-
-        /// The context menu strip to use with Access Control items
-        private ContextMenuStrip contextMenuStripAccessControlPanel;
-
-        /// The context menu strip to use with Maps items
-        private ContextMenuStrip contextMenuStripMap;
-
-        /// The Add folder context menu item
-        private ToolStripMenuItem toolStripMenuItemDevicesAddFolder;
-
         /// The configure device context menu item.
         private ToolStripMenuItem configureDeviceToolStripMenuItem;
 
         /// The configure device context menu item.
         private ToolStripMenuItem manageSequencesToolStripMenuItem;
-
-        /// Flag to indicate that the current control is loaded.
-        private bool isLoaded;
-
-        /// The context menu strip for this control. By overriding the property
-        /// we disable the default control help that appears.
-        private ContextMenuStrip contextMenu;
-
-        /// List of devices to update (as batched up by the update timer).
-        private List<ThreadedRedrawUtility> threadedRedrawUtilityList;
-
-        ////
-        //// External Controls
-        ////
-        /// A reference to the external NetworkStatte history form.
-        private NetworkStatisticsGraphForm networkStatisticsGraphForm = new NetworkStatisticsGraphForm();
-
-        /// A reference to the device search form.
-        private DeviceSearchForm deviceSearchForm;
-
-        /// A reference to the preset sequence manager form.
-        private PresetSequencesControl presetSequenceManager;
-
-        /// A reference to the diagnostics control.
-        private DockableDeviceDiagnoticsForm deviceDiagnosticsForm;
-
-        /// A reference to the remote control form.
-        private DockablePanoramicRemoteForm remoteControlPanoramicForm;
-
-        /// <summary>
-        /// This list stays null until it is assigned, so any code that reads it has to allow for
-        /// null.
-        /// </summary>
-        List<Preset> presetToSequenceTo = null;
-
-        private bool verifyingRefresh;
-        private bool refreshQueued;
-        private int lastMapCount;
 
         private delegate void VerifyTimerFinishedDelegate();
 
@@ -241,337 +159,10 @@ namespace FenvoBex.TruNav.Client
         /// <param name="parameterValue"></param>
         public delegate void OpenMapCameraHandler<T>(T parameterValue);
 
-        /// <summary>
-        /// Event indicating when a camera is being selected.
-        /// </summary>
-        public event SelectDeviceHandler<Device> SelectingDevice;
-
-        /// <summary>
-        /// Event indicating when a video search is activated.
-        /// </summary>
-        public event LoadSearchHandler LoadSearchVideo;
-
-        /// A reference to the website configuration form.
-        private DockableConfigureWebsiteForm websiteForm = null;
-
-        /// The List of multiselect target nodes on the treeView.
-        private List<TreeNode> nodesInTreeViewBackup;
-
-        /// <summary>
-        /// The image list, every context menu strip and the tooltip are created with this
-        /// container. Disposing the container disposes all of them, and nothing else needs to
-        /// release them one by one.
-        /// </summary>
-        private System.ComponentModel.IContainer components;
-        private ContextMenuStrip contextMenuStripDevices;
-        private ToolStripMenuItem repairDeviceToolStripMenuItem;
-        private ToolStripMenuItem deleteCamerasToolStripMenuItem;
-        private ContextMenuStrip contextMenuStripCamera;
-        private ContextMenuStrip contextMenuStripDeviceFolder;
-        private ContextMenuStrip contextMenuStripGroups;
-        private ContextMenuStrip contextMenuStripGroup;
-        private ContextMenuStrip contextMenuStripUsers;
-        private ContextMenuStrip contextMenuStripUser;
-        private ToolStripSeparator toolStripMenuItem2;
-        private ToolStripMenuItem toolStripMenuItemCameraSearch;
-        private ToolStripSeparator toolStripSeparatorCameraSearch;
-        private ToolStripMenuItem toolStripMenuItemCameraExportVideo;
-        private ToolStripMenuItem toolStripMenuItemCameraConfigureCamera;
-        private ToolStripMenuItem toolStripMenuItemCameraDeleteCamera;
-        private ToolStripMenuItem toolStripMenuItemCameraPresetSequences;
-        private ToolStripMenuItem toolStripMenuItemCameraManageSequences;
-        private ToolStripSeparator toolStripMenuItem3;
-        private ToolStripMenuItem toolStripMenuItemDeviceFolderAddDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceFolderAddDeviceManually;
-        private ToolStripMenuItem toolStripMenuItemDeviceFolderAddDeviceFromList;
-        private ToolStripMenuItem toolStripMenuItemDeviceFolderAddFolder;
-        private ToolStripSeparator toolStripSeparator7;
-        private ToolStripMenuItem toolStripMenuItemDeviceFolderDeleteFolder;
-        private ToolStripMenuItem toolStripMenuItemGroupsAddGroup;
-        private ToolStripMenuItem toolStripMenuItemGroupDelete;
-        private ToolStripSeparator toolStripSeparator17;
-        private ToolStripMenuItem ToolStripMenuItemUsersAddUser;
-        private ToolStripSeparator toolStripSeparator11;
-        private ToolStripMenuItem toolStripMenuItemUsersIncludeDeactivatedUsers;
-        private ToolStripMenuItem toolStripMenuItemUsersLogoutEverone;
-        private ToolStripMenuItem toolStripMenuItemUserDeactivate;
-        private ToolStripMenuItem toolStripMenuItemUserDelete;
-        private ToolStripSeparator toolStripSeparator8;
-        private ToolStripMenuItem toolStripMenuItemRenameFolder;
-        private ContextMenuStrip contextMenuStripDeviceOffline;
-        private ToolStripMenuItem toolStripMenuItemDeviceOfflineConnect;
-        private ToolStripSeparator toolStripSeparator1DeviceOffline1;
-        /// <summary>
-        /// Offline and online recorder menus share the delete, rename and properties handlers.
-        /// Those handlers must cope with a device that is not connected.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemDeviceOfflineDeleteDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOfflineRenameDevice;
-        private ToolStripSeparator toolStripSeparator2DeviceOffline1;
-        private ToolStripMenuItem toolStripMenuItemDeviceOfflineProperties;
-        /// <summary>
-        /// CheckOnClick flips the checked state before the click handler runs. The panoramic view's
-        /// matching item does not set this, so it keeps its checked state unless the handler
-        /// changes it.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemCameraAssignToEventMonitor;
-        /// <summary>
-        /// This panel is added to Controls after the tree, so it sits behind it. It spans the strip
-        /// from y=-3 to y=7, and the tree starts at y=2, so only the top 2 pixels of the panel show
-        /// above the tree.
-        /// </summary>
-        private Panel panelFixTreeSpacing;
-        private ToolStripMenuItem toolStripMenuItemDevicesOpenExportedVideoFile;
-        private ToolStripMenuItem toolStripMenuItemDevicesShowDiagnostics;
-        private ToolStripSeparator toolStripSeparatorAddFolder;
-        private ToolStripMenuItem toolStripMenuItemEncoderRunHealthDiagnostics;
-        private ToolStripMenuItem toolStripMenuItemEncoderConfigureDevice;
-        private ToolStripMenuItem toolStripMenuItemEncoderDownloadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemEncoderUploadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemEncoderUploadFirmware;
-        private ToolStripMenuItem toolStripMenuItemEncoderRebootDevice;
-        /// <summary>
-        /// The encoder delete item uses toolStripMenuItemDeleteDevice_Click, not the
-        /// deleteDeviceToolStripMenuItem_Click handler used by the recorder menus.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemEncoderDeleteDevice;
-        private ToolStripSeparator toolStripSeparatorConfigureDeviceEncoder;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineEncoder2;
-        private ToolStripSeparator toolStripSeparatorEncoderProperties;
-        private ToolStripMenuItem toolStripMenuItemEncoderProperties;
-        private ToolStripMenuItem toolStripMenuItemDevicesTasks;
-        private ToolStripMenuItem toolStripMenuItemDevicesTasksBulkConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDevicesTasksBulkFirmwareUpload;
-        private ContextMenuStrip contextMenuStripEncoder;
-        private ContextMenuStrip contextMenuStripPanoramicCamera;
-        private ToolStripMenuItem toolStripConfigurePanoramicCamera;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraDeleteCamera;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraProperties;
-        private ContextMenuStrip contextMenuStripPanoramicCameraView;
-        private ToolStripSeparator toolStripPanoramicCameraViewSeparator1;
-        /// <summary>
-        /// Camera and panoramic view menus share the search, export, configure, sequence and event
-        /// monitor handlers. Any change to those handlers affects both menus.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewExportVideo;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewConfigureCamera;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewPresetSequences;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewManageSequences;
-        private ToolStripSeparator toolStripSeparator5;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewAssignToEventMonitor;
-        private ToolStripMenuItem toolStripMenuItemPanoramicCameraViewSearch;
-        private ToolStripMenuItem toolStripMenuItemMap_ConfigureMap;
-        private ToolStripMenuItem toolStripMenuItemMap_RenameMap;
-        private ToolStripMenuItem toolStripMenuItemMap_DeleteMap;
-        private ContextMenuStrip contextMenuStripMapFolder;
-        private ToolStripMenuItem toolStripMenuItemMapFolderAddMap;
-        private ToolStripMenuItem toolStripMenuItemMapFolderAddFolder;
-        private ToolStripSeparator toolStripSeparator3;
-        private ToolStripMenuItem toolStripMenuItemMapFolderDeleteFolder;
-        private ToolStripMenuItem toolStripMenuItemMapFolderRenameFolder;
-        private ContextMenuStrip contextMenuStripMaps;
-        private ToolStripMenuItem toolStripMenuItemMapsAddMap;
-        private ToolStripMenuItem toolStripMenuItemMapsAddFolder;
-        private ContextMenuStrip contextMenuStripDevicesMultiSelect;
-        private ToolStripMenuItem toolStripMenuItemDeleteDevices;
-        private ContextMenuStrip contextMenuStripMapsMultiSelect;
-        private ToolStripMenuItem toolStripMenuItemDeleteMaps;
-        private ContextMenuStrip contextMenuStripWebsites;
-        private ToolStripMenuItem toolStripMenuItemAddWebsite;
-        private ToolStripMenuItem toolStripMenuItemWebsitesAddFolder;
-        private ContextMenuStrip contextMenuStripWebsite;
-        private ToolStripMenuItem toolStripMenuItemConfigureWebsite;
-        private ToolStripMenuItem toolStripMenuItemDeleteWebsite;
-        private ContextMenuStrip contextMenuStripWebsiteFolder;
-        private ToolStripMenuItem toolStripMenuItemWebsiteFolderAddWebsite;
-        private ToolStripMenuItem toolStripMenuItemWebsiteFolderAddFolder;
-        private ToolStripSeparator toolStripSeparator2;
-        private ToolStripMenuItem toolStripMenuItemWebsiteFolderDeleteFolder;
-        private ToolStripMenuItem toolStripMenuItemWebsiteFolderRenameFolder;
-        /// <summary>
-        /// Each item in this menu deletes folders of one tree section. All five items are added to
-        /// the same strip, so which ones appear depends on the code that opens it.
-        /// </summary>
-        private ContextMenuStrip contextMenuStripFoldersMultiSelect;
-        private ToolStripMenuItem deviceFoldersToolStripMenuItemDelete;
-        private ToolStripMenuItem mapsFoldersToolStripMenuItemDelete;
-        private ToolStripMenuItem websiteFoldersToolStripMenuItemDelete;
-        private ToolStripMenuItem logicalViewFoldersToolStripMenuItemDelete;
-        /// <summary>
-        /// The offline panel menu uses the same delete, rename and properties handlers as the
-        /// online panel menu. Only Connect is specific to the offline state.
-        /// </summary>
-        private ContextMenuStrip contextMenuStripAcessControlOffline;
-        private ToolStripMenuItem toolStripMenuItemAcessPanelConnect;
-        private ToolStripMenuItem toolStripMenuItemAcessPanelDelete;
-        private ToolStripMenuItem toolStripMenuItemAcessPanelRename;
-        private ToolStripSeparator toolStripSeparator14;
-        private ToolStripMenuItem toolStripMenuItemAcessPanelProperties;
-        private ContextMenuStrip contextMenuStripAccessControlDoor;
-        private ToolStripMenuItem accessControlDoorToolStripMenuItemOpen;
-        private ToolStripMenuItem accessControlDoorToolStripMenuItemUnlock;
-        private ToolStripMenuItem accessControlDoorToolStripMenuItemReinstate;
-        private ToolStripMenuItem accessControlDoorToolStripMenuItemLockOut;
-        private ToolStripMenuItem accessControlDoorToolStripMenuItemSecure;
-        private ToolStripSeparator toolStripSeparator6;
-        private ToolStripSeparator toolStripSeparator10;
-        private ToolStripMenuItem doorRecentActivityToolStripMenuItem;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemProperties;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemConfigure;
-        private ToolStripSeparator toolStripMenuItem7;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemDelete;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemRename;
-        private ToolStripMenuItem accessControlpanelToolStripMenuItemRecentActivities;
-        private ToolStripSeparator toolStripSeparator4;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemReinstateAllDoors;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemLockoutAllDoors;
-        private ToolStripMenuItem accessControlPanelToolStripMenuItemUnlockAllDoors;
-        private ToolStripSeparator toolStripSeparator12;
         private ToolStripMenuItem accessControlAddPanelToolStripMenuItemAddManually;
         private ToolStripMenuItem accessControlAddPanelToolStripMenuItemAddViaDiscovery;
-        private ContextMenuStrip contextMenuStripAccessControlPanelFolder;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemAddPanel;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemAddPanelManually;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemAddPanelViaDiscovery;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemAddFolder;
-        private ToolStripSeparator toolStripMenuItem8;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemDelete;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemRename;
         private ToolStripMenuItem mapsFoldersToolStripMenuItem;
         private ToolStripMenuItem websiteFoldersToolStripMenuItem;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemLockoutAll;
-        private ToolStripMenuItem accessControlPanelFolderToolStripMenuItemReinstateAll;
-        private ToolStripSeparator toolStripSeparator1;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemAddFolder;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemAddPanel;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemAddPanelManually;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemAddPanelViaDiscoveryTool;
-        private ContextMenuStrip contextMenuStripAccessControlPanels;
-        private ToolStripSeparator toolStripSeparator15;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemGlobalLockout;
-        private ToolStripMenuItem accessControlPanelsToolStripMenuItemGlobalReinstate;
-        private ToolStripMenuItem accessControlPanelFoldersToolStripMenuItemDelete;
-        /// <summary>
-        /// The DVR, NVR and hybrid menus mostly share click handlers, so a change to one shared
-        /// handler affects all three recorder types. Only the NVR and hybrid menus offer IP camera
-        /// and encoder items.
-        /// </summary>
-        private ContextMenuStrip contextMenuStripDeviceOnlineDvr;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRunCameraCheck;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRunDeviceReport;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRunDiskAnalysis;
-        private ToolStripSeparator toolStripSeparatorDeviceSearchDvr;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRunCameraCheck;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRunDeviceReport;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRunDiskAnalysis;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRunHealthDiagnostics;
-        private ToolStripSeparator toolStripSeparatorDeviceSearchNvr;
-        private ContextMenuStrip contextMenuStripDeviceOnlineNvr;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRunCameraCheck;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRunDeviceReport;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRunDiskAnalysis;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRunHealthDiagnostics;
-        private ToolStripSeparator toolStripSeparatorDeviceSearchHybrid;
-        private ContextMenuStrip contextMenuStripDeviceOnlineHybrid;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRunHealthDiagnostics;
-        private ToolStripMenuItem toolStripMenuItemOnlieDvrTriggerOutputs;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrTriggerOutputs;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridTriggerOutputs;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRunNetworkStatistics;
-        /// <summary>
-        /// Network statistics appear only in the DVR and hybrid menus, and both items share one
-        /// handler.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHydridRunNetworkStatistics;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineNvr1;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineHybrid1;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrAddIpCameras;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridAddIpCameras;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrAddIpCamerasManually;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrAddIpCamerasFromList;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridAddIpCamerasManually;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridAddIpCamerasFromList;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrAddEncoder;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHydridAddEncoder;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrDeleteIpCameras;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridDeleteIpCameras;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrSearch;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrSearch;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridSearch;
-        private ToolStripSeparator toolStripSeparatorConfigureDeviceDvr;
-        private ToolStripSeparator toolStripSeparatorConfigureDeviceNvr;
-        private ToolStripSeparator toolStripSeparatorConfigureDeviceHybrid;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrExportVideo;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrExportVideo;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridExportVideo;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrConfigureDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrConfigureDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridConfigureDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrDownloadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrDownloadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridDownloadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrUploadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrUploadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridUploadConfiguration;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrUploadFirmware;
-        /// <summary>
-        /// The NVR firmware upload item uses its own handler. The DVR, hybrid and encoder firmware
-        /// items all share uploadFirmwareToolStripMenuItem_Click.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrUploadFirmware;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridUploadFirmware;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRebootDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRebootDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRebootDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRestoreFactoryDefaults;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRestoreFactoryDefaults;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRestoreFactoryDefaults;
-        private ToolStripSeparator toolStripSeparatorDeviceOnline2;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineNvr3;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineHybrid3;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrDeleteDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrDeleteDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridDeleteDevice;
-        private ToolStripSeparator toolStripSeparatorDeviceOnline3;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineNvr4;
-        private ToolStripSeparator toolStripSeparatorDeviceOnlineHybrid4;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrRenameDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrRenameDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridRenameDevice;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineDvrProperties;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineNvrProperties;
-        private ToolStripMenuItem toolStripMenuItemDeviceOnlineHybridProperties;
-        /// <summary>
-        /// This item is hidden by default and appears only in the hybrid recorder menu. It shows
-        /// only if other code sets Visible to true.
-        /// </summary>
-        private ToolStripMenuItem toolStripMenuItemManageIpCamera;
-        private ContextMenuStrip contextMenuStripWebsitesMultiSelect;
-        private ToolStripMenuItem toolStripMenuItemDeleteWebsites;
-        private ContextMenuStrip contextMenuStripAccessControlMutiSelect;
-        private ToolStripMenuItem toolStripMenuItemDeletePanels;
-        private ToolStripSeparator toolStripSeparator13;
-        private ContextMenuStrip contextMenuStripLogicalViews;
-        private ToolStripMenuItem toolStripMenuItemCreateNewLogicalView;
-        private ToolStripMenuItem toolStripMenuItemCreateNewFolder;
-        private ContextMenuStrip contextMenuStripLogicalView;
-        private ToolStripMenuItem toolStripMenuItemLogicalViewEdit;
-        private ToolStripMenuItem toolStripMenuItemLogicalViewDelete;
-        private ToolStripMenuItem toolStripMenuItemLogicalViewCloseall;
-        private ContextMenuStrip contextMenuStripLogicalViewFolder;
-        private ToolStripMenuItem toolStripMenuItemAddLogicalViewFolder;
-        private ToolStripMenuItem toolStripMenuItemAddLogicalView;
-        private ToolStripMenuItem toolStripMenuItemLogicalViewRenameFolder;
-        private ToolStripMenuItem toolStripMenuItemDeleteLogicalViewFolder;
-        /// <summary>
-        /// Multi-select is on (SingleNodeSelect is false), labels can be edited in place, and drops
-        /// are allowed. The multi-select menus and the rename and drag handlers all depend on these
-        /// settings.
-        /// </summary>
-        private TreeViewMultiSelect treeView;
-        private ToolTip toolTip1;
-        private ContextMenuStrip contextMenuStripLogicalViewMultiSelect;
-        private ToolStripMenuItem deleteLogicalViewsToolStripMenuItem;
         private ToolStripMenuItem accessControlDoorToolStripMenuItemEditDoor;
 
         #endregion Private Members
@@ -2906,7 +2497,7 @@ namespace FenvoBex.TruNav.Client
             this.treeView.Location = new Point(0, 2);
             this.treeView.Name = "treeView";
             this.treeView.SelectedImageIndex = 0;
-            this.treeView.SelectedNodes = ((List<TreeNode>)(resources.GetObject("treeView.SelectedNodes")));
+            this.treeView.SelectedNodes = new List<TreeNode>();
             this.treeView.ShowNodeToolTips = true;
             this.treeView.SingleNodeSelect = false;
             this.treeView.Size = new Size(243, 267);

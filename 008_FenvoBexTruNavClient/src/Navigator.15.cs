@@ -176,6 +176,12 @@ namespace FenvoBex.TruNav.Client
             public const int LogicalViewsGrayDot = 78;
             public const int LogicalViewDeviceGrayDot = 79;
             public const int LogicalViewDeviceBlueDot = 80;
+
+            public const int Website = WebsiteOff;
+            public const int Viewer = WebsiteOn;
+            public const int LorreriaWebsite = WebsiteLorreria;
+            public const int WindowInformation = WebsitesEvaluation;
+            public const int WebsiteError = WebsitesLocked;
         }
 
         #endregion

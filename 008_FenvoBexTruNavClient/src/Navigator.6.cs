@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
 using FenvoBex.Hal;
+using License = FenvoBex.TruNav.Common.License;
 using System.Drawing.Text;
-using FenvoBex.Hal.Cal;
 
 namespace FenvoBex.TruNav.Client
 {

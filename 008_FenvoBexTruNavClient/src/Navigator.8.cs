@@ -1,12 +1,6 @@
 using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
-using AxAXIS_VAPIX_VIDEO_PLUGINLib;
-using AXISMediaControlLib;
-using C1.Win.C1FlexGrid;
 
-using FenvoBex.TruNav.Common.Controls;
-using setup = FenvoBex.TruNav.Common.Properties.Settings;
-using C1.Win.C1FlexGrid.Util;
 
 namespace FenvoBex.TruNav.Client
 {

@@ -6,14 +6,11 @@ using System.Xml.Serialization;
 
 using Microsoft.Win32;
 
-using FenvoBex.Common;
 using FenvoBex.Hal;
-using FenvoBex.Pdf;
+using Encoder = FenvoBex.Hal.Encoder;
 using FenvoBex.TruNav.Common;
-using FenvoBex.TruNav.Common.Util;
 using System.Xml.XPath;
 using System.Text;
-using hal;
 
 namespace FenvoBex.TruNav.Client
 {

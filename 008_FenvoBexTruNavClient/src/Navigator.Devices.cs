@@ -1122,12 +1122,6 @@ namespace FenvoBex.TruNav.Client
         #region Old Navigator Events Interface
 
         /// <summary>
-        /// Handlers receive the node and the Device from its Tag, which is null for non-device
-        /// nodes.
-        /// </summary>
-        public delegate void NodeDeviceHandler(TreeNode node, FenvoBex.Hal.Device device);
-
-        /// <summary>
         /// Event to notify the user a device node in the tree was double clicked.
         /// </summary>
         [Category("Navigator")]
@@ -1350,12 +1344,6 @@ namespace FenvoBex.TruNav.Client
 
      
         /// <summary>
-        /// When several handlers are attached to an event of this type, the caller sees only the
-        /// last handler's result.
-        /// </summary>
-        public delegate Boolean BoolNodeDeviceHandler(TreeNode node, FenvoBex.Hal.Device device);
-       
-        /// <summary>
         /// Notification that a user would like to rename the label of a device node
         /// by editing the tree view node in place.  Testing new variable added to 
         /// hooks on Tv Nav Devices event DeviceNameEdited.
@@ -1401,8 +1389,6 @@ namespace FenvoBex.TruNav.Client
             return DeviceRearrangingAllowed(node, device);
         }
 
-        public delegate void NodeHandler(TreeNode node);
-
         /// <summary>
         /// Notification that a the user wishes to go to a device configuration form from the device list node.  The Cargo field of the TreeNode will contain
         /// a pointer to the device in the HAL.
@@ -1421,11 +1407,6 @@ namespace FenvoBex.TruNav.Client
 
             DevicesDeviceManagement(node);
         }
-
-        /// <summary>
-        /// NodeDeviceStringHandler is the delegate for a transaction type event handler to be called in DeviceTitleEditHandler.
-        /// </summary>
-        public delegate void NodeDeviceStringHandler(TreeNode node, FenvoBex.Hal.Device device, string newName);
 
         /// <summary>
         /// DeviceTitleEdited is an event the user of the instance of this class uses to get an event when

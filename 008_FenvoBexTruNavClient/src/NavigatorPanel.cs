@@ -6,6 +6,7 @@ namespace FenvoBex.TruNav.Client
     using System.Windows.Forms;
 
     using FenvoBex.TruNav.Common;
+    using License = FenvoBex.TruNav.Common.License;
 
     /// <summary>
     /// The NavigatorPanel is responsible of displaying a treeview of nodes representing camera boxes and directory nodes.

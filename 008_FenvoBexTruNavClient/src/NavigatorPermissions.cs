@@ -3,6 +3,7 @@ using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client
 {
+	using Server = FenvoBex.TruNav.Common.Server;
 	/// <summary>
 	/// Navigator whose node icons show where permissions are granted, on a node itself or somewhere
 	/// below it, so the tree can be scanned without opening each node.

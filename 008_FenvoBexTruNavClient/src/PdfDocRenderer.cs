@@ -3,10 +3,14 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using MigraDoc.Rendering;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
 
 namespace FenvoBex.TruNav.Client
 {
@@ -110,7 +114,7 @@ namespace FenvoBex.TruNav.Client
             // Six-point text in the Normal font is the font used to measure grid cell text. It
             // matches the size set on the data rows.
             Font font = new Font(this.document.Styles["Normal"].Font.Name, 6);            
-            textM = new TextMeasurement(font);
+            textM = new TextMeasurement(XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards), font);
             String skey = String.Empty;
             int iControls = reportUI.Controls.Count;
             foreach (Control cntrl in reportUI.Controls)
@@ -207,8 +211,8 @@ namespace FenvoBex.TruNav.Client
             style.ParagraphFormat.SpaceBefore = 6;
             style.ParagraphFormat.SpaceAfter = 3;
 
-            this.document.Styles["Header"].ParagraphFormat.AddTabStop("18cm", MigraDoc.DocumentObjectModel.TabAlignment.Right);
-            this.document.Styles["Footer"].ParagraphFormat.AddTabStop("8cm", MigraDoc.DocumentObjectModel.TabAlignment.Center);
+            this.document.Styles["Header"].ParagraphFormat.AddTabStop("18cm", MigraDocCore.DocumentObjectModel.TabAlignment.Right);
+            this.document.Styles["Footer"].ParagraphFormat.AddTabStop("8cm", MigraDocCore.DocumentObjectModel.TabAlignment.Center);
 
             // Create a new style called TextBox based on style Normal
             style = this.document.Styles.AddStyle("TextBox", "Normal");
@@ -282,7 +286,7 @@ namespace FenvoBex.TruNav.Client
                 formattedText.Style = "Heading3";
                 return;
             }
-            MigraDoc.DocumentObjectModel.Font font = new MigraDoc.DocumentObjectModel.Font(label.Font.Name, label.Font.Size);
+            MigraDocCore.DocumentObjectModel.Font font = new MigraDocCore.DocumentObjectModel.Font(label.Font.Name, label.Font.Size);
             font.Bold = label.Font.Bold;
             font.Italic = label.Font.Italic;
             font.Underline = (label.Font.Underline == true) ? Underline.Dash : Underline.None;
@@ -384,7 +388,7 @@ namespace FenvoBex.TruNav.Client
             }
             foreach (DataGridViewRow Row in dgv.Rows)
             {
-                MigraDoc.DocumentObjectModel.Tables.Row tableRow = table.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row tableRow = table.AddRow();
                 tableRow.Format.Font.Size = 6;
                 for (int i = 0; i < table.Columns.Count; i++)
                 {
@@ -405,7 +409,9 @@ namespace FenvoBex.TruNav.Client
                             // and its size is scaled with the same ratio as the columns.
                             MemoryStream ms = new MemoryStream();
                             bitmap.Save(ms, ImageFormat.Bmp);
-                            Image image = paragraph.AddImage(ms);                                                        
+                            if (ImageSource.ImageSourceImpl == null)
+                                ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
+                            Image image = paragraph.AddImage(ImageSource.FromStream("cell" + i, () => { ms.Position = 0; return ms; }));                                                        
                             image.Width = (Unit)(dgv.Columns[i].Width * unitpercol);
                             image.Height = (Unit)(Row.Height * unitpercol);                            
                             continue;
@@ -474,7 +480,7 @@ namespace FenvoBex.TruNav.Client
             }
             string pathname = saveFileDialog.FileName;
             // Passing true renders with Unicode.
-            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true);
             renderer.Document = document;
             renderer.RenderDocument();
             renderer.PdfDocument.Save(pathname);

@@ -48,8 +48,9 @@ namespace FenvoBex.TruNav.Client
 		private static void Main()
         {
             // Windows 8.1 or higher
-            if ((Environment.OSVersion.Version.Major >= 6 && Environment.OSVersion.Version.Minor >= 3) ||
-               Environment.OSVersion.Version.Major > 6)
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
+               ((Environment.OSVersion.Version.Major >= 6 && Environment.OSVersion.Version.Minor >= 3) ||
+               Environment.OSVersion.Version.Major > 6))
             {
                 // Declares the process DPI-unaware so Windows bitmap-scales the forms instead of
                 // leaving layout to the app. shcore.dll only exists from Windows 8.1 (version 6.3)
@@ -130,8 +131,9 @@ namespace FenvoBex.TruNav.Client
         public static void CleanMemory()
         {
             // Trims resident memory by paging out the working set; pages are faulted back in when
-            // next used.
-            EmptyWorkingSet((System.Diagnostics.Process.GetCurrentProcess().Handle));
+            // next used. psapi.dll only exists on Windows.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                EmptyWorkingSet((System.Diagnostics.Process.GetCurrentProcess().Handle));
         }
 	}
 }

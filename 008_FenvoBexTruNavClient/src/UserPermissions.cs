@@ -7,6 +7,7 @@ using FenvoBex.Hal;
 
 namespace FenvoBex.TruNav.Client
 {
+    using Server = FenvoBex.TruNav.Common.Server;
     /// <summary>
     /// Editor page for one user: group membership, connection priority and per-item allow or deny
     /// for servers, devices, cameras, maps, websites and access panels. Each allow or deny change

@@ -10,6 +10,9 @@ namespace FenvoBex.Hal
             Videos = new List<Video>();
             IsVisible = true;
             IsEnabled = true;
+            // A channel that is not an IP camera has no address or log-in; the data store writes
+            // these as they are and reads them back as text.
+            Address = UserName = Password = Manufacturer = Model = Type = string.Empty;
         }
 
         public int Id { get; set; }

@@ -17,6 +17,9 @@ namespace FenvoBex.Hal
             GpsData = new GpsData();
             Title = string.Empty;
             Address = string.Empty;
+            // A device added offline or from an address book has not told these yet; the data
+            // store writes them as text.
+            Model = Manufacturer = SerialNumber = MacAddress = FirmwareVersion = string.Empty;
         }
 
         public int Id { get; set; }

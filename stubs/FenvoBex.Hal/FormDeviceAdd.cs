@@ -65,13 +65,13 @@ namespace FenvoBex.Hal
             }
             string title = _title.Text.Trim();
             string address = _address.Text.Trim();
-            if (FormLayout.Refuse(this, title.Length == 0 ? "Enter a title." : address.Length == 0 ? "Enter an address." : null)
-                || FormLayout.Refuse(this, IsDeviceTitleUnique == null ? null : IsDeviceTitleUnique(title))
-                || FormLayout.Refuse(this, IsDeviceAddressUnique == null ? null : IsDeviceAddressUnique(address)))
+            if (FormLayout.Refuse(this, title.Length == 0 ? "Enter a title." : address.Length == 0 ? "Enter an address." : null))
             {
                 e.Cancel = true;
                 return;
             }
+            // The device is made before the uniqueness checks: the client's handlers read its
+            // address and port.
             DeviceType type = (DeviceType)_type.SelectedValue;
             Device = new Device
             {
@@ -83,6 +83,12 @@ namespace FenvoBex.Hal
                 Password = _password.Text,
                 StreamingProtocol = VideoStreamingProtocol.Tcp,
             };
+            if (FormLayout.Refuse(this, IsDeviceTitleUnique == null ? null : IsDeviceTitleUnique(title))
+                || FormLayout.Refuse(this, IsDeviceAddressUnique == null ? null : IsDeviceAddressUnique(address)))
+            {
+                Device = null;
+                e.Cancel = true;
+            }
         }
     }
 }

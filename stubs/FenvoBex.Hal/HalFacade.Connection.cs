@@ -62,12 +62,12 @@ namespace FenvoBex.Hal
 
         public string CameraDynamicChannelIndexString(Camera camera)
         {
-            return camera.Number.ToString("D2");
+            return (camera.Number + 1).ToString("D2");
         }
 
         public string[] GetSupportedLanguages()
         {
-            return new string[] { "en" };
+            return new string[] { "English" };
         }
 
         public void SetLanguage(string language)
@@ -110,7 +110,7 @@ namespace FenvoBex.Hal
             device.DigitalOutputs.Clear();
             for (int i = 1; i <= outputs; i++)
             {
-                device.DigitalOutputs.Add(new DigitalOutput { Number = i, Slot = i, CameraSlot = Math.Min(i, device.Cameras.Count), Title = "Output " + i, AlarmType = "Alarm output " + i });
+                device.DigitalOutputs.Add(new DigitalOutput { Number = i, Slot = i, CameraSlot = Math.Min(i, device.Cameras.Count) - 1, Title = "Output " + i, AlarmType = "Alarm output " + i });
             }
             device.IsConnected = true;
             Info(string.Format("Connected to {0} at {1}:{2}, {3} cameras", device.Title, device.Address, device.Port, device.CamerasFoundInDevice));

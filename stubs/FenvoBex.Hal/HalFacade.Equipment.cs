@@ -3,8 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using EquipmentManufacturer = FenvoBex.TruNav.EquipmentManufacturer;
 
@@ -14,6 +17,9 @@ namespace FenvoBex.Hal
     {
         private static readonly EquipmentManufacturer[] _ipCameraManufacturers = { EquipmentManufacturer.Hikvision, EquipmentManufacturer.Onvif };
         private readonly HashSet<Video> _packetStreams = new HashSet<Video>();
+        private readonly HashSet<Video> _videoStreams = new HashSet<Video>();
+        private readonly HashSet<Video> _audioStreams = new HashSet<Video>();
+        private readonly HashSet<Video> _metadataStreams = new HashSet<Video>();
 
         public FormCameraIpAdd CameraIpAddGetUiForm(Device device)
         {
@@ -95,11 +101,11 @@ namespace FenvoBex.Hal
             foreach (int index in encoderCameraNumbers.Distinct())
             {
                 string title;
-                if (!info.TryGetValue("channel." + (index + 1), out title))
+                if (!info.TryGetValue("channel." + index, out title))
                 {
                     throw new HalException(string.Format("The encoder has no channel {0}.", index + 1));
                 }
-                encoder.Cameras.Add(new Camera { Number = index + 1, Title = title, Device = encoder });
+                encoder.Cameras.Add(new Camera { Number = index, Title = title, Device = encoder });
             }
             encoder.CamerasFoundInDevice = int.Parse(info["channels"]);
             if (!device.Encoders.Contains(encoder))
@@ -217,10 +223,15 @@ namespace FenvoBex.Hal
             PlaybackPlay(video);
         }
 
+        /// <summary>
+        /// Ends the raw streams of the video; the video itself stays open on its surface.
+        /// </summary>
         public void StreamClose(Video video)
         {
             StreamPacketEnable(video, false);
-            VideoClose(video);
+            StreamVideoEnable(video, false);
+            StreamAudioEnable(video, false);
+            StreamMetadataEnable(video, false);
         }
 
         /// <summary>
@@ -228,53 +239,144 @@ namespace FenvoBex.Hal
         /// </summary>
         public void StreamPacketEnable(Video video, bool enable)
         {
-            lock (_packetStreams)
-            {
-                if (enable)
-                {
-                    _packetStreams.Add(video);
-                }
-                else
-                {
-                    _packetStreams.Remove(video);
-                }
-            }
+            Enable(_packetStreams, video, enable);
         }
 
         /// <summary>
-        /// The simulated cameras send encoded pictures only: no decoded video, audio or metadata.
+        /// Hands each frame's picture, decoded to I420, to StreamVideoReceived while enabled.
         /// </summary>
         public void StreamVideoEnable(Video video, bool enable)
         {
+            Enable(_videoStreams, video, enable);
         }
 
+        /// <summary>
+        /// Hands the device's sound for each frame's time (8 kHz 16-bit mono PCM) to
+        /// StreamAudioReceived while enabled.
+        /// </summary>
         public void StreamAudioEnable(Video video, bool enable)
         {
+            Enable(_audioStreams, video, enable);
         }
 
+        /// <summary>
+        /// Hands each frame's metadata (a text line: time, camera, motion) to
+        /// StreamMetadataReceived while enabled.
+        /// </summary>
         public void StreamMetadataEnable(Video video, bool enable)
         {
+            Enable(_metadataStreams, video, enable);
         }
 
         internal void ReportPacket(Video video, byte[] jpeg, DateTime time)
         {
-            lock (_packetStreams)
+            if (IsStreaming(_packetStreams, video, StreamPacketReceived))
             {
-                if (!_packetStreams.Contains(video) || StreamPacketReceived == null)
+                RaiseBuffer(jpeg, buffer => RaiseSync(StreamPacketReceived, video, new StreamPacketData(buffer, (uint)jpeg.Length, video, time)));
+            }
+            bool motion = video.Pump != null && (video.Pump.Indicators & VideoIndicator.Motion) != 0;
+            if (IsStreaming(_videoStreams, video, StreamVideoReceived))
+            {
+                int width, height;
+                byte[] i420 = ToI420(jpeg, out width, out height);
+                RaiseBuffer(i420, buffer => RaiseSync(StreamVideoReceived, video, new StreamVideoData(buffer, (uint)i420.Length, width, height, motion, video, time)));
+            }
+            if (IsStreaming(_audioStreams, video, StreamAudioReceived) && video.Pump != null && video.Pump.LocalFile == null)
+            {
+                byte[] pcm;
+                try
                 {
-                    return;
+                    pcm = RecorderClient.Request(video.Camera.Device, "AUDIO", video.Camera.Number, video.Pump.Live ? "LIVE" : time.Ticks.ToString(CultureInfo.InvariantCulture), VideoPump.FrameIntervalMs);
+                }
+                catch (HalException ex) when (!(ex is CouldntConnectRecorderException))
+                {
+                    pcm = new byte[0];
+                }
+                if (pcm.Length > 0)
+                {
+                    RaiseBuffer(pcm, buffer => RaiseSync(StreamAudioReceived, video, new StreamAudioData(buffer, (uint)pcm.Length, video, time)));
                 }
             }
-            IntPtr buffer = Marshal.AllocHGlobal(jpeg.Length);
+            if (IsStreaming(_metadataStreams, video, StreamMetadataReceived))
+            {
+                byte[] metadata = Encoding.UTF8.GetBytes(string.Format(CultureInfo.InvariantCulture, "time={0:yyyy-MM-ddTHH:mm:ss.fff} camera={1} motion={2}\n", time, video.Camera.Number, motion ? 1 : 0));
+                RaiseBuffer(metadata, buffer => RaiseSync(StreamMetadataReceived, video, new StreamMetadata(buffer, (uint)metadata.Length, time)));
+            }
+        }
+
+        private static void Enable(HashSet<Video> streams, Video video, bool enable)
+        {
+            lock (streams)
+            {
+                if (enable)
+                {
+                    streams.Add(video);
+                }
+                else
+                {
+                    streams.Remove(video);
+                }
+            }
+        }
+
+        private static bool IsStreaming(HashSet<Video> streams, Video video, Delegate handler)
+        {
+            lock (streams)
+            {
+                return streams.Contains(video) && handler != null;
+            }
+        }
+
+        /// <summary>
+        /// Hands the bytes to the raise in unmanaged memory, freed after it.
+        /// </summary>
+        private static void RaiseBuffer(byte[] bytes, Action<IntPtr> raise)
+        {
+            IntPtr buffer = Marshal.AllocHGlobal(Math.Max(1, bytes.Length));
             try
             {
-                Marshal.Copy(jpeg, 0, buffer, jpeg.Length);
-                StreamPacketData data = new StreamPacketData(buffer, (uint)jpeg.Length, video, time);
-                RaiseSync(StreamPacketReceived, video, data);
+                Marshal.Copy(bytes, 0, buffer, bytes.Length);
+                raise(buffer);
             }
             finally
             {
                 Marshal.FreeHGlobal(buffer);
+            }
+        }
+
+        /// <summary>
+        /// The JPEG decoded to planar I420: the Y plane, then U and V at half width and height.
+        /// </summary>
+        private static byte[] ToI420(byte[] jpeg, out int width, out int height)
+        {
+            using (Bitmap bitmap = Decode(jpeg))
+            {
+                width = bitmap.Width & ~1;
+                height = bitmap.Height & ~1;
+                BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                byte[] rgb = new byte[data.Stride * height];
+                Marshal.Copy(data.Scan0, rgb, 0, rgb.Length);
+                int stride = data.Stride;
+                bitmap.UnlockBits(data);
+                byte[] i420 = new byte[width * height * 3 / 2];
+                int u = width * height;
+                int v = u + u / 4;
+                for (int y = 0; y < height; y++)
+                {
+                    for (int x = 0; x < width; x++)
+                    {
+                        int p = y * stride + x * 3;
+                        int b = rgb[p], g = rgb[p + 1], r = rgb[p + 2];
+                        i420[y * width + x] = (byte)(((66 * r + 129 * g + 25 * b + 128) >> 8) + 16);
+                        if ((x & 1) == 0 && (y & 1) == 0)
+                        {
+                            int c = (y / 2) * (width / 2) + x / 2;
+                            i420[u + c] = (byte)(((-38 * r - 74 * g + 112 * b + 128) >> 8) + 128);
+                            i420[v + c] = (byte)(((112 * r - 94 * g - 18 * b + 128) >> 8) + 128);
+                        }
+                    }
+                }
+                return i420;
             }
         }
     }

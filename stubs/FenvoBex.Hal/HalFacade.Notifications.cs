@@ -31,6 +31,10 @@ namespace FenvoBex.Hal
             Remember();
             if (device.NotificationPort <= 0)
             {
+                device.NotificationPort = DefaultNotificationPort(device.Type);
+            }
+            if (device.NotificationPort <= 0)
+            {
                 return;
             }
             lock (_listeners)
@@ -90,6 +94,39 @@ namespace FenvoBex.Hal
                 }
             }
             Queue(() => RecorderClient.Request(device, "UNNOTIFY", device.NotificationPort));
+        }
+
+        /// <summary>
+        /// The port a device family pushes its notifications to unless the device has one (the
+        /// defaults of the server's NotificationWriter settings); 0 for families without one.
+        /// </summary>
+        private static int DefaultNotificationPort(DeviceType type)
+        {
+            string family = type.ToString();
+            if (family.StartsWith("Hik") || family.StartsWith("GoVision"))
+            {
+                return 5001;
+            }
+            if (family.StartsWith("Dyn"))
+            {
+                return 5000;
+            }
+            switch (type)
+            {
+                case DeviceType.EverfocusNvr:
+                    return 1600;
+                case DeviceType.VisNvrDvr:
+                    return 4444;
+                case DeviceType.GtWin4000:
+                case DeviceType.GtWin2000:
+                case DeviceType.EmHunter:
+                case DeviceType.SpWin4000Server:
+                case DeviceType.SpWin4000Client:
+                case DeviceType.SpWin2000:
+                case DeviceType.CctvRelay:
+                    return 1027;
+            }
+            return 0;
         }
 
         private void NotificationsStopAll()

@@ -269,11 +269,23 @@ namespace FenvoBex.Hal
             return Decode(frame.Skip(1).ToArray());
         }
 
+        /// <summary>
+        /// Raises ExportSnapshotRetrieved with the picture recorded at the time; none where
+        /// nothing was recorded then.
+        /// </summary>
         public void ExportSnapshotRetrieve(Video video, DateTime time)
         {
             Background(() =>
             {
-                byte[] frame = RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, time.Ticks, StreamOf(video));
+                byte[] frame;
+                try
+                {
+                    frame = RecorderClient.Request(video.Camera.Device, "FRAME", video.Camera.Number, time.Ticks, StreamOf(video));
+                }
+                catch (HalException ex) when (!(ex is CouldntConnectRecorderException))
+                {
+                    return;
+                }
                 Raise(ExportSnapshotRetrieved, video, Decode(frame.Skip(1).ToArray()), time);
             });
         }

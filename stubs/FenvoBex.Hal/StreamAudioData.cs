@@ -5,6 +5,21 @@ namespace FenvoBex.Hal
 {
     public class StreamAudioData
     {
+        internal StreamAudioData(IntPtr buffer, uint length, Video video, DateTime time)
+        {
+            Buffer = buffer;
+            BufferLength = length;
+            FormatType = "PCM";
+            AudioChannels = 1;
+            BitsPerSample = 16;
+            SampleRate = 8000;
+            TimeZoneOffset = (int)TimeZoneInfo.Local.GetUtcOffset(time).TotalMinutes;
+            CameraNumber = video.Camera.Number;
+            IpAddress = video.Camera.Device.Address;
+            Port = video.Camera.Device.Port;
+            TimeStamp = (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        }
+
         public IntPtr Buffer { get; private set; }
         public uint BufferLength { get; private set; }
         public string FormatType { get; private set; }

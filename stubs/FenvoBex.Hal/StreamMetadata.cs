@@ -5,6 +5,13 @@ namespace FenvoBex.Hal
 {
     public class StreamMetadata
     {
+        internal StreamMetadata(IntPtr buffer, uint length, DateTime time)
+        {
+            Buffer = buffer;
+            BufferLength = length;
+            TimeStamp = (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        }
+
         public IntPtr Buffer { get; private set; }
         public uint BufferLength { get; private set; }
         public long TimeStamp { get; private set; }

@@ -10,7 +10,7 @@ namespace FenvoBex.Hal
             Buffer = buffer;
             BufferLength = length;
             FormatType = "JPEG";
-            CameraNumber = video.Camera.Number - 1;
+            CameraNumber = video.Camera.Number;
             IpAddress = video.Camera.Device.Address;
             Port = video.Camera.Device.Port;
             TimeStamp = (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalMilliseconds;

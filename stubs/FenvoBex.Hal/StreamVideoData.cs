@@ -5,6 +5,23 @@ namespace FenvoBex.Hal
 {
     public class StreamVideoData
     {
+        internal StreamVideoData(IntPtr buffer, uint length, int width, int height, bool motion, Video video, DateTime time)
+        {
+            Buffer = buffer;
+            BufferLength = length;
+            Width = (uint)width;
+            Height = (uint)height;
+            ColorSpace = "I420";
+            FrameType = "I";
+            Fps = 1000 / VideoPump.FrameIntervalMs;
+            EventFlags = motion ? 1 : 0;
+            TimeZoneOffset = (int)TimeZoneInfo.Local.GetUtcOffset(time).TotalMinutes;
+            CameraNumber = video.Camera.Number;
+            IpAddress = video.Camera.Device.Address;
+            Port = video.Camera.Device.Port;
+            TimeStamp = (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        }
+
         public IntPtr Buffer { get; private set; }
         public uint BufferLength { get; private set; }
         public uint Width { get; private set; }

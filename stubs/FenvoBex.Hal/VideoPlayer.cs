@@ -3,6 +3,8 @@
 // status bar.
 using System;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace FenvoBex.Hal
@@ -43,6 +45,7 @@ namespace FenvoBex.Hal
         public event VideoMouseHandler VideoMouseWheel;
 
         private const float MaximumZoom = 16f;
+        private readonly Panel _frame = new Panel();
         private readonly Panel _viewport = new Panel();
         private readonly VideoSurface _surface = new VideoSurface();
         private Video _video;
@@ -62,7 +65,11 @@ namespace FenvoBex.Hal
             _viewport.BackColor = Color.Black;
             _viewport.Controls.Add(_surface);
             _viewport.Resize += (sender, e) => Zoom(1f, new Point(_viewport.Width / 2, _viewport.Height / 2));
-            Controls.Add(_viewport);
+            // The surface sits three levels below the player (surface, viewport, frame), where
+            // the callers look for its VideoPlayer.
+            _frame.Dock = DockStyle.Fill;
+            _frame.Controls.Add(_viewport);
+            Controls.Add(_frame);
             Controls.Add(CaptionBar);
             Controls.Add(StatusBar);
 
@@ -202,9 +209,18 @@ namespace FenvoBex.Hal
 
         public void UpdateVideoState()
         {
-            CaptionBar.StateText = _video == null ? string.Empty : _video.State.ToString();
+            CaptionBar.StateText = _video == null ? string.Empty : StateName(_video.State);
             StatusBar.IsRecordingLocally = _video != null && _video.IsLocalFileRecording;
             CaptionBar.DateTime = CaptionBar.DateTime;
+        }
+
+        /// <summary>
+        /// The state's name as the device layer sets it (the test fixture's names for the same
+        /// states are declared after it).
+        /// </summary>
+        private static string StateName(VideoState state)
+        {
+            return typeof(VideoState).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => state.Equals(f.GetValue(null))).Name;
         }
 
         public void UpdateVideoTime(DateTime time)

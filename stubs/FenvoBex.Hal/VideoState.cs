@@ -8,9 +8,7 @@ namespace FenvoBex.Hal
         Closed,
         Connected,
         Failed,
-        FastForward,
         Fatal,
-        Live,
         LiveVideo,
         LiveVideoPause,
         LocalFileRecording,
@@ -23,12 +21,17 @@ namespace FenvoBex.Hal
         PlaybackPause,
         PlaybackRewind,
         PlaybackStopped,
-        Playing,
         RecordingLocally,
-        Rendering,
-        Resumed,
-        Rewind,
-        Started,
         Stopped,
+
+        // The test fixture's names for the same states, paired as its Play button and the
+        // client's controller treat them: Live is paused live video that Play shows again.
+        Live = LiveVideoPause,
+        Playing = Playback,
+        Rewind = PlaybackRewind,
+        FastForward = PlaybackFastForward,
+        Started = PlaybackPause,
+        Resumed = PlaybackStopped,
+        Rendering = PlaybackFrameStep,
     }
 }

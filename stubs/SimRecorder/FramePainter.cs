@@ -30,7 +30,7 @@ namespace SimRecorder
                 }
                 float x = (float)((time.Second * 1000 + time.Millisecond) / 60000.0 * (width - 40 * scale));
                 g.FillRectangle(Brushes.Gold, x, height - 30 * scale, 40 * scale, 12 * scale);
-                g.DrawString(string.Format("Camera {0:D2}", number), big, Brushes.White, 20 * scale, 60 * scale);
+                g.DrawString(string.Format("Camera {0:D2}", number + 1), big, Brushes.White, 20 * scale, 60 * scale);
                 g.DrawString(title, small, Brushes.White, 24 * scale, 130 * scale);
                 g.DrawString(time.ToString("yyyy-MM-dd HH:mm:ss.f"), big, Brushes.White, 20 * scale, 200 * scale);
                 g.DrawString(live ? "LIVE" : "PLAYBACK", small, live ? Brushes.LightGreen : Brushes.LightSkyBlue, 24 * scale, 280 * scale);

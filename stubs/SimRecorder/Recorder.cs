@@ -3,7 +3,7 @@
 // "<user> <password> <COMMAND> [args]" (user, password and arguments are "=" and the URL-escaped
 // text), then the payload when the command takes one (its length is the last argument). The answer
 // is "OK <length>" and that many bytes, or "ERR <code> <message>". FRAME answers a byte (1: motion
-// in the picture) and the JPEG.
+// in the picture) and the JPEG; AUDIO the sound of the milliseconds asked for.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -135,6 +135,8 @@ namespace SimRecorder
                     DateTime at = time ?? DateTime.Now;
                     bool motion = Ranges(int.Parse(args[0]), at, at).Any(r => r.Type == "MotionDetected");
                     return new byte[] { (byte)(motion ? 1 : 0) }.Concat(Frame(int.Parse(args[0]), time, args[2] == "sub")).ToArray();
+                case "AUDIO":
+                    return Audio(int.Parse(args[0]), args[1] == "LIVE" ? (DateTime?)null : Ticks(args[1]), int.Parse(args[2]));
                 case "EXPORT":
                     return Export(int.Parse(args[0]), Ticks(args[1]), Ticks(args[2]), int.Parse(args[3]), args[4] == "sub");
                 case "RANGES":
@@ -242,6 +244,32 @@ namespace SimRecorder
         }
 
         /// <summary>
+        /// The channel's sound for the milliseconds from the time (live: now) as 8 kHz 16-bit mono
+        /// PCM: a beep of the channel's own pitch at the start of each second (none outside the
+        /// recordings).
+        /// </summary>
+        private byte[] Audio(int number, DateTime? time, int milliseconds)
+        {
+            Channel(number);
+            DateTime at = time ?? DateTime.Now;
+            if (time != null && Ranges(number, at, at).Count == 0)
+            {
+                throw new RecorderException("NOVIDEO", string.Format("Nothing recorded on channel {0} at {1:yyyy-MM-dd HH:mm:ss}.", number, at));
+            }
+            byte[] pcm = new byte[milliseconds * 8 * 2];
+            double start = at.TimeOfDay.TotalSeconds;
+            double pitch = 440 + 110 * number;
+            for (int i = 0; i < pcm.Length / 2; i++)
+            {
+                double t = start + i / 8000.0;
+                short sample = (short)(t % 1 < 0.2 ? 8000 * Math.Sin(2 * Math.PI * pitch * t) : 0);
+                pcm[2 * i] = (byte)sample;
+                pcm[2 * i + 1] = (byte)(sample >> 8);
+            }
+            return pcm;
+        }
+
+        /// <summary>
         /// The recorded pictures between the times, one every step: for each its time (ticks, 8
         /// bytes), its length (4 bytes) and the JPEG.
         /// </summary>
@@ -337,7 +365,7 @@ namespace SimRecorder
         private int ChannelAdd(string title, string address, string port)
         {
             List<XmlElement> channels = Channels();
-            int number = channels.Count == 0 ? 1 : channels.Max(c => int.Parse(c.GetAttribute("Number"))) + 1;
+            int number = channels.Count == 0 ? 0 : channels.Max(c => int.Parse(c.GetAttribute("Number"))) + 1;
             XmlElement channel = _configuration.CreateElement("Channel");
             channel.SetAttribute("Number", number.ToString());
             channel.SetAttribute("Title", title);
@@ -443,11 +471,11 @@ namespace SimRecorder
             device.SetAttribute("RecordingMode", "Continuous");
             device.SetAttribute("TimeZone", "UTC");
             root.AppendChild(device);
-            for (int number = 1; number <= _analogChannels; number++)
+            for (int number = 0; number < _analogChannels; number++)
             {
                 XmlElement channel = configuration.CreateElement("Channel");
                 channel.SetAttribute("Number", number.ToString());
-                channel.SetAttribute("Title", string.Format("Camera {0:D2}", number));
+                channel.SetAttribute("Title", string.Format("Camera {0:D2}", number + 1));
                 channel.SetAttribute("Resolution", "704x480");
                 channel.SetAttribute("FrameRate", "5");
                 root.AppendChild(channel);

@@ -7,7 +7,6 @@ using System.Threading;
 using System.ComponentModel;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
-using DeviceManager.Properties;
 using System.Reflection;
 using System.IO;
 using System.Drawing;
@@ -535,7 +534,7 @@ namespace DeviceManager
             {
                 if (!this.ActivateDevice(device))
                 {
-                    _lastError = CoordinatorText.GetText(2008);
+                    _lastError = CoordinatorText.GetText((TextId)2008);
                     device.Status = DeviceStatus.ErrorIpChange;
                     device.StatusMessage = _lastError;
                 }
@@ -646,13 +645,13 @@ namespace DeviceManager
                         device.Status = DeviceStatus.ErrorIpChange;
                     
                     this.FireSetIpFailed(device, GetErrorMessage());
-                    device.StatusMessage = CoordinatorText.GetText(2003) + " Error Code=" + error.ToString();
+                    device.StatusMessage = CoordinatorText.GetText((TextId)2003) + " Error Code=" + error.ToString();
                     CoordinatorLogging.LogInfo(device.StatusMessage);
                     return false;
                 }
                 
                 device.Status = DeviceStatus.SuccessIpChange;
-                device.StatusMessage = CoordinatorText.GetText(2002);
+                device.StatusMessage = CoordinatorText.GetText((TextId)2002);
                 CoordinatorLogging.LogInfo(device.StatusMessage + device.IPAddress);
 
                 this.UpdateDeviceList(device);
@@ -702,7 +701,7 @@ namespace DeviceManager
             {
                 TruportalWebService.NetworkSettingsUpdate(device.Tag as string, device);
                 device.Status = DeviceStatus.SuccessIpChange;                
-                device.StatusMessage = CoordinatorText.GetText(2002);              
+                device.StatusMessage = CoordinatorText.GetText((TextId)2002);              
                 return true;
             }
             catch (Exception ex)
@@ -1006,50 +1005,50 @@ namespace DeviceManager
                 case (int)DeviceStatus.None:
                     return string.Empty;
                 case (int)DeviceStatus.NoActivate:
-                    return CoordinatorText.GetText(2005);
+                    return CoordinatorText.GetText((TextId)2005);
 
                 case (int)DeviceStatus.Activated:
-                    return CoordinatorText.GetText(2004);
+                    return CoordinatorText.GetText((TextId)2004);
 
                 case (int)DeviceStatus.ErrorActivate:
-                    return CoordinatorText.GetText(2006);
+                    return CoordinatorText.GetText((TextId)2006);
 
                 case (int)DeviceStatus.ErrorIpChange:
-                    return CoordinatorText.GetText(2007);
+                    return CoordinatorText.GetText((TextId)2007);
 
                 case (int)DeviceStatus.ErrorReadSystemConfig:
-                    return CoordinatorText.GetText(2003);
+                    return CoordinatorText.GetText((TextId)2003);
 
                 case (int)DeviceStatus.ErrorGetParam:
-                    return CoordinatorText.GetText(2091);
+                    return CoordinatorText.GetText((TextId)2091);
 
                 case (int)DeviceStatus.LoginSuccess:
-                    return CoordinatorText.GetText(2015);
+                    return CoordinatorText.GetText((TextId)2015);
 
                 case (int)DeviceStatus.SuccessIpChange:
-                    return CoordinatorText.GetText(2002);
+                    return CoordinatorText.GetText((TextId)2002);
 
                 case (int)DeviceStatus.UpatedToTruNav:
-                    return CoordinatorText.GetText(1762);
+                    return CoordinatorText.GetText((TextId)1762);
 
                 case (int)DeviceStatus.InvalidCredentials:
-                    return CoordinatorText.GetText(2104);
+                    return CoordinatorText.GetText((TextId)2104);
 
                 case (int)DeviceStatus.UpToDate:
-                    return CoordinatorText.GetText(2012);
+                    return CoordinatorText.GetText((TextId)2012);
 
                 case (int)DeviceStatus.PasswordChanged:
-                    return CoordinatorText.GetText(2162);
+                    return CoordinatorText.GetText((TextId)2162);
 
                 case (int)DeviceStatus.ErrorPasswordChange:
-                    return CoordinatorText.GetText(2163);
+                    return CoordinatorText.GetText((TextId)2163);
 
                 case (int)DeviceStatus.InDatabase:
-                    return CoordinatorText.GetText(2164);
+                    return CoordinatorText.GetText((TextId)2164);
                 case (int)DeviceStatus.InvalidFile:
-                    return CoordinatorText.GetText(2168);
+                    return CoordinatorText.GetText((TextId)2168);
                 case (int)DeviceStatus.Incomplete:
-                    return CoordinatorText.GetText(2175);
+                    return CoordinatorText.GetText((TextId)2175);
                 default:
                     return string.Empty;
             }
@@ -1280,12 +1279,12 @@ namespace DeviceManager
             {
                 if (TestPing(task.Device))
                 {
-                    task.Status = CoordinatorText.GetText(2007);
+                    task.Status = CoordinatorText.GetText((TextId)2007);
                     task.Device.Password = string.Empty;
                 }
                 else
                 {
-                    task.Status = CoordinatorText.GetText(582);
+                    task.Status = CoordinatorText.GetText((TextId)582);
                 }
 
                 task.TaskStatus = Sdk.FirmwareUpgradeStatus.Failed;
@@ -1412,19 +1411,19 @@ namespace DeviceManager
             switch (status)
             {
                 case Sdk.FirmwareUpgradeStatus.Uploaded:
-                    return CoordinatorText.GetText(2088);
+                    return CoordinatorText.GetText((TextId)2088);
                 case Sdk.FirmwareUpgradeStatus.Failed:
-                    return CoordinatorText.GetText(2089);
+                    return CoordinatorText.GetText((TextId)2089);
                 case Sdk.FirmwareUpgradeStatus.FailedUpgrading:
-                    return CoordinatorText.GetText(2090);
+                    return CoordinatorText.GetText((TextId)2090);
                 case Sdk.FirmwareUpgradeStatus.IsUpgrading:
-                    return CoordinatorText.GetText(2094);
+                    return CoordinatorText.GetText((TextId)2094);
                 case Sdk.FirmwareUpgradeStatus.NetworkDisconnected:
-                    return CoordinatorText.GetText(2091);
+                    return CoordinatorText.GetText((TextId)2091);
                 case Sdk.FirmwareUpgradeStatus.Rebooting:
-                    return CoordinatorText.GetText(2092);
+                    return CoordinatorText.GetText((TextId)2092);
                 case Sdk.FirmwareUpgradeStatus.Success:
-                    return CoordinatorText.GetText(2093);
+                    return CoordinatorText.GetText((TextId)2093);
                 default:
                     return string.Empty;
             }
@@ -1923,23 +1922,23 @@ namespace DeviceManager
             {
                 if (TestPing(device, 5000))
                 {
-                    statusMessage = CoordinatorText.GetText(2052);
+                    statusMessage = CoordinatorText.GetText((TextId)2052);
                 }
                 else
-                    statusMessage = CoordinatorText.GetText(287);
+                    statusMessage = CoordinatorText.GetText((TextId)287);
                 return false;
             }
 
             if (!Sdk.NET_DVR_SetConfigFile(loginId, configurationFilePath))
             {
                 Sdk.SdkError error = this.GetLastErrorSdk();
-                statusMessage = string.Format(CoordinatorText.GetText(2127), device.IPAddress);
+                statusMessage = string.Format(CoordinatorText.GetText((TextId)2127), device.IPAddress);
                 CoordinatorLogging.LogInfo(statusMessage + error.ToString());
                 this.LogoutTruVision(loginId);
                 return false;
             }
 
-            statusMessage = CoordinatorText.GetText(2053);
+            statusMessage = CoordinatorText.GetText((TextId)2053);
             return true;
         }   
 
@@ -2419,7 +2418,7 @@ namespace DeviceManager
                 }
                 else
                 {
-                    throw new Exception(String.Format(CoordinatorText.GetText(2133), device.IPAddress));
+                    throw new Exception(String.Format(CoordinatorText.GetText((TextId)2133), device.IPAddress));
                 }
             }
             finally

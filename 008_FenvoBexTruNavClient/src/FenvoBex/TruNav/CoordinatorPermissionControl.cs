@@ -25,7 +25,7 @@ namespace FenvoBex.TruNav
         }
         #endregion
 
-        public void SetServerPermissionsFlag(Server server)
+        public void SetServerPermissionsFlag(Common.Server server)
         {
             // The server is always looked up with id 0, whichever Server instance is passed in, so
             // every server node gets the same result.
@@ -343,9 +343,9 @@ namespace FenvoBex.TruNav
                     UpdateTreeNode(child);
                 }
             }
-            else if (node.Tag is Server)
+            else if (node.Tag is Common.Server)
             {
-                var server = node.Tag as Server;
+                var server = node.Tag as Common.Server;
                 SetServerPermissionsFlag(server);
 
                 // Only the grandchildren of a server node are visited. Its direct children are

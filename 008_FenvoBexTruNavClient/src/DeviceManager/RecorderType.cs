@@ -1,0 +1,12 @@
+namespace DeviceManager
+{
+    /// <summary>
+    /// Kinds of recorder in the storage calculator's recorder data.
+    /// </summary>
+    public enum RecorderType
+    {
+        Nvr,
+        Dvr,
+        Hybrid
+    }
+}

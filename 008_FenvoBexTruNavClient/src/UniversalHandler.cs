@@ -1,0 +1,7 @@
+namespace FenvoBex.TruNav.Client
+{
+    /// <summary>
+    /// An event without arguments.
+    /// </summary>
+    public delegate void UniversalHandler();
+}
