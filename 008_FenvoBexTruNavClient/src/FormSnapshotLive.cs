@@ -45,7 +45,7 @@ namespace FenvoBex.TruNav.Client
             {
                 Builder.CoordinatorHal.LiveVideoShow(video);
                 DateTime end = DateTime.Now.AddMilliseconds(WaitForVideoMs);
-                while (video.State != VideoState.Playing && DateTime.Now < end)
+                while (video.State != VideoState.LiveVideo && DateTime.Now < end)
                 {
                     Application.DoEvents();
                     Thread.Sleep(50);

@@ -13,7 +13,6 @@ namespace Taygeta.Core
         private readonly IntPtr _handle;
         private int _width;
         private int _height;
-        private Bitmap _frame;
 
         public D3D9Renderer(IntPtr handle)
         {
@@ -33,8 +32,7 @@ namespace Taygeta.Core
 
         /// <summary>
         /// Draws one frame from its Y, U and V planes; nothing is drawn before a surface exists.
-        /// The frame stays on the control, drawn again whenever the control repaints, until the
-        /// next one.
+        /// The frame is drawn once, as Direct3D presents it; the control's next paint replaces it.
         /// </summary>
         public void Display(IntPtr y, IntPtr u, IntPtr v, bool flip)
         {
@@ -46,12 +44,9 @@ namespace Taygeta.Core
                 bitmap.RotateFlip(RotateFlipType.RotateNoneFlipY);
             Action show = () =>
             {
-                if (_frame == null)
-                    control.Paint += (sender, e) => e.Graphics.DrawImage(_frame, control.ClientRectangle);
-                else
-                    _frame.Dispose();
-                _frame = bitmap;
-                control.Invalidate();
+                using (var g = control.CreateGraphics())
+                    g.DrawImage(bitmap, control.ClientRectangle);
+                bitmap.Dispose();
             };
             if (control.InvokeRequired)
                 control.BeginInvoke(show);

@@ -297,5 +297,131 @@ namespace TestFixture.Tests
                 formMain.Close();
             });
         }
+
+        [Fact]
+        public void PlaybackTab_ForwardStepsThroughItsSpeedsAndPlayResumes()
+        {
+            Harness.OnUiThread(() =>
+            {
+                var formMain = Harness.Start(Harness.Password);
+                var video = Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
+                var playback = Harness.Field<Playback>(formMain, "playback");
+                Harness.Field<TrackBar>(playback, "trackBarTimeLine").Value = TrackBarValueAt(25);
+                Harness.Call(playback, "trackBarTimeLine_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.True(Harness.PumpUntil(() => video.State == VideoState.Playback));
+
+                var forward = Harness.Field<Button>(playback, "buttonForward");
+                forward.PerformClick();
+                var first = video.PlaybackSpeedIndex;
+                forward.PerformClick();
+                Assert.Equal((first + 1) % video.Camera.Device.Capabilities.PlaybackFastForwardSpeeds.Length, video.PlaybackSpeedIndex);
+                Harness.Field<Button>(playback, "buttonPlay").PerformClick();
+                Assert.Equal(VideoState.Playback, video.State);
+                formMain.Close();
+            });
+        }
+
+        [Fact]
+        public void PlaybackTab_PreviewOfATimeWithNothingRecordedRaisesNoError()
+        {
+            Harness.OnUiThread(() =>
+            {
+                var formMain = Harness.Start(Harness.Password);
+                Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
+                Exception raised = null;
+                Harness.Field<HalFacade>(formMain, "_hal").Exception += ex => raised = ex;
+
+                Harness.Field<TrackBar>(Harness.Field<Playback>(formMain, "playback"), "trackBarTimeLine").Value = TrackBarValueAt(55);
+                Assert.False(Harness.PumpUntil(() => raised != null, 2000));
+                formMain.Close();
+            });
+        }
+
+        [Fact]
+        public void CloseAllVideos_RemovesTheTilesOfTheDevice()
+        {
+            Harness.OnUiThread(() =>
+            {
+                var formMain = Harness.Start(Harness.Password);
+                var device = Harness.NewDevice(_port);
+                var video = Harness.ConnectAndShowLive(formMain, device);
+
+                Harness.Call(formMain, "Navigator_DeviceCloseAllVideos", device);
+                Assert.Empty(formMain.videoTiledPanel.VideoPlayers);
+                Assert.Equal(VideoState.Closed, video.State);
+                formMain.Close();
+            });
+        }
+
+        [Fact]
+        public void StreamsTab_WritesDecodedVideoAudioAndMetadataAndCloseKeepsTheTile()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "TestFixtureRawStreams" + _port);
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Harness.OnUiThread(() =>
+                {
+                    var formMain = Harness.Start(Harness.Password);
+                    var video = Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
+                    Harness.Field<TabControl>(formMain, "tabControlMain").SelectedTab = Harness.Field<TabPage>(formMain, "tabPageStreams");
+                    var streams = Harness.Field<Streams>(formMain, "streams");
+                    Harness.Field<TextBox>(streams, "textBoxFilePath").Text = folder;
+                    Harness.Field<CheckBox>(streams, "checkBoxSaveToFile").Checked = true;
+
+                    Harness.Field<Button>(streams, "buttonStreamOpen").PerformClick();
+                    Harness.Field<Button>(streams, "buttonStreamVideoEnable").PerformClick();
+                    Harness.Field<Button>(streams, "buttonStreamAudioEnable").PerformClick();
+                    Harness.Field<Button>(streams, "buttonStreamMetaDataEnable").PerformClick();
+                    Assert.True(Harness.PumpUntil(() => Harness.Field<int>(streams, "_audioByteCount") > 0 && Harness.Field<int>(streams, "_metaDataByteCount") > 0));
+
+                    // Closing the stream closes its files.
+                    Harness.Field<Button>(streams, "buttonStreamOpen").PerformClick();
+                    Func<string, long> written = pattern => Directory.GetFiles(folder, pattern).Sum(f => new FileInfo(f).Length);
+                    Assert.True(written("Video *.yuv") > 0 && written("Audio *.pcm") > 0 && written("Metadata *.bin") > 0);
+                    Assert.Equal(0, written("Video *.yuv") % (704 * 480 * 3 / 2));
+                    Assert.Same(video, formMain.videoTiledPanel.VideoPlayers.Single().Video);
+                    Assert.True(video.IsLive);
+                    formMain.Close();
+                });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void NotificationsTab_EnableAllListensOnTheDevicesDefaultPort()
+        {
+            Harness.OnUiThread(() =>
+            {
+                var formMain = Harness.Start(Harness.Password);
+                Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
+                Harness.Field<TabControl>(formMain, "tabControlMain").SelectedTab = Harness.Field<TabPage>(formMain, "tabPageNotifications");
+                var notifications = Harness.Field<Notifications>(formMain, "notification");
+                var list = Harness.Field<ListView>(notifications, "listView");
+
+                Harness.Field<RadioButton>(notifications, "radioButtonEnableAllNotifications").Checked = true;
+                Harness.PumpUntil(() => false, 1000);
+                Harness.Send(_port, "admin 1234 EVENT MotionDetected 0 Motion");
+                Assert.True(Harness.PumpUntil(() => list.Items.Count == 1));
+                // The first camera is number 0, shown as 1.
+                Assert.Equal("1", list.Items[0].SubItems[3].Text);
+                Harness.Field<RadioButton>(notifications, "radioButtonDisableAllNotifications").Checked = true;
+                formMain.Close();
+            });
+        }
+
+        /// <summary>
+        /// The playback time line's value for the minute of the hour three hours ago (the simulated
+        /// recorder records minutes 0 to 50 of each hour).
+        /// </summary>
+        private static int TrackBarValueAt(int minute)
+        {
+            var hour = DateTime.Now.AddHours(-3);
+            var time = new DateTime(hour.Year, hour.Month, hour.Day, hour.Hour, minute, 0);
+            return 800 - (int)((DateTime.Now - time).TotalSeconds / 36);
+        }
     }
 }
