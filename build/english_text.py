@@ -1,8 +1,8 @@
 """Writes the English text of a project's TextId enum as a .resx (run at build time by EnglishText.targets).
 
 Each TextId gets the English that the Localized_Strings designers' "similar to" comments hold for it, else its
-name split into words. Where callers under the repository root pass the text to string.Format, it gets the
-{0}... places they fill.
+name split into words; a text that callers set as a file dialog Filter gets "description|pattern" pairs. Where
+callers under the repository root pass the text to string.Format, it gets the {0}... places they fill.
 usage: english_text.py <project dir> <repository root> <namespace> <output .resx>
 """
 import glob, html, os, re, sys
@@ -88,16 +88,30 @@ def format_places():
     return places
 
 
+def file_filters():
+    """The TextIds that callers set as a file dialog's Filter: they need "description|pattern" pairs."""
+    get_text = r"(?:[\w.]+\.)?CoordinatorText\.GetText\(\s*(?:[\w.]+\.)?TextId\.(\w+)\s*\)"
+    assigned = re.compile(r"[Ff]ilter\s*=\s*" + get_text)
+    return {m.group(1) for path in sources(repo_root) for m in assigned.finditer(read(path))}
+
+
+def filter_text(name):
+    kinds = [w for w in re.findall(r"[A-Z][a-z]+", name) if w.lower() in ("csv", "xml", "txt", "pdf", "jpg", "png", "xls")]
+    return "|".join(["%s files (*.%s)|*.%s" % (w.upper(), w.lower(), w.lower()) for w in kinds] + ["All files (*.*)|*.*"])
+
+
 def words(name):
     parts = re.findall(r"[A-Z]+(?=[A-Z][a-z])|[A-Z]?[a-z]+|[A-Z]+|\d+", name)
     parts = [p if p.isupper() and len(p) > 1 else p.lower() for p in parts]
     return " ".join(parts)[:1].upper() + " ".join(parts)[1:]
 
 
-english, places = designer_english(), format_places()
+english, places, filters = designer_english(), format_places(), file_filters()
 entries = []
 for key in text_ids():
     text = english.get(key) or words(key)
+    if key in filters and "|" not in text:
+        text = filter_text(key)
     missing = [i for i in range(places.get(key, 0)) if "{%d}" % i not in text]
     if missing:
         text += " " + " ".join("{%d}" % i for i in missing)

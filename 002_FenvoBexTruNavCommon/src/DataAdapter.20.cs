@@ -107,8 +107,8 @@ namespace FenvoBex.TruNav.Common
         // Stamps the row with the caller's name, replacing the 'Admin' written by the first
         // UPDATE.
         cmd.CommandText = @"UPDATE User SET _RlmUserName = @RlmUserName WHERE UserId = @UserID";
-        cmd.Parameters.Add(new SQLiteParameter("@UserId"));
-        cmd.Parameters["@UserId"].Value = userRow["UserId"];
+        cmd.Parameters.Add(new SQLiteParameter("@UserID"));
+        cmd.Parameters["@UserID"].Value = userRow["UserId"];
         cmd.Parameters.Add(new SQLiteParameter("@RlmUserName"));
         cmd.Parameters["@RlmUserName"].Value = userRow["_RlmUserName"];
         cmd.ExecuteNonQuery();

@@ -73,7 +73,6 @@ namespace FenvoBex.TruNav.Client
             CollectorItems.Add(item);
             panelItems.Controls.Add(item);
             panelItems.Controls.SetChildIndex(item, 0);
-            System.IO.File.AppendAllText("/tmp/vw/debug.txt", "DEBUGCOL " + CollectorItems.Count + " " + Bounds + " " + Visible + " " + (Parent == null ? "-" : Parent.Bounds + " " + Parent.Visible + " " + Parent.Parent.Bounds) + "\n");
         }
 
         public void RemoveCollectorItem(CollectorItem item)

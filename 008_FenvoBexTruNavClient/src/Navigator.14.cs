@@ -185,6 +185,7 @@ namespace FenvoBex.TruNav.Client
             this.toolStripMenuItemDevicesAddFolder = new ToolStripMenuItem();
             this.toolStripSeparatorAddFolder = new ToolStripSeparator();
             this.toolStripMenuItemDevicesShowDiagnostics = new ToolStripMenuItem();
+            this.devicesDeviceManagementToolStripMenuItem = new ToolStripMenuItem();
             this.toolStripMenuItemDevicesOpenExportedVideoFile = new ToolStripMenuItem();
             this.toolStripMenuItemDevicesTasks = new ToolStripMenuItem();
             this.toolStripMenuItemDevicesTasksBulkConfiguration = new ToolStripMenuItem();
@@ -567,6 +568,7 @@ namespace FenvoBex.TruNav.Client
                 this.toolStripMenuItemDevicesAddFolder,
                 this.toolStripSeparatorAddFolder,
                 this.toolStripMenuItemDevicesShowDiagnostics,
+                this.devicesDeviceManagementToolStripMenuItem,
                 this.toolStripMenuItemDevicesOpenExportedVideoFile,
                 this.toolStripMenuItemDevicesTasks});
             this.contextMenuStripDevices.Name = "contextMenuStripDevices";
@@ -613,6 +615,13 @@ namespace FenvoBex.TruNav.Client
             this.toolStripMenuItemDevicesShowDiagnostics.Size = new Size(206, 22);
             this.toolStripMenuItemDevicesShowDiagnostics.Text = "Show Diagnostics";
             this.toolStripMenuItemDevicesShowDiagnostics.Click += new EventHandler(this.showDiagnosticsDevicesToolStripMenuItem_Click);
+            //
+            // devicesDeviceManagementToolStripMenuItem
+            //
+            this.devicesDeviceManagementToolStripMenuItem.Name = "devicesDeviceManagementToolStripMenuItem";
+            this.devicesDeviceManagementToolStripMenuItem.Size = new Size(206, 22);
+            this.devicesDeviceManagementToolStripMenuItem.Text = "Device Management";
+            this.devicesDeviceManagementToolStripMenuItem.Click += new EventHandler(this.devicesDeviceManagementToolStripMenuItem_Click);
             //
             // toolStripMenuItemDevicesOpenExportedVideoFile
             //

@@ -40,6 +40,7 @@ namespace FenvoBex.TruNav.Client
         public ToolStripMenuItem toolStripMenuItemDeviceFolderDeleteFolder;
         public ToolStripMenuItem toolStripMenuItemDeviceFolderAddDevice;
         public ToolStripMenuItem toolStripMenuItemDevicesShowDiagnostics;
+        public ToolStripMenuItem devicesDeviceManagementToolStripMenuItem;
         public ToolStripMenuItem toolStripMenuItemGroupsAddGroup;
         public ToolStripMenuItem toolStripMenuItemGroupDelete;
         public ToolStripMenuItem ToolStripMenuItemUsersAddUser;

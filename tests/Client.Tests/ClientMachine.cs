@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+using FenvoBex.TruNav.Client;
+using FenvoBex.TruNav.Common;
+using Xunit;
+
+// Builder and the machine folder are static, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// A standalone machine in a fresh temporary folder: Settings.xml naming SQLite, and the blank
+    /// TruNav.db the installer ships, opened by a data store as the client's Builder opens it.
+    /// Run under MONO_IOMAP=all and Xvfb, as the client is.
+    /// </summary>
+    public static class ClientMachine
+    {
+        public static CoordinatorDataStore Use()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "TruNavClientTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            typeof(SettingsMachine).GetField("_folder", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, folder);
+
+            string database = Path.Combine(folder, "TruNav.db");
+            using (var blank = typeof(CustomActionLibrary.Sqlite).Assembly.GetManifestResourceStream("CustomActionLibrary.Workers.Database.TruNav.db"))
+            using (var file = File.Create(database))
+            {
+                blank.CopyTo(file);
+            }
+
+            var settings = new SettingsMachine();
+            settings.WebServiceUri = string.Empty;
+            settings.DatabaseTypeClient = DatabaseType.SqLite;
+            settings.DatabaseTypeServer = DatabaseType.SqLite;
+            settings.DatabaseConnectionString = database;
+            settings.Save();
+
+            CoordinatorText.Initialize(string.Empty);
+            Builder.CoordinatorDataStore = new CoordinatorDataStore();
+            Builder.CoordinatorSettings = Builder.CoordinatorDataStore.Settings;
+            Builder.CoordinatorDataStore.DataAdapter.DatabaseType = DatabaseType.SqLite;
+            Builder.CoordinatorDataStore.DataAdapter.ConnectionString = database;
+            return Builder.CoordinatorDataStore;
+        }
+
+        /// <summary>
+        /// The seeded administrator, logged in through the login window's handler.
+        /// </summary>
+        public static CoordinatorLogin LogInAdministrator()
+        {
+            Builder.FormLogin = new FormLogin();
+            var login = new CoordinatorLogin();
+            login.FormLogin_LoginClicked("admin", "admin");
+            return login;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using FenvoBex.TruNav.Client;
+using FenvoBex.TruNav.Common;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The client built as Program builds it, on a fresh standalone machine, with the administrator
+    /// logged in, the navigator initialized as the main window does, and a simulated 4-channel
+    /// recorder on 127.0.0.1.
+    /// </summary>
+    public class DeviceTreeFixture : IDisposable
+    {
+        public readonly int RecorderPort = FreePort();
+        private readonly Process _recorder;
+
+        public DeviceTreeFixture()
+        {
+            ClientMachine.Use();
+            Builder.Build();
+            // What CoordinatorLogin.Login does around its dialog.
+            var dataStore = Builder.CoordinatorDataStore;
+            dataStore.DataAdapter.DatabaseType = DatabaseType.SqLite;
+            dataStore.DataAdapter.ConnectionString = Builder.CoordinatorSettings.Machine.DatabaseConnectionString;
+            ClientMachine.LogInAdministrator();
+            dataStore.DevicesAndCamerasPopulate();
+            Builder.CoordinatorNavigator.Initialize();
+
+            _recorder = Process.Start(new ProcessStartInfo("mono", string.Format(
+                "\"{0}\" --address 127.0.0.1 --port {1} --model HikNvr --channels 4 --user admin --password 1234",
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), RecorderPort)) { UseShellExecute = false });
+            for (int i = 0; i < 50 && !Listening(RecorderPort); i++)
+            {
+                Thread.Sleep(200);
+            }
+        }
+
+        public void Dispose()
+        {
+            _recorder.Kill();
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static bool Listening(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port))
+                {
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+    }
+}

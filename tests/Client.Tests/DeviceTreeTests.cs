@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FenvoBex.Hal;
+using FenvoBex.TruNav.Client;
+using FenvoBex.TruNav.Common;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The device tree's jobs, run through the navigator's coordinator as the tree's menus run them.
+    /// </summary>
+    public class DeviceTreeTests : IClassFixture<DeviceTreeFixture>
+    {
+        private readonly DeviceTreeFixture _fixture;
+
+        public DeviceTreeTests(DeviceTreeFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        /// What the Add Device dialog hands on when OK is pressed.
+        private Device AddDevice(string title)
+        {
+            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
+            typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
+            return device;
+        }
+
+        private static CoordinatorDataStore Reopened()
+        {
+            var store = new CoordinatorDataStore();
+            store.DataAdapter.DatabaseType = DatabaseType.SqLite;
+            store.DataAdapter.ConnectionString = store.Settings.Machine.DatabaseConnectionString;
+            store.CurrentUser = store.UserGet(2);
+            store.DevicesAndCamerasPopulate();
+            return store;
+        }
+
+        [Fact]
+        public void AddDevice_ConnectsToTheRecorder_StoresItWithItsCameras_AndShowsIt()
+        {
+            AddDevice("Added recorder");
+
+            var stored = Reopened().Devices.Single(d => d.Title == "Added recorder");
+            Assert.Equal(4, stored.Cameras.Count);
+            Assert.Contains(Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>(), n => n.Text == "Added recorder");
+        }
+
+        [Fact]
+        public void DeleteDevice_RemovesItFromTheStoreAndTheTree()
+        {
+            Device device = AddDevice("Deleted recorder");
+
+            Builder.CoordinatorNavigator.Navigator_DeviceRemoveSilently(device);
+
+            Assert.DoesNotContain(Reopened().Devices, d => d.Title == "Deleted recorder");
+            Assert.DoesNotContain(Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>(), n => n.Text == "Deleted recorder");
+        }
+
+        [Fact]
+        public void AddressBook_ExportedCsvImportsBack_AndAKnownTitleIsAnError()
+        {
+            AddDevice("Exported recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+
+            new AddressBookExport(file).ExportToFile();
+            var import = new AddressBookImportGeNav(file);
+            import.ImportFromFile();
+
+            AddressBookDeviceInfo imported = import.DevicesImported.Single(i => i.Device.Title == "Exported recorder");
+            Assert.Equal(_fixture.RecorderPort, imported.Device.Port);
+            Assert.Equal("1234", imported.Device.Password);
+            Assert.NotEmpty(imported.ErrorMessage);
+            Assert.Equal(0, import.DevicesImportedSuccessfully);
+        }
+
+        [Fact]
+        public void RenameUser_IsStored_AndAnEmptyNameIsRefused()
+        {
+            var user = new User("operator1") { FirstName = "Op", LastName = "One", Email = "op@example.com", Password = "Passw0rd!x" };
+            Builder.CoordinatorDataStore.UserAdd(user);
+
+            Assert.Equal("operator1", Builder.CoordinatorNavigator.Navigator_UserNameEdited(user, "  "));
+            Assert.Equal("operator2", Builder.CoordinatorNavigator.Navigator_UserNameEdited(user, "operator2"));
+
+            Assert.Equal("operator2", Reopened().UserGet(user.Id).Name);
+        }
+
+        [Fact]
+        public void StorageCalculator_OneCameraAtTheDefaultStream_TakesItsBitRateForADay()
+        {
+            var calculator = new DeviceManager.StorageCalculatorControl();
+            calculator.LoadData((List<DeviceManager.Device>)null);
+
+            DeviceManager.CameraParameters camera = calculator.CameraParameters.Single();
+            Assert.Equal(camera.BitRateKbps * 86400.0 / 8 / 1000000, camera.StoragePerDayGb, 3);
+            Assert.True(camera.StoragePerDayGb > 0);
+        }
+    }
+}

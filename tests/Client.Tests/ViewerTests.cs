@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using FenvoBex.Hal;
+using FenvoBex.TruNav.Client;
+using FenvoBex.TruNav.Common;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The viewer's jobs on a camera of the simulated recorder, run through the viewer, timeline,
+    /// PTZ and collector coordinators as their menus and buttons run them.
+    /// </summary>
+    public class ViewerTests : IClassFixture<DeviceTreeFixture>
+    {
+        private readonly DeviceTreeFixture _fixture;
+
+        public ViewerTests(DeviceTreeFixture fixture)
+        {
+            _fixture = fixture;
+            // The viewer panel is shown, as in the main window, so its tiles have their sizes.
+            if (Builder.ViewerPanel.FindForm() == null)
+            {
+                var window = new Form { Width = 1000, Height = 700 };
+                Builder.ViewerPanel.Dock = DockStyle.Fill;
+                window.Controls.Add(Builder.ViewerPanel);
+                window.Show();
+            }
+        }
+
+        /// Adds the recorder as the Add Device dialog does and opens its first camera live, as a
+        /// double-click on the camera's node does.
+        private Video OpenLive(string title)
+        {
+            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
+            typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            Video video = Builder.CoordinatorViewer.CameraOpenLive(viewer, device.Cameras[0]);
+            Assert.NotNull(video);
+            Wait(() => video.State == VideoState.LiveVideo);
+            return video;
+        }
+
+        private static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void LiveView_ShowsTheCameraInATileOfTheActiveViewer()
+        {
+            Video video = OpenLive("Live recorder");
+
+            Tile tile = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer.TileGet(video.Camera);
+            Assert.Same(video, tile.VideoPlayer.Video);
+            Assert.Same(tile.VideoPlayer, Builder.CoordinatorViewer.VideoPlayersSelected.Single());
+            Assert.NotNull(Builder.CoordinatorHal.ExportSnapshot(video));
+        }
+
+        [Fact]
+        public void Playback_FromTheTimeline_PlaysTheSelectedTileAtThatTime()
+        {
+            Video video = OpenLive("Playback recorder");
+            DateTime time = DateTime.Now.AddMinutes(-30);
+
+            Builder.CoordinatorController.Playback(time);
+
+            Wait(() => video.IsPlayback);
+            DateTime shown = Builder.CoordinatorHal.VideoGetTime(video);
+            Assert.InRange(shown, time.AddSeconds(-5), time.AddMinutes(1));
+        }
+
+        [Fact]
+        public void Ptz_TheFormFollowsTheSelectedCamera_AndItsButtonsMoveIt()
+        {
+            Video video = OpenLive("Ptz recorder");
+
+            Builder.CoordinatorPtz.ShowPtzForm();
+
+            Assert.Same(video, Builder.FormCameraPtz.Video);
+            Button zoomIn = Builder.FormCameraPtz.cameraPtzControls.Controls.OfType<FlowLayoutPanel>().Single()
+                .Controls.OfType<Button>().Single(b => b.Text == "Zoom +");
+            System.Drawing.Bitmap before = Builder.CoordinatorHal.ExportSnapshot(video);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zoomIn, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Thread.Sleep(1500);
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zoomIn, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Thread.Sleep(500);
+            Assert.NotEqual(Checksum(before), Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
+        }
+
+        private static long Checksum(System.Drawing.Bitmap picture)
+        {
+            long sum = 0;
+            for (int y = 0; y < picture.Height; y += 4)
+                for (int x = 0; x < picture.Width; x += 4)
+                    sum = sum * 31 + picture.GetPixel(x, y).ToArgb();
+            return sum;
+        }
+
+        [Fact]
+        public void Snapshot_GoesToTheCollector_AndIsExportedAsAnImageFile()
+        {
+            OpenLive("Snapshot recorder");
+            VideoPlayer player = Builder.CoordinatorViewer.VideoPlayersSelected.Single();
+            int before = Builder.CollectorPanel.CollectorItems.Count;
+
+            Builder.CoordinatorController.AddSnapshotToCollector(player);
+
+            CollectorItem item = Builder.CollectorPanel.CollectorItems.Last();
+            Assert.Equal(before + 1, Builder.CollectorPanel.CollectorItems.Count);
+            Assert.IsType<CollectorItemSnapshot>(item);
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Builder.CollectorPanel.ExportFolder = folder;
+            foreach (CollectorItem other in Builder.CollectorPanel.CollectorItems)
+                other.IsSelected = other == item;
+            typeof(CoordinatorCollector).GetMethod("ExportCollectorItems", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Builder.CoordinatorCollector, new object[] { DateTime.Now, false });
+            Assert.Single(Directory.GetFiles(folder));
+        }
+    }
+}
