@@ -2,7 +2,8 @@
 
 Each TextId gets the English that the Localized_Strings designers' "similar to" comments hold for it, else its
 name split into words; a text that callers set as a file dialog Filter gets "description|pattern" pairs. Where
-callers under the repository root pass the text to string.Format, it gets the {0}... places they fill.
+callers under the repository root pass the text to string.Format, it gets the {0}... places they fill. An
+e-mail address text is an address on this machine.
 usage: english_text.py <project dir> <repository root> <namespace> <output .resx>
 """
 import glob, html, os, re, sys
@@ -110,6 +111,8 @@ english, places, filters = designer_english(), format_places(), file_filters()
 entries = []
 for key in text_ids():
     text = english.get(key) or words(key)
+    if key.endswith("EmailAddress"):
+        text = "trunav@localhost"
     if key in filters and "|" not in text:
         text = filter_text(key)
     missing = [i for i in range(places.get(key, 0)) if "{%d}" % i not in text]

@@ -730,11 +730,13 @@ namespace FenvoBex.TruNav.Common
 			{
 				using (new OperationContextScope(this._webService.InnerChannel))
 				{
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers["User"] = this.UserName;
+					var httpRequestMessageProperty = new HttpRequestMessageProperty();
+					httpRequestMessageProperty.Headers["User"] = this.UserName;
 					// SessionId and Process are added here. The call sends Guid.Empty until
 					// SessionId has been assigned.
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers.Add("SessionId", this.SessionId.ToString());
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers.Add("Process", ProcessName);
+					httpRequestMessageProperty.Headers.Add("SessionId", this.SessionId.ToString());
+					httpRequestMessageProperty.Headers.Add("Process", ProcessName);
+					OperationContext.Current.OutgoingMessageProperties[HttpRequestMessageProperty.Name] = httpRequestMessageProperty;
 
 					string xml = this._webService.LastActivityGetChanges(this._token, userId);
 					return ReadDataStore(xml);
@@ -756,9 +758,11 @@ namespace FenvoBex.TruNav.Common
 			{
 				using (new OperationContextScope(this._webService.InnerChannel))
 				{
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers["User"] = this.UserName;
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers.Add("SessionId", this.SessionId.ToString());
-					System.ServiceModel.Web.WebOperationContext.Current.OutgoingRequest.Headers.Add("Process", ProcessName);
+					var httpRequestMessageProperty = new HttpRequestMessageProperty();
+					httpRequestMessageProperty.Headers["User"] = this.UserName;
+					httpRequestMessageProperty.Headers.Add("SessionId", this.SessionId.ToString());
+					httpRequestMessageProperty.Headers.Add("Process", ProcessName);
+					OperationContext.Current.OutgoingMessageProperties[HttpRequestMessageProperty.Name] = httpRequestMessageProperty;
 
 					this._webService.LastActivityClientLogout(this._token, userId);
 				}

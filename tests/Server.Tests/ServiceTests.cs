@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using FenvoBex.Hal;
+using FenvoBex.TruNav.Common;
+using Xunit;
+
+namespace Server.Tests
+{
+    /// <summary>
+    /// TruNavService's jobs, run through its two hosts on this machine.
+    /// </summary>
+    public class ServiceTests : IClassFixture<ServiceFixture>
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(90);
+        private readonly ServiceFixture _fixture;
+
+        public ServiceTests(ServiceFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        private string WebServerUrl(string file)
+        {
+            return string.Format("http://{0}:{1}/Web Server/{2}", SettingsMachine.Load().WebServerName, _fixture.Port, file);
+        }
+
+        private static Device NewDevice(string title, string address)
+        {
+            return new Device { Title = title, Type = DeviceType.HikNvr, Model = "HikNvr", Address = address, Port = 8000, UserName = "admin", Password = "1234", FirmwareVersion = "V1.0.0", SerialNumber = "", MacAddress = "" };
+        }
+
+        [Fact] // S1
+        public void ServiceHostsTheWebServiceAndTheWebServer()
+        {
+            var webService = new ClientWebService(SettingsMachine.Load().WebServiceUri);
+            Assert.True(webService.AuthenticateClientVersion("admin", typeof(DataAdapter).Assembly.GetName().Version.ToString()));
+            Assert.False(webService.AuthenticateClientVersion("admin", "1.2.3.4"));
+            using (var web = new WebClient())
+            {
+                Assert.Contains("ClientOnlySetup.exe", web.DownloadString(WebServerUrl("ClientDownload.htm")));
+            }
+        }
+
+        [Fact] // S2
+        public void RemoteClientLogsInAndKeepsFoldersAndDevices()
+        {
+            var refused = Assert.Throws<AuthenticationException>(() => _fixture.Login("admin", "wrong"));
+            Assert.NotEqual(AuthenticationResult.LoginSuccess, refused.Result);
+
+            var client = _fixture.Login("admin", "admin");
+            var folder = new DeviceFolder { Title = "Remote folder" };
+            client.DeviceFolderAdd(folder);
+            Device device = NewDevice("Remote device", "127.0.0.3");
+            device.ParentFolderId = folder.Id;
+            client.DeviceAdd(device);
+
+            var reader = _fixture.Login("admin", "admin");
+            reader.DevicesAndCamerasPopulate();
+            Assert.Contains(reader.DeviceFolders, f => f.Id == folder.Id && f.Title == "Remote folder");
+            Assert.Contains(reader.Devices, d => d.Id == device.Id && d.ParentFolderId == folder.Id && d.Address == "127.0.0.3" && d.Password == "1234");
+        }
+
+        [Fact] // S3
+        public void SecondClientSeesAnAddedDeviceThroughLastActivity()
+        {
+            var watcher = _fixture.Login("admin", "admin");
+            watcher.DevicesAndCamerasPopulate();
+            var changed = new ManualResetEventSlim();
+            watcher.LastActivityChangedDevice += () => changed.Set();
+            watcher.LastActivityPollingStart();
+            try
+            {
+                Thread.Sleep(2000);
+                _fixture.Login("admin", "admin").DeviceAdd(NewDevice("Synced device", "127.0.0.4"));
+
+                Assert.True(changed.Wait(Wait));
+                Assert.Contains(watcher.Devices, d => d.Title == "Synced device");
+            }
+            finally
+            {
+                watcher.LastActivityPollingStop();
+            }
+        }
+
+        [Fact] // S4
+        public void DiagnosticsPollStoresARowAndMailsIt()
+        {
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Diagnostic where DeviceId = @p0", _fixture.Recorder.Id));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.DiagnosticsMail + ">"));
+        }
+
+        [Fact] // S5
+        public void PingFindsTheRecorderOnlineAndMailsIt()
+        {
+            // The recorder was stored offline; the 30 s ping finds it answering with its credentials.
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1 and IsVerified = 1", _fixture.Recorder.Id));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "DeviceOnline"));
+        }
+
+        [Fact] // S6
+        public void PushedAlarmIsStoredMailedAndFiresTheCustomRule()
+        {
+            // The alarm input of the simulated recorder fires on the camera the rule watches.
+            using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
+            {
+                var writer = new StreamWriter(recorder.GetStream()) { NewLine = "\n" };
+                writer.WriteLine("admin 1234 EVENT GtSensorAlarm {0} SensorAlarm", _fixture.Recorder.Cameras[0].Number);
+                writer.Flush();
+                new StreamReader(recorder.GetStream()).ReadLine();
+            }
+
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtSensorAlarm'", _fixture.Recorder.Id));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "GtSensorAlarm"));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "TrulogixNotification", ServiceFixture.RuleTitle));
+        }
+
+        [Fact] // S7
+        public void WebServerServesItsPagesAndAnswers404ForAMissingFile()
+        {
+            using (var web = new WebClient())
+            {
+                Assert.Equal(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Web Server", "ClientDownload.htm")),
+                    web.DownloadString(WebServerUrl("ClientDownload.aspx")));
+                var missing = Assert.Throws<WebException>(() => web.DownloadData(WebServerUrl("ClientOnlySetup.exe")));
+                Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)missing.Response).StatusCode);
+            }
+        }
+
+        [Fact] // S7
+        public void WebServerSendsTheThemeOnlyWhenItIsNewerThanTheClientsCopy()
+        {
+            string theme = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Theme", "theme.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(theme));
+            File.WriteAllText(theme, "<Theme />");
+            foreach (var sent in new[] { DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1) })
+            {
+                var request = (HttpWebRequest)WebRequest.Create(WebServerUrl("theme.xml"));
+                request.IfModifiedSince = sent;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                {
+                    Assert.Equal(sent < DateTime.Now ? HttpStatusCode.OK : HttpStatusCode.NoContent, response.StatusCode);
+                }
+            }
+        }
+
+        [Fact] // S8
+        public void LicenceOperationsAnswerWhatTheLicensingSdkRefuses()
+        {
+            var client = _fixture.Login("admin", "admin");
+            client.LicenseStartEvaluation();
+            License license = client.LicenseValidate();
+            Assert.NotEqual(LicenseStatus.Permanent, license.Status);
+            Assert.False(license.IsFeatureProEnabled);
+            Assert.Equal(0, license.DaysRemainingInEvaluationPeriod);
+        }
+    }
+}
