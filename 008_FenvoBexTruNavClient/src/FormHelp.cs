@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using CustomActionLibrary;
+using ProductKeys = CustomActionLibrary.ProductKeys;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Client.Properties;
 using FenvoBex.TruNav.Common;
