@@ -1,3 +1,5 @@
+using SetupUi;
+
 namespace ClientOnlySetupUi
 {
     public class Binder

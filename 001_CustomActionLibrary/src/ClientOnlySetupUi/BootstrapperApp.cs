@@ -10,6 +10,8 @@ using System.Diagnostics;
 using CustomActionLibrary;
 using Microsoft.Win32;
 
+[assembly: BootstrapperApplication(typeof(ClientOnlySetupUi.BootstrapperApp))]
+
 namespace ClientOnlySetupUi
 {
     public class BootstrapperApp : BootstrapperApplication
@@ -116,9 +118,10 @@ namespace ClientOnlySetupUi
             // During the upgrade uninstall the main form is moved off-screen, so the user never
             // sees it while it still runs its normal load, detect and completion flow.
             if (_uninstallingAfterUpgrade) Builder.FormMain.Location = new Point(-1000, 0);
-            // Detection starts only from the form's Load handler, so the engine's detect callbacks
-            // arrive after the window exists and can marshal onto its UI thread.
-            Builder.FormMain.Load += FormMain_Load;
+            // Detection starts only from the form's Shown handler, so the engine's detect callbacks
+            // arrive after the window is on screen and can marshal onto its UI thread (under Mono, a
+            // page swapped in while the window is still loading leaves dead copies of its controls).
+            Builder.FormMain.Shown += FormMain_Load;
             Builder.CoordinatorMain.ShowScreen(Builder.FormProgress);
             Builder.FormProgress.progressBar.Style = System.Windows.Forms.ProgressBarStyle.Marquee;
             // ShowDialog blocks until the form's DialogResult is set, either by the user or by

@@ -1,3 +1,7 @@
+using SetupUi;
+using Form2_InstallationFolder = SetupUi.Form3_InstallationFolder;
+using Form3_Completion = SetupUi.FormCompletion;
+
 namespace ClientOnlySetupUi
 {
     public static class Builder

@@ -1,0 +1,102 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CustomActionLibrary;
+using Xunit;
+
+// Both wizards install into the same machine folders, so their tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SetupUi.Tests
+{
+    using Builder = ClientOnlySetupUi.Builder;
+
+    /// <summary>
+    /// The client-only bundle runs in an application domain whose configuration names
+    /// ClientOnlySetupUi as Burn's bootstrapper application (this assembly's own names SetupUi).
+    /// </summary>
+    public class ClientOnlyWizardTests : MarshalByRefObject
+    {
+        /// <summary>
+        /// A client-only installation through the wizard writes a Settings.xml that reaches the
+        /// server's web service and has no database of its own; the next run uninstalls it.
+        /// </summary>
+        [Fact]
+        public void ClientOnlyInstallWritesRemoteSettings()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
+            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            try
+            {
+                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                Assert.Equal(0, wizard.Install());
+                var settings = SettingsMachine.Load();
+                Assert.Equal(DatabaseType.Remote, settings.DatabaseTypeClient);
+                Assert.Equal("", settings.DatabaseConnectionString);
+                Assert.Matches(@"^http://localhost:\d+/TruNavWebService$", settings.WebServiceUri);
+                Assert.Equal(0, wizard.Uninstall());
+            }
+            finally
+            {
+                // The client-only uninstall keeps the settings and the copy of the user's choices.
+                new SettingsFile().DeleteSettingFolder();
+                UserProperties.DeleteRenamedSettingsFile("TruNavCopy.settings");
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public int Install()
+        {
+            Task<int> install = Run();
+            WaitForScreen(() => Builder.Form1_Eula);
+            OnUi(() => ((CheckBox)Builder.Form1_Eula.Content.Controls.Find("checkBoxAccept", true)[0]).Checked = true);
+            Click(Builder.Form1_Eula, "buttonNext");
+            Click(Builder.Form2_InstallationFolder, "buttonNext");
+            WaitForScreen(() => Builder.Form3_Completion);
+            Click(Builder.Form3_Completion, "buttonCancel");
+            return install.Result;
+        }
+
+        public int Uninstall()
+        {
+            Task<int> uninstall = Run();
+            WaitForScreen(() => Builder.Form1_Uninstall);
+            Click(Builder.Form1_Uninstall, "buttonNext");
+            WaitForScreen(() => Builder.Form3_Completion);
+            Click(Builder.Form3_Completion, "buttonCancel");
+            return uninstall.Result;
+        }
+
+        private static Task<int> Run()
+        {
+            string customActions = typeof(SettingsFile).Assembly.Location;
+            return Task.Run(() => new Burn.BurnEngine().Run("ClientOnlySetup.msi", customActions, "SetupUi.Tests"));
+        }
+
+        private static void WaitForScreen(Func<FormWithNavigationButtons> screen)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                var main = Builder.FormMain;
+                if (main != null && main.Visible && screen() != null && main.Content == screen().Content) return;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("The wizard did not show " + screen().Name);
+        }
+
+        private static void OnUi(Action action)
+        {
+            Builder.FormMain.Invoke(action);
+        }
+
+        private static void Click(FormWithNavigationButtons screen, string button)
+        {
+            OnUi(() => ((Button)screen.NavigationButtons.Controls[button]).PerformClick());
+        }
+    }
+}
