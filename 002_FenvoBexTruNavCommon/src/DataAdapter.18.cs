@@ -749,7 +749,6 @@ namespace FenvoBex.TruNav.Common
                 builder.DefaultTimeout = 500;
                 builder.DateTimeFormat = SQLiteDateFormats.ISO8601;
                 builder.JournalMode = SQLiteJournalModeEnum.Off;
-                builder.Password = "";
 
                 CoordinatorLogging.LogInfo("Opening temp Sqlite connection");
                 var connection = new SQLiteConnection(builder.ToString());

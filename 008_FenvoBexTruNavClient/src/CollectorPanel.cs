@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace FenvoBex.TruNav.Client
@@ -40,6 +41,7 @@ namespace FenvoBex.TruNav.Client
             Controls.Add(panelItems);
             Controls.Add(panelBottom);
             Controls.Add(labelHeader);
+            IsCollapsed = true;
         }
 
         public List<CollectorItem> CollectorItems { get; private set; }
@@ -51,12 +53,27 @@ namespace FenvoBex.TruNav.Client
 
         public string ExportFolder { get; set; }
 
-        public bool IsCollapsed { get; private set; }
+        private bool _isCollapsed;
+
+        /// <summary>
+        /// The collector starts collapsed, as the main form lays it out. Collapsed, the items and
+        /// buttons are hidden, else the buttons docked at the bottom would cover the header.
+        /// </summary>
+        public bool IsCollapsed
+        {
+            get { return _isCollapsed; }
+            private set
+            {
+                _isCollapsed = value;
+                panelItems.Visible = panelBottom.Visible = !value;
+            }
+        }
 
         /// <summary>
         /// The main form's height less this amount is what the notifier above may take, so only
         /// the header stays visible: the header plus the form's height outside the right-hand
-        /// column that holds notifier and collector.
+        /// column that holds notifier and collector, the splitter between them and the border of
+        /// the collector's host.
         /// </summary>
         public int CollapsedHeight
         {
@@ -64,7 +81,7 @@ namespace FenvoBex.TruNav.Client
             {
                 Form form = FindForm();
                 Control column = Parent == null ? null : Parent.Parent;
-                return labelHeader.Height + (form != null && column != null ? form.Height - column.Height : 0);
+                return labelHeader.Height + (form != null && column != null ? form.Height - column.Height + column.Controls.OfType<Splitter>().Sum(s => s.Height) + Parent.Height - Height : 0);
             }
         }
 
