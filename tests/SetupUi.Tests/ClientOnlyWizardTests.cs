@@ -32,6 +32,8 @@ namespace SetupUi.Tests
             AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
             try
             {
+                // With no earlier installation's settings on the machine, the server is this machine.
+                new SettingsFile().DeleteSettingFolder();
                 var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
                 Assert.Equal(0, wizard.Install());
                 var settings = SettingsMachine.Load();
