@@ -68,6 +68,7 @@ namespace FenvoBex.TruNav.Common
 				basicHttpBinding.ReaderQuotas = readerQuotas;
 				var endpointAddress = new EndpointAddress(webServerUrl);
 				this._webService = new TruNavWebServiceClient(basicHttpBinding, endpointAddress);
+				this._webService.Endpoint.Behaviors.Add(new ClientWebServiceBehavior());
 				CoordinatorLogging.LogInfo("Connected to web server");
 			}
 			catch (Exception ex)

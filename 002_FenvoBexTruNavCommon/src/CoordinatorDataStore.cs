@@ -256,6 +256,7 @@ namespace FenvoBex.TruNav.Common
                 binding.SendTimeout = TimeSpan.FromSeconds(timeoutSeconds);
                 var endpoint = new EndpointAddress(serviceUrl);
                 var channel = new ChannelFactory<ITruNavWebService>(binding, endpoint);
+                channel.Endpoint.Behaviors.Add(new ClientWebServiceBehavior());
 
                 var client = channel.CreateChannel();
 

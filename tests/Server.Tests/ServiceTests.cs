@@ -13,7 +13,7 @@ namespace Server.Tests
     /// <summary>
     /// TruNavService's jobs, run through its two hosts on this machine.
     /// </summary>
-    public class ServiceTests : IClassFixture<ServiceFixture>
+    public partial class ServiceTests : IClassFixture<ServiceFixture>
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(90);
         private readonly ServiceFixture _fixture;
