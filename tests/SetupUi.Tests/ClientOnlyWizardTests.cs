@@ -65,6 +65,14 @@ namespace SetupUi.Tests
 
         public int Uninstall()
         {
+            // A run of the bootstrapper keeps the installer's mutex until its process ends, and both
+            // runs here share one process: take the abandoned mutex and free it before the second.
+            using (var mutex = new Mutex(false, "{20001225-AAAA-BBBB-CCCC-DEC252000000}"))
+            {
+                try { mutex.WaitOne(TimeSpan.FromSeconds(10)); }
+                catch (AbandonedMutexException) { }
+                mutex.ReleaseMutex();
+            }
             Task<int> uninstall = Run();
             WaitForScreen(() => Builder.Form1_Uninstall);
             Click(Builder.Form1_Uninstall, "buttonNext");
