@@ -1,3 +1,5 @@
+using LicenseStatus = FenvoBex.TruNav.Common.LicenseStatus;
+
 namespace SetupUi
 {
     /// <summary>

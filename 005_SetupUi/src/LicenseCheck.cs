@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.IO;
 using QlmLicenseLib;
+using LicenseStatus = FenvoBex.TruNav.Common.LicenseStatus;
 
 namespace SetupUi
 {
