@@ -265,6 +265,15 @@ namespace FenvoBex.TruNav.Client
 
             Builder.CoordinatorHal.DiagnosticsRetrieved += coordinator.CoordinatorHal_DiagnosticsRetrieved;
             Builder.CoordinatorHal.DiskAnalysisRetrieved += coordinator.CoordinatorHal_DiskAnalysisResultsRetrieved;
+            Builder.CoordinatorHal.ConfigurationDeviceRetrieved += coordinator.DeviceConfigurationRetrieved;
+            Builder.CoordinatorHal.ConfigurationDeviceChanging += coordinator.DeviceConfigurationChanging;
+            Builder.CoordinatorHal.ConfigurationDeviceChanged += coordinator.ConfigurationDeviceChanged;
+            Builder.CoordinatorHal.ConfigurationDeviceFileDownloaded += coordinator.DeviceConfigurationFileDownloaded;
+            Builder.CoordinatorHal.ConfigurationDeviceFileUploaded += coordinator.DeviceConfigurationFileUploaded;
+            Builder.CoordinatorHal.ConfigurationCameraRetrieved += coordinator.CameraConfigurationRetrieved;
+            Builder.CoordinatorHal.ConfigurationCameraChanging += coordinator.CameraConfigurationChanging;
+            Builder.CoordinatorHal.ConfigurationCameraChanged += coordinator.CameraConfigurationChanged;
+            Builder.CoordinatorDeviceReport.FormDeviceReportCompleted += coordinator.CoordinatorNavigator_DeviceReportCompleted;
             Builder.CoordinatorViewer.WebsiteSelectionChanged += coordinator.CoordinatorViewer_WebsiteSelectionChanged;
             Builder.CoordinatorViewer.MapViewSelectionChanged += coordinator.Navigator_MapViewSelectionChanged;
             DeviceManager.Builder.CoordinatorDeviceManager.DeviceFound += coordinator.DeviceManager_DeviceUpdate;

@@ -7,6 +7,8 @@ namespace FenvoBex.Hal
     {
         public Camera()
         {
+            // Not stored yet: the data store adds a camera whose id is negative.
+            Id = -1;
             Videos = new List<Video>();
             IsVisible = true;
             IsEnabled = true;

@@ -10,6 +10,8 @@ namespace FenvoBex.Hal
 
         public Device()
         {
+            // Not stored yet: the data store adds a device whose id is negative.
+            Id = -1;
             Cameras = new List<Camera>();
             Encoders = new List<Encoder>();
             PanoramicCameras = new List<CameraPanoramic>();

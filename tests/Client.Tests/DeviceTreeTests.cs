@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
@@ -23,9 +25,9 @@ namespace Client.Tests
         }
 
         /// What the Add Device dialog hands on when OK is pressed.
-        private Device AddDevice(string title)
+        private Device AddDevice(string title, string password = "1234")
         {
-            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
+            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = password, StreamingProtocol = VideoStreamingProtocol.Tcp };
             typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
             return device;
@@ -100,6 +102,77 @@ namespace Client.Tests
             DeviceManager.CameraParameters camera = calculator.CameraParameters.Single();
             Assert.Equal(camera.BitRateKbps * 86400.0 / 8 / 1000000, camera.StoragePerDayGb, 3);
             Assert.True(camera.StoragePerDayGb > 0);
+        }
+
+        /// Runs the job and waits for the modal dialog it opens, which the user's act closes.
+        private static Form RunUntilDialog(Action job, Action<Form> act)
+        {
+            Form shown = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                if (shown != null)
+                {
+                    timer.Stop();
+                    act(shown);
+                }
+            };
+            timer.Start();
+            job();
+            Wait(() => shown != null);
+            timer.Stop();
+            return shown;
+        }
+
+        private static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 150 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void ConfigureDevice_OpensTheSimulatorsConfiguration_AndAChangedTitleIsStored()
+        {
+            Device device = AddDevice("Configured recorder");
+
+            RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceConfigure(null, device), form =>
+            {
+                TextBox text = All<TextBox>(form).Single();
+                Assert.Contains("Camera 01", text.Text);
+                text.Text = text.Text.Replace("\"Camera 01\"", "\"Lobby\"");
+                All<Button>(form).Single(b => b.Text == "OK").PerformClick();
+            });
+
+            Wait(() => Reopened().Devices.Single(d => d.Title == "Configured recorder").Cameras.Any(c => c.Title == "Lobby"));
+        }
+
+        [Fact]
+        public void DeviceReport_OpensTheReportOfTheDevice_AndIsFreeAgainWhenClosed()
+        {
+            Device device = AddDevice("Reported recorder");
+
+            Form report = RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceRunReport(null, device), form => form.Close());
+
+            Assert.Contains("Reported recorder", report.Text);
+            Wait(() => !Builder.CoordinatorDeviceReport.IsBusy);
+        }
+
+        [Fact]
+        public void AddDevice_WithAWrongPassword_IsStoredAnyway()
+        {
+            AddDevice("Refused recorder", "wrong");
+
+            Assert.Contains(Reopened().Devices, d => d.Title == "Refused recorder");
+        }
+
+        private static IEnumerable<T> All<T>(Control parent) where T : Control
+        {
+            return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
         }
     }
 }
