@@ -210,7 +210,7 @@ namespace FenvoBex.TruNav.Client
             }
             else if (doPromptUser)
             {
-                res = MessageBox.Show(string.Format(CoordinatorText.GetText(TextId.DoYouWantToDeleteFolderX)),
+                res = MessageBox.Show(string.Format(CoordinatorText.GetText(TextId.DoYouWantToDeleteFolderX), deviceFolder.Title),
                                       msgTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (res != DialogResult.Yes)
                 {

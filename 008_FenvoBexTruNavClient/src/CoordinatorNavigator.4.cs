@@ -53,6 +53,7 @@ namespace FenvoBex.TruNav.Client
                     // was never stored lands in the top-level import folder instead.
                     EnsureAllDevicesHaveParentFolder(addressBook, device_folder);
                     AddImportedDevicesToDatabase(addressBook);
+                    UpdateImportedDeviceCamerasToDataStore(addressBook);
 
                     // Permissions are applied after the stored folders and devices exist and
                     // before the tree shows them.
@@ -268,7 +269,7 @@ namespace FenvoBex.TruNav.Client
             }
 
             // Shown after any run that did not throw an IOException, even when some items failed.
-            msg = string.Format(CoordinatorText.GetText(TextId.NavigatorImportDevicesSuccessMsg));
+            msg = string.Format(CoordinatorText.GetText(TextId.NavigatorImportDevicesSuccessMsg), addressBook.DevicesImportedSuccessfully);
             Builder.FormMain.ShowStatusMessage(msg);
         }
 
@@ -276,7 +277,7 @@ namespace FenvoBex.TruNav.Client
         /// Walks every device read from the file, including those already marked with an error. The
         /// point is that map markers resolved later find a real device with its cameras.
         /// </summary>
-        private void UpdateImportedDeviceCamerasToDataStore(AddressBookImportedTreeNodes addressBook)
+        private void UpdateImportedDeviceCamerasToDataStore(AddressBookImport addressBook)
         {
 #region issue#12675
 

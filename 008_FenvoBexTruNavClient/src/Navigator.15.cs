@@ -788,7 +788,7 @@ namespace FenvoBex.TruNav.Client
             }
 
 
-            treeView.Nodes.Remove(nodeToRemove);
+            nodeToRemove.Remove();
         }
 
         /// <summary>

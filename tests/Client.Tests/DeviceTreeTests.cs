@@ -170,6 +170,35 @@ namespace Client.Tests
             Assert.Contains(Reopened().Devices, d => d.Title == "Refused recorder");
         }
 
+        [Fact]
+        public void AddressBook_DeletedDevicesImportedFromCsv_AreBackWithTheirCameras()
+        {
+            AddDevice("Address book recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            new AddressBookExport(file).ExportToFile();
+            foreach (Device device in Builder.CoordinatorDataStore.Devices.ToList())
+            {
+                Builder.CoordinatorNavigator.Navigator_DeviceRemoveSilently(device);
+            }
+
+            Builder.CoordinatorNavigator.DevicesAddressBookImport(file);
+
+            Assert.Equal(4, Reopened().Devices.Single(d => d.Title == "Address book recorder").Cameras.Count);
+        }
+
+        [Fact]
+        public void DeleteFolder_AsksForItByName_AndTakesItsNodeFromTheTree()
+        {
+            Builder.CoordinatorNavigator.Navigator_DevicesAddFolder(Builder.Navigator.TreeNodeDevices);
+            TreeNode folder = Builder.Navigator.SelectedNode;
+
+            Form question = RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceFolderDeleteFolder(folder, null),
+                form => All<Button>(form).Single(b => b.Text == "Yes").PerformClick());
+
+            Assert.Contains(folder.Text, (string)question.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(question));
+            Assert.DoesNotContain(folder, Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>());
+        }
+
         private static IEnumerable<T> All<T>(Control parent) where T : Control
         {
             return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
