@@ -117,7 +117,7 @@ namespace FenvoBex.Hal
         public static DeviceCapabilities ForType(DeviceType type)
         {
             DeviceCapabilities c = new DeviceCapabilities();
-            bool camera = type == DeviceType.HikCamera;
+            bool camera = type == DeviceType.HikCamera || type == DeviceType.HikEncoder;
             bool recorder = type == DeviceType.HikNvr || type == DeviceType.HikDvr;
             if (!camera && !recorder)
             {
@@ -126,13 +126,19 @@ namespace FenvoBex.Hal
 
             c.IsNvr = type == DeviceType.HikNvr;
             c.IsDvr = type == DeviceType.HikDvr;
+            c.IsEncoder = type == DeviceType.HikEncoder;
+            // Encoders are attached to a network recorder.
+            c.SupportsEncoder = c.IsNvr;
             c.DefaultPort = 8000;
             c.MaxCommandControlConnections = 4;
             c.MaxLiveConnectionsPerDevice = 64;
-            c.MaxPlaybackConnectionsPerDevice = 16;
+            // The simulated DVR serves few playbacks at once, so its connections are leased.
+            c.MaxPlaybackConnectionsPerDevice = c.IsDvr ? 2 : 16;
             c.MaxVideoConnectionsPerCamera = 8;
             c.MaxVideoConnectionsPerDevice = 64;
             c.LiveStreams = 2;
+            // Every simulated camera sends sound.
+            c.AudioInputs = 1;
             c.PlaybackStreams = 1;
             c.SupportsMultiStream = true;
             c.LiveBandwidthsKbps = new int[] { 256, 2048 };
@@ -147,6 +153,7 @@ namespace FenvoBex.Hal
             c.PlaybackFastForwardSpeeds = c.PlaybackFastForwardSpeedsFromFile = new float[] { 2f, 4f, 8f, 16f };
             c.PlaybackRewindSpeeds = c.PlaybackRewindSpeedsFromFile = new float[] { 2f, 4f, 8f, 16f };
             c.CameraAnalysis = c.Search = c.Diagnostics = c.Reboot = c.FirmwareUpgrade = true;
+            c.SupportNetworkStatistics = true;
             c.DiskAnalysis = recorder;
             c.ConfigurationGet = c.ConfigurationSet = c.ConfigurationFactoryDefaults = true;
             c.ConfigurationFileDownload = c.ConfigurationFileUpload = true;

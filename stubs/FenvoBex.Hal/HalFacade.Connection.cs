@@ -9,7 +9,7 @@ namespace FenvoBex.Hal
 {
     public partial class HalFacade
     {
-        private static readonly DeviceType[] _supportedDeviceTypes = { DeviceType.HikNvr, DeviceType.HikDvr, DeviceType.HikCamera };
+        private static readonly DeviceType[] _supportedDeviceTypes = { DeviceType.HikNvr, DeviceType.HikDvr, DeviceType.HikCamera, DeviceType.HikEncoder };
         private static readonly DeviceType[] _supportedEncoderTypes = { DeviceType.HikEncoder };
 
         internal static DeviceType[] SimulatedDeviceTypes

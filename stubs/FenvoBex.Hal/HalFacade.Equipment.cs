@@ -36,6 +36,7 @@ namespace FenvoBex.Hal
 
         /// <summary>
         /// Adds each camera to the recorder as a new channel; the camera gets the channel's number.
+        /// The recorder's configuration has changed then.
         /// </summary>
         public void CameraIpAdd(Device device, List<Camera> cameras)
         {
@@ -48,6 +49,7 @@ namespace FenvoBex.Hal
                 device.Cameras.Add(camera);
             }
             UpdateDeviceCameras(device);
+            Raise(ConfigurationDeviceChanged, device);
         }
 
         public void CameraIpDelete(Camera camera)
@@ -87,7 +89,7 @@ namespace FenvoBex.Hal
 
         /// <summary>
         /// Attaches the encoder to the recorder with the channels chosen (counted from 0); the
-        /// encoder's cameras are read from the encoder.
+        /// encoder's cameras are read from the encoder. The recorder's configuration has changed then.
         /// </summary>
         public void EncoderAdd(Device device, Encoder encoder, List<int> encoderCameraNumbers)
         {
@@ -112,6 +114,7 @@ namespace FenvoBex.Hal
             {
                 device.Encoders.Add(encoder);
             }
+            Raise(ConfigurationDeviceChanged, device);
         }
 
         public void EncoderDelete(Encoder encoder)

@@ -199,6 +199,24 @@ namespace Client.Tests
             Assert.DoesNotContain(folder, Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>());
         }
 
+        [Fact]
+        public void AddEncoder_ToTheNetworkRecorder_IsStoredWithItsCamera()
+        {
+            Device recorder = AddDevice("Encoder recorder");
+
+            RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_EncoderAdd(Builder.Navigator.DeviceNodeFind(recorder.Id), recorder), form =>
+            {
+                EncoderAddUi connection = All<EncoderAddUi>(form).Single();
+                connection.EncoderTitle = "Lobby encoder";
+                connection.EncoderAddress = "127.0.0.1";
+                connection.EncoderPort = _fixture.RecorderPort;
+                connection.EncoderPassword = "1234";
+                All<Button>(form).Single(b => b.Text == "OK").PerformClick();
+            });
+
+            Wait(() => Reopened().Devices.Single(d => d.Title == "Encoder recorder").Encoders.Any(e => e.Title == "Lobby encoder" && e.Cameras.Count == 1));
+        }
+
         private static IEnumerable<T> All<T>(Control parent) where T : Control
         {
             return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
