@@ -16,7 +16,8 @@ namespace FenvoBex.TruNav.Client
         public BindingSource BindingSourceDevice = new BindingSource();
         public BindingSource BindingSourceUser = new BindingSource();
         public BindingSource BindingSourceCameraCheckInfo = new BindingSource();
-        public BindingSource BindingSourceDeviceDiagnostics = new BindingSource();
+        // Typed, so its table has columns (and the PDF a header) before any diagnostics are stored.
+        public BindingSource BindingSourceDeviceDiagnostics = new BindingSource { DataSource = typeof(Common.DeviceDiagnostics) };
         private Label labelTitle;
         private Panel panelReport;
 

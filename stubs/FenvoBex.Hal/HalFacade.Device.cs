@@ -62,7 +62,7 @@ namespace FenvoBex.Hal
             }
             return new FormConfiguration(camera.Title, camera.Settings, xml => Background(() =>
             {
-                Raise(ConfigurationCameraChanging, camera);
+                RaiseSync(ConfigurationCameraChanging, camera);
                 XmlDocument configuration = LoadXml(RecorderClient.RequestText(camera.Device, "CONFIG-GET"));
                 XmlNode channel = ChannelOf(configuration, camera.Number);
                 XmlDocument edited = LoadXml(xml);
@@ -130,7 +130,7 @@ namespace FenvoBex.Hal
             byte[] file = File.ReadAllBytes(filename);
             Background(() =>
             {
-                Raise(ConfigurationDeviceChanging, device);
+                RaiseSync(ConfigurationDeviceChanging, device);
                 RecorderClient.Request(device, file, "CONFIG-SET");
                 TakeConfiguration(device, Encoding.UTF8.GetString(file));
                 Raise(ConfigurationDeviceFileUploaded, device, filename);
@@ -340,7 +340,7 @@ namespace FenvoBex.Hal
         {
             Background(() =>
             {
-                Raise(ConfigurationDeviceChanging, device);
+                RaiseSync(ConfigurationDeviceChanging, device);
                 RecorderClient.Request(device, Encoding.UTF8.GetBytes(xml), "CONFIG-SET");
                 TakeConfiguration(device, xml);
                 Raise(ConfigurationDeviceChanged, device);

@@ -180,7 +180,8 @@ namespace FenvoBex.Hal
         }
 
         /// <summary>
-        /// Raises an event whose handlers answer through its arguments, and waits for them.
+        /// Raises an event whose handlers answer through its arguments, or must be done before the
+        /// device changes (closing its video), and waits for them.
         /// </summary>
         private void RaiseSync(Delegate handler, params object[] args)
         {
