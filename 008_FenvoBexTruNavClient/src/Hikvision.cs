@@ -8,35 +8,38 @@ using System.Xml;
 namespace FenvoBex.TruNav.Client
 {
     /// <summary>
-    /// Discovers recorders, cameras and encoders with an XML probe multicast to 239.255.255.250:37020
-    /// and builds HardwareInfo from the ProbeMatch replies.
+    /// Discovers recorders, cameras and encoders with an XML probe broadcast to port 37020 on every
+    /// IPv4 interface (as the recorder SDK's discovery does) and builds HardwareInfo from the
+    /// ProbeMatch replies.
     /// </summary>
     public class Hikvision : Driver
     {
-        private const string MulticastDiscoveryGroup = "239.255.255.250";
         private const int DiscoveryPort = 37020;
 
-        private SocketMulticastUdp _multicastSocket;
+        private SocketBroadcastUdp _broadcastSocket;
 
         public Hikvision()
             : base(EquipmentManufacturer.Hikvision)
         {
-            _multicastSocket = new SocketMulticastUdp(IPAddress.Parse(MulticastDiscoveryGroup), DiscoveryPort, DiscoveryPort);
-            _multicastSocket.ResponseReceived += ResponseReceived;
-            _multicastSocket.Exception += FireException;
-            _multicastSocket.Start("Hikvision autodiscovery listener");
+            _broadcastSocket = new SocketBroadcastUdp(DiscoveryPort);
+            _broadcastSocket.ResponseReceived += ResponseReceived;
+            _broadcastSocket.Exception += FireException;
+            _broadcastSocket.Start("Hikvision autodiscovery listener");
         }
 
         public override void Dispose()
         {
-            _multicastSocket.Stop();
+            _broadcastSocket.Stop();
         }
 
         public override void SendProbeMessage()
         {
             string probe = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><Probe><Uuid>{0}</Uuid><Types>inquiry</Types></Probe>",
                 Guid.NewGuid().ToString().ToUpperInvariant());
-            _multicastSocket.Send(Encoding.UTF8.GetBytes(probe));
+            foreach (IPAddress broadcast in DeviceManager.Sdk.BroadcastAddresses())
+            {
+                _broadcastSocket.Send(Encoding.UTF8.GetBytes(probe), new IPEndPoint(broadcast, DiscoveryPort));
+            }
         }
 
         /// <summary>

@@ -130,6 +130,11 @@ namespace FenvoBex.TruNav.Client
             _udpClient.Send(udpMessage, udpMessage.Length, _broadcastIpEndPoint);
         }
 
+        public void Send(byte[] udpMessage, IPEndPoint broadcastEndPoint)
+        {
+            _udpClient.Send(udpMessage, udpMessage.Length, broadcastEndPoint);
+        }
+
         #endregion Public Methods
                 
         #region Private Methods

@@ -50,7 +50,16 @@ namespace SimRecorder
             _configuration = DefaultConfiguration();
             byte[] ip = System.Net.IPAddress.Parse(address).GetAddressBytes();
             Mac = string.Format("02:53:49:{0:X2}:{1:X2}:{2:X2}", ip[3], port >> 8, port & 0xFF);
-            Serial = string.Format("SIM{0}{1:D3}{2:D5}", model.ToUpperInvariant(), ip[3], port);
+            Serial = string.Format("{0}{1:D2}SIM{2:D3}{3:D5}", SerialPrefix(model), channels, ip[3], port);
+        }
+
+        /// <summary>
+        /// The serial number's prefix that tells the device kind: TVN recorder (NVR), TVR recorder
+        /// (DVR), TVC camera, TVE encoder.
+        /// </summary>
+        private static string SerialPrefix(string model)
+        {
+            return model.EndsWith("Nvr") ? "TVN" : model.EndsWith("Dvr") ? "TVR" : model.EndsWith("Encoder") ? "TVE" : "TVC";
         }
 
         public string Address { get; private set; }
@@ -58,6 +67,18 @@ namespace SimRecorder
         public string Model { get; private set; }
         public string User { get; private set; }
         public string Password { get; private set; }
+        public string FirmwareVersion { get { return _firmware; } }
+
+        /// <summary>
+        /// False while the device waits for activation (--inactive, or after a password reset):
+        /// it then answers only ACTIVATE.
+        /// </summary>
+        public bool Activated { get; set; } = true;
+
+        /// <summary>
+        /// The key that RESET takes to clear the password (--reset-key); none: RESET is refused.
+        /// </summary>
+        public string ResetKey { get; set; }
         public string Mac { get; private set; }
         public string Serial { get; private set; }
 
@@ -82,7 +103,15 @@ namespace SimRecorder
                         {
                             throw new RecorderException("BAD", "Malformed request.");
                         }
-                        if (Unescape(tokens[0]) != User || Unescape(tokens[1]) != Password)
+                        if (tokens[2] == "ACTIVATE" || tokens[2] == "RESET")
+                        {
+                            // Taken without the password, which the device doesn't have yet or lost.
+                        }
+                        else if (!Activated)
+                        {
+                            throw new RecorderException("INACTIVE", "The device is not activated.");
+                        }
+                        else if (Unescape(tokens[0]) != User || Unescape(tokens[1]) != Password)
                         {
                             throw new RecorderException("AUTH", "Invalid user name or password.");
                         }
@@ -127,6 +156,35 @@ namespace SimRecorder
             switch (command)
             {
                 case "LOGIN":
+                    return new byte[0];
+                case "ACTIVATE":
+                    if (Activated)
+                    {
+                        throw new RecorderException("DENY", "The device is already activated.");
+                    }
+                    Password = args[0];
+                    Activated = true;
+                    return new byte[0];
+                case "RESET":
+                    if (string.IsNullOrEmpty(ResetKey) || args[0] != ResetKey)
+                    {
+                        throw new RecorderException("DENY", "Wrong reset key.");
+                    }
+                    Password = string.Empty;
+                    Activated = false;
+                    return new byte[0];
+                case "USERS":
+                    return Text(User + "\n");
+                case "PASSWORD":
+                    if (args[0] != User || args[1].Length == 0)
+                    {
+                        throw new RecorderException("BAD", "No user " + args[0] + " or an empty password.");
+                    }
+                    Password = args[1];
+                    return new byte[0];
+                case "NETWORK":
+                    Address = System.Net.IPAddress.Parse(args[0]).ToString();
+                    Port = int.Parse(args[1]);
                     return new byte[0];
                 case "INFO":
                     return Text(Info());

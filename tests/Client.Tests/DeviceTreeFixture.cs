@@ -31,13 +31,20 @@ namespace Client.Tests
             dataStore.DevicesAndCamerasPopulate();
             Builder.CoordinatorNavigator.Initialize();
 
-            _recorder = Process.Start(new ProcessStartInfo("mono", string.Format(
-                "\"{0}\" --address 127.0.0.1 --port {1} --model HikNvr --channels 4 --user admin --password 1234",
-                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), RecorderPort)) { UseShellExecute = false });
-            for (int i = 0; i < 50 && !Listening(RecorderPort); i++)
+            _recorder = StartRecorder("127.0.0.1", RecorderPort, "--password 1234");
+        }
+
+        /// A simulated 4-channel recorder (user admin) at the address and port, once it listens.
+        public static Process StartRecorder(string address, int port, string options)
+        {
+            Process recorder = Process.Start(new ProcessStartInfo("mono", string.Format(
+                "\"{0}\" --address {1} --port {2} --model HikNvr --channels 4 --user admin {3}",
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), address, port, options)) { UseShellExecute = false });
+            for (int i = 0; i < 50 && !Listening(address, port); i++)
             {
                 Thread.Sleep(200);
             }
+            return recorder;
         }
 
         public void Dispose()
@@ -45,7 +52,7 @@ namespace Client.Tests
             _recorder.Kill();
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -54,11 +61,11 @@ namespace Client.Tests
             return port;
         }
 
-        private static bool Listening(int port)
+        public static bool Listening(string address, int port)
         {
             try
             {
-                using (new TcpClient("127.0.0.1", port))
+                using (new TcpClient(address, port))
                 {
                     return true;
                 }

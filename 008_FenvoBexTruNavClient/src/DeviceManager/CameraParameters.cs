@@ -31,6 +31,7 @@ namespace DeviceManager
             cameraData = cameradata;
             InitializeComponent();
             PopulateQuality(recorderData);
+            textBoxPassword.Leave += (sender, e) => LoadThumbnailAsync();
         }
 
         public CameraParameters()

@@ -52,6 +52,7 @@ namespace DeviceManager
         private void buttonDeviceDiscovery_Click(object sender, EventArgs e)
         {
             Builder.FormDeviceDiscovery.Owner = this;
+            Builder.CoordinatorDeviceManager.StartListening();
             Builder.FormDeviceDiscovery.Show();
             Builder.FormDeviceDiscovery.UpdateListTruNav();
         }

@@ -1,7 +1,12 @@
-// Stand-in for the recorders' and cameras' HTTP configuration API, which the devices here (the
-// simulated recorder) don't serve: every call fails with NotSupportedException.
+// Stand-in for the recorders' and cameras' HTTP configuration API: the simulated devices
+// (stubs/SimRecorder) serve it on their HTTP port in their line protocol (see Sdk), so these calls
+// are requests of that protocol. The encryption flag of the real API has no use here.
 using System;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
 
 namespace DeviceManager
 {
@@ -10,34 +15,57 @@ namespace DeviceManager
     /// </summary>
     public static class IsApi
     {
-        private static NotSupportedException NotAvailable(string address)
+        private static Sdk.Session Device(string address, int port, string username, string password)
         {
-            return new NotSupportedException(string.Format("The HTTP configuration API of {0} is not available.", address));
+            return new Sdk.Session { Address = address, Port = port, UserName = username, Password = password };
         }
 
+        /// <summary>
+        /// The device's information, or null when it can't be read.
+        /// </summary>
         public static FenvoBex.TruNav.Common.DeviceInfo GetDeviceInfo(string address, int port, string username, string password, bool encrypt)
         {
-            throw NotAvailable(address);
+            try
+            {
+                string info = Encoding.UTF8.GetString(Sdk.Request(Device(address, port, username, password), null, "INFO"));
+                return new FenvoBex.TruNav.Common.DeviceInfo { IsVerified = true, Notes = info };
+            }
+            catch (Sdk.DeviceException)
+            {
+                return null;
+            }
         }
 
+        /// <summary>
+        /// The first camera's live picture; throws when the device can't give it.
+        /// </summary>
         public static Image ExportSnapshotLive(string address, int port, string username, string password)
         {
-            throw NotAvailable(address);
+            byte[] frame = Sdk.Request(Device(address, port, username, password), null, "FRAME", 0, "LIVE", "main");
+            return new Bitmap(Image.FromStream(new MemoryStream(frame, 1, frame.Length - 1)));
         }
 
         public static bool UploadIpcFile(string address, int port, string username, string password, string file, bool encrypt)
         {
-            throw NotAvailable(address);
+            throw new NotSupportedException(string.Format("The IP camera file upload of {0} is not available.", address));
         }
 
+        /// <summary>
+        /// Sets the title of the camera (channels numbered from 1) in the device's configuration.
+        /// </summary>
         public static void CameraTitleUpdate(string address, int port, string username, string password, string title, int channel, bool encrypt)
         {
-            throw NotAvailable(address);
+            Sdk.Session device = Device(address, port, username, password);
+            XmlDocument configuration = new XmlDocument();
+            configuration.LoadXml(Encoding.UTF8.GetString(Sdk.Request(device, null, "CONFIG-GET")));
+            XmlElement camera = configuration.SelectNodes("/Configuration/Channel").Cast<XmlElement>().First(c => c.GetAttribute("Number") == (channel - 1).ToString());
+            camera.SetAttribute("Title", title);
+            Sdk.Request(device, Encoding.UTF8.GetBytes(configuration.OuterXml), "CONFIG-SET");
         }
 
         public static bool DisbaleAnalogCameras(string address, int port, string username, string password, int startChannel, int cameraCount, bool encrypt)
         {
-            throw NotAvailable(address);
+            throw new NotSupportedException(string.Format("Switching off the analog cameras of {0} is not available.", address));
         }
     }
 }

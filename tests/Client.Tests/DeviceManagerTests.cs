@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DeviceManager;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The Device Manager's jobs on two simulated recorders (127.0.0.2 active, 127.0.0.3 waiting
+    /// for activation), run through its coordinator as its forms run them.
+    /// </summary>
+    public class DeviceManagerTests : IClassFixture<DeviceTreeFixture>, IDisposable
+    {
+        private readonly Process _active;
+        private readonly Process _inactive;
+        private readonly int _port = DeviceTreeFixture.FreePort();
+
+        public DeviceManagerTests(DeviceTreeFixture fixture)
+        {
+            _active = DeviceTreeFixture.StartRecorder("127.0.0.2", _port, "--password 1234 --reset-key 9999");
+            _inactive = DeviceTreeFixture.StartRecorder("127.0.0.3", _port, "--password x --inactive");
+        }
+
+        public void Dispose()
+        {
+            _active.Kill();
+            _inactive.Kill();
+        }
+
+        private Device Discovered(string address)
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            manager.StartListening();
+            for (int i = 0; i < 50; i++)
+            {
+                Device device = manager.Devices.FirstOrDefault(d => d.IPAddress == address && d.Port == _port);
+                if (device != null)
+                {
+                    return device;
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException(address + " not discovered");
+        }
+
+        [Fact]
+        public void Discovery_ListsTheSimulatorsAndTellsAWrongPassword()
+        {
+            Device active = Discovered("127.0.0.2");
+            Device inactive = Discovered("127.0.0.3");
+            Assert.Equal(DeviceType.Recorder, active.Type);
+            Assert.Equal("V1.0.0", active.Firmware);
+            Assert.False(string.IsNullOrEmpty(active.Model));
+            Assert.Equal(_port, active.Port);
+            Assert.False(inactive.Activated);
+
+            active.Username = "admin";
+            active.Password = "wrong";
+            Assert.False(DeviceManager.Builder.CoordinatorDeviceManager.TestCredentials(active));
+            Assert.Equal(DeviceStatus.InvalidCredentials, active.Status);
+        }
+
+        [Fact]
+        public void ActivateResetAndChangePassword_TheDeviceTakesTheNewPassword()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            Device inactive = Discovered("127.0.0.3");
+            inactive.Password = "first1";
+            Assert.True(manager.ActivateDevice(inactive));
+            Assert.True(manager.TestCredentials(inactive));
+
+            Device active = Discovered("127.0.0.2");
+            active.Username = "admin";
+            active.Password = "1234";
+            Assert.True(manager.ChangePassword(active, "5678"));
+            Assert.True(manager.TestCredentials(new Device { IPAddress = "127.0.0.2", Port = _port, Username = "admin", Password = "5678" }));
+
+            Assert.True(manager.PasswordReset(active, "9999"));
+            Assert.False(manager.TestCredentials(active));
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void StorageCalculatorRow_ShowsTheSnapshotOfTheTypedRecorder()
+        {
+            Process recorder = DeviceTreeFixture.StartRecorder("127.0.0.4", 8000, "--password 1234");
+            try
+            {
+                var calculator = DeviceManager.Builder.FormStorageCalculator;
+                calculator.LoadData(null);
+                CameraParameters row = Field<StorageCalculatorControl>(calculator, "storageCalculator").CameraParameters.First();
+                row.IpAddress = "127.0.0.4";
+                row.Username = "admin";
+                row.Password = "1234";
+                var password = Field<TextBox>(row, "textBoxPassword");
+                typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(password, new object[] { EventArgs.Empty });
+                var picture = Field<PictureBox>(row, "pictureBoxThumbnail");
+                for (int i = 0; i < 100 && (picture.Image == null || picture.Image.Width < 100); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(100);
+                }
+                Assert.Equal(704, picture.Image.Width);
+            }
+            finally
+            {
+                recorder.Kill();
+            }
+        }
+    }
+}
