@@ -83,6 +83,43 @@ namespace Client.Tests
             Assert.False(manager.TestCredentials(active));
         }
 
+        [Fact]
+        public void ChangeNetworkSettings_TheRecorderAnswersOnItsNewAddressAndReboots()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            Device device = Discovered("127.0.0.2");
+            device.Username = "admin";
+            device.Password = "1234";
+            device.IPAddress = "127.0.0.5";
+            device.Port = DeviceTreeFixture.FreePort();
+            Assert.True(manager.ChangeIpForDevice(device));
+            for (int i = 0; i < 50 && !DeviceTreeFixture.Listening("127.0.0.5", device.Port); i++)
+            {
+                Thread.Sleep(100);
+            }
+            manager.RebootDevice(device);
+            Assert.Equal(DeviceStatus.SuccessIpChange, device.Status);
+        }
+
+        [Fact]
+        public void FirmwareUpload_TheRecorderRunsTheNewVersion()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            Device device = Discovered("127.0.0.2");
+            device.Username = "admin";
+            device.Password = "1234";
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "SIMRECORDER-FIRMWARE V2.0.0\n");
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            manager.FirmwareUpload(new FirmwareTask { Device = device, FirmwarePath = file });
+            Func<string> info = () => IsApi.GetDeviceInfo("127.0.0.2", device.HttpPort, "admin", "1234", false).Notes;
+            for (int i = 0; i < 100 && !info().Contains("firmware=V2.0.0"); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Contains("firmware=V2.0.0", info());
+        }
+
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -94,6 +131,7 @@ namespace Client.Tests
             Process recorder = DeviceTreeFixture.StartRecorder("127.0.0.4", 8000, "--password 1234");
             try
             {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 var calculator = DeviceManager.Builder.FormStorageCalculator;
                 calculator.LoadData(null);
                 CameraParameters row = Field<StorageCalculatorControl>(calculator, "storageCalculator").CameraParameters.First();

@@ -600,20 +600,20 @@ namespace DeviceManager
             IntPtr networkInfoPtr = IntPtr.Zero;
 
             networkInfo.DhcpEnable = isDhcp ? (byte)1 : (byte)0;
-            networkInfo.Ipv4Address = Encoding.ASCII.GetBytes(ip.PadRight(networkInfo.Ipv4Address.Length, '\0'));
+            networkInfo.Ipv4Address = Encoding.ASCII.GetBytes(ip.PadRight(16, '\0'));
 
             if (!string.IsNullOrEmpty(device.Subnet))
-                networkInfo.Ipv4SubnetMask = Encoding.ASCII.GetBytes(device.Subnet.PadRight(networkInfo.Ipv4SubnetMask.Length, '\0'));
+                networkInfo.Ipv4SubnetMask = Encoding.ASCII.GetBytes(device.Subnet.PadRight(16, '\0'));
 
             if (!string.IsNullOrEmpty(device.Gateway))
-                networkInfo.Ipv4Gateway = Encoding.ASCII.GetBytes(device.Gateway.PadRight(networkInfo.Ipv4Gateway.Length, '\0'));
+                networkInfo.Ipv4Gateway = Encoding.ASCII.GetBytes(device.Gateway.PadRight(16, '\0'));
 
             if (!string.IsNullOrEmpty(device.IPV6Address))
-                networkInfo.Ipv6Address = Encoding.ASCII.GetBytes(device.IPV6Address.PadRight(networkInfo.Ipv6Address.Length, '\0'));
+                networkInfo.Ipv6Address = Encoding.ASCII.GetBytes(device.IPV6Address.PadRight(128, '\0'));
 
             if (!string.IsNullOrEmpty(device.IPV6Gateway))
             {
-                networkInfo.Ipv6Gateway = Encoding.ASCII.GetBytes(device.IPV6Gateway.PadRight(networkInfo.Ipv6Gateway.Length, '\0'));
+                networkInfo.Ipv6Gateway = Encoding.ASCII.GetBytes(device.IPV6Gateway.PadRight(128, '\0'));
                 networkInfo.IpV6MaskLen = (byte)device.IPV6MaskLen;
             }
 

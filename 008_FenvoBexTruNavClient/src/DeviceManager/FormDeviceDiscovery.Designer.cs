@@ -19,6 +19,13 @@ namespace DeviceManager
             this.panelBottom = new System.Windows.Forms.Panel();
             this.buttonSearch = new System.Windows.Forms.Button();
             this.labelStatusMessage = new System.Windows.Forms.Label();
+            this.contextMenuDevice = new System.Windows.Forms.ContextMenuStrip();
+            this.contextMenuDevice.Items.Add("Activate...", null, this.menuActivate_Click);
+            this.contextMenuDevice.Items.Add("Change password...", null, this.menuChangePassword_Click);
+            this.contextMenuDevice.Items.Add("Reset password...", null, this.menuResetPassword_Click);
+            this.contextMenuDevice.Items.Add("Change network settings...", null, this.menuChangeNetwork_Click);
+            this.contextMenuDevice.Items.Add("Reboot", null, this.menuReboot_Click);
+            this.contextMenuDevice.Items.Add("Upload firmware...", null, this.menuFirmwareUpload_Click);
             this.panelBottom.SuspendLayout();
             this.SuspendLayout();
             this.listViewDevices.Columns.Add("Type", 80);
@@ -32,6 +39,7 @@ namespace DeviceManager
             this.listViewDevices.FullRowSelect = true;
             this.listViewDevices.Name = "listViewDevices";
             this.listViewDevices.View = System.Windows.Forms.View.Details;
+            this.listViewDevices.ContextMenuStrip = this.contextMenuDevice;
             this.panelBottom.Controls.Add(this.buttonSearch);
             this.panelBottom.Controls.Add(this.labelStatusMessage);
             this.panelBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
@@ -58,5 +66,6 @@ namespace DeviceManager
         private System.Windows.Forms.Panel panelBottom;
         private System.Windows.Forms.Button buttonSearch;
         private System.Windows.Forms.Label labelStatusMessage;
+        private System.Windows.Forms.ContextMenuStrip contextMenuDevice;
     }
 }

@@ -6,7 +6,9 @@ namespace DeviceManager
 {
     /// <summary>
     /// Lists the devices the device manager found on the network, and whether the navigator
-    /// already holds each one. Search sends a new discovery probe.
+    /// already holds each one. Search sends a new discovery probe; the list's menu activates a
+    /// device, changes or resets its password, changes its network settings, reboots it or
+    /// uploads firmware to it.
     /// </summary>
     public partial class FormDeviceDiscovery : Form
     {
@@ -14,6 +16,7 @@ namespace DeviceManager
         {
             InitializeComponent();
             Builder.CoordinatorDeviceManager.DeviceFound += CoordinatorDeviceManager_DeviceFound;
+            Builder.CoordinatorDeviceManager.DeviceFirmwareUpdateProgress += CoordinatorDeviceManager_DeviceFirmwareUpdateProgress;
         }
 
         /// The devices of the navigator tree.
@@ -36,7 +39,7 @@ namespace DeviceManager
                 item.SubItems.Add(device.MacAddress);
                 item.SubItems.Add(device.Firmware);
                 item.SubItems.Add(IsInTruNav(device) ? "Yes" : "No");
-                item.SubItems.Add(device.StatusMessage);
+                item.SubItems.Add(string.IsNullOrEmpty(device.StatusMessage) ? Builder.CoordinatorDeviceManager.GetMessage((int)device.Status) : device.StatusMessage);
                 item.Tag = device;
                 listViewDevices.Items.Add(item);
             }
@@ -80,6 +83,119 @@ namespace DeviceManager
         {
             Builder.CoordinatorDeviceManager.SendProbeMessage();
             UpdateListTruNav();
+        }
+
+        private Device SelectedDevice
+        {
+            get { return listViewDevices.SelectedItems.Count == 0 ? null : listViewDevices.SelectedItems[0].Tag as Device; }
+        }
+
+        /// <summary>
+        /// Asks for the device's user name and password; false when cancelled.
+        /// </summary>
+        private bool AskCredentials(Device device)
+        {
+            using (FormUserCredentials form = new FormUserCredentials())
+            {
+                form.Device = device;
+                if (form.ShowDialog(this) != DialogResult.OK)
+                {
+                    return false;
+                }
+                device.Username = form.Username;
+                device.Password = form.Password;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Asks for one text under the title; null when cancelled.
+        /// </summary>
+        private string AskText(string title, string text)
+        {
+            using (FenvoBex.TruNav.Client.FormEditText form = new FenvoBex.TruNav.Client.FormEditText())
+            {
+                form.Text = title;
+                form.TextToEdit = text;
+                return form.ShowDialog(this) == DialogResult.OK ? form.TextToEdit : null;
+            }
+        }
+
+        private void ShowResult(Device device, bool done)
+        {
+            labelStatusMessage.Text = string.Format("{0} {1}: {2}", device.Model, device.IPAddress, done ? "done" : "failed").Trim();
+            UpdateListTruNav();
+        }
+
+        private void menuActivate_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            if (device == null || !AskCredentials(device)) return;
+            ShowResult(device, Builder.CoordinatorDeviceManager.ActivateDevice(device));
+        }
+
+        private void menuChangePassword_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            if (device == null || !AskCredentials(device)) return;
+            string password = AskText("New password", string.Empty);
+            if (string.IsNullOrEmpty(password)) return;
+            ShowResult(device, Builder.CoordinatorDeviceManager.ChangePassword(device, password));
+        }
+
+        private void menuResetPassword_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            string key = device == null ? null : AskText("Reset key", string.Empty);
+            if (string.IsNullOrEmpty(key)) return;
+            bool done = Builder.CoordinatorDeviceManager.PasswordReset(device, key);
+            if (done)
+            {
+                device.Activated = false;
+            }
+            ShowResult(device, done);
+        }
+
+        /// The new address and port, as address:port.
+        private void menuChangeNetwork_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            if (device == null || !AskCredentials(device)) return;
+            string[] network = (AskText("Address:port", string.Format("{0}:{1}", device.IPAddress, device.Port)) ?? string.Empty).Split(':');
+            int port;
+            if (network.Length != 2 || !int.TryParse(network[1], out port)) return;
+            device.IPAddress = network[0];
+            device.Port = port;
+            ShowResult(device, Builder.CoordinatorDeviceManager.ChangeIpForDevice(device));
+        }
+
+        private void menuReboot_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            if (device == null || !AskCredentials(device)) return;
+            Builder.CoordinatorDeviceManager.RebootDevice(device);
+            ShowResult(device, device.Status == DeviceStatus.SuccessIpChange);
+        }
+
+        private void menuFirmwareUpload_Click(object sender, EventArgs e)
+        {
+            Device device = SelectedDevice;
+            if (device == null || !AskCredentials(device)) return;
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK) return;
+                Builder.CoordinatorDeviceManager.FirmwareUpload(new FirmwareTask { Device = device, FirmwarePath = dialog.FileName });
+            }
+        }
+
+        private void CoordinatorDeviceManager_DeviceFirmwareUpdateProgress(FirmwareTask task)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => CoordinatorDeviceManager_DeviceFirmwareUpdateProgress(task)));
+                return;
+            }
+            labelStatusMessage.Text = string.Format("{0} {1}: {2} {3}%", task.Device.Model, task.Device.IPAddress, task.Status, task.Progress);
         }
 
         /// Closing only hides the window, so the list is kept.
