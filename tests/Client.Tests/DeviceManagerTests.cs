@@ -31,7 +31,8 @@ namespace Client.Tests
             _inactive.Kill();
         }
 
-        private Device Discovered(string address)
+        /// The device found at the address, with user admin and the password given.
+        private Device Discovered(string address, string password)
         {
             var manager = DeviceManager.Builder.CoordinatorDeviceManager;
             manager.StartListening();
@@ -40,6 +41,8 @@ namespace Client.Tests
                 Device device = manager.Devices.FirstOrDefault(d => d.IPAddress == address && d.Port == _port);
                 if (device != null)
                 {
+                    device.Username = "admin";
+                    device.Password = password;
                     return device;
                 }
                 Thread.Sleep(100);
@@ -50,16 +53,13 @@ namespace Client.Tests
         [Fact]
         public void Discovery_ListsTheSimulatorsAndTellsAWrongPassword()
         {
-            Device active = Discovered("127.0.0.2");
-            Device inactive = Discovered("127.0.0.3");
+            Device active = Discovered("127.0.0.2", "wrong");
+            Device inactive = Discovered("127.0.0.3", null);
             Assert.Equal(DeviceType.Recorder, active.Type);
             Assert.Equal("V1.0.0", active.Firmware);
             Assert.False(string.IsNullOrEmpty(active.Model));
             Assert.Equal(_port, active.Port);
             Assert.False(inactive.Activated);
-
-            active.Username = "admin";
-            active.Password = "wrong";
             Assert.False(DeviceManager.Builder.CoordinatorDeviceManager.TestCredentials(active));
             Assert.Equal(DeviceStatus.InvalidCredentials, active.Status);
         }
@@ -68,14 +68,11 @@ namespace Client.Tests
         public void ActivateResetAndChangePassword_TheDeviceTakesTheNewPassword()
         {
             var manager = DeviceManager.Builder.CoordinatorDeviceManager;
-            Device inactive = Discovered("127.0.0.3");
-            inactive.Password = "first1";
+            Device inactive = Discovered("127.0.0.3", "first1");
             Assert.True(manager.ActivateDevice(inactive));
             Assert.True(manager.TestCredentials(inactive));
 
-            Device active = Discovered("127.0.0.2");
-            active.Username = "admin";
-            active.Password = "1234";
+            Device active = Discovered("127.0.0.2", "1234");
             Assert.True(manager.ChangePassword(active, "5678"));
             Assert.True(manager.TestCredentials(new Device { IPAddress = "127.0.0.2", Port = _port, Username = "admin", Password = "5678" }));
 
@@ -87,9 +84,7 @@ namespace Client.Tests
         public void ChangeNetworkSettings_TheRecorderAnswersOnItsNewAddressAndReboots()
         {
             var manager = DeviceManager.Builder.CoordinatorDeviceManager;
-            Device device = Discovered("127.0.0.2");
-            device.Username = "admin";
-            device.Password = "1234";
+            Device device = Discovered("127.0.0.2", "1234");
             device.IPAddress = "127.0.0.5";
             device.Port = DeviceTreeFixture.FreePort();
             Assert.True(manager.ChangeIpForDevice(device));
@@ -105,9 +100,7 @@ namespace Client.Tests
         public void FirmwareUpload_TheRecorderRunsTheNewVersion()
         {
             var manager = DeviceManager.Builder.CoordinatorDeviceManager;
-            Device device = Discovered("127.0.0.2");
-            device.Username = "admin";
-            device.Password = "1234";
+            Device device = Discovered("127.0.0.2", "1234");
             string file = System.IO.Path.GetTempFileName();
             System.IO.File.WriteAllText(file, "SIMRECORDER-FIRMWARE V2.0.0\n");
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
