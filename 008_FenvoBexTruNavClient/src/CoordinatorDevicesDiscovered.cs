@@ -405,9 +405,9 @@ namespace FenvoBex.TruNav.Client
                     return;
                 }
 
-                // Only hardware reported as Interlogix or Planet is queued for display. Everything
+                // Only hardware reported as Lorreria or Planet is queued for display. Everything
                 // else is ignored.
-                if (hardwareInfo.Manufacturer != EquipmentManufacturer.Interlogix && hardwareInfo.Manufacturer != EquipmentManufacturer.Planet)
+                if (hardwareInfo.Manufacturer != EquipmentManufacturer.Lorreria && hardwareInfo.Manufacturer != EquipmentManufacturer.Planet)
                 {
                     return;
                 }

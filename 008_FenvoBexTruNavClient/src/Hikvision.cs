@@ -8,9 +8,8 @@ using System.Xml;
 namespace FenvoBex.TruNav.Client
 {
     /// <summary>
-    /// Discovers recorders, cameras and encoders with an XML probe broadcast to port 37020 on every
-    /// IPv4 interface (as the recorder SDK's discovery does) and builds HardwareInfo from the
-    /// ProbeMatch replies.
+    /// Discovers recorders, cameras and encoders with an XML probe broadcast to port 37020 and builds
+    /// HardwareInfo from the ProbeMatch replies, as Lorreria hardware.
     /// </summary>
     public class Hikvision : Driver
     {
@@ -36,10 +35,7 @@ namespace FenvoBex.TruNav.Client
         {
             string probe = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><Probe><Uuid>{0}</Uuid><Types>inquiry</Types></Probe>",
                 Guid.NewGuid().ToString().ToUpperInvariant());
-            foreach (IPAddress broadcast in DeviceManager.Sdk.BroadcastAddresses())
-            {
-                _broadcastSocket.Send(Encoding.UTF8.GetBytes(probe), new IPEndPoint(broadcast, DiscoveryPort));
-            }
+            _broadcastSocket.Send(Encoding.UTF8.GetBytes(probe));
         }
 
         /// <summary>
@@ -61,7 +57,7 @@ namespace FenvoBex.TruNav.Client
             }
 
             var hardwareInfo = new HardwareInfo();
-            hardwareInfo.Manufacturer = EquipmentManufacturer.Hikvision;
+            hardwareInfo.Manufacturer = EquipmentManufacturer.Lorreria;
             hardwareInfo.Model = GetText(match, "DeviceType");
             hardwareInfo.Type = GetText(match, "DeviceDescription");
             hardwareInfo.Classification = GetEquipmentType(hardwareInfo.Type + " " + hardwareInfo.Model);

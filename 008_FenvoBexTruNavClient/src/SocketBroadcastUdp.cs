@@ -4,6 +4,7 @@ namespace FenvoBex.TruNav.Client
 
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Net;
     using System.Net.NetworkInformation;
     using System.Net.Sockets;
@@ -12,7 +13,7 @@ namespace FenvoBex.TruNav.Client
     #endregion
 
     /// <summary>
-    /// Sends to the limited broadcast address on one port and raises ResponseReceived, on a
+    /// Sends to the broadcast address of each interface on one port and raises ResponseReceived, on a
     /// background thread, for every datagram from another host.
     /// </summary>
     public class SocketBroadcastUdp
@@ -125,14 +126,38 @@ namespace FenvoBex.TruNav.Client
             _listenerThread.Start();
         }
 
+        /// <summary>
+        /// Goes to the broadcast address of each interface: the limited broadcast address reaches
+        /// one interface only, and none where loopback is the only one.
+        /// </summary>
         public void Send(byte[] udpMessage)
         {
-            _udpClient.Send(udpMessage, udpMessage.Length, _broadcastIpEndPoint);
+            foreach (IPAddress broadcast in BroadcastAddresses())
+            {
+                _udpClient.Send(udpMessage, udpMessage.Length, new IPEndPoint(broadcast, _broadcastIpEndPoint.Port));
+            }
         }
 
-        public void Send(byte[] udpMessage, IPEndPoint broadcastEndPoint)
+        /// <summary>
+        /// The broadcast address of every IPv4 address of the interfaces that are up.
+        /// </summary>
+        public static List<IPAddress> BroadcastAddresses()
         {
-            _udpClient.Send(udpMessage, udpMessage.Length, broadcastEndPoint);
+            List<IPAddress> broadcasts = new List<IPAddress>();
+            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces().Where(n => n.OperationalStatus != OperationalStatus.Down))
+            {
+                foreach (UnicastIPAddressInformation address in nic.GetIPProperties().UnicastAddresses.Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork && a.IPv4Mask != null))
+                {
+                    byte[] bytes = address.Address.GetAddressBytes();
+                    byte[] mask = address.IPv4Mask.GetAddressBytes();
+                    for (int i = 0; i < 4; i++)
+                    {
+                        bytes[i] |= (byte)~mask[i];
+                    }
+                    broadcasts.Add(new IPAddress(bytes));
+                }
+            }
+            return broadcasts;
         }
 
         #endregion Public Methods

@@ -504,7 +504,7 @@ namespace DeviceManager
             }
             byte[] probe = Encoding.UTF8.GetBytes(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><Probe><Uuid>{0}</Uuid><Types>inquiry</Types></Probe>", Guid.NewGuid().ToString().ToUpperInvariant()));
             bool sent = false;
-            foreach (IPAddress broadcast in BroadcastAddresses())
+            foreach (IPAddress broadcast in FenvoBex.TruNav.Client.SocketBroadcastUdp.BroadcastAddresses())
             {
                 try
                 {
@@ -516,28 +516,6 @@ namespace DeviceManager
                 }
             }
             return sent || FailSadp(SadpError.SADP_NOT_AVAILABLE);
-        }
-
-        /// <summary>
-        /// The broadcast address of every IPv4 address of the interfaces that are up.
-        /// </summary>
-        internal static List<IPAddress> BroadcastAddresses()
-        {
-            List<IPAddress> broadcasts = new List<IPAddress>();
-            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces().Where(n => n.OperationalStatus != OperationalStatus.Down))
-            {
-                foreach (UnicastIPAddressInformation address in nic.GetIPProperties().UnicastAddresses.Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork && a.IPv4Mask != null))
-                {
-                    byte[] bytes = address.Address.GetAddressBytes();
-                    byte[] mask = address.IPv4Mask.GetAddressBytes();
-                    for (int i = 0; i < 4; i++)
-                    {
-                        bytes[i] |= (byte)~mask[i];
-                    }
-                    broadcasts.Add(new IPAddress(bytes));
-                }
-            }
-            return broadcasts;
         }
 
         private static void Listen(object state)
