@@ -113,6 +113,26 @@ namespace Client.Tests
             Assert.Contains("firmware=V2.0.0", info());
         }
 
+        /// What Add device from list and the device network tool send and list.
+        [Fact]
+        public void DiscoveryDriver_FindsTheSimulatorsAsLorreriaRecorders()
+        {
+            var found = new System.Collections.Concurrent.ConcurrentBag<FenvoBex.TruNav.Client.HardwareInfo>();
+            var driver = new FenvoBex.TruNav.Client.Hikvision();
+            driver.HardwareFound += found.Add;
+            driver.SendProbeMessage();
+            for (int i = 0; i < 50 && found.Count(h => h.Port == _port) < 2; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            driver.Dispose();
+            var recorder = found.First(h => h.Port == _port && h.IpAddress.ToString() == "127.0.0.3");
+            Assert.True(recorder.IsVideoRecorder);
+            Assert.Equal(FenvoBex.TruNav.EquipmentManufacturer.Lorreria, recorder.Manufacturer);
+            Assert.Equal("SIM-HikNvr", recorder.Model);
+        }
+
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
