@@ -26,7 +26,15 @@ namespace SimRecorder
         {
             UdpClient listener = new UdpClient(AddressFamily.InterNetwork);
             listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Client.Bind(new IPEndPoint(IPAddress.Any, Port));
+            try
+            {
+                listener.Client.Bind(new IPEndPoint(IPAddress.Any, Port));
+            }
+            catch (SocketException ex)
+            {
+                Console.Error.WriteLine("No discovery answers: UDP port {0} is taken ({1})", Port, ex.Message);
+                return;
+            }
             while (true)
             {
                 IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
