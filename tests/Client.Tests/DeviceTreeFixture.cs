@@ -34,18 +34,18 @@ namespace Client.Tests
             _recorder = Process.Start(new ProcessStartInfo("mono", string.Format(
                 "\"{0}\" --address 127.0.0.1 --port {1} --model HikNvr --channels 4 --user admin --password 1234",
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), RecorderPort)) { UseShellExecute = false });
-            for (int i = 0; i < 50 && !Listening(RecorderPort); i++)
+            for (int i = 0; i < 50 && !Listening("127.0.0.1", RecorderPort); i++)
             {
                 Thread.Sleep(200);
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             _recorder.Kill();
         }
 
-        private static int FreePort()
+        protected static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -54,11 +54,11 @@ namespace Client.Tests
             return port;
         }
 
-        private static bool Listening(int port)
+        protected static bool Listening(string address, int port)
         {
             try
             {
-                using (new TcpClient("127.0.0.1", port))
+                using (new TcpClient(address, port))
                 {
                     return true;
                 }
