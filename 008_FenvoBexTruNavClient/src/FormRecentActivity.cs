@@ -1,37 +1,44 @@
+using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
 
 namespace FenvoBex.TruNav.Client
 {
     /// <summary>
-    /// Shows an access-control panel or door with the current state of its doors.
+    /// Lists the recent events of an access-control panel or of one of its doors, as the panel
+    /// reports them.
     /// </summary>
     public class FormRecentActivity : Form
     {
         public FormRecentActivity(AccessControlDevice device)
         {
             Text = CoordinatorText.GetText(TextId.AccessControl_RecentActivities);
-            Width = 420;
+            Width = 520;
             Height = 300;
             StartPosition = FormStartPosition.CenterParent;
             ListView listView = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
-            listView.Columns.Add("Title", 220);
-            listView.Columns.Add("State", 160);
-            if (device != null)
-            {
-                Add(listView, device);
-                foreach (AccessControlDevice child in device.Children)
-                    Add(listView, child);
-            }
-            Controls.Add(listView);
-        }
-
-        private static void Add(ListView listView, AccessControlDevice device)
-        {
+            listView.Columns.Add("Time", 140);
+            listView.Columns.Add("Event", 240);
+            listView.Columns.Add("Device", 120);
             AccessControlDoor door = device as AccessControlDoor;
             AccessControlPanel panel = device as AccessControlPanel;
-            string state = door != null ? door.State.ToString() : panel != null ? (panel.IsOnline ? "Online" : "Offline") : string.Empty;
-            listView.Items.Add(new ListViewItem(new[] { device.Title, state }));
+            List<AccessControlEvent> events = new List<AccessControlEvent>();
+            try
+            {
+                if (door != null)
+                    events = Builder.CoordinatorAccessControl.GetEventsForDoor(door.Panel, door);
+                else if (panel != null)
+                    events = Builder.CoordinatorAccessControl.GetEventsForPanel(panel);
+            }
+            catch (Exception ex)
+            {
+                CoordinatorLogging.LogError("Couldn't read the events of " + device.Title, ex);
+            }
+            // Newest first.
+            for (int i = events.Count - 1; i >= 0; i--)
+                listView.Items.Add(new ListViewItem(new[] { events[i].DateTime.ToLocalTime().ToString("g"), events[i].ToString(), events[i].DeviceName }));
+            Controls.Add(listView);
         }
     }
 }

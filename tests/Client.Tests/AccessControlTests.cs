@@ -96,6 +96,12 @@ namespace Client.Tests
             truPortal.ResponseReceived(new IPEndPoint(IPAddress.Parse(AccessPanelFixture.PanelAddress), 5353), reply);
         }
 
+        private static List<string[]> Events(Form recentActivity)
+        {
+            return recentActivity.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>()
+                .Select(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()).ToList();
+        }
+
         private static void Wait(Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
@@ -155,11 +161,11 @@ namespace Client.Tests
             Builder.CoordinatorNavigator.Navigator_AccessControlDoorUnlock(node.Nodes[2]);
             Builder.CoordinatorNavigator.Navigator_AccessControlDoorLockOut(node.Nodes[3]);
 
-            List<AccessControlEvent> doorEvents = Builder.CoordinatorAccessControl.GetEventsForDoor(panel, panel.Doors[2]);
-            Assert.Equal("Door 3 unlocked [admin]", doorEvents.Last().ToString());
-            Assert.All(doorEvents, e => Assert.Equal(3, e.DeviceId));
-            List<AccessControlEvent> panelEvents = Builder.CoordinatorAccessControl.GetEventsForPanel(panel);
-            Assert.Equal(new[] { "Door 3 unlocked", "Door 4 locked out" }, panelEvents.Skip(panelEvents.Count - 2).Select(e => e.Description));
+            // What the door's and the panel's Recent Activities menus show.
+            List<string[]> doorEvents = Events(new FormRecentActivity(panel.Doors[2]));
+            Assert.Equal("Door 3 unlocked [admin]", doorEvents[0][1]);
+            Assert.All(doorEvents, e => Assert.Equal("Door 3", e[2]));
+            Assert.Equal(new[] { "Door 4 locked out [admin]", "Door 3 unlocked [admin]" }, Events(new FormRecentActivity(panel)).Take(2).Select(e => e[1]));
 
             using (var client = new WebClient())
             {
