@@ -97,7 +97,10 @@ namespace SimPanel
                 status = 400;
                 answer = Item("error", ex.Message);
             }
-            Console.WriteLine("{0} {1} -> {2}", request.HttpMethod, request.Url.PathAndQuery, status);
+            if (status != 200)
+            {
+                Console.WriteLine("{0} {1} -> {2}", request.HttpMethod, request.Url.PathAndQuery, status);
+            }
             byte[] bytes = Encoding.UTF8.GetBytes(_json.Serialize(answer));
             try
             {
