@@ -47,7 +47,7 @@ namespace Client.Tests
             return recorder;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             _recorder.Kill();
         }
