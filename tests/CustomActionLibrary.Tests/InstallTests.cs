@@ -88,18 +88,63 @@ namespace CustomActionLibrary.Tests
             Assert.False(new Firewall().IsPortOpen(19753));
         }
 
-        [Fact]
-        public void Reinstall_RunsTheUpgradeStepsCleanOnTheBlankDatabase()
+        static object Sql(string commandText)
         {
-            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
-            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, OldTrunavVersion = "7.0" });
-
             using (var connection = Sqlite.GetSqliteConnection())
             using (var command = connection.CreateCommand())
             {
-                command.CommandText = "SELECT COUNT(*) FROM User WHERE IsForceLoggedOut = 0";
-                Assert.Equal(2L, command.ExecuteScalar());
+                command.CommandText = commandText;
+                return command.ExecuteScalar();
             }
+        }
+
+        static void AddDevice(string title, string type)
+        {
+            Sql("INSERT INTO Device (Title, DeviceAddress, Port, DeviceTypeCode, DeviceFirmwareCode, ConnectionStreamingTypeCode, ChannelCount, ModelName, _Active, _RlmUserName, _RlmDateTime) " +
+                $"VALUES ('{title}', '127.0.0.2', 8000, '{type}', '1.0', 'Tcp', 1, 'M', 1, 'admin', DATETIME())");
+            Sql("INSERT INTO NotificationHistory (DeviceId, IsDeviceNotification, NotificationTypeCode, StartDateTime, AcknowledgedBy, _Active, _RlmUserName, _RlmDateTime) " +
+                "SELECT MAX(DeviceId), 1, (SELECT MIN(NotificationTypeCode) FROM NotificationType), DATETIME(), 2, 1, 'admin', DATETIME() FROM Device");
+        }
+
+        [Fact]
+        public void Reinstall_UpgradesTheDatabase_KeepingDevicesAndForeignKeys()
+        {
+            var choices = new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = true, OldTrunavVersion = "7.0" };
+            Install(choices);
+            AddDevice("Recorder 1", "TVN");
+            AddDevice("Old SVR", "SVR");
+
+            Install(choices);
+            Install(choices);
+
+            Assert.Equal(2L, Sql("SELECT COUNT(*) FROM User WHERE IsForceLoggedOut = 0"));
+            Assert.Equal("Recorder 1", Sql("SELECT group_concat(Title) FROM Device"));
+            Assert.Null(Sql("PRAGMA foreign_key_check"));
+        }
+
+        [Fact]
+        public void Reinstall_KeepsTheSavedTileLayout()
+        {
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
+            var settings = SettingsMachine.Load();
+            settings.SelectedAutoStreamSwitchLayout = 9;
+            settings.Save();
+
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = true });
+
+            Assert.Equal(9, SettingsMachine.Load().SelectedAutoStreamSwitchLayout);
+        }
+
+        [Fact]
+        public void Reinstall_WithANewDatabase_BacksUpTheOldOneAndStartsBlank()
+        {
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
+            AddDevice("Recorder 1", "TVN");
+
+            Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = false });
+
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM Device"));
+            Assert.Single(Directory.GetFiles(SettingsFile.SettingsFolder, "TruNav.db (*backup)"));
         }
     }
 }

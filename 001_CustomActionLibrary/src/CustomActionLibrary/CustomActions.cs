@@ -27,8 +27,10 @@ namespace CustomActionLibrary
 
                 settingsFile.Create(properties.IsStandAloneMode, properties.UseInternalDatabase, properties.SqlServerInstanceName,
                     Environment.MachineName, properties.WebServicePort, properties.RegionId);
-                if (properties.UseInternalDatabase)
+                if (properties.UseInternalDatabase && properties.UseExistingDatabase)
                     new Sqlite { StatusMessage = session.Log }.UpgradeDatabase(properties.OldTrunavVersion);
+                else if (properties.UseInternalDatabase)
+                    new Sqlite { StatusMessage = session.Log }.CreateBlankDatabase();
                 else
                     new SqlServer { StatusMessage = session.Log }.SetupDatabase(properties.InstallationFolder, properties.SqlServerInstanceName, properties.OldTrunavVersion);
 

@@ -150,9 +150,9 @@ namespace CustomActionLibrary
             }
             else if (settings.DatabaseTypeServer == DatabaseType.SqLite)
             {
-                // Takes the file name after the last backslash, e.g. C:\x\TruNav.db gives
+                // Takes the file name after the last backslash or slash, e.g. C:\x\TruNav.db gives
                 // TruNav.db.
-                dbName = settings.DatabaseConnectionString.Substring(settings.DatabaseConnectionString.LastIndexOf(@"\") + 1);
+                dbName = settings.DatabaseConnectionString.Substring(settings.DatabaseConnectionString.LastIndexOfAny(@"\/".ToCharArray()) + 1);
             }
 
             // Remote-only settings leave dbName empty, so they are converted as well.

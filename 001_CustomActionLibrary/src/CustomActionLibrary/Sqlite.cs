@@ -217,6 +217,9 @@ namespace CustomActionLibrary
             {
                 using (var conn = GetSqliteConnection(Filepath))
                 {
+                    // The table rebuilds below rename a table away and back; SQLite 3.26+ would otherwise
+                    // point the other tables' foreign keys at the renamed copy they then drop.
+                    using (var pragma = new SQLiteCommand("PRAGMA legacy_alter_table=ON;", conn)) pragma.ExecuteNonQuery();
                     UpdateTo40Sp3Schema(conn);
                     UpdateTo50Schema(conn);
                     UpdateTo50Sp2Schema(conn);
