@@ -22,7 +22,8 @@ namespace SetupUi.Tests
     {
         /// <summary>
         /// A client-only installation through the wizard writes a Settings.xml that reaches the
-        /// server's web service and has no database of its own; the next run uninstalls it.
+        /// server's web service and has no database of its own; the next run uninstalls it, with its data
+        /// when "Delete all data" is ticked.
         /// </summary>
         [Fact]
         public void ClientOnlyInstallWritesRemoteSettings()
@@ -41,10 +42,11 @@ namespace SetupUi.Tests
                 Assert.Equal("", settings.DatabaseConnectionString);
                 Assert.Matches(@"^http://localhost:\d+/TruNavWebService$", settings.WebServiceUri);
                 Assert.Equal(0, wizard.Uninstall());
+                Assert.False(Directory.Exists(SettingsFile.SettingsFolder));
             }
             finally
             {
-                // The client-only uninstall keeps the settings and the copy of the user's choices.
+                // The client-only uninstall keeps the copy of the user's choices.
                 new SettingsFile().DeleteSettingFolder();
                 UserProperties.DeleteRenamedSettingsFile("TruNavCopy.settings");
                 AppDomain.Unload(domain);
@@ -75,6 +77,7 @@ namespace SetupUi.Tests
             }
             Task<int> uninstall = Run();
             WaitForScreen(() => Builder.Form1_Uninstall);
+            OnUi(() => ((CheckBox)Builder.Form1_Uninstall.Content.Controls.Find("checkBoxDeleteAllData", true)[0]).Checked = true);
             Click(Builder.Form1_Uninstall, "buttonNext");
             WaitForScreen(() => Builder.Form3_Completion);
             Click(Builder.Form3_Completion, "buttonCancel");

@@ -202,9 +202,16 @@ namespace ClientOnlySetupUi
             ShowCompletion(Result.Cancel);
         }
 
+        /// <summary>
+        /// The delete-data choice of the uninstall page is saved for the uninstall's custom action.
+        /// </summary>
         private void CoordinatorMain_UninstallClicked()
         {
             LogMessage("User clicked uninstall");
+            var userProperties = new UserProperties();
+            userProperties.Load();
+            userProperties.DeleteAllDataOnUninstall = Builder.CoordinatorMain.DeleteAllDataOnUninstall;
+            userProperties.Save();
             Engine.Plan(LaunchAction.Uninstall);
         }
 

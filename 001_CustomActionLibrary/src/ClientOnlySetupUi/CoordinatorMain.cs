@@ -133,6 +133,7 @@ namespace ClientOnlySetupUi
             Builder.FormMessages.LogMessage = "Uninstalling product";
             Builder.FormProgress.Caption = "Uninstalling Product";
             ShowScreen(Builder.FormProgress);
+            DeleteAllDataOnUninstall = Builder.Form1_Uninstall.DeleteAllData;
             // The progress screen is shown before the event fires, so handlers that start work
             // find the progress screen already in place.
             FireUninstallClicked();
