@@ -1,8 +1,8 @@
 // Stand-in for the WiX Burn engine as a bootstrapper application sees it (IBootstrapperEngine). The bundle
 // holds one MSI package, whose work is its custom actions: Apply runs their Install or Uninstall entry point
-// through the Windows Installer stand-in, logging to the package log in the temp folder. The package counts
-// as installed while a registration file for it exists. Detect, Plan and Apply run on the engine thread and
-// call back into the application, as Burn does.
+// through the Windows Installer stand-in (with the package's product code, when given), logging to the package log
+// in the temp folder. The package counts as installed while a registration file for it exists. Detect, Plan and
+// Apply run on the engine thread and call back into the application, as Burn does.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ namespace Burn
         private IBootstrapperApplication _application;
         private string _packageId;
         private string _customActionAssembly;
+        private string _productCode;
         private string _logPrefix;
         private LaunchAction _action;
         private int _exitCode;
@@ -33,8 +34,9 @@ namespace Burn
         /// <summary>
         /// Creates the application, starts it and serves its requests until it calls Quit.
         /// </summary>
-        public int Run(string packageId, string customActionAssembly, string logPrefix)
+        public int Run(string packageId, string customActionAssembly, string logPrefix, string productCode = null)
         {
+            _productCode = productCode;
             _packageId = packageId;
             _customActionAssembly = customActionAssembly;
             _logPrefix = Path.Combine(Path.GetTempPath(), logPrefix + "_" + DateTime.Now.ToString("yyyyMMddHHmmss"));
@@ -119,7 +121,7 @@ namespace Burn
                 Console.SetOut(writer);
                 try
                 {
-                    exitCode = Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { _customActionAssembly, entryPoint });
+                    exitCode = Microsoft.Deployment.WindowsInstaller.Program.Main(_productCode == null ? new[] { _customActionAssembly, entryPoint } : new[] { _customActionAssembly, entryPoint, _productCode });
                 }
                 finally
                 {

@@ -53,6 +53,43 @@ namespace SetupUi.Tests
             }
         }
 
+        /// <summary>
+        /// Where Windows Installer has registered the full product (its server product code), the
+        /// client-only setup refuses with its message.
+        /// </summary>
+        [Fact]
+        public void ClientOnlySetupRefusesWhereTheFullProductIsInstalled()
+        {
+            string customActions = typeof(SettingsFile).Assembly.Location;
+            string productCode = ProductKeys.LatestProductInfo.Guid;
+            new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true }.Save();
+            Assert.Equal(0, Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Install", productCode }));
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
+            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            try
+            {
+                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                Assert.Equal(string.Format(CoordinatorText.GetText(TextId.Message_TruNavServerFound), "7.1"), wizard.Refuse());
+            }
+            finally
+            {
+                new UserProperties { DeleteAllDataOnUninstall = true }.Save();
+                Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Uninstall", productCode });
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public string Refuse()
+        {
+            Task<int> run = Run();
+            WaitForScreen(() => Builder.Form3_Completion);
+            string message = Builder.Form3_Completion.Content.Controls.Find("labelErrorMessage", true)[0].Text;
+            Click(Builder.Form3_Completion, "buttonCancel");
+            run.Wait();
+            return message;
+        }
+
         public int Install()
         {
             Task<int> install = Run();
