@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -78,6 +79,44 @@ namespace SetupUi.Tests
                 Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Uninstall", productCode });
                 AppDomain.Unload(domain);
             }
+        }
+
+        /// <summary>
+        /// With the client running, the client-only setup says so and quits.
+        /// </summary>
+        [Fact]
+        public void ClientOnlySetupRefusesWhileTheClientRuns()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(folder, "../../../../../008_FenvoBexTruNavClient/bin/Release/net48") });
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
+            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            try
+            {
+                Thread.Sleep(3000);
+                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                Assert.Equal(-1, wizard.CloseMessageBox());
+            }
+            finally
+            {
+                client.Kill();
+                client.WaitForExit();
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public int CloseMessageBox()
+        {
+            Task<int> run = Run();
+            var watch = Stopwatch.StartNew();
+            Form box = null;
+            while (box == null && watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                Thread.Sleep(100);
+                box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+            }
+            box.Invoke((Action)box.Close);
+            return run.Result;
         }
 
         public string Refuse()

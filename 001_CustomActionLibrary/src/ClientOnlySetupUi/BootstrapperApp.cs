@@ -407,8 +407,10 @@ namespace ClientOnlySetupUi
             get
             {
                 // The process is matched by name without the ".exe" extension; any instance found,
-                // under any user, blocks setup.
-                var isRunning = Process.GetProcessesByName("TruvisionNavigator").Length != 0;
+                // under any user, blocks setup. Under Mono every program's process is named
+                // mono-sgen: there the client is the one that has loaded TruvisionNavigator.exe.
+                var isRunning = Process.GetProcessesByName("TruvisionNavigator").Length != 0 ||
+                    Process.GetProcessesByName("mono-sgen").Any(p => p.Modules.Cast<ProcessModule>().Any(m => m.ModuleName.Equals("TruvisionNavigator.exe", StringComparison.OrdinalIgnoreCase)));
                 if (!isRunning) return false;
 
                 string message = CoordinatorText.GetText(TextId.MessageBox_TruNavRunning);
