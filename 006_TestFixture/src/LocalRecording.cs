@@ -90,7 +90,11 @@ namespace TestFixture
 
         private void buttonPlay_Click(object sender, EventArgs e)
         {
-            if (!File.Exists(textBoxFile.Text))
+            // Under Mono a path with a drive letter (c:\temp\x.vid) is that path from the root
+            // (/temp/x.vid), as the HAL writes it.
+            string path = textBoxFile.Text;
+            if (Path.DirectorySeparatorChar == '/' && path.Length > 1 && path[1] == ':') path = path.Substring(2).Replace('\\', '/');
+            if (!File.Exists(path))
             {
                 labelStatus.Text = "File not found: " + textBoxFile.Text;
                 return;

@@ -41,8 +41,19 @@ namespace FenvoBex.Hal
         /// <summary>
         /// Starts a file for the camera's video.
         /// </summary>
+        /// <summary>
+        /// A Windows path with a drive letter (c:\temp\x.vid) is that path from the root here
+        /// (/temp/x.vid), as the TestFixture reads it; any other path is used as it is.
+        /// </summary>
+        private static string LocalPath(string path)
+        {
+            if (Path.DirectorySeparatorChar != '/' || path.Length < 2 || path[1] != ':') return path;
+            return path.Substring(2).Replace('\\', '/');
+        }
+
         public static SimVideoFile Create(string path, Camera camera)
         {
+            path = LocalPath(path);
             string folder = Path.GetDirectoryName(Path.GetFullPath(path));
             Directory.CreateDirectory(folder);
             SimVideoFile file = new SimVideoFile(new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.Read));
@@ -59,6 +70,7 @@ namespace FenvoBex.Hal
 
         public static SimVideoFile Open(string path)
         {
+            path = LocalPath(path);
             SimVideoFile file = new SimVideoFile(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             try
             {

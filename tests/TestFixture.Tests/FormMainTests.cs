@@ -203,9 +203,10 @@ namespace TestFixture.Tests
         }
 
         [Fact]
-        public void LocalRecordingTab_RecordsTheLiveVideoAndPlaysTheFile()
+        public void LocalRecordingTab_RecordsTheLiveVideoToTheDefaultFileAndPlaysIt()
         {
-            var file = Path.Combine(Path.GetTempPath(), "TestFixtureRecording" + _port + ".vid");
+            // The default c:\temp\LocalRecording.vid.
+            var file = "/temp/LocalRecording.vid";
             try
             {
                 Harness.OnUiThread(() =>
@@ -214,7 +215,6 @@ namespace TestFixture.Tests
                     Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
                     Harness.Field<TabControl>(formMain, "tabControlMain").SelectedTab = Harness.Field<TabPage>(formMain, "tabPageLocalRecording");
                     var localRecording = Harness.Field<LocalRecording>(formMain, "localRecording");
-                    Harness.Field<TextBox>(localRecording, "textBoxFile").Text = file;
 
                     Harness.Field<Button>(localRecording, "buttonStart").PerformClick();
                     Harness.PumpUntil(() => false, 1500);
