@@ -86,6 +86,22 @@ namespace VwSettings.Tests
         }
 
         [Fact]
+        public void EditOpensTheFileInAnEditor()
+        {
+            string path = Path.GetTempFileName();
+            MainForm form = NewForm("127.0.0.1", _recorder.Port);
+            typeof(MainForm).GetField("_filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, path);
+
+            Call(typeof(MainForm), form, "buttonEdit_Click", null, EventArgs.Empty);
+
+            Thread.Sleep(1000);
+            Process editor = Array.Find(Process.GetProcessesByName("xedit"), p => File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(path));
+            Assert.NotNull(editor);
+            editor.Kill();
+            File.Delete(path);
+        }
+
+        [Fact]
         public void PushToNoRecorderFails()
         {
             string path = Path.GetTempFileName();

@@ -528,10 +528,10 @@ namespace VwSettings
         private void buttonEdit_Click(object sender, EventArgs e)
         {
             Process p = new Process();
-            // notepad is absent off Windows; xmessage (x11-utils) shows the file there.
+            // notepad is absent off Windows; the X editor xedit (x11-apps) edits the file there.
             bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
-            p.StartInfo.FileName = unix ? "xmessage" : "notepad.exe";
-            p.StartInfo.Arguments = (unix ? "-file " : string.Empty) + this._filePath;
+            p.StartInfo.FileName = unix ? "xedit" : "notepad.exe";
+            p.StartInfo.Arguments = this._filePath;
             p.Start();
         }
 
