@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -22,7 +23,8 @@ namespace SetupUi.Tests
     {
         /// <summary>
         /// A client-only installation through the wizard writes a Settings.xml that reaches the
-        /// server's web service and has no database of its own; the next run uninstalls it.
+        /// server's web service and has no database of its own; the next run uninstalls it, with its data
+        /// when "Delete all data" is ticked.
         /// </summary>
         [Fact]
         public void ClientOnlyInstallWritesRemoteSettings()
@@ -41,14 +43,90 @@ namespace SetupUi.Tests
                 Assert.Equal("", settings.DatabaseConnectionString);
                 Assert.Matches(@"^http://localhost:\d+/TruNavWebService$", settings.WebServiceUri);
                 Assert.Equal(0, wizard.Uninstall());
+                Assert.False(Directory.Exists(SettingsFile.SettingsFolder));
             }
             finally
             {
-                // The client-only uninstall keeps the settings and the copy of the user's choices.
+                // The client-only uninstall keeps the copy of the user's choices.
                 new SettingsFile().DeleteSettingFolder();
                 UserProperties.DeleteRenamedSettingsFile("TruNavCopy.settings");
                 AppDomain.Unload(domain);
             }
+        }
+
+        /// <summary>
+        /// Where Windows Installer has registered the full product (its server product code), the
+        /// client-only setup refuses with its message.
+        /// </summary>
+        [Fact]
+        public void ClientOnlySetupRefusesWhereTheFullProductIsInstalled()
+        {
+            string customActions = typeof(SettingsFile).Assembly.Location;
+            string productCode = ProductKeys.LatestProductInfo.Guid;
+            new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true }.Save();
+            Assert.Equal(0, Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Install", productCode }));
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
+            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            try
+            {
+                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                Assert.Equal(string.Format(CoordinatorText.GetText(TextId.Message_TruNavServerFound), "7.1"), wizard.Refuse());
+            }
+            finally
+            {
+                new UserProperties { DeleteAllDataOnUninstall = true }.Save();
+                Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Uninstall", productCode });
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
+        /// With the client running, the client-only setup says so and quits.
+        /// </summary>
+        [Fact]
+        public void ClientOnlySetupRefusesWhileTheClientRuns()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(folder, "../../../../../008_FenvoBexTruNavClient/bin/Release/net48") });
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
+            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            try
+            {
+                Thread.Sleep(3000);
+                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                Assert.Equal(-1, wizard.CloseMessageBox());
+            }
+            finally
+            {
+                client.Kill();
+                client.WaitForExit();
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public int CloseMessageBox()
+        {
+            Task<int> run = Run();
+            var watch = Stopwatch.StartNew();
+            Form box = null;
+            while (box == null && watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                Thread.Sleep(100);
+                box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+            }
+            box.Invoke((Action)box.Close);
+            return run.Result;
+        }
+
+        public string Refuse()
+        {
+            Task<int> run = Run();
+            WaitForScreen(() => Builder.Form3_Completion);
+            string message = Builder.Form3_Completion.Content.Controls.Find("labelErrorMessage", true)[0].Text;
+            Click(Builder.Form3_Completion, "buttonCancel");
+            run.Wait();
+            return message;
         }
 
         public int Install()
@@ -75,6 +153,7 @@ namespace SetupUi.Tests
             }
             Task<int> uninstall = Run();
             WaitForScreen(() => Builder.Form1_Uninstall);
+            OnUi(() => ((CheckBox)Builder.Form1_Uninstall.Content.Controls.Find("checkBoxDeleteAllData", true)[0]).Checked = true);
             Click(Builder.Form1_Uninstall, "buttonNext");
             WaitForScreen(() => Builder.Form3_Completion);
             Click(Builder.Form3_Completion, "buttonCancel");
