@@ -172,7 +172,7 @@ namespace SetupUi.Tests
             while (watch.Elapsed < TimeSpan.FromSeconds(60))
             {
                 var main = Builder.FormMain;
-                if (main != null && main.Visible && screen() != null && main.Content == screen().Content) return;
+                if (main != null && main.Visible && main.IsHandleCreated && screen() != null && main.Content == screen().Content) return;
                 Thread.Sleep(100);
             }
             throw new TimeoutException("The wizard did not show " + screen().Name);
