@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Drawing;
 using System.Security.Principal;
 using System.Windows.Forms;
@@ -146,7 +147,10 @@ namespace SetupUi
         {
             get
             {
-                if (Process.GetProcessesByName("TruvisionNavigator").Length == 0) return false;
+                // Under Mono every program's process is named mono-sgen: there the client is the one
+                // that has loaded TruvisionNavigator.exe.
+                if (Process.GetProcessesByName("TruvisionNavigator").Length == 0 &&
+                    !Process.GetProcessesByName("mono-sgen").Any(p => p.Modules.Cast<ProcessModule>().Any(m => m.ModuleName.Equals("TruvisionNavigator.exe", StringComparison.OrdinalIgnoreCase)))) return false;
 
                 MessageBox.Show(CoordinatorText.GetText(TextId.MessageBox_TruNavRunning));
                 Engine.Quit(-1);
