@@ -261,9 +261,64 @@ namespace FenvoBex.TruNav.Client
         }
 
         /// <summary>
-        /// Tile count of each layout, in the order of LayoutMode's values.
+        /// Grid of each layout, in the order of LayoutMode's values: columns, rows, then the larger
+        /// tiles as column, row, column span, row span. Every other cell holds a tile of its own.
         /// </summary>
-        private static readonly int[] TileCounts = { 1, 4, 9, 16, 25, 8, 2, 2, 3, 3, 4, 12, 14, 20, 21, 5, 5, 9, 9, 13, 13 };
+        private static readonly int[][] Shapes =
+        {
+            new[] { 1, 1 }, new[] { 2, 2 }, new[] { 3, 3 }, new[] { 4, 4 }, new[] { 5, 5 },
+            new[] { 4, 4, 0, 0, 3, 3 },                 // 8 tiles
+            new[] { 2, 1 }, new[] { 1, 2 },
+            new[] { 2, 2, 0, 0, 1, 2 },                 // 3 tiles, one high
+            new[] { 2, 2, 0, 0, 2, 1 },                 // 3 tiles, one wide
+            new[] { 3, 3, 0, 0, 3, 2 },                 // 4 tiles
+            new[] { 5, 4, 0, 0, 3, 3 },                 // 12 tiles
+            new[] { 4, 4, 0, 0, 2, 1, 2, 0, 2, 1 },     // 14 tiles
+            new[] { 5, 5, 0, 0, 3, 2 },                 // 20 tiles
+            new[] { 6, 6, 1, 1, 4, 4 },                 // 21 tiles
+            new[] { 4, 2, 0, 0, 4, 1 },                 // 5 tiles, one wide
+            new[] { 2, 4, 0, 0, 1, 4 },                 // 5 tiles, one high
+            new[] { 4, 4, 0, 0, 4, 2 },                 // 9 tiles, one wide
+            new[] { 4, 4, 0, 0, 2, 4 },                 // 9 tiles, one high
+            new[] { 4, 4, 0, 0, 2, 2 },                 // 13 tiles
+            new[] { 4, 4, 1, 1, 2, 2 },                 // 13 tiles, the larger in the middle
+        };
+
+        /// <summary>
+        /// The cells of the layout's tiles (column, row, column span, row span), in reading order.
+        /// </summary>
+        private Rectangle[] Cells()
+        {
+            int index = (int)_layoutMode;
+            int[] shape = Shapes[index >= 0 && index < Shapes.Length ? index : 1];
+            var cells = new List<Rectangle>();
+            for (int row = 0; row < shape[1]; row++)
+                for (int column = 0; column < shape[0]; column++)
+                {
+                    Rectangle cell = new Rectangle(column, row, 1, 1);
+                    for (int i = 2; i < shape.Length; i += 4)
+                        if (new Rectangle(shape[i], shape[i + 1], shape[i + 2], shape[i + 3]).Contains(column, row))
+                            cell = new Rectangle(shape[i], shape[i + 1], shape[i + 2], shape[i + 3]);
+                    if (cell.X == column && cell.Y == row)
+                        cells.Add(cell);
+                }
+            return cells.ToArray();
+        }
+
+        /// <summary>
+        /// Puts the tiles in their cells of the grid.
+        /// </summary>
+        private void PlaceTiles()
+        {
+            Rectangle[] cells = Cells();
+            tableLayoutPanel.Controls.Clear();
+            for (int i = 0; i < cells.Length; i++)
+            {
+                tableLayoutPanel.Controls.Add(Tiles[i], cells[i].X, cells[i].Y);
+                tableLayoutPanel.SetColumnSpan(Tiles[i], cells[i].Width);
+                tableLayoutPanel.SetRowSpan(Tiles[i], cells[i].Height);
+            }
+        }
 
         /// <summary>
         /// Rebuilds the grid for the layout. The contents keep their order; contents that no longer
@@ -272,17 +327,15 @@ namespace FenvoBex.TruNav.Client
         private void LayoutTiles()
         {
             int index = (int)_layoutMode;
-            int count = index >= 0 && index < TileCounts.Length ? TileCounts[index] : 4;
-            int columns = (int)Math.Ceiling(Math.Sqrt(count));
-            int rows = (int)Math.Ceiling(count / (double)columns);
-            if (_layoutMode == LayoutMode.TwoByOne) { columns = 2; rows = 1; }
-            if (_layoutMode == LayoutMode.OneByTwo) { columns = 1; rows = 2; }
+            int[] shape = Shapes[index >= 0 && index < Shapes.Length ? index : 1];
+            int count = Cells().Length;
+            int columns = shape[0];
+            int rows = shape[1];
 
             List<Control> contents = Contents().ToList();
 
             _maximizedTile = null;
             tableLayoutPanel.SuspendLayout();
-            tableLayoutPanel.Controls.Clear();
             tableLayoutPanel.ColumnStyles.Clear();
             tableLayoutPanel.RowStyles.Clear();
             tableLayoutPanel.ColumnCount = columns;
@@ -302,10 +355,8 @@ namespace FenvoBex.TruNav.Client
                 Tiles.RemoveAt(Tiles.Count - 1);
             }
             for (int i = 0; i < count; i++)
-            {
                 Tiles[i].Content = i < contents.Count ? contents[i] : null;
-                tableLayoutPanel.Controls.Add(Tiles[i], i % columns, i / columns);
-            }
+            PlaceTiles();
             _overflow.Clear();
             for (int i = count; i < contents.Count; i++)
             {
@@ -393,9 +444,8 @@ namespace FenvoBex.TruNav.Client
         public void TileMaximize(Tile tile)
         {
             tableLayoutPanel.SuspendLayout();
-            foreach (Tile t in Tiles)
-                t.Visible = t == tile;
-            tableLayoutPanel.SetCellPosition(tile, new TableLayoutPanelCellPosition(0, 0));
+            tableLayoutPanel.Controls.Clear();
+            tableLayoutPanel.Controls.Add(tile, 0, 0);
             tableLayoutPanel.SetColumnSpan(tile, tableLayoutPanel.ColumnCount);
             tableLayoutPanel.SetRowSpan(tile, tableLayoutPanel.RowCount);
             tableLayoutPanel.ResumeLayout();
@@ -407,14 +457,7 @@ namespace FenvoBex.TruNav.Client
             if (_maximizedTile == null)
                 return;
             tableLayoutPanel.SuspendLayout();
-            tableLayoutPanel.SetColumnSpan(_maximizedTile, 1);
-            tableLayoutPanel.SetRowSpan(_maximizedTile, 1);
-            int columns = tableLayoutPanel.ColumnCount;
-            for (int i = 0; i < Tiles.Count; i++)
-            {
-                Tiles[i].Visible = true;
-                tableLayoutPanel.SetCellPosition(Tiles[i], new TableLayoutPanelCellPosition(i % columns, i / columns));
-            }
+            PlaceTiles();
             tableLayoutPanel.ResumeLayout();
             _maximizedTile = null;
         }

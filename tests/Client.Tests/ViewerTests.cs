@@ -68,6 +68,29 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void TileDoubleClick_MaximizesAnyTile_AndRestoresTheLayoutsTileSizes()
+        {
+            Video first = OpenLive("Maximize recorder");
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            viewer.LayoutModeSet(LayoutMode.Tiles13_1);
+            Camera camera = Builder.CoordinatorDataStore.DeviceGetByTitle("Maximize recorder").Cameras[1];
+            Video second = Builder.CoordinatorViewer.CameraOpenLive(viewer, camera);
+            Tile tile = viewer.Tiles.Single(t => t.VideoPlayer != null && t.VideoPlayer.Video == second);
+            Assert.NotSame(viewer.Tiles[0], tile);
+
+            Builder.CoordinatorViewer.VideoPlayer_DoubleClicked(tile.VideoPlayer);
+            Application.DoEvents();
+            Assert.True(tile.Width > viewer.Width * 0.9 && tile.Height > viewer.Height * 0.9);
+            Builder.CoordinatorViewer.VideoPlayer_DoubleClicked(tile.VideoPlayer);
+            Application.DoEvents();
+
+            Assert.False(viewer.IsSingleTileMaximized);
+            Assert.Equal(13, viewer.Tiles.Count);
+            Assert.InRange(viewer.Tiles[0].Width, 2 * viewer.Tiles[1].Width - 4, 2 * viewer.Tiles[1].Width + 4);
+            viewer.LayoutModeSet(LayoutMode.Grid4);
+        }
+
+        [Fact]
         public void Playback_FromTheTimeline_PlaysTheSelectedTileAtThatTime()
         {
             Video video = OpenLive("Playback recorder");
