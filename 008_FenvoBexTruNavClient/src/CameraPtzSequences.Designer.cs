@@ -162,7 +162,6 @@ namespace FenvoBex.TruNav.Client
             // 
             this.bindingSourceDataGridView.AllowNew = false;
             this.bindingSourceDataGridView.DataSource = typeof(FenvoBex.TruNav.Common.PtzSequencePreset);
-            this.bindingSourceDataGridView.Sort = "PresetOrder";
             // 
             // buttonAddPreset
             // 

@@ -121,6 +121,52 @@ namespace Client.Tests
             Assert.NotEqual(Checksum(before), Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
         }
 
+        [Fact]
+        public void PtzSequences_TheFormSavesASequenceOfTwoPresets_AndItRuns()
+        {
+            Video video = OpenLive("Sequence recorder");
+            Builder.CoordinatorHal.PtzPresetSet(video, 1);
+            Builder.CoordinatorHal.PtzZoomIn(video, 50);
+            Thread.Sleep(1000);
+            Builder.CoordinatorHal.PtzStop(video);
+            Builder.CoordinatorHal.PtzPresetSet(video, 2);
+            long atPreset2 = Checksum(Builder.CoordinatorHal.ExportSnapshot(video));
+
+            // As CoordinatorPtz.ShowPtzSequencesForm builds its dialog.
+            var sequences = new CameraPtzSequences { Dock = DockStyle.Fill };
+            var form = new Form();
+            form.Controls.Add(sequences);
+            form.Show();
+            sequences.Camera = video.Camera;
+            Click(sequences, "toolStripButtonAddSequence_Click");
+            var tree = Field<TreeView>(sequences, "treeViewSequences");
+            tree.SelectedNode = tree.Nodes[0];
+            foreach (int preset in new[] { 1, 2 })
+            {
+                Field<ListBox>(sequences, "listBoxPresets").SelectedIndex = preset;
+                Click(sequences, "buttonAddPreset_Click");
+            }
+            form.Close();
+
+            Builder.CoordinatorDataStore.PtzSequencesPopulate();
+            PtzSequence saved = Builder.CoordinatorDataStore.PtzSequencesGet(video.Camera).Single();
+            Assert.Equal(new[] { 1, 2 }, saved.SequenceItems.Select(i => i.PresetNumber));
+            Builder.CoordinatorPtz.CycleSequenceOnce(saved);
+            Thread.Sleep(1500);
+            Assert.NotEqual(atPreset2, Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
+            Builder.CoordinatorPtz.StopTestSequence();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void Click(object owner, string handler)
+        {
+            owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
+        }
+
         private static long Checksum(System.Drawing.Bitmap picture)
         {
             long sum = 0;
