@@ -16,6 +16,7 @@ namespace FenvoBex.TruNav.Client
         public Button buttonSelectAll;
         public Button buttonDeleteAll;
         public Button buttonExport;
+        public Button buttonBrowse;
         public Label labelTotalSize;
         public Label labelTotalSizeValue;
         public ErrorProvider errorProvider;
@@ -33,9 +34,10 @@ namespace FenvoBex.TruNav.Client
             buttonSelectAll = new Button { Text = "Select all", Location = new Point(4, 4), AutoSize = true };
             buttonDeleteAll = new Button { Text = "Delete all", Location = new Point(90, 4), AutoSize = true };
             buttonExport = new Button { Text = "Export", Location = new Point(176, 4), AutoSize = true };
+            buttonBrowse = new Button { Text = "Folder...", Location = new Point(262, 4), AutoSize = true };
             labelTotalSize = new Label { Text = "Total size:", Location = new Point(4, 32), AutoSize = true };
             labelTotalSizeValue = new Label { Location = new Point(80, 32), AutoSize = true };
-            panelBottom.Controls.AddRange(new Control[] { buttonSelectAll, buttonDeleteAll, buttonExport, labelTotalSize, labelTotalSizeValue });
+            panelBottom.Controls.AddRange(new Control[] { buttonSelectAll, buttonDeleteAll, buttonExport, buttonBrowse, labelTotalSize, labelTotalSizeValue });
             errorProvider = new ErrorProvider();
             timerDiskFreeSpaceMonitoring = new Timer { Interval = 5000 };
             Controls.Add(panelItems);

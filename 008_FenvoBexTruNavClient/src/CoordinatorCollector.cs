@@ -62,6 +62,7 @@ namespace FenvoBex.TruNav.Client
             Builder.CollectorPanel.buttonSelectAll.Click += LabelSelectAll_Click;
             Builder.CollectorPanel.buttonDeleteAll.Click += LabelCloseAll_Click;
             Builder.CollectorPanel.buttonExport.Click += ButtonExport_Click;
+            Builder.CollectorPanel.buttonBrowse.Click += (sender, e) => BrowseDirectory();
             Builder.CollectorPanel.timerDiskFreeSpaceMonitoring.Tick += TimerDiskFreeSpaceMonitoring_Tick;
             Builder.CollectorPanel.Load += CollectorPanel_Load;
 
@@ -321,7 +322,8 @@ namespace FenvoBex.TruNav.Client
         {
             string pictureFilepath = string.Format("{0}\\{1}.png", UserCollectorFolder, snapshot.Id);
             // The snapshot image is rewritten on every save, even when nothing changed.
-            snapshot.Picture.Save(pictureFilepath, ImageFormat.Png);
+            using (FileStream file = File.Create(pictureFilepath))
+                snapshot.Picture.Save(file, ImageFormat.Png);
 
             XmlElement element = CreateElement(xml, CollectorItemTypes.Snapshot);
             element.SetAttribute(CollectorItemAttributes.Id, snapshot.Id.ToString());
@@ -345,7 +347,8 @@ namespace FenvoBex.TruNav.Client
         private void SaveVideoClip(XmlDocument xmlDoc, CollectorItemVideoClip videoClip)
         {
             string thumbnailFilepath = string.Format("{0}\\{1}.png", UserCollectorFolder, videoClip.Id);
-            videoClip.Thumbnail.Save(thumbnailFilepath, ImageFormat.Png);
+            using (FileStream file = File.Create(thumbnailFilepath))
+                videoClip.Thumbnail.Save(file, ImageFormat.Png);
 
             XmlElement element = CreateElement(xmlDoc, CollectorItemTypes.VideoClip);
             element.SetAttribute(CollectorItemAttributes.Id, videoClip.Id.ToString());
@@ -397,7 +400,8 @@ namespace FenvoBex.TruNav.Client
                 return;
 
             string thumbnailFilepath = string.Format("{0}\\{1}.png", UserCollectorFolder, Path.GetFileName(localRecording.Filename));
-            localRecording.Thumbnail.Save(thumbnailFilepath, ImageFormat.Png);
+            using (FileStream file = File.Create(thumbnailFilepath))
+                localRecording.Thumbnail.Save(file, ImageFormat.Png);
 
             XmlElement element = CreateElement(xml, CollectorItemTypes.LocalRecording);
             element.SetAttribute(CollectorItemAttributes.Id, localRecording.Id.ToString());

@@ -512,6 +512,7 @@ namespace FenvoBex.TruNav.Client
         {
             InitializeLicense();
             Builder.FormMain.Initialize();
+            Builder.CoordinatorCollector.LoadFromDisk();
 
             UpdateLicenseFeature();
         }
@@ -855,7 +856,7 @@ namespace FenvoBex.TruNav.Client
             try
             {
                 DisableMainTimers();
-                Application.ExitThread();
+                Builder.FormMain.Close();
             }
             catch (Exception ex)
             {
