@@ -19,6 +19,7 @@ namespace FenvoBex.TruNav.Client
             Builder.CoordinatorController.BookmarkAdd += CoordinatorController_BookmarkAdd;
             Builder.CoordinatorController.BookmarkEdit += CoordinatorController_BookmarkEdit;
             Builder.CoordinatorController.BookmarkDelete += CoordinatorController_BookmarkDelete;
+            Builder.CoordinatorController.BookmarkPlay += CoordinatorController_BookmarkPlay;
             Builder.CoordinatorViewer.VideoPlayerBookmarkAdd += CoordinatorController_BookmarkAdd;
         }
 
@@ -70,6 +71,14 @@ namespace FenvoBex.TruNav.Client
                 return;
             bookmark.Title = form.TextToEdit;
             TimelineBookmarkUpdate(video.Camera);
+        }
+
+        /// <summary>
+        /// Plays the selected tile's camera from the bookmark's time.
+        /// </summary>
+        private void CoordinatorController_BookmarkPlay(Camera camera, DateTime bookmarkTime)
+        {
+            Builder.CoordinatorController.Playback(bookmarkTime);
         }
 
         private void CoordinatorController_BookmarkDelete(Camera camera, BookmarkInfo bookmark)

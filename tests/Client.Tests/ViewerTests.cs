@@ -104,6 +104,20 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void PlayFromBookmark_PlaysTheSelectedTileAtTheBookmarksTime()
+        {
+            Video video = OpenLive("Bookmark recorder");
+            DateTime time = DateTime.Now.AddMinutes(-20);
+            // Behind the licence gate: the bookmark under the cursor of the timeline's menu.
+            Builder.ControllerPanel.timeLineControls.trackbarTimeline.CursorHitAreaBookMark = new BookmarkInfo { Title = "Door", Timestamp = time, Notes = string.Empty };
+
+            Builder.CoordinatorController.BookmarkPlay_Click();
+
+            Wait(() => video.IsPlayback);
+            Assert.InRange(Builder.CoordinatorHal.VideoGetTime(video), time.AddSeconds(-5), time.AddMinutes(1));
+        }
+
+        [Fact]
         public void Ptz_TheFormFollowsTheSelectedCamera_AndItsButtonsMoveIt()
         {
             Video video = OpenLive("Ptz recorder");
