@@ -689,13 +689,11 @@ namespace FenvoBex.TruNav.Common
             {
                 lock (DataStore)
                 {
-                    // The table is emptied and then refilled with only the tasks in the requested
-                    // status. The result is read from the ScheduledTasks list.
-                    DataStore.ScheduledTask.Rows.Clear();
-
+                    // The tasks in the requested status are merged into the table, which keeps
+                    // its other rows; the result is read from the ScheduledTasks list.
                     DataAdapter.ScheduledTasksByStatus(status.ToString(), true);
 
-                    return ScheduledTasks;
+                    return ScheduledTasks.FindAll(task => task.Status == status);
                 }
             }
             catch (Exception e)

@@ -134,7 +134,7 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters["@ScheduledTaskStatus"].Value = row.ScheduledTaskStatusCode.ToString();
 
                 cmd.Parameters.Add(new SQLiteParameter("@FailureReason"));
-                cmd.Parameters["@FailureReason"].Value = row.FailureReason;
+                cmd.Parameters["@FailureReason"].Value = !row.IsFailureReasonNull() ? row.FailureReason : (object)Convert.DBNull;
 
                 cmd.Parameters.Add(new SQLiteParameter("@StatusMessage"));
                 cmd.Parameters["@StatusMessage"].Value = row.StatusMessage;
