@@ -66,6 +66,7 @@ namespace FenvoBex.TruNav.Client
             Builder.CoordinatorHal.CameraAnalysisAbort(_currentCamera);
             _camerasSelected.Clear();
             _isDiskAnalysisInProgress = false;
+            _formDiskAnalysisClient.AbortDiskAnalysis();
             Builder.FormMain.ShowStatusMessage(CoordinatorText.GetText(TextId.TEXT_ID_DISK_ANALYSIS_ABORTED));
         }
         private void FormDiskAnalysisClient_DiskAnalysisRetrieve()
@@ -80,6 +81,7 @@ namespace FenvoBex.TruNav.Client
             if(_camerasSelected.Count == 0)
             {
                 _isDiskAnalysisInProgress = false;
+                _formDiskAnalysisClient.EnableDiskAnalysisControls(true);
                 return;
             }            
             _currentCamera = _camerasSelected[0];

@@ -171,6 +171,27 @@ namespace Client.Tests
             Builder.CoordinatorPtz.StopTestSequence();
         }
 
+        [Fact]
+        public void DiskAnalysis_AfterAnalyseWithNoCameraOrAfterAbort_TheFormIsUsable()
+        {
+            Video video = OpenLive("Disk analysis recorder");
+            Builder.CoordinatorDiskAnalysisClient.DiskAnalysisShow(video.Camera.Device);
+            var form = Field<FormDiskAnalysisClient>(Builder.CoordinatorDiskAnalysisClient, "_formDiskAnalysisClient");
+            var analyse = Field<Button>(form, "buttonRetrieve");
+            var cameras = Field<CheckedListBox>(form, "checkedListBoxCameras");
+            for (int i = 0; i < cameras.Items.Count; i++)
+                cameras.SetItemChecked(i, false);
+
+            analyse.PerformClick();
+            Assert.True(analyse.Enabled);
+            cameras.SetItemChecked(0, true);
+            analyse.PerformClick();
+            Assert.False(analyse.Enabled);
+            Field<Button>(form, "buttonAbort").PerformClick();
+            Assert.True(analyse.Enabled);
+            form.Hide();
+        }
+
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
