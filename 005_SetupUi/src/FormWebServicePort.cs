@@ -32,7 +32,7 @@ namespace SetupUi {
         }
 
         private void buttonOk_Click(object sender, EventArgs e) {
-            // None overrides the button's OK result and keeps the dialog open. Enter goes through
+            // The button has no result of its own: None keeps the dialog open. Enter goes through
             // this same path via AcceptButton.
             this.DialogResult = this.IsValid ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.None;
         }

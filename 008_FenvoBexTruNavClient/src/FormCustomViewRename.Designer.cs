@@ -18,7 +18,7 @@ namespace FenvoBex.TruNav.Client
         {
             this.tableLayoutPanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true, Padding = new Padding(8) };
             this.panelButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
-            this.buttonOk = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            this.buttonOk = new Button { Text = "OK" };
             this.buttonOk.Click += new System.EventHandler(this.buttonOk_Click);
             this.panelButtons.Controls.Add(this.buttonOk);
             this.AcceptButton = this.buttonOk;

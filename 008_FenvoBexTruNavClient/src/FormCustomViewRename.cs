@@ -53,6 +53,8 @@ namespace FenvoBex.TruNav.Client
                 MessageBox.Show(this, CoordinatorText.GetText(TextId.CustomViewNotSaved), Text);
                 DialogResult = DialogResult.None;
             }
+            else
+                DialogResult = DialogResult.OK;
         }
     }
 }

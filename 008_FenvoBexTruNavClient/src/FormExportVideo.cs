@@ -103,6 +103,8 @@ namespace FenvoBex.TruNav.Client
                 MessageBox.Show(this, "The end time must be after the start time.", Text);
                 DialogResult = DialogResult.None;
             }
+            else
+                DialogResult = DialogResult.OK;
         }
     }
 }

@@ -315,8 +315,8 @@ namespace FenvoBex.TruNav.Client
 
         private void buttonOk_Click(object sender, EventArgs e)
         {
-            // The OK button's DialogResult is OK in the designer and is applied to the form before
-            // Click runs, so it is reset here to keep the dialog open unless every check passes.
+            // The OK button has no result of its own: the dialog stays open unless every check
+            // passes.
             DialogResult = DialogResult.None;
 
             // Sections are checked in this order and the first failure wins, so only that tab is

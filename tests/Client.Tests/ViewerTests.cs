@@ -192,6 +192,37 @@ namespace Client.Tests
             form.Hide();
         }
 
+        [Fact]
+        public void SaveCustomView_WithAnEmptyTitle_StaysOpenWithTheMessage_ThenSavesTheCorrectedTitle()
+        {
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            bool stayedOpen = false;
+            int step = 0;
+            var clicks = new System.Windows.Forms.Timer { Interval = 300 };
+            var messages = new System.Windows.Forms.Timer { Interval = 100 };
+            messages.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList().ForEach(f => f.Close());
+            clicks.Tick += (s, e) =>
+            {
+                FormCustomViewSave dialog = Application.OpenForms.OfType<FormCustomViewSave>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible) return;
+                if (++step == 2)
+                {
+                    stayedOpen = true;
+                    dialog.Title = "Corrected title";
+                }
+                dialog.buttonOk.PerformClick();
+            };
+            clicks.Start();
+            messages.Start();
+
+            Builder.CoordinatorViewer.Viewer_CustomViewSave(viewer);
+            clicks.Stop();
+            messages.Stop();
+
+            Assert.True(stayedOpen);
+            Assert.Contains("Corrected title", Builder.CoordinatorDataStore.CustomViews.Select(view => view.Title));
+        }
+
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
