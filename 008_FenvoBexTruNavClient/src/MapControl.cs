@@ -61,6 +61,10 @@ namespace FenvoBex.TruNav.Client
             panelMain.MouseDoubleClick += (s, e) => { if (DoubleClicked != null) DoubleClicked(this); };
             panelMain.MouseUp += (s, e) => { if (MapMouseUp != null) MapMouseUp(this); };
             panelMain.Resize += (s, e) => panelMain.Invalidate();
+            // The panel fills the control, so what is dragged over it is the control's drag.
+            panelMain.DragEnter += (s, e) => OnDragEnter(e);
+            panelMain.DragOver += (s, e) => OnDragOver(e);
+            panelMain.DragDrop += (s, e) => OnDragDrop(e);
             Controls.Add(panelMain);
             Controls.Add(labelCaption);
             Padding = new Padding(2);

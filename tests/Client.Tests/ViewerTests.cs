@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -221,6 +222,43 @@ namespace Client.Tests
 
             Assert.True(stayedOpen);
             Assert.Contains("Corrected title", Builder.CoordinatorDataStore.CustomViews.Select(view => view.Title));
+        }
+
+        [Fact]
+        public void Map_TwoCamerasDraggedOnAndSaved_AreMarkersWhenReopened_AndADoubleClickOpensOne()
+        {
+            Video video = OpenLive("Map recorder");
+            Device device = video.Camera.Device;
+            var map = new Map { Title = "Floor", Image = new System.Drawing.Bitmap(400, 300) };
+            Builder.CoordinatorDataStore.MapAdd(map);
+            Builder.CoordinatorFormMapConfigure.Map = map;
+            var drops = new System.Windows.Forms.Timer { Interval = 300 };
+            drops.Tick += (s, e) =>
+            {
+                drops.Stop();
+                FormMapConfigure form = Application.OpenForms.OfType<FormMapConfigure>().Single();
+                Panel panel = form.MapControl.panelMain;
+                System.Drawing.Point point = panel.PointToScreen(new System.Drawing.Point(panel.Width / 2, panel.Height / 2));
+                Cursor.Position = point;
+                foreach (Camera camera in device.Cameras.Take(2))
+                {
+                    var drag = new DragEventArgs(new DataObject(typeof(Camera).FullName, camera), 0, point.X, point.Y, DragDropEffects.All, DragDropEffects.None);
+                    typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
+                    Assert.Equal(DragDropEffects.Move, drag.Effect & DragDropEffects.Move);
+                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
+                }
+                form.buttonOk.PerformClick();
+            };
+            drops.Start();
+
+            Assert.Equal(DialogResult.OK, Builder.CoordinatorFormMapConfigure.ShowMapConfigure());
+            Builder.CoordinatorDataStore.MapsPopulate();
+            MapControl reopened = Builder.CoordinatorViewer.MapAdd(Builder.CoordinatorDataStore.MapGet(map.Id));
+
+            List<MarkerCamera> markers = reopened.Markers.OfType<MarkerCamera>().ToList();
+            Assert.Equal(new[] { device.Cameras[0].Id, device.Cameras[1].Id }, markers.Select(m => m.CameraId));
+            typeof(Marker).GetMethod("Marker_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(markers[1], new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+            Assert.NotNull(Builder.CoordinatorViewer.TabbedViewer.ActiveViewer.TileGet(device.Cameras[1]));
         }
 
         private static T Field<T>(object owner, string name)
