@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,29 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void TileDoubleClick_MaximizesAnyTile_AndRestoresTheLayoutsTileSizes()
+        {
+            Video first = OpenLive("Maximize recorder");
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            viewer.LayoutModeSet(LayoutMode.Tiles13_1);
+            Camera camera = Builder.CoordinatorDataStore.DeviceGetByTitle("Maximize recorder").Cameras[1];
+            Video second = Builder.CoordinatorViewer.CameraOpenLive(viewer, camera);
+            Tile tile = viewer.Tiles.Single(t => t.VideoPlayer != null && t.VideoPlayer.Video == second);
+            Assert.NotSame(viewer.Tiles[0], tile);
+
+            Builder.CoordinatorViewer.VideoPlayer_DoubleClicked(tile.VideoPlayer);
+            Application.DoEvents();
+            Assert.True(tile.Width > viewer.Width * 0.9 && tile.Height > viewer.Height * 0.9);
+            Builder.CoordinatorViewer.VideoPlayer_DoubleClicked(tile.VideoPlayer);
+            Application.DoEvents();
+
+            Assert.False(viewer.IsSingleTileMaximized);
+            Assert.Equal(13, viewer.Tiles.Count);
+            Assert.InRange(viewer.Tiles[0].Width, 2 * viewer.Tiles[1].Width - 4, 2 * viewer.Tiles[1].Width + 4);
+            viewer.LayoutModeSet(LayoutMode.Grid4);
+        }
+
+        [Fact]
         public void Playback_FromTheTimeline_PlaysTheSelectedTileAtThatTime()
         {
             Video video = OpenLive("Playback recorder");
@@ -78,6 +102,20 @@ namespace Client.Tests
             Wait(() => video.IsPlayback);
             DateTime shown = Builder.CoordinatorHal.VideoGetTime(video);
             Assert.InRange(shown, time.AddSeconds(-5), time.AddMinutes(1));
+        }
+
+        [Fact]
+        public void PlayFromBookmark_PlaysTheSelectedTileAtTheBookmarksTime()
+        {
+            Video video = OpenLive("Bookmark recorder");
+            DateTime time = DateTime.Now.AddMinutes(-20);
+            // Behind the licence gate: the bookmark under the cursor of the timeline's menu.
+            Builder.ControllerPanel.timeLineControls.trackbarTimeline.CursorHitAreaBookMark = new BookmarkInfo { Title = "Door", Timestamp = time, Notes = string.Empty };
+
+            Builder.CoordinatorController.BookmarkPlay_Click();
+
+            Wait(() => video.IsPlayback);
+            Assert.InRange(Builder.CoordinatorHal.VideoGetTime(video), time.AddSeconds(-5), time.AddMinutes(1));
         }
 
         [Fact]
@@ -96,6 +134,141 @@ namespace Client.Tests
             typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zoomIn, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
             Thread.Sleep(500);
             Assert.NotEqual(Checksum(before), Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
+        }
+
+        [Fact]
+        public void PtzSequences_TheFormSavesASequenceOfTwoPresets_AndItRuns()
+        {
+            Video video = OpenLive("Sequence recorder");
+            Builder.CoordinatorHal.PtzPresetSet(video, 1);
+            Builder.CoordinatorHal.PtzZoomIn(video, 50);
+            Thread.Sleep(1000);
+            Builder.CoordinatorHal.PtzStop(video);
+            Builder.CoordinatorHal.PtzPresetSet(video, 2);
+            long atPreset2 = Checksum(Builder.CoordinatorHal.ExportSnapshot(video));
+
+            // As CoordinatorPtz.ShowPtzSequencesForm builds its dialog.
+            var sequences = new CameraPtzSequences { Dock = DockStyle.Fill };
+            var form = new Form();
+            form.Controls.Add(sequences);
+            form.Show();
+            sequences.Camera = video.Camera;
+            Click(sequences, "toolStripButtonAddSequence_Click");
+            var tree = Field<TreeView>(sequences, "treeViewSequences");
+            tree.SelectedNode = tree.Nodes[0];
+            foreach (int preset in new[] { 1, 2 })
+            {
+                Field<ListBox>(sequences, "listBoxPresets").SelectedIndex = preset;
+                Click(sequences, "buttonAddPreset_Click");
+            }
+            form.Close();
+
+            Builder.CoordinatorDataStore.PtzSequencesPopulate();
+            PtzSequence saved = Builder.CoordinatorDataStore.PtzSequencesGet(video.Camera).Single();
+            Assert.Equal(new[] { 1, 2 }, saved.SequenceItems.Select(i => i.PresetNumber));
+            Builder.CoordinatorPtz.CycleSequenceOnce(saved);
+            Thread.Sleep(1500);
+            Assert.NotEqual(atPreset2, Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
+            Builder.CoordinatorPtz.StopTestSequence();
+        }
+
+        [Fact]
+        public void DiskAnalysis_AfterAnalyseWithNoCameraOrAfterAbort_TheFormIsUsable()
+        {
+            Video video = OpenLive("Disk analysis recorder");
+            Builder.CoordinatorDiskAnalysisClient.DiskAnalysisShow(video.Camera.Device);
+            var form = Field<FormDiskAnalysisClient>(Builder.CoordinatorDiskAnalysisClient, "_formDiskAnalysisClient");
+            var analyse = Field<Button>(form, "buttonRetrieve");
+            var cameras = Field<CheckedListBox>(form, "checkedListBoxCameras");
+            for (int i = 0; i < cameras.Items.Count; i++)
+                cameras.SetItemChecked(i, false);
+
+            analyse.PerformClick();
+            Assert.True(analyse.Enabled);
+            cameras.SetItemChecked(0, true);
+            analyse.PerformClick();
+            Assert.False(analyse.Enabled);
+            Field<Button>(form, "buttonAbort").PerformClick();
+            Assert.True(analyse.Enabled);
+            form.Hide();
+        }
+
+        [Fact]
+        public void SaveCustomView_WithAnEmptyTitle_StaysOpenWithTheMessage_ThenSavesTheCorrectedTitle()
+        {
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            bool stayedOpen = false;
+            int step = 0;
+            var clicks = new System.Windows.Forms.Timer { Interval = 300 };
+            var messages = new System.Windows.Forms.Timer { Interval = 100 };
+            messages.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList().ForEach(f => f.Close());
+            clicks.Tick += (s, e) =>
+            {
+                FormCustomViewSave dialog = Application.OpenForms.OfType<FormCustomViewSave>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible) return;
+                if (++step == 2)
+                {
+                    stayedOpen = true;
+                    dialog.Title = "Corrected title";
+                }
+                dialog.buttonOk.PerformClick();
+            };
+            clicks.Start();
+            messages.Start();
+
+            Builder.CoordinatorViewer.Viewer_CustomViewSave(viewer);
+            clicks.Stop();
+            messages.Stop();
+
+            Assert.True(stayedOpen);
+            Assert.Contains("Corrected title", Builder.CoordinatorDataStore.CustomViews.Select(view => view.Title));
+        }
+
+        [Fact]
+        public void Map_TwoCamerasDraggedOnAndSaved_AreMarkersWhenReopened_AndADoubleClickOpensOne()
+        {
+            Video video = OpenLive("Map recorder");
+            Device device = video.Camera.Device;
+            var map = new Map { Title = "Floor", Image = new System.Drawing.Bitmap(400, 300) };
+            Builder.CoordinatorDataStore.MapAdd(map);
+            Builder.CoordinatorFormMapConfigure.Map = map;
+            var drops = new System.Windows.Forms.Timer { Interval = 300 };
+            drops.Tick += (s, e) =>
+            {
+                drops.Stop();
+                FormMapConfigure form = Application.OpenForms.OfType<FormMapConfigure>().Single();
+                Panel panel = form.MapControl.panelMain;
+                System.Drawing.Point point = panel.PointToScreen(new System.Drawing.Point(panel.Width / 2, panel.Height / 2));
+                Cursor.Position = point;
+                foreach (Camera camera in device.Cameras.Take(2))
+                {
+                    var drag = new DragEventArgs(new DataObject(typeof(Camera).FullName, camera), 0, point.X, point.Y, DragDropEffects.All, DragDropEffects.None);
+                    typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
+                    Assert.Equal(DragDropEffects.Move, drag.Effect & DragDropEffects.Move);
+                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
+                }
+                form.buttonOk.PerformClick();
+            };
+            drops.Start();
+
+            Assert.Equal(DialogResult.OK, Builder.CoordinatorFormMapConfigure.ShowMapConfigure());
+            Builder.CoordinatorDataStore.MapsPopulate();
+            MapControl reopened = Builder.CoordinatorViewer.MapAdd(Builder.CoordinatorDataStore.MapGet(map.Id));
+
+            List<MarkerCamera> markers = reopened.Markers.OfType<MarkerCamera>().ToList();
+            Assert.Equal(new[] { device.Cameras[0].Id, device.Cameras[1].Id }, markers.Select(m => m.CameraId));
+            typeof(Marker).GetMethod("Marker_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(markers[1], new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+            Assert.NotNull(Builder.CoordinatorViewer.TabbedViewer.ActiveViewer.TileGet(device.Cameras[1]));
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void Click(object owner, string handler)
+        {
+            owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
         }
 
         private static long Checksum(System.Drawing.Bitmap picture)
