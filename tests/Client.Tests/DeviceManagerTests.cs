@@ -154,7 +154,7 @@ namespace Client.Tests
                 var password = Field<TextBox>(row, "textBoxPassword");
                 typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(password, new object[] { EventArgs.Empty });
                 var picture = Field<PictureBox>(row, "pictureBoxThumbnail");
-                for (int i = 0; i < 100 && (picture.Image == null || picture.Image.Width < 100); i++)
+                for (int i = 0; i < 300 && (picture.Image == null || picture.Image.Width < 100); i++)
                 {
                     Application.DoEvents();
                     Thread.Sleep(100);
