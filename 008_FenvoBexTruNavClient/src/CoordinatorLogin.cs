@@ -67,6 +67,7 @@ namespace FenvoBex.TruNav.Client
                 dataStore.LogicalViewsPopulate();
                 dataStore.PtzSequencesPopulate();
                 dataStore.CustomViewsPopulate();
+                dataStore.ScheduledTasksPopulate();
             }
 
             if (machine.IsStandaloneMode)

@@ -578,6 +578,7 @@ namespace FenvoBex.TruNav.Client
         private void _hal_FirmwareUploaded(Device device, string message)
         {
             UpdateSuccessfulTask(device);
+            Builder.CoordinatorNavigator.DeviceUpdateForReboot(device);
         }
 
         private void _hal_ConfigurationDeviceChanged(Device device)

@@ -29,6 +29,7 @@ namespace Client.Tests
             dataStore.DataAdapter.ConnectionString = Builder.CoordinatorSettings.Machine.DatabaseConnectionString;
             ClientMachine.LogInAdministrator();
             dataStore.DevicesAndCamerasPopulate();
+            dataStore.ScheduledTasksPopulate();
             Builder.CoordinatorNavigator.Initialize();
 
             _recorder = Process.Start(new ProcessStartInfo("mono", string.Format(

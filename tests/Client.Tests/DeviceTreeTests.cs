@@ -217,6 +217,22 @@ namespace Client.Tests
             Wait(() => Reopened().Devices.Single(d => d.Title == "Encoder recorder").Encoders.Any(e => e.Title == "Lobby encoder" && e.Cameras.Count == 1));
         }
 
+        [Fact]
+        public void UploadFirmwareNow_ReachesTheRecorder_AndItsNewVersionIsStored()
+        {
+            Device device = AddDevice("Upgraded recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bin");
+            File.WriteAllText(file, "SIMRECORDER-FIRMWARE V2.0.0\nimage\n");
+
+            RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceUploadFirmware(null, device), form =>
+            {
+                All<TextBox>(form).Single().Text = file;
+                All<Button>(form).Single(b => b.Name == "buttonUploadNow").PerformClick();
+            });
+
+            Wait(() => Reopened().Devices.Single(d => d.Title == "Upgraded recorder").FirmwareVersion == "V2.0.0");
+        }
+
         private static IEnumerable<T> All<T>(Control parent) where T : Control
         {
             return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
