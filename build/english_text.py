@@ -3,7 +3,7 @@
 Each TextId gets the English that the Localized_Strings designers' "similar to" comments hold for it, else its
 name split into words; a text that callers set as a file dialog Filter gets "description|pattern" pairs. Where
 callers under the repository root pass the text to string.Format, it gets the {0}... places they fill. An
-e-mail address text is an address on this machine.
+e-mail address text is an address on this machine. A text the code compares with a tree node's label is that label.
 usage: english_text.py <project dir> <repository root> <namespace> <output .resx>
 """
 import glob, html, os, re, sys
@@ -108,9 +108,13 @@ def words(name):
 
 
 english, places, filters = designer_english(), format_places(), file_filters()
+# Navigator's expand gate matches the licensed root nodes by these texts; the nodes are labelled with the second ids.
+same_text = {"AccessControlText": "ParentNodeAccessPanel", "LogicalViewText": "LabelLogicalViews",
+             "WebsiteNavigatorText": "WebsitesConfigDialogTitle"}
 entries = []
 for key in text_ids():
-    text = english.get(key) or words(key)
+    key_of_text = same_text.get(key, key)
+    text = english.get(key_of_text) or words(key_of_text)
     if key.endswith("EmailAddress"):
         text = "trunav@localhost"
     if key in filters and "|" not in text:

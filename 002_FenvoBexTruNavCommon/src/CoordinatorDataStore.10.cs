@@ -24,7 +24,7 @@ namespace FenvoBex.TruNav.Common
 
         /// <summary>
         /// Admin users are never deleted and the call returns without error. The user is dropped
-        /// from the Users cache and from every group before the central delete. The local row goes
+        /// from every group and then from the Users cache before the central delete. The local row goes
         /// last, so a failure in the adapter leaves the local row in place.
         /// </summary>
         public void UserDelete(User user)
@@ -37,14 +37,6 @@ namespace FenvoBex.TruNav.Common
                 // The lookup runs before anything is changed, so an unknown user throws while the
                 // groups and the cache are still untouched.
                 if (userRow == null) { throw new Exception("User not found"); }
-
-                //Remove from groups
-                if (UserNameExists(user.Name))
-                {
-                    // The Users cache is keyed by the lower-cased name, so the key must be
-                    // lower-cased in the same way here or the entry stays behind.
-                    Users.Remove(user.Name.ToLower());
-                }
 
                 foreach (Group g in Groups)
                 {
@@ -59,6 +51,14 @@ namespace FenvoBex.TruNav.Common
                         // actually held the user.
                         UserGroupMemberDelete(g, user);
                     }
+                }
+
+                // The cache entry goes only after the groups, which are rebuilt from it above.
+                if (UserNameExists(user.Name))
+                {
+                    // The Users cache is keyed by the lower-cased name, so the key must be
+                    // lower-cased in the same way here or the entry stays behind.
+                    Users.Remove(user.Name.ToLower());
                 }
 
                 DataAdapter.UserDelete(user.Id);

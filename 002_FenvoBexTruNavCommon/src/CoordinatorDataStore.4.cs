@@ -1179,15 +1179,14 @@ namespace FenvoBex.TruNav.Common
         {
             lock (DataStore)
             {
-                // The lookup is keyed on user.Id as a UserGroupMemberId, and the group argument is
-                // not used.
-                var groupMemberRow = DataStore.UserGroupMember.FindByUserGroupMemberId(user.Id);
-                if (groupMemberRow == null)
+                // The membership row of this user in this group.
+                var groupMemberRows = DataStore.UserGroupMember.Select(string.Format("UserGroupId={0} AND UserId={1}", group.Id, user.Id));
+                if (groupMemberRows.Length == 0)
                 {
                     return;
                 }
 
-                DataStore.UserGroupMember.RemoveUserGroupMemberRow(groupMemberRow);
+                DataStore.UserGroupMember.RemoveUserGroupMemberRow((DataStore.UserGroupMemberRow)groupMemberRows[0]);
             }
         }
 

@@ -127,6 +127,7 @@ namespace FenvoBex.TruNav.Client
             Builder.Navigator.UserAdd += Builder.CoordinatorNavigator.Navigator_UserAdd;
             Builder.Navigator.UserDeactivate += Builder.CoordinatorNavigator.Navigator_UserDeactivate;
             Builder.Navigator.UserDelete += Builder.CoordinatorNavigator.Navigator_UserDelete;
+            Builder.Navigator.UserDoubleClicked += Builder.CoordinatorNavigator.Navigator_UserDoubleClicked;
             Builder.Navigator.UsersIncludeDeactivatedUsers += Builder.CoordinatorNavigator.Navigator_UsersIncludeDeactivatedUsers;
             Builder.Navigator.WebsiteDoubleClicked += Builder.CoordinatorNavigator.Navigator_WebsiteDoubleClicked;
             Builder.Navigator.WebsiteFolderAddFolder += Builder.CoordinatorNavigator.Navigator_WebsiteFolderAddFolder;

@@ -137,6 +137,19 @@ namespace FenvoBex.TruNav.Client
 
             dataStore.RefreshUsers();
             dataStore.CurrentUser = dataStore.UserGet(userName);
+            // A temporary password (a new user's, or one an administrator set) is replaced before
+            // the login goes on.
+            if (dataStore.CurrentUser.IsTemporaryPassword)
+            {
+                var change = new FormChangePassword(userName);
+                if (change.ShowDialog(form) != DialogResult.OK)
+                {
+                    dataStore.CurrentUser = null;
+                    return;
+                }
+                dataStore.CurrentUser.Password = change.Password;
+                dataStore.UserUpdateAuthentication(dataStore.CurrentUser);
+            }
             dataStore.UserLoggedIn(dataStore.CurrentUser.Id, true);
             dataStore.AuditHistoryAdd(AuditEvents.Logon, AuditSource, string.Format("{0} logged in.", dataStore.CurrentUser.Name));
 

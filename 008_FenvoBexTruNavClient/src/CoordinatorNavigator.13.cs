@@ -326,6 +326,21 @@ namespace FenvoBex.TruNav.Client {
         }
 
         /// <summary>
+        /// Sets a new password for the user. It is temporary: the user replaces it at the next login.
+        /// </summary>
+        public void Navigator_UserDoubleClicked( TreeNode node, User user ) {
+            if( user == null ) {
+                return;
+            }
+            FormChangePassword form = new FormChangePassword( user.Name );
+            if( form.ShowDialog( Builder.FormMain ) != DialogResult.OK ) {
+                return;
+            }
+            user.Password = form.Password;
+            Builder.CoordinatorDataStore.UserReset( user );
+        }
+
+        /// <summary>
         /// Renames the user in the store; an empty name, or one another user has, keeps the old name.
         /// </summary>
         public string Navigator_UserNameEdited( User user, string newName ) {
@@ -360,7 +375,8 @@ namespace FenvoBex.TruNav.Client {
                 string emailBodyEllipse = String.Format( CoordinatorText.GetText( TextId.NewUserNotificationMessageBody ), 
                     downloadUrl, user.Name, user.Password );
 
-                Builder.CoordinatorEmail.SendMessage( emailHeader, emailSubject, emailTo, emailName, emailBody, emailBodyEllipse );
+                Builder.CoordinatorEmail.SendMessage( CoordinatorText.GetText( TextId.Common_TruNavEmailAddress ), emailHeader, 
+                    emailTo, emailName, emailSubject, emailBody + Environment.NewLine + emailBodyEllipse );
             }catch( Exception ex ){
                 MessageBox.Show( ex.Message, CoordinatorText.GetText( TextId.EmailSendError), 
                     MessageBoxButtons.OK, MessageBoxIcon.Error );

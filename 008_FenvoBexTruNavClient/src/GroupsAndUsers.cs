@@ -12,6 +12,8 @@ namespace FenvoBex.TruNav.Client
     /// </summary>
     public partial class GroupsAndUsers : UserControl
     {
+        private readonly System.Collections.Generic.List<object> _opened = new System.Collections.Generic.List<object>();
+
         public GroupsAndUsers()
         {
             InitializeComponent();
@@ -84,7 +86,28 @@ namespace FenvoBex.TruNav.Client
             return userPermissions.IsValid && groupPermissions.IsValid;
         }
 
+        /// <summary>
+        /// Applies the edits of the open user or group and writes every user and group opened
+        /// since the last save to the database.
+        /// </summary>
         public void SaveState()
+        {
+            ApplyEdits();
+            foreach (var item in _opened.Distinct())
+            {
+                if (item is User)
+                {
+                    Builder.CoordinatorDataStore.UserUpdate((User)item);
+                }
+                else
+                {
+                    Builder.CoordinatorDataStore.GroupUpdate((Group)item);
+                }
+            }
+            _opened.Clear();
+        }
+
+        private void ApplyEdits()
         {
             if (userPermissions.User != null)
             {
@@ -116,7 +139,8 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
             // Changes to the previous user or group are kept until the settings are saved.
-            SaveState();
+            ApplyEdits();
+            _opened.Add(item.Key);
             if (item.Key is User)
             {
                 userPermissions.User = (User)item.Key;

@@ -417,6 +417,15 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
+            // Groups and users are renamed by their own update methods, which relabel the node.
+            if (IsGroupNode(e.Node) || IsUserNode(e.Node))
+            {
+                e.CancelEdit = true;
+                GroupNameUpdate(e.Node, e.Label);
+                UserNameUpdate(e.Node, e.Label);
+                return;
+            }
+
             handlingAfterLabelEditEvent = true;
 
             // Cancel the tree's own label change. The text is instead set in the finally block to

@@ -85,19 +85,13 @@ namespace FenvoBex.TruNav.Client
             });
         }
 
+        /// <summary>
+        /// Shows the permissions of a node just selected: its rows are built anew, since each kind of
+        /// node has its own permissions.
+        /// </summary>
         public void RefreshPermissionsList(Dictionary<PermissionCodeEnum, AuthorizationCodeEnum> permissions)
         {
-            SetWithoutEvents(() =>
-            {
-                foreach (DataGridViewRow row in dataGridView.Rows)
-                {
-                    AuthorizationCodeEnum value;
-                    if (permissions.TryGetValue((PermissionCodeEnum)row.Tag, out value))
-                    {
-                        row.Cells[columnAllow.Index].Value = value == AuthorizationCodeEnum.Allow;
-                    }
-                }
-            });
+            UpdatePermissionsList(permissions);
         }
 
         public void SelectSinglePermissionRow(PermissionCodeEnum permission)

@@ -53,11 +53,12 @@ namespace FenvoBex.TruNav.Client
         }
 
         /// <summary>
-        /// Fills the tree from the data store, folders before their contents.
+        /// Fills the tree anew from the data store, folders before their contents.
         /// </summary>
         public void Populate(CoordinatorDataStore dataStore)
         {
             _dataStore = dataStore;
+            navigatorPermissions.Clear();
             var server = new Server();
             navigatorPermissions.AddServerNode(server);
             if (ServerLoaded != null) ServerLoaded(server);

@@ -41,6 +41,7 @@ namespace FenvoBex.TruNav.Client
             this.buttonRestore = new System.Windows.Forms.Button();
             this.buttonExport = new System.Windows.Forms.Button();
             this.buttonImport = new System.Windows.Forms.Button();
+            this.buttonTestEmail = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDownSmtpPort)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).BeginInit();
             this.tableLayoutPanel.SuspendLayout();
@@ -149,6 +150,11 @@ namespace FenvoBex.TruNav.Client
             this.buttonImport.Text = "Import navigator";
             this.buttonImport.Click += new System.EventHandler(this.buttonImport_Click);
             this.flowLayoutPanelTasks.Controls.Add(this.buttonImport);
+            this.buttonTestEmail.Name = "buttonTestEmail";
+            this.buttonTestEmail.Size = new System.Drawing.Size(130, 25);
+            this.buttonTestEmail.Text = "Send test e-mail";
+            this.buttonTestEmail.Click += new System.EventHandler(this.buttonTestEmail_Click);
+            this.flowLayoutPanelTasks.Controls.Add(this.buttonTestEmail);
             // 
             // ServerSettings
             // 
@@ -189,5 +195,6 @@ namespace FenvoBex.TruNav.Client
         private System.Windows.Forms.Button buttonRestore;
         private System.Windows.Forms.Button buttonExport;
         private System.Windows.Forms.Button buttonImport;
+        private System.Windows.Forms.Button buttonTestEmail;
     }
 }

@@ -7,7 +7,8 @@ namespace FenvoBex.TruNav.Client
     /// <summary>
     /// The server tab of the settings: e-mail (SMTP), permission model, password complexity and
     /// custom help link, plus the server tasks (database backup and restore, export and import of
-    /// the navigator's nodes), which the coordinators carry out.
+    /// the navigator's nodes), which the coordinators carry out, and a test e-mail sent with the
+    /// SMTP values on the page.
     /// </summary>
     public partial class ServerSettings : UserControl
     {
@@ -91,6 +92,24 @@ namespace FenvoBex.TruNav.Client
         private void buttonImport_Click(object sender, EventArgs e)
         {
             if (ServerTasksImportNavigatorNodes != null) ServerTasksImportNavigatorNodes();
+        }
+
+        private void buttonTestEmail_Click(object sender, EventArgs e)
+        {
+            var form = new FormTestEmail();
+            if (form.ShowDialog(this) != DialogResult.OK)
+            {
+                return;
+            }
+            try
+            {
+                Builder.CoordinatorEmail.SendTestMessage(form.Recipient.Trim(), textBoxSmtpAddress.Text.Trim(), (int)numericUpDownSmtpPort.Value,
+                    textBoxSmtpUsername.Text.Trim(), textBoxSmtpPassword.Text, checkBoxSmtpSsl.Checked);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, CoordinatorText.GetText(TextId.EmailSendError), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
     }
 }

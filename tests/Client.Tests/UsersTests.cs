@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FenvoBex.TruNav.Client;
+using FenvoBex.TruNav.Common;
+using Server.Tests;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// Users, groups and their permissions, and the settings' mail, run through the client's own
+    /// pages and coordinators as its windows run them.
+    /// </summary>
+    public class UsersTests : IClassFixture<DeviceTreeFixture>
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
+        }
+
+        private static void Call(object owner, string name, params object[] arguments)
+        {
+            owner.GetType().GetMethod(name, Private).Invoke(owner, arguments);
+        }
+
+        /// Answers the next window of type T from the UI loop, as its user would.
+        private static void WhenShown<T>(Action<T> answer) where T : Form
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form != null)
+                {
+                    timer.Stop();
+                    answer(form);
+                }
+            };
+            timer.Start();
+        }
+
+        private static void NewPassword(FormChangePassword form, string password)
+        {
+            Field<TextBox>(form, "textBoxPassword").Text = password;
+            Field<TextBox>(form, "textBoxConfirmPassword").Text = password;
+            Call(form, "buttonOk_Click", null, EventArgs.Empty);
+        }
+
+        private static User AddUser(string name)
+        {
+            var user = new User(name) { FirstName = "A", LastName = "B", Email = name + "@localhost", Password = "first", IsActive = true, IsTemporaryPassword = true };
+            Builder.CoordinatorDataStore.UserAdd(user);
+            return user;
+        }
+
+        [Fact]
+        public void GroupPermissions_ListTheSelectedNode_AndSettingsOkStoresThem()
+        {
+            var group = new Group("Viewers");
+            Builder.CoordinatorDataStore.GroupAdd(group);
+            var page = new GroupsAndUsers();
+            Field<RadioButton>(page, "radioButtonGroups").Checked = true;
+            var list = Field<ListBox>(page, "listBoxItems");
+            list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<ComboBoxItem>().Single(i => i.Key is Group && ((Group)i.Key).Name == "Viewers"));
+            var editor = Field<GroupPermissions>(page, "groupPermissions");
+            var tree = Field<PermissionsControl>(editor, "navigator").NavigatorPermissions;
+
+            Call(editor, "Navigator_NodeSelectedServer", tree.TreeNodeServer);
+            var rows = Field<DataGridView>(Field<PermissionListControl>(editor, "permissionsListControl"), "dataGridView").Rows;
+            Assert.NotEqual(0, rows.Count);
+            Assert.Single(Field<TreeView>(tree, "treeView").Nodes);
+            Call(editor, "PermissionsListControl_PermissionsCheckedAll", true);
+            page.SaveState();
+
+            var stored = new UserGroupPermissionsEditor();
+            var reopened = new CoordinatorDataStore();
+            reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
+            reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
+            reopened.GroupsAndUsersPopulate();
+            stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
+            Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(AuthorizationCodeEnum.Allow, v));
+        }
+
+        [Fact]
+        public void RenamingAGroupInTheTree_KeepsTheNewName()
+        {
+            var group = new Group("Operators");
+            Builder.CoordinatorDataStore.GroupAdd(group);
+            Builder.CoordinatorNavigator.PopulateGroups();
+            TreeNode node = Builder.Navigator.TreeNodeGroups.Nodes.Cast<TreeNode>().First(n => n.Text == "Operators");
+
+            node.BeginEdit();
+            Call(Builder.Navigator, "TreeView_AfterLabelEdit", null, new NodeLabelEditEventArgs(node, "Supervisors"));
+
+            Assert.Equal("Supervisors", node.Text);
+            Assert.Contains(Builder.CoordinatorDataStore.GetGroups(), g => g.Name == "Supervisors");
+        }
+
+        [Fact]
+        public void DeletingAUserOfAGroup_LeavesTheGroupWithoutIt()
+        {
+            var group = new Group("Shift");
+            Builder.CoordinatorDataStore.GroupAdd(group);
+            User user = AddUser("leaver");
+            Builder.CoordinatorDataStore.UserGroupMemberAdd(group, user);
+
+            Builder.CoordinatorDataStore.UserDelete(user);
+
+            Assert.Empty(Builder.CoordinatorDataStore.GetGroup(group.Id).Users);
+        }
+
+        [Fact]
+        public void PasswordSetByTheAdministrator_IsReplacedAtTheUsersFirstLogin()
+        {
+            User user = AddUser("viewer1");
+            WhenShown<FormChangePassword>(form => NewPassword(form, "given"));
+            Builder.CoordinatorNavigator.Navigator_UserDoubleClicked(null, user);
+
+            Builder.FormLogin = new FormLogin();
+            WhenShown<FormChangePassword>(form => NewPassword(form, "own"));
+            new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "given");
+            Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
+
+            Builder.FormLogin = new FormLogin();
+            new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "own");
+            Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
+            ClientMachine.LogInAdministrator();
+        }
+
+        [Fact]
+        public void NewUsersActivationMail_ReachesTheSmtpServer()
+        {
+            using (var smtp = new SmtpSink())
+            {
+                Builder.CoordinatorDataStore.Settings.Server.Business.SmtpAddress = "127.0.0.1";
+                Builder.CoordinatorDataStore.Settings.Server.Business.SmtpPort = smtp.Port;
+                User user = AddUser("mailed");
+
+                Call(Builder.CoordinatorNavigator, "SendActivationEmail", user);
+
+                Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "mailed@localhost", "trunav@localhost"));
+            }
+        }
+
+        [Fact]
+        public void TestEmail_RefusesABadAddress_AndSendsWithTheValuesOnThePage()
+        {
+            var form = new FormTestEmail();
+            Field<TextBox>(form, "textBoxTo").Text = "no address";
+            Call(form, "buttonAccept_Click", null, EventArgs.Empty);
+            Assert.NotEqual(DialogResult.OK, form.DialogResult);
+
+            using (var smtp = new SmtpSink())
+            {
+                var page = new ServerSettings();
+                Field<TextBox>(page, "textBoxSmtpAddress").Text = "127.0.0.1";
+                Field<NumericUpDown>(page, "numericUpDownSmtpPort").Value = smtp.Port;
+                WhenShown<FormTestEmail>(shown =>
+                {
+                    Field<TextBox>(shown, "textBoxTo").Text = "tester@example.com";
+                    Call(shown, "buttonAccept_Click", null, EventArgs.Empty);
+                });
+
+                Call(page, "buttonTestEmail_Click", null, EventArgs.Empty);
+
+                Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "tester@example.com"));
+            }
+        }
+    }
+}
