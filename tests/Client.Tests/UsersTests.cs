@@ -170,5 +170,21 @@ namespace Client.Tests
                 Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "tester@example.com"));
             }
         }
+
+        [Fact]
+        public void WithoutALicence_TheWebsitesNodeDoesNotOpen()
+        {
+            // The installer's region (SettingsMachine.DefaultRegionId), where the licence applies.
+            Builder.CoordinatorSettings.Machine.Rid = 244;
+            Builder.CoordinatorSettings.Machine.Save();
+            Builder.CoordinatorLicensingUi.License = new CoordinatorLicensing().LicenseValidate();
+            TreeNode websites = Builder.Navigator.TreeNodeWebsites;
+            websites.Nodes.Add("a site");
+            websites.Collapse();
+
+            websites.Expand();
+
+            Assert.False(websites.IsExpanded);
+        }
     }
 }
