@@ -438,7 +438,14 @@ namespace FenvoBex.TruNav.WcfServer
             
             try
             {
-                return _coordinatorDataStore.DataAdapter.GetAuditHistoryResults(filter, startDateTime, endDateTime);
+                lock (_coordinatorDataStore.DataStore)
+                {
+                    // The server's own table is emptied before the adapter merges the results into
+                    // it, as the client's GetAuditHistoryList does.
+                    _coordinatorDataStore.DataStore.AuditHistory.Rows.Clear();
+                    _coordinatorDataStore.DataStore.AuditHistory.AcceptChanges();
+                    return _coordinatorDataStore.DataAdapter.GetAuditHistoryResults(filter, startDateTime, endDateTime);
+                }
             }
             catch (Exception e)
             {

@@ -64,6 +64,17 @@ namespace Server.Tests
             Assert.Contains(reader.Devices, d => d.Id == device.Id && d.ParentFolderId == folder.Id && d.Address == "127.0.0.3" && d.Password == "1234");
         }
 
+        [Fact]
+        public void AuditHistoryIsReadAgainOnEverySettingsOpening()
+        {
+            var client = _fixture.Login("admin", "admin");
+            client.AuditHistoryAdd(AuditEvents.Logon, "Server.Tests", "admin logged in.");
+            client.GetAuditHistoryList(new[] { true }, DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
+            client.GetAuditHistoryList(new[] { true }, DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
+
+            Assert.Contains(client.DataStore.AuditHistory, row => row.Device == "Server.Tests");
+        }
+
         [Fact] // S3
         public void SecondClientSeesAnAddedDeviceThroughLastActivity()
         {
