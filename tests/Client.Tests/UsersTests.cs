@@ -11,9 +11,10 @@ namespace Client.Tests
 {
     /// <summary>
     /// Users, groups and their permissions, and the settings' mail, run through the client's own
-    /// pages and coordinators as its windows run them.
+    /// pages and coordinators as its windows run them. Each test builds its client on its own
+    /// thread, the thread the data store's dispatcher then hands its work to.
     /// </summary>
-    public class UsersTests : IClassFixture<DeviceTreeFixture>
+    public class UsersTests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -60,131 +61,164 @@ namespace Client.Tests
         [Fact]
         public void GroupPermissions_ListTheSelectedNode_AndSettingsOkStoresThem()
         {
-            var group = new Group("Viewers");
-            Builder.CoordinatorDataStore.GroupAdd(group);
-            var page = new GroupsAndUsers();
-            Field<RadioButton>(page, "radioButtonGroups").Checked = true;
-            var list = Field<ListBox>(page, "listBoxItems");
-            list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<ComboBoxItem>().Single(i => i.Key is Group && ((Group)i.Key).Name == "Viewers"));
-            var editor = Field<GroupPermissions>(page, "groupPermissions");
-            var tree = Field<PermissionsControl>(editor, "navigator").NavigatorPermissions;
+            using (new DeviceTreeFixture())
+            {
+                var group = new Group("Viewers");
+                Builder.CoordinatorDataStore.GroupAdd(group);
+                var page = new GroupsAndUsers();
+                Field<RadioButton>(page, "radioButtonGroups").Checked = true;
+                var list = Field<ListBox>(page, "listBoxItems");
+                list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<ComboBoxItem>().Single(i => i.Key is Group && ((Group)i.Key).Name == "Viewers"));
+                var editor = Field<GroupPermissions>(page, "groupPermissions");
+                var tree = Field<PermissionsControl>(editor, "navigator").NavigatorPermissions;
 
-            Call(editor, "Navigator_NodeSelectedServer", tree.TreeNodeServer);
-            var rows = Field<DataGridView>(Field<PermissionListControl>(editor, "permissionsListControl"), "dataGridView").Rows;
-            Assert.NotEqual(0, rows.Count);
-            Assert.Single(Field<TreeView>(tree, "treeView").Nodes);
-            Call(editor, "PermissionsListControl_PermissionsCheckedAll", true);
-            page.SaveState();
+                Call(editor, "Navigator_NodeSelectedServer", tree.TreeNodeServer);
+                var rows = Field<DataGridView>(Field<PermissionListControl>(editor, "permissionsListControl"), "dataGridView").Rows;
+                Assert.NotEqual(0, rows.Count);
+                Assert.Single(Field<TreeView>(tree, "treeView").Nodes);
+                Call(editor, "PermissionsListControl_PermissionsCheckedAll", true);
+                page.SaveState();
 
-            var stored = new UserGroupPermissionsEditor();
-            var reopened = new CoordinatorDataStore();
-            reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
-            reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
-            reopened.GroupsAndUsersPopulate();
-            stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
-            Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(AuthorizationCodeEnum.Allow, v));
+                var stored = new UserGroupPermissionsEditor();
+                var reopened = new CoordinatorDataStore();
+                reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
+                reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
+                reopened.GroupsAndUsersPopulate();
+                stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
+                Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(AuthorizationCodeEnum.Allow, v));
+            }
         }
 
         [Fact]
         public void RenamingAGroupInTheTree_KeepsTheNewName()
         {
-            var group = new Group("Operators");
-            Builder.CoordinatorDataStore.GroupAdd(group);
-            Builder.CoordinatorNavigator.PopulateGroups();
-            TreeNode node = Builder.Navigator.TreeNodeGroups.Nodes.Cast<TreeNode>().First(n => n.Text == "Operators");
+            using (new DeviceTreeFixture())
+            {
+                var group = new Group("Operators");
+                Builder.CoordinatorDataStore.GroupAdd(group);
+                Builder.CoordinatorNavigator.PopulateGroups();
+                TreeNode node = Builder.Navigator.TreeNodeGroups.Nodes.Cast<TreeNode>().First(n => n.Text == "Operators");
 
-            node.BeginEdit();
-            Call(Builder.Navigator, "TreeView_AfterLabelEdit", null, new NodeLabelEditEventArgs(node, "Supervisors"));
+                node.BeginEdit();
+                Call(Builder.Navigator, "TreeView_AfterLabelEdit", null, new NodeLabelEditEventArgs(node, "Supervisors"));
 
-            Assert.Equal("Supervisors", node.Text);
-            Assert.Contains(Builder.CoordinatorDataStore.GetGroups(), g => g.Name == "Supervisors");
+                Assert.Equal("Supervisors", node.Text);
+                Assert.Contains(Builder.CoordinatorDataStore.GetGroups(), g => g.Name == "Supervisors");
+            }
         }
 
         [Fact]
         public void DeletingAUserOfAGroup_LeavesTheGroupWithoutIt()
         {
-            var group = new Group("Shift");
-            Builder.CoordinatorDataStore.GroupAdd(group);
-            User user = AddUser("leaver");
-            Builder.CoordinatorDataStore.UserGroupMemberAdd(group, user);
+            using (new DeviceTreeFixture())
+            {
+                var group = new Group("Shift");
+                Builder.CoordinatorDataStore.GroupAdd(group);
+                User user = AddUser("leaver");
+                Builder.CoordinatorDataStore.UserGroupMemberAdd(group, user);
 
-            Builder.CoordinatorDataStore.UserDelete(user);
+                Builder.CoordinatorDataStore.UserDelete(user);
 
-            Assert.Empty(Builder.CoordinatorDataStore.GetGroup(group.Id).Users);
+                Assert.Empty(Builder.CoordinatorDataStore.GetGroup(group.Id).Users);
+            }
         }
 
         [Fact]
         public void PasswordSetByTheAdministrator_IsReplacedAtTheUsersFirstLogin()
         {
-            User user = AddUser("viewer1");
-            WhenShown<FormChangePassword>(form => NewPassword(form, "given"));
-            Builder.CoordinatorNavigator.Navigator_UserDoubleClicked(null, user);
+            using (new DeviceTreeFixture())
+            {
+                User user = AddUser("viewer1");
+                WhenShown<FormChangePassword>(form => NewPassword(form, "given"));
+                Builder.CoordinatorNavigator.Navigator_UserDoubleClicked(null, user);
 
-            Builder.FormLogin = new FormLogin();
-            WhenShown<FormChangePassword>(form => NewPassword(form, "own"));
-            new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "given");
-            Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
+                Builder.FormLogin = new FormLogin();
+                WhenShown<FormChangePassword>(form => NewPassword(form, "own"));
+                new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "given");
+                Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
 
-            Builder.FormLogin = new FormLogin();
-            new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "own");
-            Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
-            ClientMachine.LogInAdministrator();
+                Builder.FormLogin = new FormLogin();
+                new CoordinatorLogin().FormLogin_LoginClicked("viewer1", "own");
+                Assert.Equal(DialogResult.OK, Builder.FormLogin.DialogResult);
+                ClientMachine.LogInAdministrator();
+            }
         }
 
         [Fact]
         public void NewUsersActivationMail_ReachesTheSmtpServer()
         {
-            using (var smtp = new SmtpSink())
+            using (new DeviceTreeFixture())
             {
-                Builder.CoordinatorDataStore.Settings.Server.Business.SmtpAddress = "127.0.0.1";
-                Builder.CoordinatorDataStore.Settings.Server.Business.SmtpPort = smtp.Port;
-                User user = AddUser("mailed");
+                using (var smtp = new SmtpSink())
+                {
+                    Builder.CoordinatorDataStore.Settings.Server.Business.SmtpAddress = "127.0.0.1";
+                    Builder.CoordinatorDataStore.Settings.Server.Business.SmtpPort = smtp.Port;
+                    User user = AddUser("mailed");
 
-                Call(Builder.CoordinatorNavigator, "SendActivationEmail", user);
+                    Call(Builder.CoordinatorNavigator, "SendActivationEmail", user);
 
-                Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "mailed@localhost", "trunav@localhost"));
+                    Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "mailed@localhost", "trunav@localhost"));
+                }
             }
         }
 
         [Fact]
         public void TestEmail_RefusesABadAddress_AndSendsWithTheValuesOnThePage()
         {
-            var form = new FormTestEmail();
-            Field<TextBox>(form, "textBoxTo").Text = "no address";
-            Call(form, "buttonAccept_Click", null, EventArgs.Empty);
-            Assert.NotEqual(DialogResult.OK, form.DialogResult);
-
-            using (var smtp = new SmtpSink())
+            using (new DeviceTreeFixture())
             {
-                var page = new ServerSettings();
-                Field<TextBox>(page, "textBoxSmtpAddress").Text = "127.0.0.1";
-                Field<NumericUpDown>(page, "numericUpDownSmtpPort").Value = smtp.Port;
-                WhenShown<FormTestEmail>(shown =>
+                var form = new FormTestEmail();
+                Field<TextBox>(form, "textBoxTo").Text = "no address";
+                Call(form, "buttonAccept_Click", null, EventArgs.Empty);
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+
+                using (var smtp = new SmtpSink())
                 {
-                    Field<TextBox>(shown, "textBoxTo").Text = "tester@example.com";
-                    Call(shown, "buttonAccept_Click", null, EventArgs.Empty);
-                });
+                    var page = new ServerSettings();
+                    Field<TextBox>(page, "textBoxSmtpAddress").Text = "127.0.0.1";
+                    Field<NumericUpDown>(page, "numericUpDownSmtpPort").Value = smtp.Port;
+                    WhenShown<FormTestEmail>(shown =>
+                    {
+                        Field<TextBox>(shown, "textBoxTo").Text = "tester@example.com";
+                        Call(shown, "buttonAccept_Click", null, EventArgs.Empty);
+                    });
 
-                Call(page, "buttonTestEmail_Click", null, EventArgs.Empty);
+                    Call(page, "buttonTestEmail_Click", null, EventArgs.Empty);
 
-                Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "tester@example.com"));
+                    Assert.NotNull(smtp.WaitFor(TimeSpan.FromSeconds(10), "tester@example.com"));
+                }
             }
         }
 
         [Fact]
         public void WithoutALicence_TheWebsitesNodeDoesNotOpen()
         {
-            // The installer's region (SettingsMachine.DefaultRegionId), where the licence applies.
-            Builder.CoordinatorSettings.Machine.Rid = 244;
-            Builder.CoordinatorSettings.Machine.Save();
-            Builder.CoordinatorLicensingUi.License = new CoordinatorLicensing().LicenseValidate();
-            TreeNode websites = Builder.Navigator.TreeNodeWebsites;
-            websites.Nodes.Add("a site");
-            websites.Collapse();
+            using (new DeviceTreeFixture())
+            {
+                License earlier = Builder.CoordinatorLicensingUi.License;
+                int region = Builder.CoordinatorSettings.Machine.Rid;
+                // The installer's region (SettingsMachine.DefaultRegionId), where the licence applies.
+                Builder.CoordinatorSettings.Machine.Rid = 244;
+                Builder.CoordinatorSettings.Machine.Save();
+                Builder.CoordinatorLicensingUi.License = new CoordinatorLicensing().LicenseValidate();
+                try
+                {
+                    TreeNode websites = Builder.Navigator.TreeNodeWebsites;
+                    websites.Nodes.Add("a site");
+                    websites.Collapse();
 
-            websites.Expand();
+                    websites.Expand();
 
-            Assert.False(websites.IsExpanded);
+                    Assert.False(websites.IsExpanded);
+                }
+                finally
+                {
+                    // Later tests run on the machine the fixture made.
+                    Builder.CoordinatorSettings.Machine.Rid = region;
+                    Builder.CoordinatorSettings.Machine.Save();
+                    Builder.CoordinatorLicensingUi.License = earlier;
+                }
+            }
         }
     }
 }
