@@ -185,22 +185,25 @@ namespace FenvoBex.TruNav.Common
                 catch (ThreadAbortException)
                 {
                 }
-                catch (CommunicationException)
+                catch (Exception ex) when (ex is CommunicationException || ex is System.Net.WebException || ex is System.IO.IOException)
                 {
                     // The disconnected event fires only on the change from up to down, not on
-                    // every failed poll.
+                    // every failed poll. (Under Mono a lost connection arrives as the WebException
+                    // or IOException beneath the CommunicationException.)
                     if (!ServerDown)
                     {
                         FireLastActivityChangedServerDisconnected();
                         ServerDown = true;
                     }
 
-                    // The log line depends on _serverReportedDownTimestamp, which is not assigned
-                    // in this loop.
+                    // The log line is written once a minute while the server stays down, and the
+                    // next poll waits a second.
                     if (DateTime.Now >= _serverReportedDownTimestamp.Add(TimeSpan.FromMinutes(1)))
                     {
                         CoordinatorLogging.LogError(new Exception("Failed to get last activity. Server might be down."));
+                        _serverReportedDownTimestamp = DateTime.Now;
                     }
+                    Thread.Sleep(1000);
                 }
                 catch (Exception ex)
                 {

@@ -22,6 +22,9 @@ namespace FenvoBex.TruNav.Common
         {
             switch (notification.Type)
             {
+                case NotificationType.DeviceOnline:
+                case NotificationType.DeviceOffline:
+                case NotificationType.TrulogixNotification:
                 case NotificationType.DeviceUnreachable:
                 case NotificationType.DeviceError:
                 case NotificationType.DeviceWarning:

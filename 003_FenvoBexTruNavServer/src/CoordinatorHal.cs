@@ -180,14 +180,19 @@ namespace FenvoBex.TruNav.Server
         }
 
         /// <summary>
-        /// Any exception from the credential test is reported as false, so a failed connection and
-        /// bad credentials look the same to the caller.
+        /// A device that can't be reached is reported by its CouldntConnectRecorderException (the
+        /// caller counts it offline); any other exception from the credential test is reported as
+        /// false.
         /// </summary>
         public bool TestCredentialsSync(Device device)
         {
             try
             {
                 return _hal.TestCredentialsSync(device);
+            }
+            catch (CouldntConnectRecorderException)
+            {
+                throw;
             }
             catch
             {

@@ -156,6 +156,7 @@ namespace FenvoBex.TruNav.Server
         public void Dispose()
         {
             _notificationQueue.Clear();
+            _coordinatorHal.Dispose();
 
             if (_purgeTimer != null)
             {

@@ -153,11 +153,18 @@ namespace FenvoBex.Hal
         }
 
         /// <summary>
-        /// Logs in again with the device's current user name and password.
+        /// Logs in again with the device's current user name and password; a device that can't be
+        /// reached stays logged out.
         /// </summary>
         public void SyncDeviceLogin(Device device)
         {
-            ReadInfo(device);
+            try
+            {
+                ReadInfo(device);
+            }
+            catch (CouldntConnectRecorderException)
+            {
+            }
         }
 
         /// <summary>

@@ -51,6 +51,10 @@ namespace SimRecorder
             byte[] ip = System.Net.IPAddress.Parse(address).GetAddressBytes();
             Mac = string.Format("02:53:49:{0:X2}:{1:X2}:{2:X2}", ip[3], port >> 8, port & 0xFF);
             Serial = string.Format("SIM{0}{1:D3}{2:D5}", model.ToUpperInvariant(), ip[3], port);
+            if (File.Exists(NotifyPortsFile))
+            {
+                _notifyPorts.UnionWith(File.ReadAllLines(NotifyPortsFile).Select(int.Parse));
+            }
         }
 
         public string Address { get; private set; }
@@ -397,7 +401,17 @@ namespace SimRecorder
                 {
                     _notifyPorts.Remove(port);
                 }
+                File.WriteAllLines(NotifyPortsFile, _notifyPorts.Select(p => p.ToString()).ToArray());
             }
+        }
+
+        /// <summary>
+        /// Where the device keeps the ports it pushes its alarms to, so that it still pushes them
+        /// there after a restart.
+        /// </summary>
+        private string NotifyPortsFile
+        {
+            get { return Path.Combine(Path.GetTempPath(), string.Format("SimRecorder-{0}-{1}.notify", Address, Port)); }
         }
 
         /// <summary>
