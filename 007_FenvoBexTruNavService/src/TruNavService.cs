@@ -180,10 +180,6 @@ namespace FenvoBex.TruNav.Service
                     behavior.HttpGetEnabled = true;
                 }
                 _webService.Description.Behaviors.Add(behavior);
-                // Each client keeps a change poll open for up to 45 s, so the host takes many calls
-                // at once.
-                ThreadPool.SetMinThreads(100, 100);
-                _webService.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentCalls = 500, MaxConcurrentSessions = 500, MaxConcurrentInstances = 500 });
 
                 var truNavBehavior = new TruNavBehavior();
                 // Only the SOAP host gets this behavior, so only its calls are logged per user.

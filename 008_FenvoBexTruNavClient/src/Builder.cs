@@ -273,11 +273,12 @@ namespace FenvoBex.TruNav.Client
         }
 
         /// <summary>
-        /// File.Create overwrites any existing theme.xml. The Theme folder next to the executable
-        /// must already exist, or File.Create throws.
+        /// File.Create overwrites any existing theme.xml, in the Theme folder next to the
+        /// executable (made when missing).
         /// </summary>
         private static void SaveFile(Stream fileStream)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Theme");
             using (var fileToSave = File.Create(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Theme\theme.xml"))
             {
                 fileStream.CopyTo(fileToSave);

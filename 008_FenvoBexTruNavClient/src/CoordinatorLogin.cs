@@ -69,6 +69,12 @@ namespace FenvoBex.TruNav.Client
                 dataStore.CustomViewsPopulate();
             }
 
+            // A client-only machine holds no licence of its own: it takes the server's.
+            if (machine.IsClientOnlyMode)
+            {
+                dataStore.LicenseInitialize();
+            }
+
             if (machine.IsStandaloneMode)
             {
                 FenvoBex.TruNav.Server.Builder.Build(dataStore);

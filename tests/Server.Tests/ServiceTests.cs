@@ -99,6 +99,7 @@ namespace Server.Tests
             // The recorder was stored offline; the 30 s ping finds it answering with its credentials.
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1 and IsVerified = 1", _fixture.Recorder.Id));
             Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "DeviceOnline"));
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'DeviceOnline'", _fixture.Recorder.Id));
         }
 
         [Fact] // S6
@@ -116,6 +117,7 @@ namespace Server.Tests
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtSensorAlarm'", _fixture.Recorder.Id));
             Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "GtSensorAlarm"));
             Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "TrulogixNotification", ServiceFixture.RuleTitle));
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where NotificationTypeCode = 'TrulogixNotification' and Message = @p0", ServiceFixture.RuleTitle));
         }
 
         [Fact] // S7
