@@ -166,9 +166,9 @@ namespace ClientOnlySetupUi
             Engine.StringVariables["MyApplicationMsiInstallFolder"] = coordinator.InstallationFolder;
             userProperties.InstallationFolder = coordinator.InstallationFolder;
             userProperties.ClientOnlySetupFilePath = Engine.StringVariables["WixBundleOriginalSource"]; // Installer path and filename
-            // Picks the first port the firewall helper reports as free. This happens at save time,
-            // so another process could still take that port before the product starts.
-            userProperties.WebServicePort = GetWebServicePort();
+            // The server's web service port: the one this machine's settings name, else the
+            // default port a server installs with.
+            userProperties.WebServicePort = SettingsFile.WebServicePort;
             userProperties.IsStandAloneMode = false;
             userProperties.UseInternalDatabase = true;
             userProperties.UseExistingDatabase = true;

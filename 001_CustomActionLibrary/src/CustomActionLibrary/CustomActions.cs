@@ -18,8 +18,12 @@ namespace CustomActionLibrary
                 var settingsFile = new SettingsFile { StatusMessage = session.Log };
                 if (!string.IsNullOrEmpty(properties.ClientOnlySetupFilePath))
                 {
-                    // The server named by an earlier installation's settings, else this machine.
+                    // The server named by an earlier installation's settings, else the one the setup
+                    // was run from (\\server\share\ or http://server/), else this machine.
                     var serverName = SettingsFile.Load().WebServerName;
+                    Uri setupSource;
+                    if (serverName == "" && Uri.TryCreate(properties.ClientOnlySetupFilePath, UriKind.Absolute, out setupSource) && setupSource.Host != "")
+                        serverName = setupSource.Host;
                     settingsFile.CreateClientOnly(serverName == "" ? "localhost" : serverName, properties.WebServicePort);
                     RegistryInfo.AddIERegistryEntry();
                     return;
