@@ -33,7 +33,7 @@ namespace Server.Tests
         public readonly int NotificationPort = FreePort();
         public readonly Device Recorder;
         public readonly TruNavService Service = new TruNavService();
-        private readonly Process _recorderProcess;
+        private Process _recorderProcess;
 
         public ServiceFixture()
         {
@@ -47,9 +47,7 @@ namespace Server.Tests
             }
 
             Recorder = new Device { Title = "Sim recorder", Type = DeviceType.HikNvr, Model = "HikNvr", Address = "127.0.0.2", Port = FreePort(), UserName = "admin", Password = "1234" };
-            _recorderProcess = Process.Start(new ProcessStartInfo("mono", string.Format(
-                "\"{0}\" --address {1} --port {2} --model HikNvr --channels 4 --user admin --password 1234",
-                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), Recorder.Address, Recorder.Port)) { UseShellExecute = false });
+            RecorderStart();
 
             try
             {
@@ -62,8 +60,14 @@ namespace Server.Tests
             }
         }
 
-        private void Start()
+        /// <summary>
+        /// Starts the simulated recorder's process and waits for it to answer.
+        /// </summary>
+        public void RecorderStart()
         {
+            _recorderProcess = Process.Start(new ProcessStartInfo("mono", string.Format(
+                "\"{0}\" --address {1} --port {2} --model HikNvr --channels 4 --user admin --password 1234",
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimRecorder.exe"), Recorder.Address, Recorder.Port)) { UseShellExecute = false });
             WaitUntil(() =>
             {
                 try
@@ -76,6 +80,19 @@ namespace Server.Tests
                     return false;
                 }
             });
+        }
+
+        /// <summary>
+        /// Ends the simulated recorder's process, as when the device goes down.
+        /// </summary>
+        public void RecorderStop()
+        {
+            _recorderProcess.Kill();
+            _recorderProcess.WaitForExit();
+        }
+
+        private void Start()
+        {
             using (var hal = new HalFacade())
             {
                 hal.ConnectSync(Recorder);

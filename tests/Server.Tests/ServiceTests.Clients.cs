@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -46,6 +47,36 @@ namespace Server.Tests
                 client.LastActivityPollingStop();
                 down.Stop();
             }
+        }
+
+        [Fact] // S1, S5
+        public void DeviceGoesOfflineAndBackAndItsAlarmsReachARestartedService()
+        {
+            // Diagnostics polled and the recorder found online first (S4, S5).
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Diagnostic where DeviceId = @p0", _fixture.Recorder.Id));
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
+
+            _fixture.RecorderStop();
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 0 and IsVerified = 0", _fixture.Recorder.Id));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "DeviceOffline"));
+
+            // Stopped, the service leaves the notification port free; started again right away.
+            _fixture.Service.DoStop();
+            var port = new TcpListener(IPAddress.Loopback, _fixture.NotificationPort);
+            port.Start();
+            port.Stop();
+            _fixture.Service.DoStart(new string[0]);
+
+            _fixture.RecorderStart();
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
+            using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
+            {
+                var writer = new StreamWriter(recorder.GetStream()) { NewLine = "\n" };
+                writer.WriteLine("admin 1234 EVENT GtVideoLoss {0} VideoLoss", _fixture.Recorder.Cameras[1].Number);
+                writer.Flush();
+                new StreamReader(recorder.GetStream()).ReadLine();
+            }
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtVideoLoss'", _fixture.Recorder.Id));
         }
     }
 }
