@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -69,13 +68,7 @@ namespace Server.Tests
 
             _fixture.RecorderStart();
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
-            using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
-            {
-                var writer = new StreamWriter(recorder.GetStream()) { NewLine = "\n" };
-                writer.WriteLine("admin 1234 EVENT GtVideoLoss {0} VideoLoss", _fixture.Recorder.Cameras[1].Number);
-                writer.Flush();
-                new StreamReader(recorder.GetStream()).ReadLine();
-            }
+            RaiseAlarm("GtVideoLoss", _fixture.Recorder.Cameras[1]);
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtVideoLoss'", _fixture.Recorder.Id));
         }
     }

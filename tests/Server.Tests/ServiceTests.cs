@@ -33,6 +33,20 @@ namespace Server.Tests
             return new Device { Title = title, Type = DeviceType.HikNvr, Model = "HikNvr", Address = address, Port = 8000, UserName = "admin", Password = "1234", FirmwareVersion = "V1.0.0", SerialNumber = "", MacAddress = "" };
         }
 
+        /// <summary>
+        /// Makes the simulated recorder raise an alarm of the given type on the camera.
+        /// </summary>
+        private void RaiseAlarm(string type, Camera camera)
+        {
+            using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
+            {
+                var writer = new StreamWriter(recorder.GetStream()) { NewLine = "\n" };
+                writer.WriteLine("admin 1234 EVENT {0} {1} {0}", type, camera.Number);
+                writer.Flush();
+                new StreamReader(recorder.GetStream()).ReadLine();
+            }
+        }
+
         [Fact] // S1
         public void ServiceHostsTheWebServiceAndTheWebServer()
         {
@@ -106,13 +120,7 @@ namespace Server.Tests
         public void PushedAlarmIsStoredMailedAndFiresTheCustomRule()
         {
             // The alarm input of the simulated recorder fires on the camera the rule watches.
-            using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
-            {
-                var writer = new StreamWriter(recorder.GetStream()) { NewLine = "\n" };
-                writer.WriteLine("admin 1234 EVENT GtSensorAlarm {0} SensorAlarm", _fixture.Recorder.Cameras[0].Number);
-                writer.Flush();
-                new StreamReader(recorder.GetStream()).ReadLine();
-            }
+            RaiseAlarm("GtSensorAlarm", _fixture.Recorder.Cameras[0]);
 
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtSensorAlarm'", _fixture.Recorder.Id));
             Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "GtSensorAlarm"));
