@@ -157,7 +157,9 @@ namespace FenvoBex.TruNav.Service
                         MaxBufferSize = TwoHundredMegaBytes,
                         TransferMode = TransferMode.Streamed,
                         SendTimeout = TimeSpan.FromSeconds(Builder.CoordinatorSettings.Machine.TimeoutInSeconds),
-                        ReceiveTimeout = TimeSpan.FromSeconds(Builder.CoordinatorSettings.Machine.TimeoutInSeconds)
+                        // Mono's HTTP listener waits this long before it takes a further call while
+                        // the others are busy (a client's change poll holds one for up to 45 s).
+                        ReceiveTimeout = TimeSpan.FromSeconds(1)
                     };
                 CoordinatorLogging.LogInfo(string.Format("SendTimeOut = {0} Receive TimeOut= {1}", basicHttpBinding.SendTimeout, basicHttpBinding.ReceiveTimeout));
                 var readerQuotas = new XmlDictionaryReaderQuotas
@@ -180,6 +182,9 @@ namespace FenvoBex.TruNav.Service
                     behavior.HttpGetEnabled = true;
                 }
                 _webService.Description.Behaviors.Add(behavior);
+                // Each client keeps a change poll open for up to 45 s, so the host takes many calls
+                // at once.
+                _webService.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentCalls = 100, MaxConcurrentSessions = 100, MaxConcurrentInstances = 100 });
 
                 var truNavBehavior = new TruNavBehavior();
                 // Only the SOAP host gets this behavior, so only its calls are logged per user.
