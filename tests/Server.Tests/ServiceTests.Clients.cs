@@ -35,7 +35,11 @@ namespace Server.Tests
             }
             finally
             {
-                watchers.ForEach(w => w.LastActivityPollingStop());
+                watchers.ForEach(w =>
+                {
+                    w.LastActivityPollingStop();
+                    w.LastActivityClientLogout();
+                });
             }
         }
 
