@@ -35,11 +35,7 @@ namespace Server.Tests
             }
             finally
             {
-                watchers.ForEach(w =>
-                {
-                    w.LastActivityPollingStop();
-                    w.LastActivityClientLogout();
-                });
+                watchers.ForEach(w => w.LastActivityPollingStop());
             }
         }
 
