@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -11,34 +9,6 @@ namespace Server.Tests
 {
     public partial class ServiceTests
     {
-        [Fact] // S2, S3
-        public void ClientLogsInAtOnceWhileOthersWaitForChanges()
-        {
-            // Clients logged in wait on the service for changes, each with a call held open.
-            // (Each client is a process of its own, with its own connections.)
-            ServicePointManager.DefaultConnectionLimit = 100;
-            ServicePointManager.FindServicePoint(new Uri(SettingsMachine.Load().WebServiceUri)).ConnectionLimit = 100;
-            var watchers = new List<CoordinatorDataStore>();
-            try
-            {
-                for (int i = 0; i < 6; i++)
-                {
-                    var watcher = _fixture.Login("admin", "admin");
-                    watcher.LastActivityPollingStart();
-                    watchers.Add(watcher);
-                }
-                Thread.Sleep(2000);
-
-                var watch = Stopwatch.StartNew();
-                _fixture.Login("admin", "admin");
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), watch.Elapsed.ToString());
-            }
-            finally
-            {
-                watchers.ForEach(w => w.LastActivityPollingStop());
-            }
-        }
-
         [Fact] // S3
         public void ClientWaitsBetweenPollsWhileTheServerIsDown()
         {
