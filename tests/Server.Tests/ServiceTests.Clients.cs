@@ -1,0 +1,73 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using FenvoBex.TruNav.Common;
+using Xunit;
+
+namespace Server.Tests
+{
+    public partial class ServiceTests
+    {
+        [Fact] // S3
+        public void ClientWaitsBetweenPollsWhileTheServerIsDown()
+        {
+            // A server that has gone: its port takes each connection and drops it.
+            var down = new TcpListener(IPAddress.Loopback, 0);
+            down.Start();
+            int calls = 0;
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        down.AcceptTcpClient().Close();
+                        Interlocked.Increment(ref calls);
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+
+            var client = _fixture.Login("admin", "admin");
+            client.DataAdapter.WebServiceUri = string.Format("http://127.0.0.1:{0}/TruNavWebService", ((IPEndPoint)down.LocalEndpoint).Port);
+            client.LastActivityPollingStart();
+            try
+            {
+                Thread.Sleep(5000);
+                Assert.True(calls < 10, calls.ToString());
+            }
+            finally
+            {
+                client.LastActivityPollingStop();
+                down.Stop();
+            }
+        }
+
+        [Fact] // S1, S5
+        public void DeviceGoesOfflineAndBackAndItsAlarmsReachARestartedService()
+        {
+            // Diagnostics polled and the recorder found online first (S4, S5).
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Diagnostic where DeviceId = @p0", _fixture.Recorder.Id));
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
+
+            _fixture.RecorderStop();
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 0 and IsVerified = 0", _fixture.Recorder.Id));
+            Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.NotificationsMail + ">", "DeviceOffline"));
+
+            // Stopped, the service leaves the notification port free; started again right away.
+            _fixture.Service.DoStop();
+            var port = new TcpListener(IPAddress.Loopback, _fixture.NotificationPort);
+            port.Start();
+            port.Stop();
+            _fixture.Service.DoStart(new string[0]);
+
+            _fixture.RecorderStart();
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
+            RaiseAlarm("GtVideoLoss", _fixture.Recorder.Cameras[1]);
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtVideoLoss'", _fixture.Recorder.Id));
+        }
+    }
+}
