@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
 using System.IO;
 using System.Threading;
 using FenvoBex.TruNav.Client;
@@ -23,7 +24,11 @@ namespace Client.Tests
             Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
             Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = RecorderPort + 1;
             Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
-            for (int i = 0; i < 100 && Builder.CoordinatorServer.NotificationProcessor.CustomNotifications == null; i++)
+            // The server's notification start runs on its own thread and reaches the UI thread: pumped until it
+            // has made its access-control coordinator, which adding a panel uses.
+            var processor = Builder.CoordinatorServer.NotificationProcessor;
+            var accessControl = processor.GetType().GetField("_coordinatorAcessControl", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 300 && accessControl.GetValue(processor) == null; i++)
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(100);

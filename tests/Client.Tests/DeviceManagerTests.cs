@@ -153,13 +153,14 @@ namespace Client.Tests
                 row.Password = "1234";
                 var password = Field<TextBox>(row, "textBoxPassword");
                 typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(password, new object[] { EventArgs.Empty });
-                var picture = Field<PictureBox>(row, "pictureBoxThumbnail");
-                for (int i = 0; i < 300 && (picture.Image == null || picture.Image.Width < 100); i++)
+                // The row's worker keeps the snapshot it got; its completion is posted through Mono's one
+                // WindowsFormsSynchronizationContext control, which belongs to whichever test thread made it first.
+                for (int i = 0; i < 300 && row._snapShot == null; i++)
                 {
                     Application.DoEvents();
                     Thread.Sleep(100);
                 }
-                Assert.Equal(704, picture.Image.Width);
+                Assert.Equal(704, row._snapShot.Width);
             }
             finally
             {
