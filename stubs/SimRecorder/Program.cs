@@ -4,7 +4,8 @@
 //   mono SimRecorder.exe --address 127.0.0.2 --port 8000 --model HikNvr --channels 8 --user admin
 //                        --password 1234 [--days 3] [--notify-port 15002] [--inactive] [--reset-key K]
 //
-// --model is the device type it reports (HikNvr, HikDvr, HikCamera, HikEncoder), --days how far back
+// --model is the device type it reports (HikNvr, HikDvr, HikCamera, HikEncoder; HD in it, as HikHDDvr,
+// a hybrid recorder whose serial number has HD before its channel count), --days how far back
 // its recordings reach, --notify-port a port on 127.0.0.1 it pushes its alarms to from the start
 // (HalFacade adds its own with NOTIFY). --inactive starts it waiting for activation (no password
 // until ACTIVATE sets one), --reset-key the key that clears its password again. It answers the

@@ -50,7 +50,7 @@ namespace SimRecorder
             _configuration = DefaultConfiguration();
             byte[] ip = System.Net.IPAddress.Parse(address).GetAddressBytes();
             Mac = string.Format("02:53:49:{0:X2}:{1:X2}:{2:X2}", ip[3], port >> 8, port & 0xFF);
-            Serial = string.Format("{0}{1:D2}SIM{2:D3}{3:D5}", SerialPrefix(model), channels, ip[3], port);
+            Serial = string.Format("{0}{4}{1:D2}SIM{2:D3}{3:D5}", SerialPrefix(model), channels, ip[3], port, model.Contains("HD") ? "HD" : "");
         }
 
         /// <summary>

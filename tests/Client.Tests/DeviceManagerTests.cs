@@ -113,6 +113,40 @@ namespace Client.Tests
             Assert.Contains("firmware=V2.0.0", info());
         }
 
+        /// The recording wizard's summary (behind its licence check) on a hybrid recorder.
+        [Fact]
+        public void WizardSummary_AddsTheIpCameraSwitchesAnAnalogOneOffAndSetsItsTitle()
+        {
+            Process hybrid = DeviceTreeFixture.StartRecorder("127.0.0.6", _port, "--password 1234 --model HikHDDvr");
+            try
+            {
+                Device recorder = Discovered("127.0.0.6", "1234");
+                var calculator = new StorageCalculatorControl();
+                calculator.LoadData(recorder, new System.Collections.Generic.List<Device> { new Device { IPAddress = "127.0.0.7", HttpPort = 80 } });
+                Field<TextBox>(calculator.CameraParameters[0], "TextBoxCameraName").Text = "Door";
+                string file = calculator.SaveToExcelFile(System.IO.Path.GetTempFileName());
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                Assert.Null(DeviceManager.Builder.CoordinatorDeviceManager.DeviceUploadIpCameraInfo(recorder, file, true));
+                Func<string> info = () => IsApi.GetDeviceInfo("127.0.0.6", _port, "admin", "1234", false).Notes;
+                for (int i = 0; i < 900 && !info().Contains("channel.4=Door"); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Contains("ip.4=127.0.0.7", info());
+                Assert.Contains("channel.4=Door", info());
+                using (var client = new System.Net.Sockets.TcpClient("127.0.0.6", _port))
+                using (var stream = client.GetStream())
+                {
+                    stream.Write(System.Text.Encoding.UTF8.GetBytes("=admin =1234 CONFIG-GET\n"), 0, 24);
+                    Assert.Contains("Title=\"Camera 04\" Resolution=\"704x480\" FrameRate=\"5\" Enabled=\"false\"", new System.IO.StreamReader(stream).ReadToEnd());
+                }
+            }
+            finally
+            {
+                hybrid.Kill();
+            }
+        }
+
         /// What Add device from list and the device network tool send and list.
         [Fact]
         public void DiscoveryDriver_FindsTheSimulatorsAsLorreriaRecorders()

@@ -2246,22 +2246,25 @@ namespace DeviceManager
         }
         private DataSet GetDataFromExcel(string file)
         {
-            DataSet dsSource = new DataSet();
-            System.Data.OleDb.OleDbConnection Connection = new System.Data.OleDb.OleDbConnection();
-            string strSource = file;
-            Connection.ConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + strSource + ";Extended Properties=\"Excel 12.0;IMEX=1;HDR=NO;TypeGuessRows=0;ImportMixedTypes=Text\"";
-            string CommandText = "";
-            OleDbDataAdapter DataAdapterWorksheet = new OleDbDataAdapter();
-            //Open Connection
-            System.Data.OleDb.OleDbConnection Car = new System.Data.OleDb.OleDbConnection(Connection.ConnectionString);
-            Car.Open();
-            //Get first sheet name which is in [sheetname$] format.
-            int SheetNumber = 0;
-            CommandText = Car.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" }).Rows[SheetNumber]["TABLE_NAME"].ToString();
-            System.Data.OleDb.OleDbCommand Command = new System.Data.OleDb.OleDbCommand("select * from [" + CommandText.Replace("]", "]]") + "] ", Car);
-            DataAdapterWorksheet.SelectCommand = Command;
+            // The first sheet as the Excel provider reads it with no header row and every cell as
+            // text: columns F1, F2, ...; read with NPOI, the provider is not there under Mono.
+            NPOI.SS.UserModel.ISheet sheet;
+            using (FileStream stream = File.OpenRead(file))
+            {
+                sheet = NPOI.SS.UserModel.WorkbookFactory.Create(stream).GetSheetAt(0);
+            }
             DataSet dsWorksheet = new DataSet();
-            DataAdapterWorksheet.Fill(dsWorksheet);
+            DataTable table = dsWorksheet.Tables.Add(sheet.SheetName);
+            int columns = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null).Max(r => (int)r.LastCellNum);
+            for (int column = 1; column <= columns; column++)
+            {
+                table.Columns.Add("F" + column, typeof(string));
+            }
+            for (int row = 0; row <= sheet.LastRowNum; row++)
+            {
+                NPOI.SS.UserModel.IRow cells = sheet.GetRow(row);
+                table.Rows.Add(Enumerable.Range(0, columns).Select(c => (object)cells?.GetCell(c)?.ToString()).ToArray());
+            }
             return dsWorksheet;
         }
         #endregion

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using NPOI.SS.UserModel;
 
 namespace DeviceManager
 {
@@ -45,9 +46,41 @@ namespace DeviceManager
             return new Bitmap(Image.FromStream(new MemoryStream(frame, 1, frame.Length - 1)));
         }
 
+        /// <summary>
+        /// Adds the IP cameras of the workbook (first sheet, from its third row: channel in column A,
+        /// address in B, port in C) to the device, titled by their address until the titles are set.
+        /// True when the device refused one, as the callers take it.
+        /// </summary>
         public static bool UploadIpcFile(string address, int port, string username, string password, string file, bool encrypt)
         {
-            throw new NotSupportedException(string.Format("The IP camera file upload of {0} is not available.", address));
+            Sdk.Session device = Device(address, port, username, password);
+            ISheet sheet;
+            using (FileStream stream = File.OpenRead(file))
+            {
+                sheet = WorkbookFactory.Create(stream).GetSheetAt(0);
+            }
+            try
+            {
+                for (int row = 2; row <= sheet.LastRowNum; row++)
+                {
+                    IRow cells = sheet.GetRow(row);
+                    if (cells != null && !string.IsNullOrEmpty(Cell(cells, 0)))
+                    {
+                        Sdk.Request(device, null, "CHANNEL-ADD", Cell(cells, 1), Cell(cells, 1), Cell(cells, 2));
+                    }
+                }
+                return false;
+            }
+            catch (Sdk.DeviceException)
+            {
+                return true;
+            }
+        }
+
+        private static string Cell(IRow cells, int column)
+        {
+            ICell cell = cells.GetCell(column);
+            return cell == null ? string.Empty : cell.ToString();
         }
 
         /// <summary>
@@ -63,9 +96,24 @@ namespace DeviceManager
             Sdk.Request(device, Encoding.UTF8.GetBytes(configuration.OuterXml), "CONFIG-SET");
         }
 
+        /// <summary>
+        /// Switches off the cameraCount analog channels that end at startChannel (numbered from 1)
+        /// to make room for as many IP cameras. True when one was switched off (the device then
+        /// needs a reboot), false when they were off already.
+        /// </summary>
         public static bool DisbaleAnalogCameras(string address, int port, string username, string password, int startChannel, int cameraCount, bool encrypt)
         {
-            throw new NotSupportedException(string.Format("Switching off the analog cameras of {0} is not available.", address));
+            Sdk.Session device = Device(address, port, username, password);
+            XmlDocument configuration = new XmlDocument();
+            configuration.LoadXml(Encoding.UTF8.GetString(Sdk.Request(device, null, "CONFIG-GET")));
+            var analog = configuration.SelectNodes("/Configuration/Channel").Cast<XmlElement>().Where(c => !c.HasAttribute("Address") && c.GetAttribute("Enabled") != "false"
+                && int.Parse(c.GetAttribute("Number")) >= startChannel - cameraCount && int.Parse(c.GetAttribute("Number")) < startChannel).ToList();
+            analog.ForEach(c => c.SetAttribute("Enabled", "false"));
+            if (analog.Count > 0)
+            {
+                Sdk.Request(device, Encoding.UTF8.GetBytes(configuration.OuterXml), "CONFIG-SET");
+            }
+            return analog.Count > 0;
         }
     }
 }

@@ -4,6 +4,8 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 
 namespace DeviceManager
 {
@@ -20,6 +22,7 @@ namespace DeviceManager
         private CamerasData _camerasData;
         private List<CameraParameters> _cameraParameters = new List<CameraParameters>();
         private List<Device> _cameras = new List<Device>();
+        private Device _recorder;
 
         public StorageCalculatorControl()
         {
@@ -69,6 +72,7 @@ namespace DeviceManager
         public void LoadData(Device recorder, List<Device> cameras)
         {
             textBoxProjectName.Text = recorder == null ? string.Empty : recorder.Title;
+            _recorder = recorder;
             LoadData(cameras);
         }
 
@@ -84,21 +88,40 @@ namespace DeviceManager
         }
 
         /// <summary>
-        /// Writes one line per camera (name, address, main stream resolution, frame rate, bit rate
-        /// and GB a day) as comma-separated text, and returns the path written.
+        /// Writes the IP camera workbook the recorder takes, read without a header row: row 1 holds
+        /// the recorder's serial number in column B, row 2 the column names, then one row per camera:
+        /// channel (A), address (B), port (C), main stream resolution, frame rate, bit rate and GB a
+        /// day (D to G) and the camera's title in the 34th column (AH). Returns the path written.
         /// </summary>
         public string SaveToExcelFile(string path)
         {
-            StringBuilder text = new StringBuilder("Camera,IP Address,Resolution,Frame Rate,Bit Rate Kbps,GB per Day");
-            text.AppendLine();
+            HSSFWorkbook workbook = new HSSFWorkbook();
+            ISheet sheet = workbook.CreateSheet("IP Cameras");
+            WriteRow(sheet, 0, null, "Recorder", _recorder == null ? string.Empty : _recorder.SerialNumber);
+            WriteRow(sheet, 1, "Camera Title", "Channel", "IP Address", "Port", "Resolution", "Frame Rate", "Bit Rate Kbps", "GB per Day");
             foreach (CameraParameters row in _cameraParameters)
             {
-                text.AppendFormat("{0},{1},{2},{3},{4},{5:0.000}", row.CameraName, row.IpAddress, row.ResolutionMainText,
-                    row.FrameRateMainText, row.BitRateKbps, row.StoragePerDayGb);
-                text.AppendLine();
+                WriteRow(sheet, sheet.LastRowNum + 1, row.CameraName, row.ChannelNumber.ToString(), row.IpAddress, row.Port,
+                    row.ResolutionMainText, row.FrameRateMainText, row.BitRateKbps.ToString(), row.StoragePerDayGb.ToString("0.000"));
             }
-            File.WriteAllText(path, text.ToString());
+            using (FileStream stream = File.Create(path))
+            {
+                workbook.Write(stream);
+            }
             return path;
+        }
+
+        private static void WriteRow(ISheet sheet, int index, string title, params string[] values)
+        {
+            IRow row = sheet.CreateRow(index);
+            for (int column = 0; column < values.Length; column++)
+            {
+                row.CreateCell(column).SetCellValue(values[column]);
+            }
+            if (title != null)
+            {
+                row.CreateCell(33).SetCellValue(title);
+            }
         }
 
         private void LoadTables()
