@@ -47,6 +47,7 @@ namespace Client.Tests
         public override void Dispose()
         {
             _panel.Kill();
+            Builder.CoordinatorServer.Stop();
             base.Dispose();
         }
     }

@@ -15,13 +15,19 @@ namespace Client.Tests
     /// <summary>
     /// The device tree's jobs, run through the navigator's coordinator as the tree's menus run them.
     /// </summary>
-    public class DeviceTreeTests : IClassFixture<DeviceTreeFixture>
+    public class DeviceTreeTests : IDisposable
     {
         private readonly DeviceTreeFixture _fixture;
 
-        public DeviceTreeTests(DeviceTreeFixture fixture)
+        /// The client is built on the test's own thread: its dispatchers marshal to the thread that built it.
+        public DeviceTreeTests()
         {
-            _fixture = fixture;
+            _fixture = new DeviceTreeFixture();
+        }
+
+        public void Dispose()
+        {
+            _fixture.Dispose();
         }
 
         /// What the Add Device dialog hands on when OK is pressed.

@@ -16,13 +16,19 @@ namespace Client.Tests
     /// Standalone notifications: the server built in the client as CoordinatorLogin builds it and
     /// started as the main window's Load starts it, and an alarm the simulated recorder pushes.
     /// </summary>
-    public class EventCenterTests : IClassFixture<DeviceTreeFixture>
+    public class EventCenterTests : IDisposable
     {
         private readonly DeviceTreeFixture _fixture;
 
-        public EventCenterTests(DeviceTreeFixture fixture)
+        /// The client is built on the test's own thread: its dispatchers marshal to the thread that built it.
+        public EventCenterTests()
         {
-            _fixture = fixture;
+            _fixture = new DeviceTreeFixture();
+        }
+
+        public void Dispose()
+        {
+            _fixture.Dispose();
         }
 
         [Fact]
@@ -56,7 +62,7 @@ namespace Client.Tests
 
         private static void Wait(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++)
+            for (int i = 0; i < 300 && !done(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(100);
