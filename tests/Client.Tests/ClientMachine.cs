@@ -19,6 +19,12 @@ namespace Client.Tests
     {
         public static CoordinatorDataStore Use()
         {
+            // Mono's WindowsFormsSynchronizationContext posts through one control, made on the first thread that
+            // used it; xunit may run this test on another thread, whose client must get its posts.
+            var invokeControl = new System.Windows.Forms.Control();
+            invokeControl.CreateControl();
+            typeof(System.Windows.Forms.WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invokeControl);
+
             string folder = Path.Combine(Path.GetTempPath(), "TruNavClientTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             typeof(SettingsMachine).GetField("_folder", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, folder);

@@ -125,9 +125,15 @@ namespace Client.Tests
                 }
             };
             timer.Start();
-            job();
-            Wait(() => shown != null);
-            timer.Stop();
+            try
+            {
+                job();
+                Wait(() => shown != null);
+            }
+            finally
+            {
+                timer.Stop();
+            }
             return shown;
         }
 
