@@ -468,7 +468,7 @@ namespace FenvoBex.TruNav.Common
         /// Sets every waiting session's semaphore, which releases all blocked GetChangedData calls
         /// together.
         /// </summary>
-        private static void LastActivityNotifyClientsImmediately()
+        public static void LastActivityNotifyClientsImmediately()
         {
             lock (_clientsWaiting)
             {

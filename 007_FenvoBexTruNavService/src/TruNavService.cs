@@ -185,6 +185,9 @@ namespace FenvoBex.TruNav.Service
                 // Each client keeps a change poll open for up to 45 s, so the host takes many calls
                 // at once.
                 _webService.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentCalls = 100, MaxConcurrentSessions = 100, MaxConcurrentInstances = 100 });
+                // Each of those polls holds a thread of the pool: as many are kept ready, so that the other calls, the
+                // device pings and the notifications don't wait for the pool to grow.
+                ThreadPool.SetMinThreads(100, 100);
 
                 var truNavBehavior = new TruNavBehavior();
                 // Only the SOAP host gets this behavior, so only its calls are logged per user.
@@ -290,6 +293,10 @@ namespace FenvoBex.TruNav.Service
                 _webServer.Close();
                 _webServer = null;
             }
+
+            // Change polls still held are woken: the process ends only when their calls return (Mono waits for
+            // them, up to 45 s).
+            DataAdapter.LastActivityNotifyClientsImmediately();
 		}
 
         /// <summary>

@@ -37,6 +37,9 @@ namespace Server.Tests
 
         public ServiceFixture()
         {
+            // The tests' clients share this process: the limit of two connections to one server that each client
+            // machine has would here hold them all together.
+            ServicePointManager.DefaultConnectionLimit = 16;
             // A fresh machine: what earlier runs left is uninstalled with its data first.
             new UserProperties { DeleteAllDataOnUninstall = true }.Save();
             CustomActions.Uninstall(new Session());
@@ -125,6 +128,15 @@ namespace Server.Tests
 
             Service.DoStart(new string[0]);
             WaitUntil(() => local.IsTruNavServerPresent(local.Settings.Machine.WebServerName, Port));
+        }
+
+        /// <summary>
+        /// Starts the stopped service again and waits for its web service to answer.
+        /// </summary>
+        public void Restart()
+        {
+            Service.DoStart(new string[0]);
+            WaitUntil(() => new CoordinatorDataStore().IsTruNavServerPresent(SettingsMachine.Load().WebServerName, Port));
         }
 
         private static void WaitUntil(Func<bool> done)

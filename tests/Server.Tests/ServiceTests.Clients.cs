@@ -46,6 +46,25 @@ namespace Server.Tests
             }
         }
 
+        [Fact] // S1
+        public void StopReleasesTheChangePollsItHolds()
+        {
+            // A client's change poll, as the web service runs it on one of its threads.
+            var poll = new Thread(() => FenvoBex.TruNav.Server.Builder.CoordinatorDataStore.DataAdapter.LastActivityGetChanges(2, Guid.NewGuid(), "TruVisionNavigator"));
+            poll.Start();
+            Thread.Sleep(1000);
+
+            _fixture.Service.DoStop();
+            try
+            {
+                Assert.True(poll.Join(5000));
+            }
+            finally
+            {
+                _fixture.Restart();
+            }
+        }
+
         [Fact] // S1, S5
         public void DeviceGoesOfflineAndBackAndItsAlarmsReachARestartedService()
         {

@@ -89,25 +89,34 @@ namespace Server.Tests
             Assert.Contains(client.DataStore.AuditHistory, row => row.Device == "Server.Tests");
         }
 
-        [Fact] // S3
-        public void SecondClientSeesAnAddedDeviceThroughLastActivity()
+        [Fact] // S2, S3
+        public void ThreeClientsSeeEachOthersChanges_AndAFourthLogsInAtOnce()
         {
-            var watcher = _fixture.Login("admin", "admin");
-            watcher.DevicesAndCamerasPopulate();
-            var changed = new ManualResetEventSlim();
-            watcher.LastActivityChangedDevice += () => changed.Set();
-            watcher.LastActivityPollingStart();
+            var watchers = new List<CoordinatorDataStore>();
+            var changed = new CountdownEvent(3);
+            for (int i = 0; i < 3; i++)
+            {
+                var watcher = _fixture.Login("admin", "admin");
+                watcher.DevicesAndCamerasPopulate();
+                watcher.LastActivityChangedDevice += () => { if (!changed.IsSet) changed.Signal(); };
+                watcher.LastActivityPollingStart();
+                watchers.Add(watcher);
+            }
             try
             {
                 Thread.Sleep(2000);
-                _fixture.Login("admin", "admin").DeviceAdd(NewDevice("Synced device", "127.0.0.4"));
+                // Each client's change poll is held by the service meanwhile.
+                var started = DateTime.Now;
+                var fourth = _fixture.Login("admin", "admin");
+                Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(10), (DateTime.Now - started).ToString());
+                fourth.DeviceAdd(NewDevice("Synced device", "127.0.0.4"));
 
                 Assert.True(changed.Wait(Wait));
-                Assert.Contains(watcher.Devices, d => d.Title == "Synced device");
+                Assert.All(watchers, watcher => Assert.Contains(watcher.Devices, d => d.Title == "Synced device"));
             }
             finally
             {
-                watcher.LastActivityPollingStop();
+                watchers.ForEach(watcher => watcher.LastActivityPollingStop());
             }
         }
 
