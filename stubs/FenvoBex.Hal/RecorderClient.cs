@@ -5,6 +5,7 @@
 // bytes, or "ERR <code> <message>".
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 
@@ -108,12 +109,21 @@ namespace FenvoBex.Hal
             TcpClient client = new TcpClient();
             try
             {
-                IAsyncResult connecting = client.BeginConnect(device.Address, device.Port, null, null);
-                if (!connecting.AsyncWaitHandle.WaitOne(ConnectTimeoutMs))
+                // A non-blocking connect waited for with Poll: Mono completes an asynchronous one on a thread of
+                // the pool, whose threads the video pumps' frame requests may all hold.
+                client.Client.Blocking = false;
+                try
+                {
+                    client.Client.Connect(new IPEndPoint(Dns.GetHostAddresses(device.Address)[0], device.Port));
+                }
+                catch (SocketException ex) when (ex.SocketErrorCode == SocketError.WouldBlock || ex.SocketErrorCode == SocketError.InProgress)
+                {
+                }
+                if (!client.Client.Poll(ConnectTimeoutMs * 1000, SelectMode.SelectWrite) || !client.Client.Connected)
                 {
                     throw new SocketException((int)SocketError.TimedOut);
                 }
-                client.EndConnect(connecting);
+                client.Client.Blocking = true;
                 return client;
             }
             catch (Exception ex)
