@@ -116,7 +116,9 @@ namespace Server.Tests
             }
             finally
             {
-                watchers.ForEach(watcher => watcher.LastActivityPollingStop());
+                // No user: each poll loop ends after its call (LastActivityPollingStop aborts the threads, and Mono's
+                // runner may count the abort against the test).
+                watchers.ForEach(watcher => watcher.CurrentUser = null);
             }
         }
 
