@@ -23,7 +23,6 @@ namespace FenvoBex.TruNav.Common
     {
         private const int NotificationPollMilliseconds = 1000;
 
-        private readonly JavaScriptSerializer _serializer = new JavaScriptSerializer();
         private string _sessionKey;
         private Thread _notificationThread;
         private volatile bool _notificationStopRequested;
@@ -283,19 +282,27 @@ namespace FenvoBex.TruNav.Common
             if (_sessionKey == null && path != "api/auth")
                 Authenticate();
 
-            string url = string.Format("{0}://{1}:{2}/{3}", _panel.UseSSL ? "https" : "http", _panel.Address, _panel.Port, path);
+            return Request<T>(string.Format("{0}://{1}:{2}/{3}", _panel.UseSSL ? "https" : "http", _panel.Address, _panel.Port, path), method, body, _sessionKey);
+        }
+
+        /// <summary>
+        /// One call of the panel's JSON web service, with the session key in its header when there is one.
+        /// </summary>
+        public static T Request<T>(string url, string method, object body, string sessionKey)
+        {
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method;
             request.Proxy = null;
             request.KeepAlive = false;
             request.Timeout = 15000;
             request.Accept = "application/json";
-            if (_sessionKey != null)
-                request.Headers["sessionKey"] = _sessionKey;
+            if (sessionKey != null)
+                request.Headers["sessionKey"] = sessionKey;
 
             if (body != null || method != "GET")
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(body == null ? string.Empty : _serializer.Serialize(body));
+                byte[] bytes = Encoding.UTF8.GetBytes(body == null ? string.Empty : serializer.Serialize(body));
                 request.ContentType = "application/json";
                 request.ContentLength = bytes.Length;
                 using (Stream stream = request.GetRequestStream())
@@ -305,7 +312,7 @@ namespace FenvoBex.TruNav.Common
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
-                return _serializer.Deserialize<T>(reader.ReadToEnd());
+                return serializer.Deserialize<T>(reader.ReadToEnd());
             }
         }
     }

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Text;
-using System.Web.Script.Serialization;
 
 namespace DeviceManager
 {
@@ -31,29 +27,8 @@ namespace DeviceManager
 
         private static Dictionary<string, object> Send(string address, Device device, string method, string path, object body, string sessionKey)
         {
-            var serializer = new JavaScriptSerializer();
             string url = string.Format("{0}://{1}:{2}/{3}", device.UseSSL ? "https" : "http", address, device.Port, path);
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = method;
-            request.Proxy = null;
-            request.Timeout = 15000;
-            if (sessionKey != null)
-                request.Headers["sessionKey"] = sessionKey;
-
-            if (body != null)
-            {
-                byte[] bytes = Encoding.UTF8.GetBytes(serializer.Serialize(body));
-                request.ContentType = "application/json";
-                request.ContentLength = bytes.Length;
-                using (Stream stream = request.GetRequestStream())
-                    stream.Write(bytes, 0, bytes.Length);
-            }
-
-            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-            {
-                return serializer.Deserialize<Dictionary<string, object>>(reader.ReadToEnd());
-            }
+            return FenvoBex.TruNav.Common.TruPortalDriver.Request<Dictionary<string, object>>(url, method, body, sessionKey);
         }
     }
 }
