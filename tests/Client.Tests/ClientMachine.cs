@@ -52,6 +52,20 @@ namespace Client.Tests
         }
 
         /// <summary>
+        /// Pumps the test thread's window messages until done holds, for at most the given seconds, and fails if it
+        /// never does.
+        /// </summary>
+        public static void WaitUntil(Func<bool> done, int seconds)
+        {
+            for (int i = 0; i < seconds * 10 && !done(); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
         /// The seeded administrator, logged in through the login window's handler.
         /// </summary>
         public static CoordinatorLogin LogInAdministrator()

@@ -187,13 +187,8 @@ namespace Client.Tests
                 row.Password = "1234";
                 var password = Field<TextBox>(row, "textBoxPassword");
                 typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(password, new object[] { EventArgs.Empty });
-                // The row's worker keeps the snapshot it got; its completion is posted through Mono's one
-                // WindowsFormsSynchronizationContext control, which belongs to whichever test thread made it first.
-                for (int i = 0; i < 300 && row._snapShot == null; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(100);
-                }
+                // The row's worker keeps the snapshot it got.
+                ClientMachine.WaitUntil(() => row._snapShot != null, 30);
                 Assert.Equal(704, row._snapShot.Width);
             }
             finally

@@ -62,12 +62,7 @@ namespace Client.Tests
 
         private static void Wait(Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            Assert.True(done());
+            ClientMachine.WaitUntil(done, 30);
         }
     }
 }

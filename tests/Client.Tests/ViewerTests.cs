@@ -49,12 +49,7 @@ namespace Client.Tests
 
         private static void Wait(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            Assert.True(done());
+            ClientMachine.WaitUntil(done, 10);
         }
 
         [Fact]

@@ -126,14 +126,13 @@ namespace Server.Tests
             service.NotificationProcessor_EmailOnTrulogix = true;
             local.Settings.SettingsServerSave();
 
-            Service.DoStart(new string[0]);
-            WaitUntil(() => local.IsTruNavServerPresent(local.Settings.Machine.WebServerName, Port));
+            StartService();
         }
 
         /// <summary>
-        /// Starts the stopped service again and waits for its web service to answer.
+        /// Starts the service and waits for its web service to answer.
         /// </summary>
-        public void Restart()
+        public void StartService()
         {
             Service.DoStart(new string[0]);
             WaitUntil(() => new CoordinatorDataStore().IsTruNavServerPresent(SettingsMachine.Load().WebServerName, Port));

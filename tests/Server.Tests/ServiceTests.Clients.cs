@@ -61,7 +61,7 @@ namespace Server.Tests
             }
             finally
             {
-                _fixture.Restart();
+                _fixture.StartService();
             }
         }
 
