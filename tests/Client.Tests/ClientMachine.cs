@@ -41,6 +41,7 @@ namespace Client.Tests
             settings.DatabaseTypeClient = DatabaseType.SqLite;
             settings.DatabaseTypeServer = DatabaseType.SqLite;
             settings.DatabaseConnectionString = database;
+            settings.Rid = SettingsMachine.DefaultRegionId;
             settings.Save();
 
             CoordinatorText.Initialize(string.Empty);
