@@ -49,13 +49,18 @@ namespace FenvoBex.Hal
             }
             video.Pump = null;
             pump.Dispose();
+            bool wasOpen;
             lock (_videos)
             {
-                _videos.Remove(video);
+                wasOpen = _videos.Remove(video);
             }
             video.IsLive = video.IsPlayback = video.IsPaused = false;
             SetState(video, VideoState.Closed);
-            Raise(VideoClosed, video, pump.Live ? ConnectionType.Live : ConnectionType.Playback);
+            Raise(VideoClosed, video, ConnectionOf(pump));
+            if (wasOpen && !video.IsLocalFilePlayback && VideosOf(video.Camera.Device).Count == 0)
+            {
+                Raise(DeviceDisconnected, video.Camera.Device, ConnectionType.ReadProductAndVideoInformation);
+            }
         }
 
         public void PlaybackSeek(Video video, DateTime time)
@@ -402,21 +407,40 @@ namespace FenvoBex.Hal
         }
 
         /// <summary>
-        /// The video's pump, made and started when the video isn't open yet (after VideoOpening,
-        /// which may cancel it: then null).
+        /// The video's pump, made and started when the video isn't open yet, or switched between
+        /// live and playback (VideoClosed for the one, VideoOpened for the other), after
+        /// VideoOpening, which may cancel it: then null. A device's first video connects it for
+        /// video (DeviceConnecting, which may cancel it too, and DeviceConnected), its last one
+        /// disconnects it (VideoClose).
         /// </summary>
         private VideoPump Open(Video video, ConnectionType connectionType)
         {
             Remember();
-            if (video.Pump != null && IsOpen(video))
+            bool wasOpen = video.Pump != null && IsOpen(video);
+            if (wasOpen && ConnectionOf(video.Pump) == connectionType)
             {
                 return video.Pump;
             }
+            Device device = video.Camera.Device;
+            bool connects = !wasOpen && !video.IsLocalFilePlayback && VideosOf(device).Count == 0;
             CancelEventArgs e = new CancelEventArgs();
-            RaiseSync(VideoOpening, video, connectionType, e);
+            if (connects)
+            {
+                RaiseSync(DeviceConnecting, device, ConnectionType.ReadProductAndVideoInformation, e);
+            }
+            if (!e.Cancel)
+            {
+                RaiseSync(VideoOpening, video, connectionType, e);
+            }
             if (e.Cancel)
             {
                 return null;
+            }
+            if (wasOpen)
+            {
+                Raise(VideoClosed, video, ConnectionOf(video.Pump));
+                Raise(VideoOpened, video, connectionType);
+                return video.Pump;
             }
             if (video.Pump == null)
             {
@@ -426,9 +450,18 @@ namespace FenvoBex.Hal
             {
                 _videos.Add(video);
             }
+            if (connects)
+            {
+                Raise(DeviceConnected, device, ConnectionType.ReadProductAndVideoInformation);
+            }
             video.Pump.Start();
             Raise(VideoOpened, video, connectionType);
             return video.Pump;
+        }
+
+        private static ConnectionType ConnectionOf(VideoPump pump)
+        {
+            return pump.Live ? ConnectionType.Live : ConnectionType.Playback;
         }
 
         private bool IsOpen(Video video)

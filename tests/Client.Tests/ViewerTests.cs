@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,13 +35,20 @@ namespace Client.Tests
             }
         }
 
-        /// Adds the recorder as the Add Device dialog does and opens its first camera live, as a
-        /// double-click on the camera's node does.
-        private Video OpenLive(string title)
+        /// Adds the recorder as the Add Device dialog does.
+        private static Device AddDevice(string title, DeviceType type, string address, int port)
         {
-            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
+            var device = new Device { Title = title, Type = type, Address = address, Port = port, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
             typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
+            return device;
+        }
+
+        /// Adds the recorder and opens its first camera live, as a double-click on the camera's
+        /// node does.
+        private Video OpenLive(string title)
+        {
+            Device device = AddDevice(title, DeviceType.HikNvr, "127.0.0.1", _fixture.RecorderPort);
             Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
             Video video = Builder.CoordinatorViewer.CameraOpenLive(viewer, device.Cameras[0]);
             Assert.NotNull(video);
@@ -111,6 +120,35 @@ namespace Client.Tests
 
             Wait(() => video.IsPlayback);
             Assert.InRange(Builder.CoordinatorHal.VideoGetTime(video), time.AddSeconds(-5), time.AddMinutes(1));
+        }
+
+        [Fact]
+        public void PlaybackLeases_ThreeLiveTilesOfATwoPlaybackDvrSwitchedToPlayback_AreLeasedTillTheyClose()
+        {
+            int port = DeviceTreeFixture.FreePort();
+            Process dvr = DeviceTreeFixture.StartRecorder("127.0.0.5", port, "--password 1234 --model HikDvr");
+            try
+            {
+                Device device = AddDevice("Lease recorder", DeviceType.HikDvr, "127.0.0.5", port);
+                Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+                List<Video> videos = device.Cameras.Take(3).Select(c => Builder.CoordinatorViewer.CameraOpenLive(viewer, c)).ToList();
+                Wait(() => videos.All(v => v.State == VideoState.LiveVideo));
+                CoordinatorDataStore dataStore = Builder.CoordinatorDataStore;
+                Func<int> leaseDeviceId = () => dataStore.LeaseDeviceIdGet(dataStore.Settings.Machine.Id, device.Id);
+
+                Builder.CoordinatorViewer.SelectAllTiles(viewer);
+                Builder.CoordinatorController.Playback(DateTime.Now.AddMinutes(-30));
+
+                // The third playback is over the DVR's two, both this user's: CoordinatorLeases opens it unasked.
+                Wait(() => videos.All(v => v.IsPlayback) && leaseDeviceId() != 0 && dataStore.DataAdapter.LeaseCameraGetByLeaseDeviceId(leaseDeviceId()).Tables[0].Rows
+                    .Cast<DataRow>().Count(r => Convert.ToInt32(r["ConnectionType"]) == (int)ConnectionType.Playback) == 3);
+                Builder.CoordinatorViewer.SelectedViewerTilesClose();
+                Wait(() => leaseDeviceId() == 0 && device.Cameras.All(c => dataStore.DataAdapter.LeaseCameraGetByCameraId(c.Id).Tables[0].Rows.Count == 0));
+            }
+            finally
+            {
+                dvr.Kill();
+            }
         }
 
         [Fact]
