@@ -123,6 +123,21 @@ namespace CustomActionLibrary.Tests
         }
 
         [Fact]
+        public void Reinstall_UpgradesADatabaseFromBeforeCameraCheck_ThenRemovesAnSvrDevice()
+        {
+            var choices = new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = true };
+            Install(choices);
+            Sql("DROP TABLE CameraCheck");
+            Install(choices);
+            AddDevice("Old SVR", "SVR");
+
+            Install(choices);
+
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM Device"));
+            Assert.Null(Sql("PRAGMA foreign_key_check"));
+        }
+
+        [Fact]
         public void Reinstall_KeepsTheSavedTileLayout()
         {
             Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true });
