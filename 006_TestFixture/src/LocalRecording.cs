@@ -88,13 +88,19 @@ namespace TestFixture
             }
         }
 
+        /// <summary>
+        /// Under Mono a path with a drive letter (c:\temp\x.vid) is that path from the root
+        /// (/temp/x.vid), as the HAL writes it.
+        /// </summary>
+        internal static string LocalPath(string path)
+        {
+            if (Path.DirectorySeparatorChar == '/' && path.Length > 1 && path[1] == ':') path = path.Substring(2).Replace('\\', '/');
+            return path;
+        }
+
         private void buttonPlay_Click(object sender, EventArgs e)
         {
-            // Under Mono a path with a drive letter (c:\temp\x.vid) is that path from the root
-            // (/temp/x.vid), as the HAL writes it.
-            string path = textBoxFile.Text;
-            if (Path.DirectorySeparatorChar == '/' && path.Length > 1 && path[1] == ':') path = path.Substring(2).Replace('\\', '/');
-            if (!File.Exists(path))
+            if (!File.Exists(LocalPath(textBoxFile.Text)))
             {
                 labelStatus.Text = "File not found: " + textBoxFile.Text;
                 return;

@@ -308,7 +308,7 @@ namespace TestFixture
                 string path = String.Format("{0}\\Snapshot {1} {2}.{3}", textBoxFilePath.Text, _video.Camera.Device.Model, _video.Camera.Title, "bmp");
 
                 // Saved through a file stream, since Mono's GDI+ takes the path as written.
-                using (var file = File.Create(path)) bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+                using (var file = File.Create(LocalRecording.LocalPath(path))) bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
 
                 FireStatusMessage("Snapshot Successful");
             }
@@ -729,7 +729,7 @@ namespace TestFixture
             {
 				// FileMode.Create replaces any existing file of the same name. Names are only
 				// unique to the second.
-				fileStream = new BinaryWriter(System.IO.File.Open(filePath, System.IO.FileMode.Create));
+				fileStream = new BinaryWriter(System.IO.File.Open(LocalRecording.LocalPath(filePath), System.IO.FileMode.Create));
             }
 			catch (System.IO.DirectoryNotFoundException)
 			{

@@ -128,9 +128,10 @@ namespace TestFixture.Tests
         }
 
         [Fact]
-        public void StreamsTab_WritesThePacketsAndTheSnapshotToFiles()
+        public void StreamsTab_WritesThePacketsAndTheSnapshotToFilesInTheDefaultFolder()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "TestFixtureStreams" + _port);
+            // The default c:\temp.
+            var folder = "/temp";
             Directory.CreateDirectory(folder);
             try
             {
@@ -140,11 +141,13 @@ namespace TestFixture.Tests
                     Harness.ConnectAndShowLive(formMain, Harness.NewDevice(_port));
                     Harness.Field<TabControl>(formMain, "tabControlMain").SelectedTab = Harness.Field<TabPage>(formMain, "tabPageStreams");
                     var streams = Harness.Field<Streams>(formMain, "streams");
-                    Harness.Field<TextBox>(streams, "textBoxFilePath").Text = folder;
 
                     Harness.Field<Button>(streams, "buttonStreamOpen").PerformClick();
-                    Harness.Field<Button>(streams, "buttonStreamPacketEnable").PerformClick();
-                    Assert.True(Harness.PumpUntil(() => Directory.GetFiles(folder, "Packet *.h264").Any(f => new FileInfo(f).Length > 0)));
+                    using (Harness.Answer("ERROR", "OK"))
+                    {
+                        Harness.Field<Button>(streams, "buttonStreamPacketEnable").PerformClick();
+                        Assert.True(Harness.PumpUntil(() => Directory.GetFiles(folder, "Packet *.h264").Any(f => new FileInfo(f).Length > 0)));
+                    }
                     Harness.Field<Button>(streams, "button1").PerformClick();
                     Assert.Single(Directory.GetFiles(folder, "Snapshot *.bmp"));
                     formMain.Close();
@@ -152,7 +155,7 @@ namespace TestFixture.Tests
             }
             finally
             {
-                Directory.Delete(folder, true);
+                foreach (var file in Directory.GetFiles(folder, "Packet *").Concat(Directory.GetFiles(folder, "Snapshot *"))) File.Delete(file);
             }
         }
 
