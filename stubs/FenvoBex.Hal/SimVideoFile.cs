@@ -23,11 +23,6 @@ namespace FenvoBex.Hal
 
         public Dictionary<string, string> Header { get; private set; }
 
-        public int FrameCount
-        {
-            get { return _times.Count; }
-        }
-
         public DateTime StartTime
         {
             get { return new DateTime(_times[0]); }

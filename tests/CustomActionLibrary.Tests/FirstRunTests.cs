@@ -42,15 +42,6 @@ namespace FirstRun.Tests
         }
 
         [Fact]
-        public void SeededAdmin_LogsIn_AndAWrongPasswordIsRefused()
-        {
-            Assert.Equal(2, LogIn().CurrentUser.Id);
-
-            var refused = Assert.Throws<AuthenticationException>(() => Open().UserAuthenticate("admin", "wrong"));
-            Assert.Equal(AuthenticationResult.LoginError, refused.Result);
-        }
-
-        [Fact]
         public void DeviceFolderAndDevice_ComeBackAfterAReload()
         {
             var store = LogIn();

@@ -88,12 +88,14 @@ namespace CustomActionLibrary.Tests
             Assert.False(new Firewall().IsPortOpen(19753));
         }
 
-        static object Sql(string commandText)
+        static object Sql(string commandText, string title = null, string type = null)
         {
             using (var connection = Sqlite.GetSqliteConnection())
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = commandText;
+                command.Parameters.AddWithValue("@title", title);
+                command.Parameters.AddWithValue("@type", type);
                 return command.ExecuteScalar();
             }
         }
@@ -101,7 +103,7 @@ namespace CustomActionLibrary.Tests
         static void AddDevice(string title, string type)
         {
             Sql("INSERT INTO Device (Title, DeviceAddress, Port, DeviceTypeCode, DeviceFirmwareCode, ConnectionStreamingTypeCode, ChannelCount, ModelName, _Active, _RlmUserName, _RlmDateTime) " +
-                $"VALUES ('{title}', '127.0.0.2', 8000, '{type}', '1.0', 'Tcp', 1, 'M', 1, 'admin', DATETIME())");
+                "VALUES (@title, '127.0.0.2', 8000, @type, '1.0', 'Tcp', 1, 'M', 1, 'admin', DATETIME())", title, type);
             Sql("INSERT INTO NotificationHistory (DeviceId, IsDeviceNotification, NotificationTypeCode, StartDateTime, AcknowledgedBy, _Active, _RlmUserName, _RlmDateTime) " +
                 "SELECT MAX(DeviceId), 1, (SELECT MIN(NotificationTypeCode) FROM NotificationType), DATETIME(), 2, 1, 'admin', DATETIME() FROM Device");
         }

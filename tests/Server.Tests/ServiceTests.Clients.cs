@@ -37,7 +37,7 @@ namespace Server.Tests
             try
             {
                 Thread.Sleep(5000);
-                Assert.True(calls < 10, calls.ToString());
+                Assert.InRange(calls, 1, 9);
             }
             finally
             {

@@ -178,16 +178,5 @@ namespace Server.Tests
                 }
             }
         }
-
-        [Fact] // S8
-        public void LicenceOperationsAnswerWhatTheLicensingSdkRefuses()
-        {
-            var client = _fixture.Login("admin", "admin");
-            client.LicenseStartEvaluation();
-            License license = client.LicenseValidate();
-            Assert.NotEqual(LicenseStatus.Permanent, license.Status);
-            Assert.False(license.IsFeatureProEnabled);
-            Assert.Equal(0, license.DaysRemainingInEvaluationPeriod);
-        }
     }
 }

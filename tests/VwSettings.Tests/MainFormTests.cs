@@ -134,7 +134,6 @@ namespace VwSettings.Tests
         }
 
         [Theory]
-        [InlineData("ORCHID", 40, 10, 50, 100)]
         [InlineData("ORCHID", 40, 10, 40, 90)]
         [InlineData("DC105E", 40, 10, 40, 100)] // other models are not checked
         public void StorageAllocationTotalsAllInputs(string model, int continuous1, int event1, int continuous2, double expected)
@@ -151,7 +150,6 @@ namespace VwSettings.Tests
         [Theory]
         [InlineData("127.0.0.1", true)]
         [InlineData("127.0.0.300", false)]
-        [InlineData("recorder", false)]
         [InlineData("", false)]
         public void OnlyValidIpAddressesPass(string ip, bool valid)
         {

@@ -1,3 +1,5 @@
+// Stand-in for the TruPortal panels' network-settings web service: the simulated panel
+// (stubs/SimPanel) serves it as JSON over HTTP, asked through the client's TruPortalDriver.
 using System;
 using System.Collections.Generic;
 
