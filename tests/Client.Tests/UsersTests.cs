@@ -195,29 +195,13 @@ namespace Client.Tests
         {
             using (new DeviceTreeFixture())
             {
-                License earlier = Builder.CoordinatorLicensingUi.License;
-                int region = Builder.CoordinatorSettings.Machine.Rid;
-                // The installer's region (SettingsMachine.DefaultRegionId), where the licence applies.
-                Builder.CoordinatorSettings.Machine.Rid = 244;
-                Builder.CoordinatorSettings.Machine.Save();
-                Builder.CoordinatorLicensingUi.License = new CoordinatorLicensing().LicenseValidate();
-                try
-                {
-                    TreeNode websites = Builder.Navigator.TreeNodeWebsites;
-                    websites.Nodes.Add("a site");
-                    websites.Collapse();
+                TreeNode websites = Builder.Navigator.TreeNodeWebsites;
+                websites.Nodes.Add("a site");
+                websites.Collapse();
 
-                    websites.Expand();
+                websites.Expand();
 
-                    Assert.False(websites.IsExpanded);
-                }
-                finally
-                {
-                    // Later tests run on the machine the fixture made.
-                    Builder.CoordinatorSettings.Machine.Rid = region;
-                    Builder.CoordinatorSettings.Machine.Save();
-                    Builder.CoordinatorLicensingUi.License = earlier;
-                }
+                Assert.False(websites.IsExpanded);
             }
         }
     }
