@@ -1,7 +1,7 @@
 // Build-time generator of the client's resources, whose art is not in the repository: reads the keys and types that
 // Properties/Resources.Designer.cs and the forms' designer code ask for, and writes .resources files holding blank
 // placeholders (grey bitmaps, a blank icon, silent WAV sounds, image lists with the right number of images, empty
-// strings).
+// strings), and blank PNG files for the images that the device manager reads by manifest name (GetBitMapImage).
 // usage: mono PlaceholderResources.exe <src folder> <output folder>
 using System;
 using System.Collections.Generic;
@@ -28,9 +28,18 @@ public static class PlaceholderResources
         WriteProjectResources(Path.Combine(src, "Properties", "Resources.Designer.cs"), Path.Combine(output, Namespace + ".Properties.Resources.resources"));
 
         var componentResource = new Regex(@"ComponentResourceManager\(typeof\s*\((\w+)\)\)");
+        var manifestImage = new Regex(@"GetBitMapImage\(""([^""]+)""\)");
+        Directory.CreateDirectory(Path.Combine(output, "Images"));
         foreach (var file in Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories))
         {
             string code = File.ReadAllText(file);
+            foreach (Match image in manifestImage.Matches(code))
+            {
+                using (var stream = File.Create(Path.Combine(output, "Images", image.Groups[1].Value)))
+                {
+                    BlankBitmap().Save(stream, ImageFormat.Png);
+                }
+            }
             var match = componentResource.Match(code);
             if (match.Success)
             {

@@ -166,6 +166,10 @@ namespace SimRecorder
                     {
                         throw new RecorderException("DENY", "The device is already activated.");
                     }
+                    if (args[0].Length == 0)
+                    {
+                        throw new RecorderException("BAD", "An empty password.");
+                    }
                     Password = args[0];
                     Activated = true;
                     return new byte[0];
@@ -240,7 +244,7 @@ namespace SimRecorder
                     Push(args[0], new List<int> { int.Parse(args[1]) }, null, args.Length > 2 ? args[2] : args[0]);
                     return new byte[0];
                 case "CHANNEL-ADD":
-                    return Text(ChannelAdd(args[0], args[1], args[2]).ToString());
+                    return Text(ChannelAdd(args[0], args[1], args[2], args.Length > 3 ? args[3] : null).ToString());
                 case "CHANNEL-DEL":
                     ChannelDelete(int.Parse(args[0]));
                     return new byte[0];
@@ -424,16 +428,26 @@ namespace SimRecorder
             return string.Empty;
         }
 
-        private int ChannelAdd(string title, string address, string port)
+        /// <summary>
+        /// Puts the IP camera on its IP channel (from 1: a hybrid recorder's follow its analog ones,
+        /// the other devices' are their channels), replacing the channel there, or on a new channel
+        /// after the last without one. Returns the channel's number.
+        /// </summary>
+        private int ChannelAdd(string title, string address, string port, string ipChannel)
         {
             List<XmlElement> channels = Channels();
-            int number = channels.Count == 0 ? 0 : channels.Max(c => int.Parse(c.GetAttribute("Number"))) + 1;
-            XmlElement channel = _configuration.CreateElement("Channel");
-            channel.SetAttribute("Number", number.ToString());
+            int number = ipChannel != null ? int.Parse(ipChannel) - 1 + (Model.Contains("HD") ? _analogChannels : 0)
+                : channels.Count == 0 ? 0 : channels.Max(c => int.Parse(c.GetAttribute("Number"))) + 1;
+            XmlElement channel = channels.FirstOrDefault(c => c.GetAttribute("Number") == number.ToString());
+            if (channel == null)
+            {
+                channel = _configuration.CreateElement("Channel");
+                channel.SetAttribute("Number", number.ToString());
+                _configuration.DocumentElement.AppendChild(channel);
+            }
             channel.SetAttribute("Title", title);
             channel.SetAttribute("Address", address);
             channel.SetAttribute("Port", port);
-            _configuration.DocumentElement.AppendChild(channel);
             return number;
         }
 

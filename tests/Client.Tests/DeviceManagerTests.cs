@@ -68,7 +68,9 @@ namespace Client.Tests
         public void ActivateResetAndChangePassword_TheDeviceTakesTheNewPassword()
         {
             var manager = DeviceManager.Builder.CoordinatorDeviceManager;
-            Device inactive = Discovered("127.0.0.3", "first1");
+            Device inactive = Discovered("127.0.0.3", string.Empty);
+            Assert.False(manager.ActivateDevice(inactive));
+            inactive.Password = "first1";
             Assert.True(manager.ActivateDevice(inactive));
             Assert.True(manager.TestCredentials(inactive));
 
@@ -96,6 +98,37 @@ namespace Client.Tests
             Assert.Equal(DeviceStatus.SuccessIpChange, device.Status);
         }
 
+        /// A change of address that the recorder refuses leaves the discovery list's row as it was.
+        [Fact]
+        public void DiscoveryListChangeAddress_WithAWrongPassword_KeepsTheRow()
+        {
+            Device device = Discovered("127.0.0.2", "wrong");
+            var form = DeviceManager.Builder.FormDeviceDiscovery;
+            var list = Field<ListView>(form, "listViewDevices");
+            Func<ListViewItem> row = () => list.Items.Cast<ListViewItem>().First(i => i.Tag == device);
+            form.Show();
+            form.UpdateListTruNav();
+            row().Selected = true;
+            string shown = row().SubItems[2].Text;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    if (dialog is FenvoBex.TruNav.Client.FormEditText edit)
+                    {
+                        edit.TextToEdit = "127.0.0.9:" + _port;
+                    }
+                    dialog.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            form.GetType().GetMethod("menuChangeNetwork_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            timer.Stop();
+            form.Hide();
+            Assert.Equal(shown, row().SubItems[2].Text);
+        }
+
         [Fact]
         public void FirmwareUpload_TheRecorderRunsTheNewVersion()
         {
@@ -105,46 +138,62 @@ namespace Client.Tests
             System.IO.File.WriteAllText(file, "SIMRECORDER-FIRMWARE V2.0.0\n");
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             manager.FirmwareUpload(new FirmwareTask { Device = device, FirmwarePath = file });
-            Func<string> info = () => IsApi.GetDeviceInfo("127.0.0.2", device.HttpPort, "admin", "1234", false).Notes;
-            for (int i = 0; i < 100 && !info().Contains("firmware=V2.0.0"); i++)
+            // The list's firmware column shows what the device reports once it is back from its reboot.
+            for (int i = 0; i < 600 && device.Firmware == "V1.0.0"; i++)
             {
                 Thread.Sleep(100);
             }
-            Assert.Contains("firmware=V2.0.0", info());
+            Assert.Equal("V2.0.0 build " + DateTime.Today.ToString("yyMMdd"), device.Firmware);
         }
 
-        /// The recording wizard's summary (behind its licence check) on a hybrid recorder.
-        [Fact]
-        public void WizardSummary_AddsTheIpCameraSwitchesAnAnalogOneOffAndSetsItsTitle()
+        /// The recording wizard's summary (behind its licence check) adding the IP camera 127.0.0.7
+        /// titled Door, the workbook's channel 1, to a recorder started with the options: it must end
+        /// on the channel given (numbered from 0), then the check runs on the recorder.
+        private void WizardSummary(string address, string options, int channel, Action check)
         {
-            Process hybrid = DeviceTreeFixture.StartRecorder("127.0.0.6", _port, "--password 1234 --model HikHDDvr");
+            Process process = DeviceTreeFixture.StartRecorder(address, _port, options);
             try
             {
-                Device recorder = Discovered("127.0.0.6", "1234");
+                Device recorder = Discovered(address, "1234");
                 var calculator = new StorageCalculatorControl();
                 calculator.LoadData(recorder, new System.Collections.Generic.List<Device> { new Device { IPAddress = "127.0.0.7", HttpPort = 80 } });
                 Field<TextBox>(calculator.CameraParameters[0], "TextBoxCameraName").Text = "Door";
                 string file = calculator.SaveToExcelFile(System.IO.Path.GetTempFileName());
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 Assert.Null(DeviceManager.Builder.CoordinatorDeviceManager.DeviceUploadIpCameraInfo(recorder, file, true));
-                Func<string> info = () => IsApi.GetDeviceInfo("127.0.0.6", _port, "admin", "1234", false).Notes;
-                for (int i = 0; i < 900 && !info().Contains("channel.4=Door"); i++)
+                Func<string> info = () => IsApi.GetDeviceInfo(address, _port, "admin", "1234", false).Notes;
+                for (int i = 0; i < 900 && !info().Contains("channel." + channel + "=Door"); i++)
                 {
                     Thread.Sleep(100);
                 }
-                Assert.Contains("ip.4=127.0.0.7", info());
-                Assert.Contains("channel.4=Door", info());
+                Assert.Contains("ip." + channel + "=127.0.0.7", info());
+                Assert.Contains("channel." + channel + "=Door", info());
+                check();
+            }
+            finally
+            {
+                process.Kill();
+            }
+        }
+
+        [Fact]
+        public void WizardSummary_OnAnNvr_PutsTheIpCameraOnItsWorkbookChannel()
+        {
+            WizardSummary("127.0.0.8", "--password 1234", 0, () => { });
+        }
+
+        [Fact]
+        public void WizardSummary_AddsTheIpCameraSwitchesAnAnalogOneOffAndSetsItsTitle()
+        {
+            WizardSummary("127.0.0.6", "--password 1234 --model HikHDDvr", 4, () =>
+            {
                 using (var client = new System.Net.Sockets.TcpClient("127.0.0.6", _port))
                 using (var stream = client.GetStream())
                 {
                     stream.Write(System.Text.Encoding.UTF8.GetBytes("=admin =1234 CONFIG-GET\n"), 0, 24);
                     Assert.Contains("Title=\"Camera 04\" Resolution=\"704x480\" FrameRate=\"5\" Enabled=\"false\"", new System.IO.StreamReader(stream).ReadToEnd());
                 }
-            }
-            finally
-            {
-                hybrid.Kill();
-            }
+            });
         }
 
         /// What Add device from list and the device network tool send and list.
@@ -173,7 +222,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void StorageCalculatorRow_ShowsTheSnapshotOfTheTypedRecorder()
+        public void StorageCalculatorRow_ShowsTheFailurePictureThenTheSnapshotOfTheTypedRecorder()
         {
             Process recorder = DeviceTreeFixture.StartRecorder("127.0.0.4", 8000, "--password 1234");
             try
@@ -184,9 +233,15 @@ namespace Client.Tests
                 CameraParameters row = Field<StorageCalculatorControl>(calculator, "storageCalculator").CameraParameters.First();
                 row.IpAddress = "127.0.0.4";
                 row.Username = "admin";
-                row.Password = "1234";
                 var password = Field<TextBox>(row, "textBoxPassword");
-                typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(password, new object[] { EventArgs.Empty });
+                MethodInfo leave = typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance);
+                row.Password = "wrong";
+                leave.Invoke(password, new object[] { EventArgs.Empty });
+                // A refused login shows the failure picture.
+                ClientMachine.WaitUntil(() => Field<PictureBox>(row, "pictureBoxThumbnail").Image != null, 30);
+                Assert.Null(row._snapShot);
+                row.Password = "1234";
+                leave.Invoke(password, new object[] { EventArgs.Empty });
                 // The row's worker keeps the snapshot it got.
                 ClientMachine.WaitUntil(() => row._snapShot != null, 30);
                 Assert.Equal(704, row._snapShot.Width);

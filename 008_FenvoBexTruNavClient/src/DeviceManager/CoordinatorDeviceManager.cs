@@ -2339,7 +2339,8 @@ namespace DeviceManager
             {
                 Marshal.FreeHGlobal(ptrConfig);
             }
-            result = string.Format("{0} build {1}", dvrCfg.FirmwareVersion, dvrCfg.FirmwareDateYyMmDd);
+            result = string.Format("V{0}.{1}.{2} build {3:D2}{4:D2}{5:D2}", dvrCfg.FirmwareVersion >> 24, (dvrCfg.FirmwareVersion >> 16) & 0xFF, dvrCfg.FirmwareVersion & 0xFFFF,
+                dvrCfg.FirmwareDateYyMmDd >> 16, (dvrCfg.FirmwareDateYyMmDd >> 8) & 0xFF, dvrCfg.FirmwareDateYyMmDd & 0xFF);
             LogoutTruVision(loginId);
 
             return result;

@@ -164,9 +164,17 @@ namespace DeviceManager
             string[] network = (AskText("Address:port", string.Format("{0}:{1}", device.IPAddress, device.Port)) ?? string.Empty).Split(':');
             int port;
             if (network.Length != 2 || !int.TryParse(network[1], out port)) return;
+            string address = device.IPAddress;
+            int oldPort = device.Port;
             device.IPAddress = network[0];
             device.Port = port;
-            ShowResult(device, Builder.CoordinatorDeviceManager.ChangeIpForDevice(device));
+            bool done = Builder.CoordinatorDeviceManager.ChangeIpForDevice(device);
+            if (!done)
+            {
+                device.IPAddress = address;
+                device.Port = oldPort;
+            }
+            ShowResult(device, done);
         }
 
         private void menuReboot_Click(object sender, EventArgs e)

@@ -48,7 +48,8 @@ namespace DeviceManager
 
         /// <summary>
         /// Adds the IP cameras of the workbook (first sheet, from its third row: channel in column A,
-        /// address in B, port in C) to the device, titled by their address until the titles are set.
+        /// address in B, port in C) to the device on their channels, titled by their address until
+        /// the titles are set.
         /// True when the device refused one, as the callers take it.
         /// </summary>
         public static bool UploadIpcFile(string address, int port, string username, string password, string file, bool encrypt)
@@ -66,7 +67,7 @@ namespace DeviceManager
                     IRow cells = sheet.GetRow(row);
                     if (cells != null && !string.IsNullOrEmpty(Cell(cells, 0)))
                     {
-                        Sdk.Request(device, null, "CHANNEL-ADD", Cell(cells, 1), Cell(cells, 1), Cell(cells, 2));
+                        Sdk.Request(device, null, "CHANNEL-ADD", Cell(cells, 1), Cell(cells, 1), Cell(cells, 2), Cell(cells, 0));
                     }
                 }
                 return false;
