@@ -429,9 +429,9 @@ namespace SimRecorder
         }
 
         /// <summary>
-        /// Puts the IP camera on its IP channel (from 1: a hybrid recorder's follow its analog ones,
-        /// the other devices' are their channels), replacing the channel there, or on a new channel
-        /// after the last without one. Returns the channel's number.
+        /// Puts the IP camera on the IP channel given (from 1; a hybrid recorder's IP channels follow
+        /// its analog ones, another device's IP channel n is its channel n), replacing the channel
+        /// that is there; with none given, on a new channel after the last. Returns its number.
         /// </summary>
         private int ChannelAdd(string title, string address, string port, string ipChannel)
         {
