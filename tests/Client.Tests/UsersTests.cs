@@ -59,33 +59,39 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void GroupPermissions_ListTheSelectedNode_AndSettingsOkStoresThem()
+        public void GroupPermissions_AllowAllTickedAndUnticked_SetsAndClearsTheNodesRights_SavedOnOk()
         {
             using (new DeviceTreeFixture())
             {
                 var group = new Group("Viewers");
                 Builder.CoordinatorDataStore.GroupAdd(group);
-                var page = new GroupsAndUsers();
-                Field<RadioButton>(page, "radioButtonGroups").Checked = true;
-                var list = Field<ListBox>(page, "listBoxItems");
-                list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<ComboBoxItem>().Single(i => i.Key is Group && ((Group)i.Key).Name == "Viewers"));
-                var editor = Field<GroupPermissions>(page, "groupPermissions");
-                var tree = Field<PermissionsControl>(editor, "navigator").NavigatorPermissions;
+                // Ticked in the settings, OK; opened again, ticked and unticked, OK.
+                foreach (bool ticked in new[] { true, false })
+                {
+                    var page = new GroupsAndUsers();
+                    Field<RadioButton>(page, "radioButtonGroups").Checked = true;
+                    var list = Field<ListBox>(page, "listBoxItems");
+                    list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<ComboBoxItem>().Single(i => i.Key is Group && ((Group)i.Key).Name == "Viewers"));
+                    var editor = Field<GroupPermissions>(page, "groupPermissions");
+                    var tree = Field<PermissionsControl>(editor, "navigator").NavigatorPermissions;
 
-                Call(editor, "Navigator_NodeSelectedServer", tree.TreeNodeServer);
-                var rows = Field<DataGridView>(Field<PermissionListControl>(editor, "permissionsListControl"), "dataGridView").Rows;
-                Assert.NotEqual(0, rows.Count);
-                Assert.Single(Field<TreeView>(tree, "treeView").Nodes);
-                Call(editor, "PermissionsListControl_PermissionsCheckedAll", true);
-                page.SaveState();
+                    Call(editor, "Navigator_NodeSelectedServer", tree.TreeNodeServer);
+                    var rows = Field<DataGridView>(Field<PermissionListControl>(editor, "permissionsListControl"), "dataGridView").Rows;
+                    Assert.NotEqual(0, rows.Count);
+                    Assert.Single(Field<TreeView>(tree, "treeView").Nodes);
+                    var allowAll = Field<CheckBox>(Field<PermissionListControl>(editor, "permissionsListControl"), "checkBoxAll");
+                    allowAll.Checked = true;
+                    allowAll.Checked = ticked;
+                    page.SaveState();
 
-                var stored = new UserGroupPermissionsEditor();
-                var reopened = new CoordinatorDataStore();
-                reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
-                reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
-                reopened.GroupsAndUsersPopulate();
-                stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
-                Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(AuthorizationCodeEnum.Allow, v));
+                    var stored = new UserGroupPermissionsEditor();
+                    var reopened = new CoordinatorDataStore();
+                    reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
+                    reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
+                    reopened.GroupsAndUsersPopulate();
+                    stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
+                    Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(ticked, v == AuthorizationCodeEnum.Allow));
+                }
             }
         }
 
