@@ -55,12 +55,24 @@ namespace FenvoBex.TruNav.Client
             if (_formSequences == null || _formSequences.IsDisposed)
             {
                 _formSequences = new Form { Width = 640, Height = 420, StartPosition = FormStartPosition.CenterParent };
-                _formSequences.Controls.Add(new CameraPtzSequences { Dock = DockStyle.Fill });
+                CameraPtzSequences created = new CameraPtzSequences { Dock = DockStyle.Fill };
+                // The PTZ form's controls are off while a test of a sequence moves the camera.
+                created.TestSequenceStarted += _formCameraPtz.CameraPtzControls_TestSequenceStarted;
+                created.TestSequenceCompleted += _formCameraPtz.CameraPtzControls_TestSequenceCompleted;
+                Button test = new Button { Text = "Test", AutoSize = true };
+                test.Click += (s, e) => created.StartTestSequence();
+                Button stop = new Button { Text = "Stop", AutoSize = true };
+                stop.Click += (s, e) => created.StopTestSequences();
+                FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+                buttons.Controls.AddRange(new Control[] { test, stop });
+                _formSequences.Controls.Add(created);
+                _formSequences.Controls.Add(buttons);
             }
             CameraPtzSequences sequences = (CameraPtzSequences)_formSequences.Controls[0];
             sequences.Camera = camera;
             _formSequences.Text = string.Format("{0} - {1}", camera.Device.Title, camera.Title);
             _formSequences.ShowDialog(Builder.FormMain);
+            sequences.StopTestSequences();
             StopTestSequence();
         }
 
@@ -124,7 +136,9 @@ namespace FenvoBex.TruNav.Client
                 {
                     foreach (PtzSequencePreset item in items)
                     {
-                        Builder.CoordinatorHal.PtzPresetGoto(video, item.PresetNumber);
+                        // The sequence counts its presets from 0 (its grid shows them from 1), the
+                        // camera from 1 as the PTZ form sends them.
+                        Builder.CoordinatorHal.PtzPresetGoto(video, item.PresetNumber + 1);
                         Thread.Sleep(Math.Max(1, item.DwellTime) * 1000);
                     }
                 }

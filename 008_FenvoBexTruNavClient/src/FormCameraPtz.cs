@@ -80,7 +80,7 @@ namespace FenvoBex.TruNav.Client
         /// Event handler for when the camera-driven test sequence
         /// has completed.
         /// </summary>
-        private void CameraPtzControls_TestSequenceCompleted()
+        public void CameraPtzControls_TestSequenceCompleted()
         {
             // Turns the controls back on after the test sequence ends.
             cameraPtzControls.EnableUi(true);
@@ -90,7 +90,7 @@ namespace FenvoBex.TruNav.Client
         /// Event handler for when the camera-driven test sequence
         /// has started.
         /// </summary>
-        private void CameraPtzControls_TestSequenceStarted()
+        public void CameraPtzControls_TestSequenceStarted()
         {
             // Turns the controls off while the camera runs its own test sequence.
             cameraPtzControls.EnableUi(false);

@@ -131,40 +131,73 @@ namespace Client.Tests
             Assert.NotEqual(Checksum(before), Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
         }
 
+        /// The band of the picture where the simulated camera writes its PTZ position.
+        private static long PtzPosition(Video video)
+        {
+            System.Drawing.Bitmap picture = Builder.CoordinatorHal.ExportSnapshot(video);
+            long sum = 0;
+            for (int y = picture.Height * 68 / 100; y < picture.Height * 75 / 100; y += 2)
+                for (int x = 0; x < picture.Width; x += 2)
+                    sum = sum * 31 + picture.GetPixel(x, y).ToArgb();
+            return sum;
+        }
+
         [Fact]
-        public void PtzSequences_TheFormSavesASequenceOfTwoPresets_AndItRuns()
+        public void PtzSequences_TestedInTheSequencesWindow_VisitThePresetsOfThePtzForm_WithItsControlsOff()
         {
             Video video = OpenLive("Sequence recorder");
-            Builder.CoordinatorHal.PtzPresetSet(video, 1);
-            Builder.CoordinatorHal.PtzZoomIn(video, 50);
-            Thread.Sleep(1000);
-            Builder.CoordinatorHal.PtzStop(video);
-            Builder.CoordinatorHal.PtzPresetSet(video, 2);
-            long atPreset2 = Checksum(Builder.CoordinatorHal.ExportSnapshot(video));
-
-            // As CoordinatorPtz.ShowPtzSequencesForm builds its dialog.
-            var sequences = new CameraPtzSequences { Dock = DockStyle.Fill };
-            var form = new Form();
-            form.Controls.Add(sequences);
-            form.Show();
-            sequences.Camera = video.Camera;
-            Click(sequences, "toolStripButtonAddSequence_Click");
-            var tree = Field<TreeView>(sequences, "treeViewSequences");
-            tree.SelectedNode = tree.Nodes[0];
+            Builder.CoordinatorPtz.ShowPtzForm();
+            CameraPtzControls controls = Builder.FormCameraPtz.cameraPtzControls;
+            FlowLayoutPanel buttons = controls.Controls.OfType<FlowLayoutPanel>().Single();
+            var positions = new List<long>();
             foreach (int preset in new[] { 1, 2 })
             {
-                Field<ListBox>(sequences, "listBoxPresets").SelectedIndex = preset;
-                Click(sequences, "buttonAddPreset_Click");
+                Field<NumericUpDown>(controls, "numericUpDownPreset").Value = preset;
+                buttons.Controls.OfType<Button>().Single(b => b.Text == "Set").PerformClick();
+                positions.Add(PtzPosition(video));
+                Builder.CoordinatorHal.PtzZoomIn(video, 50);
+                Thread.Sleep(500);
+                Builder.CoordinatorHal.PtzStop(video);
+                Thread.Sleep(1000);
             }
-            form.Close();
 
-            Builder.CoordinatorDataStore.PtzSequencesPopulate();
-            PtzSequence saved = Builder.CoordinatorDataStore.PtzSequencesGet(video.Camera).Single();
-            Assert.Equal(new[] { 1, 2 }, saved.SequenceItems.Select(i => i.PresetNumber));
-            Builder.CoordinatorPtz.CycleSequenceOnce(saved);
-            Thread.Sleep(1500);
-            Assert.NotEqual(atPreset2, Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
-            Builder.CoordinatorPtz.StopTestSequence();
+            // The PTZ form's own switch: the modal window turns the whole form off besides.
+            Func<bool> on = () => (bool)typeof(Control).GetField("is_enabled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(buttons);
+            bool offWhileRunning = false;
+            Exception failure = null;
+            var user = new System.Windows.Forms.Timer { Interval = 300 };
+            user.Tick += (s, e) =>
+            {
+                user.Stop();
+                Form window = Application.OpenForms.Cast<Form>().Single(f => f.Controls.OfType<CameraPtzSequences>().Any());
+                try
+                {
+                    var sequences = window.Controls.OfType<CameraPtzSequences>().Single();
+                    Click(sequences, "toolStripButtonAddSequence_Click");
+                    var tree = Field<TreeView>(sequences, "treeViewSequences");
+                    tree.SelectedNode = tree.Nodes[0];
+                    foreach (int row in new[] { 0, 1 })
+                    {
+                        Field<ListBox>(sequences, "listBoxPresets").SelectedIndex = row;
+                        Click(sequences, "buttonAddPreset_Click");
+                    }
+                    window.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Test").PerformClick();
+                    Wait(() => PtzPosition(video) == positions[0]);
+                    offWhileRunning = !on();
+                    Wait(() => PtzPosition(video) == positions[1]);
+                    Wait(on);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                window.Close();
+            };
+            user.Start();
+
+            Builder.CoordinatorPtz.ShowPtzSequencesForm(video.Camera);
+            Assert.Null(failure);
+            Assert.True(offWhileRunning);
         }
 
         [Fact]
