@@ -221,6 +221,8 @@ namespace FenvoBex.TruNav.Client
             navigator.CameraPanoramicProperties += coordinator.Navigator_CameraPanoramicProperties;
             navigator.CameraNameEditingAllowed += coordinator.Navigator_IsCameraNameEditingAllowed;
             navigator.CameraDraggingToVideoPlayerAllowed += coordinator.Navigator_IsCameraDraggingToVideoPlayerAllowed;
+            // The map editor's tree is a navigator of its own, whose cameras are dragged onto the map.
+            Builder.CoordinatorFormMapConfigure.MapNavigator.Navigator.CameraDraggingToVideoPlayerAllowed += coordinator.Navigator_IsCameraDraggingToVideoPlayerAllowed;
             navigator.DeviceFolderRearrangingAllowed += coordinator.Navigator_IsDeviceFolderRearrangingAllowed;
             navigator.DeviceFolderMoved += coordinator.Navigator_DeviceFolderMoved;
             navigator.DeviceFolderAddFolder += coordinator.Navigator_DeviceFolderAddFolder;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using FenvoBex.Hal;
@@ -252,34 +253,73 @@ namespace Client.Tests
             Assert.Contains("Corrected title", Builder.CoordinatorDataStore.CustomViews.Select(view => view.Title));
         }
 
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")]
+        private static extern int XFlush(IntPtr display);
+        [DllImport("libXtst.so.6")]
+        private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+        [DllImport("libXtst.so.6")]
+        private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
+
+        /// The mouse of the X server: presses at from, moves to to in steps, releases there.
+        private static void DragWithTheMouse(System.Drawing.Point from, System.Drawing.Point to)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XTestFakeMotionEvent(display, -1, from.X, from.Y, 0);
+            XTestFakeButtonEvent(display, 1, true, 0);
+            XTestFakeMotionEvent(display, -1, from.X + 10, from.Y, 0);
+            for (int step = 1; step <= 10; step++)
+            {
+                XFlush(display);
+                Thread.Sleep(150);
+                XTestFakeMotionEvent(display, -1, from.X + (to.X - from.X) * step / 10, from.Y + (to.Y - from.Y) * step / 10, 0);
+            }
+            XFlush(display);
+            Thread.Sleep(500);
+            XTestFakeButtonEvent(display, 1, false, 0);
+            XFlush(display);
+        }
+
         [Fact]
-        public void Map_TwoCamerasDraggedOnAndSaved_AreMarkersWhenReopened_AndADoubleClickOpensOne()
+        public void Map_TwoCamerasDraggedFromTheEditorsTreeAndSaved_AreMarkersWhenReopened_AndADoubleClickOpensOne()
         {
             Video video = OpenLive("Map recorder");
             Device device = video.Camera.Device;
             var map = new Map { Title = "Floor", Image = new System.Drawing.Bitmap(400, 300) };
             Builder.CoordinatorDataStore.MapAdd(map);
             Builder.CoordinatorFormMapConfigure.Map = map;
-            var drops = new System.Windows.Forms.Timer { Interval = 300 };
-            drops.Tick += (s, e) =>
+            Exception failure = null;
+            var drags = new System.Windows.Forms.Timer { Interval = 300 };
+            drags.Tick += (s, e) =>
             {
-                drops.Stop();
+                drags.Stop();
                 FormMapConfigure form = Application.OpenForms.OfType<FormMapConfigure>().Single();
-                Panel panel = form.MapControl.panelMain;
-                System.Drawing.Point point = panel.PointToScreen(new System.Drawing.Point(panel.Width / 2, panel.Height / 2));
-                Cursor.Position = point;
-                foreach (Camera camera in device.Cameras.Take(2))
+                try
                 {
-                    var drag = new DragEventArgs(new DataObject(typeof(Camera).FullName, camera), 0, point.X, point.Y, DragDropEffects.All, DragDropEffects.None);
-                    typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
-                    Assert.Equal(DragDropEffects.Move, drag.Effect & DragDropEffects.Move);
-                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { drag });
+                    Panel panel = form.MapControl.panelMain;
+                    Navigator tree = Builder.CoordinatorFormMapConfigure.MapNavigator.Navigator;
+                    for (int i = 0; i < 2; i++)
+                    {
+                        TreeNode node = tree.AllNodes.Single(n => n.Tag == device.Cameras[i]);
+                        node.EnsureVisible();
+                        System.Drawing.Point from = tree.TreeView.PointToScreen(new System.Drawing.Point(node.Bounds.X + 10, node.Bounds.Y + node.Bounds.Height / 2));
+                        System.Drawing.Point to = panel.PointToScreen(new System.Drawing.Point(panel.Width * (i + 1) / 3, panel.Height / 2));
+                        var mouse = new Thread(() => DragWithTheMouse(from, to));
+                        mouse.Start();
+                        ClientMachine.WaitUntil(() => !mouse.IsAlive && form.MapControl.Markers.Count == i + 1, 15);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
                 }
                 form.buttonOk.PerformClick();
             };
-            drops.Start();
+            drags.Start();
 
             Assert.Equal(DialogResult.OK, Builder.CoordinatorFormMapConfigure.ShowMapConfigure());
+            Assert.Null(failure);
             Builder.CoordinatorDataStore.MapsPopulate();
             MapControl reopened = Builder.CoordinatorViewer.MapAdd(Builder.CoordinatorDataStore.MapGet(map.Id));
 
@@ -287,6 +327,9 @@ namespace Client.Tests
             Assert.Equal(new[] { device.Cameras[0].Id, device.Cameras[1].Id }, markers.Select(m => m.CameraId));
             typeof(Marker).GetMethod("Marker_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(markers[1], new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
             Assert.NotNull(Builder.CoordinatorViewer.TabbedViewer.ActiveViewer.TileGet(device.Cameras[1]));
+            // The tiles go, as the user closes them, for the next tests of the viewer.
+            Builder.CoordinatorViewer.CamerasClose(device);
+            Builder.CoordinatorViewer.MapClose(reopened);
         }
 
         private static T Field<T>(object owner, string name)
