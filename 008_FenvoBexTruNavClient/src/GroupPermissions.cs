@@ -263,8 +263,8 @@ namespace FenvoBex.TruNav.Client
         private void PermissionsListControl_PermissionsCheckedAll(bool isChecked)
         {
             Dictionary<PermissionCodeEnum, AuthorizationCodeEnum> list = _groupPermissionEditor.GetDisplayPermissions(_currentNodeType, _currentNodeId);
-            // Unchecking sets NotAllowed rather than Deny, which removes the explicit setting instead of
-            // forbidding the permission.
+            // Unchecking sets NotAllowed rather than Deny, which removes the explicit setting
+            // instead of forbidding the permission.
             AuthorizationCodeEnum permission = isChecked ? AuthorizationCodeEnum.Allow : AuthorizationCodeEnum.NotAllowed;
             // Each key from the node's current display set is written, so only codes that apply to
             // this node type change.
