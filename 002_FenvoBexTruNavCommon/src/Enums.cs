@@ -168,7 +168,7 @@ namespace FenvoBex.TruNav.Common
 		Allowed,
 		Denied,
 		// The client's names for the codes above.
-		None = Undefined,
+		None = NotAllowed,
 		Allow = Allowed,
 		Authorized = Allowed,
 		Yes = Allowed,

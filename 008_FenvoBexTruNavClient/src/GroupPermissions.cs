@@ -263,9 +263,9 @@ namespace FenvoBex.TruNav.Client
         private void PermissionsListControl_PermissionsCheckedAll(bool isChecked)
         {
             Dictionary<PermissionCodeEnum, AuthorizationCodeEnum> list = _groupPermissionEditor.GetDisplayPermissions(_currentNodeType, _currentNodeId);
-            // Unchecking sets NotAllowed rather than Deny, which removes the explicit setting
-            // instead of forbidding the permission.
-            AuthorizationCodeEnum permission = isChecked ? AuthorizationCodeEnum.Allow : AuthorizationCodeEnum.NotAllowed;
+            // Unchecking sets None rather than Deny, which removes the explicit setting instead of
+            // forbidding the permission.
+            AuthorizationCodeEnum permission = isChecked ? AuthorizationCodeEnum.Allow : AuthorizationCodeEnum.None;
             // Each key from the node's current display set is written, so only codes that apply to
             // this node type change.
             foreach(PermissionCodeEnum code in list.Keys)
