@@ -315,13 +315,19 @@ namespace FenvoBex.TruNav.Client
                         if (this.IsValidConnection(device))
                         {
                             Builder.CoordinatorHal.ConnectSync(device);
+
+                            // Set device status as verified, and give the cameras their CameraInfo,
+                            // before they are stored.
+                            ((DeviceInfo)device.Tag).IsVerified = true;
+                            foreach (Camera camera in device.Cameras)
+                            {
+                                camera.Tag = new CameraInfo();
+                            }
+
                             // The store is updated after the connect so the saved record carries
                             // what the connection filled in, before the encoders and panoramic
                             // cameras are initialised.
                             Builder.CoordinatorDataStore.DeviceUpdate(device);
-
-                            // Set device status as verified.
-                            ((DeviceInfo)device.Tag).IsVerified = true;
 
                             foreach (Encoder encoder in device.Encoders)
                             {

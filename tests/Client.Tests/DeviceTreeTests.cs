@@ -178,7 +178,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void AddressBook_DeletedDevicesImportedFromCsv_AreBackWithTheirCameras()
+        public void AddressBook_DeletedDevicesImportedFromCsv_AreBackWithTheirCamerasInTheTree_AlsoAfterARestart()
         {
             AddDevice("Address book recorder");
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
@@ -190,7 +190,11 @@ namespace Client.Tests
 
             Builder.CoordinatorNavigator.DevicesAddressBookImport(file);
 
-            Assert.Equal(4, Reopened().Devices.Single(d => d.Title == "Address book recorder").Cameras.Count);
+            Device imported = Builder.CoordinatorDataStore.Devices.Single(d => d.Title == "Address book recorder");
+            Assert.Equal(4, Builder.Navigator.DeviceNodeFind(imported).Nodes.Count);
+            Device stored = Reopened().Devices.Single(d => d.Title == "Address book recorder");
+            Assert.Equal(4, stored.Cameras.Count);
+            Assert.True(stored.IsConnected && ((DeviceInfo)stored.Tag).IsVerified);
         }
 
         [Fact]
