@@ -513,7 +513,7 @@ namespace FenvoBex.TruNav.Client
             Builder.FormMain.ShowStatusMessage(CoordinatorText.GetText(TextId.ConfigurationUploaded));
             // An encoder is marked connected at once. Any other device is marked disconnected and
             // disconnected synchronously, and its tree node, store record and permissions are
-            // refreshed.
+            // refreshed; it is stored as rebooting (not verified), so the ping brings it back.
             if (device is Encoder)
             {
                 device.IsConnected = true;
@@ -529,8 +529,7 @@ namespace FenvoBex.TruNav.Client
                 }
                 device.IsConnected = false;
                 Builder.CoordinatorHal.DisconnectSync(device);
-                Navigator.DeviceUpdate(device);
-                Builder.CoordinatorDataStore.DeviceUpdate(device);
+                DeviceUpdateForReboot(device);
                 Builder.CoordinatorPermissions.ApplyUserPermissionsToAllFoldersDevicesAndCameras();
             }
             UseWaitCursor = false;

@@ -244,6 +244,37 @@ namespace Client.Tests
             Wait(() => Reopened().Devices.Single(d => d.Title == "Upgraded recorder").FirmwareVersion == "V2.0.0");
         }
 
+        [Fact]
+        public void UploadConfig_TheDeviceIsBackOnlineAtTheNextPing()
+        {
+            Device device = AddDevice("Reconfigured recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file, "<Configuration>" + string.Concat(Enumerable.Range(0, 4).Select(n => string.Format("<Channel Number='{0}' Title='Camera {0}' />", n))) + "</Configuration>");
+            FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
+            Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
+            Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = _fixture.RecorderPort + 1;
+            Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
+            try
+            {
+                // The menu's file dialog, given the file as the user types it.
+                RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceConfigurationUpload(null, device), form =>
+                {
+                    All<ComboBox>(form).Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    All<Button>(form).Single(b => b.Text == "Open").PerformClick();
+                });
+                Wait(() => !device.IsConnected);
+
+                ClientMachine.WaitUntil(() => device.IsConnected && Builder.CoordinatorDataStore.GetConnectedStatus(device.Id), 45);
+            }
+            finally
+            {
+                // The server's stop waits for its dispatcher, which may be handing a ping result to this thread.
+                var stop = new Thread(Builder.CoordinatorServer.Stop);
+                stop.Start();
+                Wait(() => !stop.IsAlive);
+            }
+        }
+
         private static IEnumerable<T> All<T>(Control parent) where T : Control
         {
             return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
