@@ -1047,6 +1047,12 @@ namespace FenvoBex.TruNav.Client
                     ScheduledTaskVideoExport scheduledTaskVideoExport = (ScheduledTaskVideoExport)_currentTask;
                     Builder.CoordinatorDataStore.AuditHistoryAdd(AuditEvents.VideoExport, scheduledTaskVideoExport.Video.Camera.Title, _currentTask.FailureReason);
                 }
+                // A device whose firmware upload failed (it may be restarting) is stored as after a
+                // successful one, so the ping brings it back.
+                if (_currentTask.Type == ScheduledTaskTypeEnum.FirmwareUpload)
+                {
+                    Builder.CoordinatorNavigator.DeviceUpdateForReboot(((ScheduledTaskFirmwareUpload)_currentTask).Device);
+                }
             }
             catch (Exception ex)
             {

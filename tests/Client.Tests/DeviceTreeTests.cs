@@ -244,24 +244,17 @@ namespace Client.Tests
             Wait(() => Reopened().Devices.Single(d => d.Title == "Upgraded recorder").FirmwareVersion == "V2.0.0");
         }
 
-        [Fact]
-        public void UploadConfig_TheDeviceIsBackOnlineAtTheNextPing()
+        /// Runs the job with the standalone server started as the main window's Load starts it; the job takes the
+        /// device offline, and the server's 30 s ping finds it online again.
+        private void BackOnlineAtTheNextPing(Device device, Action job)
         {
-            Device device = AddDevice("Reconfigured recorder");
-            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
-            File.WriteAllText(file, "<Configuration>" + string.Concat(Enumerable.Range(0, 4).Select(n => string.Format("<Channel Number='{0}' Title='Camera {0}' />", n))) + "</Configuration>");
             FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
             Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
             Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = _fixture.RecorderPort + 1;
             Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
             try
             {
-                // The menu's file dialog, given the file as the user types it.
-                RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceConfigurationUpload(null, device), form =>
-                {
-                    All<ComboBox>(form).Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    All<Button>(form).Single(b => b.Text == "Open").PerformClick();
-                });
+                job();
                 Wait(() => !device.IsConnected);
 
                 ClientMachine.WaitUntil(() => device.IsConnected && Builder.CoordinatorDataStore.GetConnectedStatus(device.Id), 45);
@@ -273,6 +266,35 @@ namespace Client.Tests
                 stop.Start();
                 Wait(() => !stop.IsAlive);
             }
+        }
+
+        [Fact]
+        public void UploadConfig_TheDeviceIsBackOnlineAtTheNextPing()
+        {
+            Device device = AddDevice("Reconfigured recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file, "<Configuration>" + string.Concat(Enumerable.Range(0, 4).Select(n => string.Format("<Channel Number='{0}' Title='Camera {0}' />", n))) + "</Configuration>");
+
+            // The menu's file dialog, given the file as the user types it.
+            BackOnlineAtTheNextPing(device, () => RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceConfigurationUpload(null, device), form =>
+            {
+                All<ComboBox>(form).Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                All<Button>(form).Single(b => b.Text == "Open").PerformClick();
+            }));
+        }
+
+        [Fact]
+        public void UploadFirmware_RefusedByTheRecorder_TheDeviceIsBackOnlineAtTheNextPing()
+        {
+            Device device = AddDevice("Refused firmware recorder");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bin");
+            File.WriteAllText(file, "no firmware\n");
+
+            BackOnlineAtTheNextPing(device, () => RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceUploadFirmware(null, device), form =>
+            {
+                All<TextBox>(form).Single().Text = file;
+                All<Button>(form).Single(b => b.Name == "buttonUploadNow").PerformClick();
+            }));
         }
 
         private static IEnumerable<T> All<T>(Control parent) where T : Control
