@@ -68,6 +68,9 @@ namespace FenvoBex.TruNav.Client
                 dataStore.PtzSequencesPopulate();
                 dataStore.CustomViewsPopulate();
                 dataStore.ScheduledTasksPopulate();
+                // The devices, cameras and panels whose alarms this user may see, as the server's
+                // NotificationProcessor builds them: the change poll drops any other alarm.
+                dataStore.NotificationsPopulate();
             }
 
             // A client-only machine holds no licence of its own: it takes the server's.
