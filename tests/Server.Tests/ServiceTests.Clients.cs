@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using FenvoBex.TruNav.Common;
 using Xunit;
+using Client = FenvoBex.TruNav.Client.Builder;
 
 namespace Server.Tests
 {
@@ -87,6 +90,37 @@ namespace Server.Tests
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
             RaiseAlarm("GtVideoLoss", _fixture.Recorder.Cameras[1]);
             Assert.True(_fixture.WaitForRow(Wait, "select count(*) from NotificationHistory where DeviceId = @p0 and NotificationTypeCode = 'GtVideoLoss'", _fixture.Recorder.Id));
+        }
+
+        [Fact] // S2, S6
+        public void AlarmReachesTheNotifierOfAClientLoggedInAfterItsRecorderWasAdded()
+        {
+            // The recorder found online, and no device changed after the login (as after a restart of the service).
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Device where DeviceId = @p0 and _Active = 1", _fixture.Recorder.Id));
+            Client.Build();
+            Client.FormLogin.Shown += (s, e) => Client.CoordinatorLogin.FormLogin_LoginClicked("admin", "admin");
+            Assert.True(Client.CoordinatorLogin.Login());
+            Client.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
+            try
+            {
+                Thread.Sleep(2000);
+                RaiseAlarm("MotionDetected", _fixture.Recorder.Cameras[2]);
+                ListView notifier = Client.Notifier.Controls.OfType<ListView>().Single();
+                for (int i = 0; i < 300 && notifier.Items.Count == 0; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(100);
+                }
+                Assert.NotEqual(0, notifier.Items.Count);
+            }
+            finally
+            {
+                // No user: the client's poll loop ends after its call, which the service returns at once when woken,
+                // so no poll is left held when the service stops.
+                Client.CoordinatorDataStore.CurrentUser = null;
+                DataAdapter.LastActivityNotifyClientsImmediately();
+                Thread.Sleep(1000);
+            }
         }
     }
 }

@@ -168,14 +168,22 @@ namespace Server.Tests
             string theme = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Theme", "theme.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(theme));
             File.WriteAllText(theme, "<Theme />");
-            foreach (var sent in new[] { DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1) })
+            try
             {
-                var request = (HttpWebRequest)WebRequest.Create(WebServerUrl("theme.xml"));
-                request.IfModifiedSince = sent;
-                using (var response = (HttpWebResponse)request.GetResponse())
+                foreach (var sent in new[] { DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1) })
                 {
-                    Assert.Equal(sent < DateTime.Now ? HttpStatusCode.OK : HttpStatusCode.NoContent, response.StatusCode);
+                    var request = (HttpWebRequest)WebRequest.Create(WebServerUrl("theme.xml"));
+                    request.IfModifiedSince = sent;
+                    using (var response = (HttpWebResponse)request.GetResponse())
+                    {
+                        Assert.Equal(sent < DateTime.Now ? HttpStatusCode.OK : HttpStatusCode.NoContent, response.StatusCode);
+                    }
                 }
+            }
+            finally
+            {
+                // A client built in this folder would take the theme, which holds no colours.
+                File.Delete(theme);
             }
         }
 
