@@ -5,20 +5,16 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using FenvoBex.TruNav;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// Access-control panels and their doors against the simulated panel. The navigator's panel
-    /// node stays locked without a licence; these run its coordinators past that check, as its
-    /// menus and the discovery dialog run them.
-    /// </summary>
+    /// Access-control panels against the simulated panel, run past the navigator's licence check as its menus run them.
     public class AccessControlTests : IClassFixture<AccessPanelFixture>, IDisposable
     {
         private readonly AccessPanelFixture _fixture;
@@ -65,7 +61,7 @@ namespace Client.Tests
                 if (box == null)
                     return;
                 timer.Stop();
-                shown = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                shown = Field<string>(box, "msgbox_text");
                 box.DialogResult = answer;
             };
             timer.Start();
@@ -74,8 +70,7 @@ namespace Client.Tests
             return shown;
         }
 
-        /// The simulated panel's answer to the discovery's probe, asked of it directly: the probe's
-        /// multicast does not run here (README).
+        /// The simulated panel's answer to the probe, asked directly: multicast does not run here (README).
         private static byte[] PanelReply()
         {
             var request = new Request();
@@ -91,7 +86,7 @@ namespace Client.Tests
 
         private static void Received(object owner, string field, byte[] reply)
         {
-            object driver = owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            object driver = Field<object>(owner, field);
             var truPortal = driver as TruPortal ?? ((Dictionary<EquipmentManufacturer, Driver>)driver).Values.OfType<TruPortal>().Single();
             truPortal.ResponseReceived(new IPEndPoint(IPAddress.Parse(AccessPanelFixture.PanelAddress), 5353), reply);
         }

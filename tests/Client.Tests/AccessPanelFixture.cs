@@ -7,11 +7,7 @@ using FenvoBex.TruNav.Client;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// The client of DeviceTreeFixture with its standalone server built and started as CoordinatorLogin
-    /// and the main window's Load do (it runs the panels' notifications), and a simulated
-    /// access-control panel with 4 doors on 127.0.0.3 (user admin, password demo).
-    /// </summary>
+    /// DeviceTreeFixture's client with its server started, and a simulated 4-door panel on 127.0.0.3 (admin, demo).
     public class AccessPanelFixture : DeviceTreeFixture
     {
         public const string PanelAddress = "127.0.0.3";
@@ -20,12 +16,8 @@ namespace Client.Tests
 
         public AccessPanelFixture()
         {
-            FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
-            Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
-            Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = RecorderPort + 1;
-            Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
-            // The server's notification start runs on its own thread and reaches the UI thread: pumped until it
-            // has made its access-control coordinator, which adding a panel uses.
+            StartServer();
+            // Pumped until the server's own thread has made the access-control coordinator that adding a panel uses.
             var processor = Builder.CoordinatorServer.NotificationProcessor;
             var accessControl = processor.GetType().GetField("_coordinatorAcessControl", BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0; i < 300 && accessControl.GetValue(processor) == null; i++)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
@@ -10,11 +11,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// A standalone machine in a fresh temporary folder: Settings.xml naming SQLite, and the blank
-    /// TruNav.db the installer ships, opened by a data store as the client's Builder opens it.
-    /// Run under MONO_IOMAP=all and Xvfb, as the client is.
-    /// </summary>
+    /// A standalone machine in a fresh temporary folder with the installer's Settings.xml and blank TruNav.db.
     public static class ClientMachine
     {
         public static CoordinatorDataStore Use()
@@ -52,10 +49,7 @@ namespace Client.Tests
             return Builder.CoordinatorDataStore;
         }
 
-        /// <summary>
-        /// Pumps the test thread's window messages until done holds, for at most the given seconds, and fails if it
-        /// never does.
-        /// </summary>
+        /// Pumps window messages until done holds, for at most the given seconds.
         public static void WaitUntil(Func<bool> done, int seconds)
         {
             for (int i = 0; i < seconds * 10 && !done(); i++)
@@ -66,15 +60,42 @@ namespace Client.Tests
             Assert.True(done());
         }
 
-        /// <summary>
         /// The seeded administrator, logged in through the login window's handler.
-        /// </summary>
         public static CoordinatorLogin LogInAdministrator()
         {
             Builder.FormLogin = new FormLogin();
             var login = new CoordinatorLogin();
             login.FormLogin_LoginClicked("admin", "admin");
             return login;
+        }
+
+        /// The machine's database opened again, as the client's next start opens it.
+        public static CoordinatorDataStore Reopened()
+        {
+            var store = new CoordinatorDataStore();
+            store.DataAdapter.DatabaseType = DatabaseType.SqLite;
+            store.DataAdapter.ConnectionString = store.Settings.Machine.DatabaseConnectionString;
+            store.CurrentUser = store.UserGet(2);
+            store.DevicesAndCamerasPopulate();
+            return store;
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public static object Call(object owner, string name, params object[] arguments)
+        {
+            return owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
+        }
+
+        /// What the Add Device dialog hands on when OK is pressed.
+        public static Device AddDevice(string title, DeviceType type, int port, string address = "127.0.0.1", string password = "1234")
+        {
+            var device = new Device { Title = title, Type = type, Address = address, Port = port, UserName = "admin", Password = password, StreamingProtocol = VideoStreamingProtocol.Tcp };
+            Call(Builder.CoordinatorNavigator, "DeviceConnectAddNewSilently", null, device, false);
+            return device;
         }
     }
 }

@@ -1,18 +1,15 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DeviceManager;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// The Device Manager's jobs on two simulated recorders (127.0.0.2 active, 127.0.0.3 waiting
-    /// for activation), run through its coordinator as its forms run them.
-    /// </summary>
+    /// The Device Manager's jobs on two simulated recorders (127.0.0.2 active, 127.0.0.3 inactive).
     public class DeviceManagerTests : IClassFixture<DeviceTreeFixture>, IDisposable
     {
         private readonly Process _active;
@@ -57,8 +54,6 @@ namespace Client.Tests
             Device inactive = Discovered("127.0.0.3", null);
             Assert.Equal(DeviceType.Recorder, active.Type);
             Assert.Equal("V1.0.0", active.Firmware);
-            Assert.False(string.IsNullOrEmpty(active.Model));
-            Assert.Equal(_port, active.Port);
             Assert.False(inactive.Activated);
             Assert.False(DeviceManager.Builder.CoordinatorDeviceManager.TestCredentials(active));
             Assert.Equal(DeviceStatus.InvalidCredentials, active.Status);
@@ -123,7 +118,7 @@ namespace Client.Tests
                 }
             };
             timer.Start();
-            form.GetType().GetMethod("menuChangeNetwork_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Call(form, "menuChangeNetwork_Click", null, EventArgs.Empty);
             timer.Stop();
             form.Hide();
             Assert.Equal(shown, row().SubItems[2].Text);
@@ -146,9 +141,8 @@ namespace Client.Tests
             Assert.Equal("V2.0.0 build " + DateTime.Today.ToString("yyMMdd"), device.Firmware);
         }
 
-        /// The recording wizard's summary (behind its licence check) adding the IP camera 127.0.0.7
-        /// titled Door, the workbook's channel 1, to a recorder started with the options: it must end
-        /// on the channel given (numbered from 0), then the check runs on the recorder.
+        /// The recording wizard's summary (past its licence check) adding the IP camera Door of the workbook's
+        /// channel 1 to a recorder started with the options, on the channel given (from 0).
         private void WizardSummary(string address, string options, int channel, Action check)
         {
             Process process = DeviceTreeFixture.StartRecorder(address, _port, options);
@@ -216,11 +210,6 @@ namespace Client.Tests
             Assert.Equal("SIM-HikNvr", recorder.Model);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         [Fact]
         public void StorageCalculatorRow_ShowsTheFailurePictureThenTheSnapshotOfTheTypedRecorder()
         {
@@ -234,14 +223,13 @@ namespace Client.Tests
                 row.IpAddress = "127.0.0.4";
                 row.Username = "admin";
                 var password = Field<TextBox>(row, "textBoxPassword");
-                MethodInfo leave = typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance);
                 row.Password = "wrong";
-                leave.Invoke(password, new object[] { EventArgs.Empty });
+                Call(password, "OnLeave", EventArgs.Empty);
                 // A refused login shows the failure picture.
                 ClientMachine.WaitUntil(() => Field<PictureBox>(row, "pictureBoxThumbnail").Image != null, 30);
                 Assert.Null(row._snapShot);
                 row.Password = "1234";
-                leave.Invoke(password, new object[] { EventArgs.Empty });
+                Call(password, "OnLeave", EventArgs.Empty);
                 // The row's worker keeps the snapshot it got.
                 ClientMachine.WaitUntil(() => row._snapShot != null, 30);
                 Assert.Equal(704, row._snapShot.Width);

@@ -9,11 +9,7 @@ using FenvoBex.TruNav.Common;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// The client built as Program builds it, on a fresh standalone machine, with the administrator
-    /// logged in, the navigator initialized as the main window does, and a simulated 4-channel
-    /// recorder on 127.0.0.1.
-    /// </summary>
+    /// The client built as Program builds it, the administrator logged in, and a simulated recorder on 127.0.0.1.
     public class DeviceTreeFixture : IDisposable
     {
         public readonly int RecorderPort = FreePort();
@@ -46,6 +42,15 @@ namespace Client.Tests
                 Thread.Sleep(200);
             }
             return recorder;
+        }
+
+        /// The standalone server, started as the main window's Load starts it, its push port free (not 5001).
+        public void StartServer()
+        {
+            FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
+            Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
+            Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = RecorderPort + 1;
+            Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
         }
 
         public virtual void Dispose()

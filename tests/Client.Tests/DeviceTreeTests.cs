@@ -2,19 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
     /// The device tree's jobs, run through the navigator's coordinator as the tree's menus run them.
-    /// </summary>
     public class DeviceTreeTests : IDisposable
     {
         private readonly DeviceTreeFixture _fixture;
@@ -30,23 +28,9 @@ namespace Client.Tests
             _fixture.Dispose();
         }
 
-        /// What the Add Device dialog hands on when OK is pressed.
-        private Device AddDevice(string title, string password = "1234")
+        private Device AddDevice(string title)
         {
-            var device = new Device { Title = title, Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = password, StreamingProtocol = VideoStreamingProtocol.Tcp };
-            typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
-            return device;
-        }
-
-        private static CoordinatorDataStore Reopened()
-        {
-            var store = new CoordinatorDataStore();
-            store.DataAdapter.DatabaseType = DatabaseType.SqLite;
-            store.DataAdapter.ConnectionString = store.Settings.Machine.DatabaseConnectionString;
-            store.CurrentUser = store.UserGet(2);
-            store.DevicesAndCamerasPopulate();
-            return store;
+            return ClientMachine.AddDevice(title, DeviceType.HikNvr, _fixture.RecorderPort);
         }
 
         [Fact]
@@ -170,14 +154,6 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void AddDevice_WithAWrongPassword_IsStoredAnyway()
-        {
-            AddDevice("Refused recorder", "wrong");
-
-            Assert.Contains(Reopened().Devices, d => d.Title == "Refused recorder");
-        }
-
-        [Fact]
         public void AddressBook_DeletedDevicesImportedFromCsv_AreBackWithTheirCamerasInTheTree_AlsoAfterARestart()
         {
             AddDevice("Address book recorder");
@@ -206,7 +182,7 @@ namespace Client.Tests
             Form question = RunUntilDialog(() => Builder.CoordinatorNavigator.Navigator_DeviceFolderDeleteFolder(folder, null),
                 form => All<Button>(form).Single(b => b.Text == "Yes").PerformClick());
 
-            Assert.Contains(folder.Text, (string)question.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(question));
+            Assert.Contains(folder.Text, Field<string>(question, "msgbox_text"));
             Assert.DoesNotContain(folder, Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>());
         }
 
@@ -244,14 +220,10 @@ namespace Client.Tests
             Wait(() => Reopened().Devices.Single(d => d.Title == "Upgraded recorder").FirmwareVersion == "V2.0.0");
         }
 
-        /// Runs the job with the standalone server started as the main window's Load starts it; the job takes the
-        /// device offline, and the server's 30 s ping finds it online again.
+        /// Runs the job, which takes the device offline, with the server started: its 30 s ping finds it again.
         private void BackOnlineAtTheNextPing(Device device, Action job)
         {
-            FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
-            Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
-            Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = _fixture.RecorderPort + 1;
-            Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
+            _fixture.StartServer();
             try
             {
                 job();

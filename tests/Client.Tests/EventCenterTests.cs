@@ -2,20 +2,17 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// Standalone notifications: the server built in the client as CoordinatorLogin builds it and
-    /// started as the main window's Load starts it, and an alarm the simulated recorder pushes.
-    /// </summary>
+    /// Standalone notifications: an alarm the simulated recorder pushes to the client's own server.
     public class EventCenterTests : IDisposable
     {
         private readonly DeviceTreeFixture _fixture;
@@ -34,15 +31,9 @@ namespace Client.Tests
         [Fact]
         public void Alarm_PushedByTheRecorder_ReachesTheNotifierAndTheEventCenter()
         {
-            FenvoBex.TruNav.Server.Builder.Build(Builder.CoordinatorDataStore);
-            Builder.CoordinatorServer = FenvoBex.TruNav.Server.Builder.CoordinatorServer;
-            // The recorder pushes to a free port rather than the default 5001, which another program may hold.
-            Builder.CoordinatorSettings.Server.Service.NotificationWriter_HikTcpListenerPort = _fixture.RecorderPort + 1;
-            Builder.CoordinatorMain.FormMain_Load(null, EventArgs.Empty);
+            _fixture.StartServer();
             Wait(() => Builder.CoordinatorServer.NotificationProcessor.CustomNotifications != null);
-            var device = new Device { Title = "Alarm recorder", Type = DeviceType.HikNvr, Address = "127.0.0.1", Port = _fixture.RecorderPort, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
-            typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
+            AddDevice("Alarm recorder", DeviceType.HikNvr, _fixture.RecorderPort);
             Thread.Sleep(1000);
 
             using (var client = new TcpClient("127.0.0.1", _fixture.RecorderPort))

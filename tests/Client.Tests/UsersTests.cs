@@ -1,33 +1,17 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Server.Tests;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// Users, groups and their permissions, and the settings' mail, run through the client's own
-    /// pages and coordinators as its windows run them. Each test builds its client on its own
-    /// thread, the thread the data store's dispatcher then hands its work to.
-    /// </summary>
+    /// Users, groups, permissions and mail through the client's pages. Each test builds its client on its own thread.
     public class UsersTests
     {
-        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
-
-        private static void Call(object owner, string name, params object[] arguments)
-        {
-            owner.GetType().GetMethod(name, Private).Invoke(owner, arguments);
-        }
-
         /// Answers the next window of type T from the UI loop, as its user would.
         private static void WhenShown<T>(Action<T> answer) where T : Form
         {
@@ -85,9 +69,7 @@ namespace Client.Tests
                     page.SaveState();
 
                     var stored = new UserGroupPermissionsEditor();
-                    var reopened = new CoordinatorDataStore();
-                    reopened.DataAdapter.DatabaseType = DatabaseType.SqLite;
-                    reopened.DataAdapter.ConnectionString = reopened.Settings.Machine.DatabaseConnectionString;
+                    var reopened = Reopened();
                     reopened.GroupsAndUsersPopulate();
                     stored.Initialize(reopened.GetGroups().Single(g => g.Name == "Viewers"), reopened);
                     Assert.All(stored.GetDisplayPermissions(DirectoryNodeType.Server, 0).Values, v => Assert.Equal(ticked, v == AuthorizationCodeEnum.Allow));

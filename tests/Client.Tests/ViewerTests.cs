@@ -12,13 +12,11 @@ using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
+using static Client.Tests.ClientMachine;
 
 namespace Client.Tests
 {
-    /// <summary>
-    /// The viewer's jobs on a camera of the simulated recorder, run through the viewer, timeline,
-    /// PTZ and collector coordinators as their menus and buttons run them.
-    /// </summary>
+    /// The viewer's jobs on the simulated recorder's cameras, as the menus and buttons run them.
     public class ViewerTests : IClassFixture<DeviceTreeFixture>
     {
         private readonly DeviceTreeFixture _fixture;
@@ -36,20 +34,10 @@ namespace Client.Tests
             }
         }
 
-        /// Adds the recorder as the Add Device dialog does.
-        private static Device AddDevice(string title, DeviceType type, string address, int port)
-        {
-            var device = new Device { Title = title, Type = type, Address = address, Port = port, UserName = "admin", Password = "1234", StreamingProtocol = VideoStreamingProtocol.Tcp };
-            typeof(CoordinatorNavigator).GetMethod("DeviceConnectAddNewSilently", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Builder.CoordinatorNavigator, new object[] { null, device, false });
-            return device;
-        }
-
-        /// Adds the recorder and opens its first camera live, as a double-click on the camera's
-        /// node does.
+        /// Adds the recorder and opens its first camera live, as a double-click on its node does.
         private Video OpenLive(string title)
         {
-            Device device = AddDevice(title, DeviceType.HikNvr, "127.0.0.1", _fixture.RecorderPort);
+            Device device = AddDevice(title, DeviceType.HikNvr, _fixture.RecorderPort);
             Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
             Video video = Builder.CoordinatorViewer.CameraOpenLive(viewer, device.Cameras[0]);
             Assert.NotNull(video);
@@ -130,7 +118,7 @@ namespace Client.Tests
             Process dvr = DeviceTreeFixture.StartRecorder("127.0.0.5", port, "--password 1234 --model HikDvr");
             try
             {
-                Device device = AddDevice("Lease recorder", DeviceType.HikDvr, "127.0.0.5", port);
+                Device device = AddDevice("Lease recorder", DeviceType.HikDvr, port, "127.0.0.5");
                 Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
                 List<Video> videos = device.Cameras.Take(3).Select(c => Builder.CoordinatorViewer.CameraOpenLive(viewer, c)).ToList();
                 Wait(() => videos.All(v => v.State == VideoState.LiveVideo));
@@ -162,12 +150,12 @@ namespace Client.Tests
             Assert.Same(video, Builder.FormCameraPtz.Video);
             Button zoomIn = Builder.FormCameraPtz.cameraPtzControls.Controls.OfType<FlowLayoutPanel>().Single()
                 .Controls.OfType<Button>().Single(b => b.Text == "Zoom +");
-            System.Drawing.Bitmap before = Builder.CoordinatorHal.ExportSnapshot(video);
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zoomIn, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            long before = PtzPosition(video);
+            Call(zoomIn, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             Thread.Sleep(1500);
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zoomIn, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Call(zoomIn, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             Thread.Sleep(500);
-            Assert.NotEqual(Checksum(before), Checksum(Builder.CoordinatorHal.ExportSnapshot(video)));
+            Assert.NotEqual(before, PtzPosition(video));
         }
 
         /// The band of the picture where the simulated camera writes its PTZ position.
@@ -212,13 +200,13 @@ namespace Client.Tests
                 try
                 {
                     var sequences = window.Controls.OfType<CameraPtzSequences>().Single();
-                    Click(sequences, "toolStripButtonAddSequence_Click");
+                    Call(sequences, "toolStripButtonAddSequence_Click", null, EventArgs.Empty);
                     var tree = Field<TreeView>(sequences, "treeViewSequences");
                     tree.SelectedNode = tree.Nodes[0];
                     foreach (int row in new[] { 0, 1 })
                     {
                         Field<ListBox>(sequences, "listBoxPresets").SelectedIndex = row;
-                        Click(sequences, "buttonAddPreset_Click");
+                        Call(sequences, "buttonAddPreset_Click", null, EventArgs.Empty);
                     }
                     window.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Test").PerformClick();
                     Wait(() => PtzPosition(video) == positions[0]);
@@ -370,25 +358,6 @@ namespace Client.Tests
             Builder.CoordinatorViewer.MapClose(reopened);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Click(object owner, string handler)
-        {
-            owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
-        }
-
-        private static long Checksum(System.Drawing.Bitmap picture)
-        {
-            long sum = 0;
-            for (int y = 0; y < picture.Height; y += 4)
-                for (int x = 0; x < picture.Width; x += 4)
-                    sum = sum * 31 + picture.GetPixel(x, y).ToArgb();
-            return sum;
-        }
-
         [Fact]
         public void Snapshot_GoesToTheCollector_AndIsExportedAsAnImageFile()
         {
@@ -406,8 +375,7 @@ namespace Client.Tests
             Builder.CollectorPanel.ExportFolder = folder;
             foreach (CollectorItem other in Builder.CollectorPanel.CollectorItems)
                 other.IsSelected = other == item;
-            typeof(CoordinatorCollector).GetMethod("ExportCollectorItems", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Builder.CoordinatorCollector, new object[] { DateTime.Now, false });
+            Call(Builder.CoordinatorCollector, "ExportCollectorItems", DateTime.Now, false);
             Assert.Single(Directory.GetFiles(folder));
         }
     }

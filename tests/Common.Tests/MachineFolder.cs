@@ -9,11 +9,9 @@ using Xunit;
 
 namespace Common.Tests
 {
-    /// <summary>
     /// Points SettingsMachine's folder at a fresh temporary folder and writes a Settings.xml there
     /// (standalone, SQLite database file in that folder), so tests never touch this machine's own.
     /// Run under MONO_IOMAP=all, as the programs are: the code joins paths with backslashes.
-    /// </summary>
     public static class MachineFolder
     {
         public static string Use()

@@ -5,9 +5,7 @@ using Xunit;
 
 namespace FirstRun.Tests
 {
-    /// <summary>
     /// The programs' first run: the shared library on the database a standalone install made.
-    /// </summary>
     [Collection("Install")]
     public class FirstRunTests : IDisposable
     {
@@ -22,9 +20,7 @@ namespace FirstRun.Tests
             CustomActionLibrary.Tests.InstallTests.Uninstall();
         }
 
-        /// <summary>
         /// A data store on the database the machine settings name, as the programs' Builders make it.
-        /// </summary>
         static CoordinatorDataStore Open()
         {
             var store = new CoordinatorDataStore();

@@ -5,10 +5,8 @@ using Xunit;
 
 namespace CustomActionLibrary.Tests
 {
-    /// <summary>
     /// Runs the custom actions as Windows Installer does, on this machine's settings folder, with the
     /// choices a setup UI saves in TruNav.settings.
-    /// </summary>
     [Collection("Install")]
     public class InstallTests : IDisposable
     {

@@ -18,11 +18,7 @@ using SettingsMachine = FenvoBex.TruNav.Common.SettingsMachine;
 
 namespace Server.Tests
 {
-    /// <summary>
-    /// This machine set up by the installer in client/server mode with SQLite, a simulated recorder
-    /// on 127.0.0.2 known to the database, mail going to a sink, and TruNavService started on a
-    /// free port.
-    /// </summary>
+    /// This machine installed client/server with SQLite, a simulated recorder on 127.0.0.2, mail to a sink, and the service.
     public class ServiceFixture : IDisposable
     {
         public const string DiagnosticsMail = "diagnostics@localhost";
@@ -37,8 +33,7 @@ namespace Server.Tests
 
         public ServiceFixture()
         {
-            // The tests' clients share this process: the limit of two connections to one server that each client
-            // machine has would here hold them all together.
+            // The tests' clients share this process, and its limit of two connections to a server.
             ServicePointManager.DefaultConnectionLimit = 16;
             // A fresh machine: what earlier runs left is uninstalled with its data first.
             new UserProperties { DeleteAllDataOnUninstall = true }.Save();
@@ -63,9 +58,7 @@ namespace Server.Tests
             }
         }
 
-        /// <summary>
         /// Starts the simulated recorder's process and waits for it to answer.
-        /// </summary>
         public void RecorderStart()
         {
             _recorderProcess = Process.Start(new ProcessStartInfo("mono", string.Format(
@@ -85,9 +78,7 @@ namespace Server.Tests
             });
         }
 
-        /// <summary>
         /// Ends the simulated recorder's process, as when the device goes down.
-        /// </summary>
         public void RecorderStop()
         {
             _recorderProcess.Kill();
@@ -101,9 +92,7 @@ namespace Server.Tests
                 hal.ConnectSync(Recorder);
                 hal.DisconnectSync(Recorder);
             }
-            // What an administrator sets up in the client before the service starts: the recorder
-            // with its cameras, a rule on its first camera's alarms, mail, and a diagnostics poll a
-            // few seconds from now.
+            // What an administrator sets up first: the recorder, a rule on its first camera's alarms, mail, a diagnostics poll.
             var local = new CoordinatorDataStore();
             local.DataAdapter.DatabaseType = DatabaseType.SqLite;
             local.DataAdapter.ConnectionString = local.Settings.Machine.DatabaseConnectionString;
@@ -129,9 +118,7 @@ namespace Server.Tests
             StartService();
         }
 
-        /// <summary>
         /// Starts the service and waits for its web service to answer.
-        /// </summary>
         public void StartService()
         {
             Service.DoStart(new string[0]);
@@ -146,9 +133,7 @@ namespace Server.Tests
             }
         }
 
-        /// <summary>
         /// A client in Remote mode, logged in as the given user.
-        /// </summary>
         public CoordinatorDataStore Login(string userName, string password)
         {
             var client = new CoordinatorDataStore();
@@ -161,9 +146,7 @@ namespace Server.Tests
             return client;
         }
 
-        /// <summary>
         /// Waits for a query on the service's database to count at least one row.
-        /// </summary>
         public bool WaitForRow(TimeSpan timeout, string sql, params object[] values)
         {
             DateTime end = DateTime.Now + timeout;

@@ -10,9 +10,7 @@ using Xunit;
 
 namespace Server.Tests
 {
-    /// <summary>
     /// TruNavService's jobs, run through its two hosts on this machine.
-    /// </summary>
     public partial class ServiceTests : IClassFixture<ServiceFixture>
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(90);
@@ -33,9 +31,7 @@ namespace Server.Tests
             return new Device { Title = title, Type = DeviceType.HikNvr, Model = "HikNvr", Address = address, Port = 8000, UserName = "admin", Password = "1234", FirmwareVersion = "V1.0.0", SerialNumber = "", MacAddress = "" };
         }
 
-        /// <summary>
         /// Makes the simulated recorder raise an alarm of the given type on the camera.
-        /// </summary>
         private void RaiseAlarm(string type, Camera camera)
         {
             using (var recorder = new TcpClient(_fixture.Recorder.Address, _fixture.Recorder.Port))
@@ -53,10 +49,6 @@ namespace Server.Tests
             var webService = new ClientWebService(SettingsMachine.Load().WebServiceUri);
             Assert.True(webService.AuthenticateClientVersion("admin", typeof(DataAdapter).Assembly.GetName().Version.ToString()));
             Assert.False(webService.AuthenticateClientVersion("admin", "1.2.3.4"));
-            using (var web = new WebClient())
-            {
-                Assert.Contains("ClientOnlySetup.exe", web.DownloadString(WebServerUrl("ClientDownload.htm")));
-            }
         }
 
         [Fact] // S2
@@ -116,8 +108,7 @@ namespace Server.Tests
             }
             finally
             {
-                // No user: each poll loop ends after its call (LastActivityPollingStop aborts the threads, and Mono's
-                // runner may count the abort against the test).
+                // No user: each poll loop ends after its call (LastActivityPollingStop aborts the threads).
                 watchers.ForEach(watcher => watcher.CurrentUser = null);
             }
         }

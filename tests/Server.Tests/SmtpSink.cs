@@ -8,9 +8,7 @@ using System.Threading;
 
 namespace Server.Tests
 {
-    /// <summary>
     /// A mail server on 127.0.0.1 that accepts every message and keeps its envelope and text.
-    /// </summary>
     public class SmtpSink : IDisposable
     {
         private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
@@ -27,30 +25,18 @@ namespace Server.Tests
             get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
         }
 
-        /// <summary>
         /// Waits for a message whose envelope or text holds every one of the given parts.
-        /// </summary>
         public string WaitFor(TimeSpan timeout, params string[] parts)
         {
             DateTime end = DateTime.Now + timeout;
             lock (_messages)
             {
-                while (true)
+                string found;
+                while ((found = _messages.Find(m => Array.TrueForAll(parts, m.Contains))) == null && DateTime.Now < end)
                 {
-                    foreach (string message in _messages)
-                    {
-                        if (Array.TrueForAll(parts, message.Contains))
-                        {
-                            return message;
-                        }
-                    }
-                    TimeSpan left = end - DateTime.Now;
-                    if (left <= TimeSpan.Zero)
-                    {
-                        return null;
-                    }
-                    Monitor.Wait(_messages, left);
+                    Monitor.Wait(_messages, 500);
                 }
+                return found;
             }
         }
 
@@ -77,43 +63,33 @@ namespace Server.Tests
                 var reader = new StreamReader(client.GetStream(), Encoding.ASCII);
                 var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
                 var message = new StringBuilder();
-                bool inData = false;
                 writer.WriteLine("220 sink");
                 string line;
-                while ((line = reader.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null && line.ToUpperInvariant() != "QUIT")
                 {
-                    if (inData && line != ".")
+                    if (line.ToUpperInvariant() == "DATA")
                     {
-                        message.AppendLine(line);
-                        continue;
-                    }
-                    string verb = line.Length < 4 ? line : line.Substring(0, 4).ToUpperInvariant();
-                    if (inData)
-                    {
-                        inData = false;
+                        writer.WriteLine("354 go on");
+                        while ((line = reader.ReadLine()) != null && line != ".")
+                        {
+                            message.AppendLine(line);
+                        }
                         lock (_messages)
                         {
                             _messages.Add(message.ToString());
                             Monitor.PulseAll(_messages);
                         }
                         message.Clear();
-                        writer.WriteLine("250 ok");
-                    }
-                    else if (verb == "DATA")
-                    {
-                        inData = true;
-                        writer.WriteLine("354 go on");
-                    }
-                    else if (verb == "QUIT")
-                    {
-                        writer.WriteLine("221 bye");
-                        break;
                     }
                     else
                     {
                         message.AppendLine(line);
-                        writer.WriteLine("250 ok");
                     }
+                    writer.WriteLine("250 ok");
+                }
+                if (line != null)
+                {
+                    writer.WriteLine("221 bye");
                 }
             }
         }

@@ -15,28 +15,20 @@ namespace SetupUi.Tests
 {
     using Builder = ClientOnlySetupUi.Builder;
 
-    /// <summary>
-    /// The client-only bundle runs in an application domain whose configuration names
-    /// ClientOnlySetupUi as Burn's bootstrapper application (this assembly's own names SetupUi).
-    /// </summary>
+    /// The client-only bundle runs in a domain whose configuration names ClientOnlySetupUi as Burn's application.
     public class ClientOnlyWizardTests : MarshalByRefObject
     {
-        /// <summary>
-        /// A client-only installation through the wizard writes a Settings.xml that reaches the
-        /// server's web service and has no database of its own; the next run uninstalls it, with its data
-        /// when "Delete all data" is ticked.
-        /// </summary>
+        /// A client-only install writes settings for the server's web service, without a database; the next run
+        /// uninstalls it with its data.
         [Fact]
         public void ClientOnlyInstallWritesRemoteSettings()
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
-            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            AppDomain domain = Domain();
             try
             {
                 // With no earlier installation's settings on the machine, the server is this machine.
                 new SettingsFile().DeleteSettingFolder();
-                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                var wizard = Wizard(domain);
                 Assert.Equal(0, wizard.Install());
                 var settings = SettingsMachine.Load();
                 Assert.Equal(DatabaseType.Remote, settings.DatabaseTypeClient);
@@ -54,10 +46,7 @@ namespace SetupUi.Tests
             }
         }
 
-        /// <summary>
-        /// Where Windows Installer has registered the full product (its server product code), the
-        /// client-only setup refuses with its message.
-        /// </summary>
+        /// Where the full product is registered, the client-only setup refuses with its message.
         [Fact]
         public void ClientOnlySetupRefusesWhereTheFullProductIsInstalled()
         {
@@ -65,12 +54,10 @@ namespace SetupUi.Tests
             string productCode = ProductKeys.LatestProductInfo.Guid;
             new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true }.Save();
             Assert.Equal(0, Microsoft.Deployment.WindowsInstaller.Program.Main(new[] { customActions, "Install", productCode }));
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
-            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            AppDomain domain = Domain();
             try
             {
-                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                var wizard = Wizard(domain);
                 Assert.Equal(string.Format(CoordinatorText.GetText(TextId.Message_TruNavServerFound), "7.1"), wizard.Refuse());
             }
             finally
@@ -81,20 +68,16 @@ namespace SetupUi.Tests
             }
         }
 
-        /// <summary>
         /// With the client running, the client-only setup says so and quits.
-        /// </summary>
         [Fact]
         public void ClientOnlySetupRefusesWhileTheClientRuns()
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(folder, "../../../../../008_FenvoBexTruNavClient/bin/Release/net48") });
-            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") };
-            AppDomain domain = AppDomain.CreateDomain("ClientOnlySetupUi", null, setup);
+            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../008_FenvoBexTruNavClient/bin/Release/net48") });
+            AppDomain domain = Domain();
             try
             {
                 Thread.Sleep(3000);
-                var wizard = (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName);
+                var wizard = Wizard(domain);
                 Assert.Equal(-1, wizard.CloseMessageBox());
             }
             finally
@@ -103,6 +86,17 @@ namespace SetupUi.Tests
                 client.WaitForExit();
                 AppDomain.Unload(domain);
             }
+        }
+
+        private static AppDomain Domain()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            return AppDomain.CreateDomain("ClientOnlySetupUi", null, new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "ClientOnlySetupUi.config") });
+        }
+
+        private static ClientOnlyWizardTests Wizard(AppDomain domain)
+        {
+            return (ClientOnlyWizardTests)domain.CreateInstanceAndUnwrap(typeof(ClientOnlyWizardTests).Assembly.FullName, typeof(ClientOnlyWizardTests).FullName);
         }
 
         public int CloseMessageBox()
@@ -143,8 +137,7 @@ namespace SetupUi.Tests
 
         public int Uninstall()
         {
-            // A run of the bootstrapper keeps the installer's mutex until its process ends, and both
-            // runs here share one process: take the abandoned mutex and free it before the second.
+            // Both runs share one process, which keeps the installer's mutex: take it and free it.
             using (var mutex = new Mutex(false, "{20001225-AAAA-BBBB-CCCC-DEC252000000}"))
             {
                 try { mutex.WaitOne(TimeSpan.FromSeconds(10)); }

@@ -11,10 +11,8 @@ namespace SetupUi.Tests
 {
     public class SetupWizardTests
     {
-        /// <summary>
         /// The bundle as Burn runs it: a typical installation through the wizard writes the
         /// settings and the database; the next run offers the uninstall, which removes them all.
-        /// </summary>
         [Fact]
         public void TypicalInstallThenUninstallWithAllData()
         {

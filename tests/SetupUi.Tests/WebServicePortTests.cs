@@ -8,10 +8,8 @@ namespace SetupUi.Tests
 {
     public class WebServicePortTests
     {
-        /// <summary>
         /// The port dialog of the confirmation page: OK on a busy port keeps it open with the
         /// error; once the port is free, OK takes it.
-        /// </summary>
         [Fact]
         public void BusyPort_KeepsTheDialogOpen_ThenOkTakesThePort()
         {

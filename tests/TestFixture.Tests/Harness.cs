@@ -13,10 +13,7 @@ using FenvoBex.Hal;
 
 namespace TestFixture.Tests
 {
-    /// <summary>
-    /// Starts TestFixture's main form behind its password on a UI thread of its own, against one
-    /// simulated recorder on 127.0.0.1, and reaches into the form the way its menus and tabs do.
-    /// </summary>
+    /// Starts TestFixture's main form behind its password on a UI thread of its own, against a simulated recorder.
     static class Harness
     {
         public const string Password = "fixture";
@@ -50,9 +47,7 @@ namespace TestFixture.Tests
             }
         }
 
-        /// <summary>
         /// A simulated recorder with two cameras, user admin, password 1234.
-        /// </summary>
         public static Process StartRecorder(int port)
         {
             var start = new ProcessStartInfo("mono", string.Format("SimRecorder.exe --address 127.0.0.1 --port {0} --model HikNvr --channels 2 --user admin --password 1234", port));
@@ -64,9 +59,7 @@ namespace TestFixture.Tests
             return process;
         }
 
-        /// <summary>
         /// Sends one request line to the recorder, as the operator's own console would.
-        /// </summary>
         public static string Send(int port, string line)
         {
             using (var client = new TcpClient("127.0.0.1", port))
@@ -80,22 +73,12 @@ namespace TestFixture.Tests
 
         public static Device NewDevice(int port)
         {
-            var device = new Device();
-            device.Type = DeviceType.HikNvr;
-            device.Title = "Sim";
-            device.Address = "127.0.0.1";
-            device.Port = port;
-            device.UserName = "admin";
-            device.Password = "1234";
-            return device;
+            return new Device { Type = DeviceType.HikNvr, Title = "Sim", Address = "127.0.0.1", Port = port, UserName = "admin", Password = "1234" };
         }
 
         private static readonly BlockingCollection<Action> _uiWork = new BlockingCollection<Action>();
 
-        /// <summary>
-        /// One STA thread with the WinForms synchronization context runs every test body, as the
-        /// program's own UI thread does (Mono's context posts to the first thread that made it).
-        /// </summary>
+        /// One STA thread with the WinForms synchronization context runs every test body (Mono's posts to the first).
         static Harness()
         {
             var thread = new Thread(() =>
@@ -143,10 +126,7 @@ namespace TestFixture.Tests
             }
         }
 
-        /// <summary>
-        /// Shows the main form; the password dialog it opens gets the given passwords in turn. The
-        /// form is returned once the dialog has closed.
-        /// </summary>
+        /// Shows the main form, the given passwords typed in turn into its password dialog.
         public static FormMain Start(params string[] passwords)
         {
             var formMain = new FormMain();
@@ -168,9 +148,7 @@ namespace TestFixture.Tests
             return formMain;
         }
 
-        /// <summary>
         /// Clicks the button of the message box with this caption once it shows.
-        /// </summary>
         public static System.Windows.Forms.Timer Answer(string caption, string button)
         {
             var timer = new System.Windows.Forms.Timer();
@@ -198,9 +176,7 @@ namespace TestFixture.Tests
             return null;
         }
 
-        /// <summary>
         /// Runs the message loop until the condition holds or the time is up.
-        /// </summary>
         public static bool PumpUntil(Func<bool> condition, int milliseconds = 8000)
         {
             var watch = Stopwatch.StartNew();
@@ -226,10 +202,7 @@ namespace TestFixture.Tests
             return method.Invoke(owner, args);
         }
 
-        /// <summary>
-        /// Connects the device as Device → Add does once its dialog is confirmed, then opens live
-        /// video of its first camera as a double click in the navigator does.
-        /// </summary>
+        /// Connects the device as Device → Add does, then opens its first camera as a double click does.
         public static Video ConnectAndShowLive(FormMain formMain, Device device)
         {
             Call(formMain, "Connect", device);

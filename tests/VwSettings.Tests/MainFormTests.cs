@@ -27,13 +27,15 @@ namespace VwSettings.Tests
             return type.GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(target, args);
         }
 
-        MainForm NewForm(string ip, int port)
+        MainForm NewForm(string ip, int port, string path = null)
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             MainForm form = new MainForm();
             IntPtr handle = form.Handle; // Invoke needs it; the form is never closed (FormClosed exits)
             ((ComboBox)Field(form, "IpText")).Text = ip;
             ((NumericUpDown)Field(form, "tunnelPortNumeric")).Value = port;
+            if (path != null)
+                typeof(MainForm).GetField("_filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, path);
             return form;
         }
 
@@ -75,8 +77,7 @@ namespace VwSettings.Tests
             configuration.VideoInputList[0].Recording.EventRecording[0].Percentage = 20;
             string path = Path.GetTempFileName();
             File.WriteAllText(path, config.VosConfigurationToXml(configuration));
-            MainForm form = NewForm("127.0.0.1", _recorder.Port);
-            typeof(MainForm).GetField("_filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, path);
+            MainForm form = NewForm("127.0.0.1", _recorder.Port, path);
 
             Call(typeof(MainForm), form, "buttonPush_Click", null, EventArgs.Empty);
 
@@ -89,8 +90,7 @@ namespace VwSettings.Tests
         public void EditOpensTheFileInAnEditor()
         {
             string path = Path.GetTempFileName();
-            MainForm form = NewForm("127.0.0.1", _recorder.Port);
-            typeof(MainForm).GetField("_filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, path);
+            MainForm form = NewForm("127.0.0.1", _recorder.Port, path);
 
             Call(typeof(MainForm), form, "buttonEdit_Click", null, EventArgs.Empty);
 
@@ -106,8 +106,7 @@ namespace VwSettings.Tests
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configuration.xml")));
-            MainForm form = NewForm("127.0.0.1", 1);
-            typeof(MainForm).GetField("_filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, path);
+            MainForm form = NewForm("127.0.0.1", 1, path);
 
             Call(typeof(MainForm), form, "buttonPush_Click", null, EventArgs.Empty);
 
