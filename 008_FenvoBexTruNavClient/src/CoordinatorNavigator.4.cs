@@ -316,12 +316,15 @@ namespace FenvoBex.TruNav.Client
                         {
                             Builder.CoordinatorHal.ConnectSync(device);
 
-                            // Set device status as verified, and give the cameras their CameraInfo,
+                            // Set device status as verified, and give the cameras without one their CameraInfo,
                             // before they are stored.
                             ((DeviceInfo)device.Tag).IsVerified = true;
                             foreach (Camera camera in device.Cameras)
                             {
-                                camera.Tag = new CameraInfo();
+                                if (camera.Tag == null)
+                                {
+                                    camera.Tag = new CameraInfo();
+                                }
                             }
 
                             // The store is updated after the connect so the saved record carries
