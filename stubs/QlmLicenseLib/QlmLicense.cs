@@ -1,6 +1,8 @@
 // Stand-in for the licensing SDK's (Quick License Manager) QlmLicense. It stores and reads the
 // keys for real, in a file per registry key under the common application data folder, and
 // validates nothing: every key and every evaluation is invalid, with 0 days left and no features.
+// As a registry key, the file is written and read by one caller at a time in a process (the
+// service and its in-process callers store the keys at the same moment).
 using System;
 using System.IO;
 
@@ -8,6 +10,7 @@ namespace QlmLicenseLib
 {
     public class QlmLicense
     {
+        private static readonly object KeysLock = new object();
         private string _registryKey;
 
         public string Version { get; set; }
@@ -49,24 +52,33 @@ namespace QlmLicenseLib
 
         public void StoreKeys(string licenseKey, string computerKey)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(KeysFile));
-            File.WriteAllLines(KeysFile, new[] { licenseKey ?? string.Empty, computerKey ?? string.Empty });
+            lock (KeysLock)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(KeysFile));
+                File.WriteAllLines(KeysFile, new[] { licenseKey ?? string.Empty, computerKey ?? string.Empty });
+            }
         }
 
         public void ReadKeys(ref string licenseKey, ref string computerKey)
         {
-            if (!File.Exists(KeysFile))
+            lock (KeysLock)
             {
-                return;
+                if (!File.Exists(KeysFile))
+                {
+                    return;
+                }
+                string[] lines = File.ReadAllLines(KeysFile);
+                licenseKey = lines.Length > 0 ? lines[0] : string.Empty;
+                computerKey = lines.Length > 1 ? lines[1] : string.Empty;
             }
-            string[] lines = File.ReadAllLines(KeysFile);
-            licenseKey = lines.Length > 0 ? lines[0] : string.Empty;
-            computerKey = lines.Length > 1 ? lines[1] : string.Empty;
         }
 
         public void DeleteKeys()
         {
-            File.Delete(KeysFile);
+            lock (KeysLock)
+            {
+                File.Delete(KeysFile);
+            }
         }
     }
 }
