@@ -122,13 +122,17 @@ namespace CustomActionLibrary.Tests
             Assert.Null(Sql("PRAGMA foreign_key_check"));
         }
 
+        const string CameraCheckColumns = "SELECT group_concat(name || ' ' || type) FROM pragma_table_info('CameraCheck')";
+
         [Fact]
         public void Reinstall_UpgradesADatabaseFromBeforeCameraCheck_ThenRemovesAnSvrDevice()
         {
             var choices = new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = true };
             Install(choices);
+            var freshColumns = Sql(CameraCheckColumns);
             Sql("DROP TABLE CameraCheck");
             Install(choices);
+            Assert.Equal(freshColumns, Sql(CameraCheckColumns));
             AddDevice("Old SVR", "SVR");
 
             Install(choices);

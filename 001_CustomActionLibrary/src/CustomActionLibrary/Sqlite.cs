@@ -489,7 +489,7 @@ namespace CustomActionLibrary
 
             if (!DatabaseContainsTable(conn, "CameraCheck"))
             {
-                string commandText = "CREATE TABLE [CameraCheck] (CameraCheckId integer PRIMARY KEY AUTOINCREMENT NOT NULL, DeviceId integer NOT NULL, CameraId integer NOT NULL, UserId integer NOT NULL, ReferenceImage BLOB NULL, FOREIGN KEY ([DeviceId]) REFERENCES [Device]([DeviceId]), FOREIGN KEY ([CameraId]) REFERENCES [Camera]([CameraId]), FOREIGN KEY ([UserId]) REFERENCES [User]([UserId]))";
+                string commandText = "CREATE TABLE [CameraCheck] (CameraCheckId integer PRIMARY KEY AUTOINCREMENT NOT NULL, DeviceId integer NOT NULL, CameraId integer NOT NULL, UserId integer NOT NULL, ReferenceImage BLOB NULL, LastModifyDate datetime, FOREIGN KEY ([DeviceId]) REFERENCES [Device]([DeviceId]), FOREIGN KEY ([CameraId]) REFERENCES [Camera]([CameraId]), FOREIGN KEY ([UserId]) REFERENCES [User]([UserId]))";
                 using (var sqliteCommand = new SQLiteCommand(commandText, conn))
                 {
                     sqliteCommand.ExecuteNonQuery();
