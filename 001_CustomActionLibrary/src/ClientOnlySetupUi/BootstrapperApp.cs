@@ -73,9 +73,9 @@ namespace ClientOnlySetupUi
             }
             finally
             {
-                // ReleaseMutex runs whether or not DoRun threw. It assumes this thread owns the
-                // mutex.
-                mutex.ReleaseMutex();
+                // ReleaseMutex runs whether or not DoRun threw, but only when this thread
+                // acquired the mutex.
+                if (!_uninstallingAfterUpgrade) mutex.ReleaseMutex();
             }
         }
 
@@ -649,7 +649,11 @@ namespace ClientOnlySetupUi
 
             // A negative status means planning failed, so Apply is not started. Apply needs the
             // window handle, which is why this handler is marshaled onto the UI thread.
-            if (e.Status < 0) return;
+            if (e.Status < 0)
+            {
+                ShowCompletion(Result.Error);
+                return;
+            }
             LogMessage("-------------------------");
             LogMessage("Applying changes");
             Engine.Apply(Builder.FormMain.Handle);
