@@ -85,10 +85,10 @@ namespace CustomActionLibrary
 			// then fails to parse.
 			string[] parts = productName.Trim().Split(" ".ToCharArray());
 
-			// decimal.Parse uses the current culture, so "6.0" may fail to parse where the decimal
-			// separator is a comma.
+			// The version is parsed with the invariant culture, so "6.0" reads the same whatever the
+			// machine's decimal separator.
 			if (parts.Length > 0)
-				Version = decimal.Parse(parts[0]);
+				Version = decimal.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
 
 			if (parts.Length > 1)
 			{
