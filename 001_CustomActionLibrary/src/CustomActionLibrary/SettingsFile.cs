@@ -155,8 +155,8 @@ namespace CustomActionLibrary
                 dbName = settings.DatabaseConnectionString.Substring(settings.DatabaseConnectionString.LastIndexOfAny(@"\/".ToCharArray()) + 1);
             }
 
-            // Remote-only settings leave dbName empty, so they are converted as well.
-            if (!dbName.Equals("TruNav.db") && !dbName.Equals("TruNav"))
+            // Remote-only settings leave dbName empty, so they are left unconverted.
+            if (!string.IsNullOrEmpty(dbName) && !dbName.Equals("TruNav.db") && !dbName.Equals("TruNav"))
                 settings.SelectedAutoStreamSwitchLayout = GetTileLayoutBeforeTruNav6(Convert.ToInt32(settings.SelectedAutoStreamSwitchLayout));
         }
 
