@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 
 namespace CustomActionLibrary
 {
@@ -32,15 +33,19 @@ namespace CustomActionLibrary
             
             var process = Process.Start(info);
 
+            string errorText = null;
+            var errorThread = new Thread(() => errorText = process.StandardError.ReadToEnd());
+            errorThread.Start();
+
             string outputLine;
-            // Standard output is read to the end before standard error. A child that fills the
-            // error pipe buffer while output is still open can block both processes.
+            // Standard error is read on a separate thread while standard output is read here, so
+            // neither pipe can fill up and block the child.
             while ((outputLine = process.StandardOutput.ReadLine()) != null)
             {
                 FireStandardOutputLineGenerated(outputLine);
             }
            
-            string errorText = process.StandardError.ReadToEnd();
+            errorThread.Join();
 
             // The wait comes after the streams are drained, because waiting first could deadlock
             // on a full output pipe.
