@@ -465,8 +465,8 @@ namespace CustomActionLibrary
             }
             catch (System.Exception e)
             {
-                // The connection string in this message is not masked.
-                status = string.Format(CoordinatorText.GetText(TextId.SqlServer_DbRenameFailed), oldDatabaseName, SqlServer.DatabaseName, oldConnectionString);
+                // The connection string in this message is masked.
+                status = string.Format(CoordinatorText.GetText(TextId.SqlServer_DbRenameFailed), oldDatabaseName, SqlServer.DatabaseName, oldConnectionString == "<not set>" ? oldConnectionString : CensorSqlServerConnectionString(oldConnectionString));
                 throw new Exception(status, e);
             }
         }
@@ -739,7 +739,7 @@ namespace CustomActionLibrary
             SqlCommand cmd;
             cmd = SqlServerCommandCreate(conn, "SN2_SP_Settings_GetServerState");
             SqlServerParameterAdd(cmd, "@Key", SqlDbType.VarChar, "GlobalConfigSettings");
-            // The stored state comes back as XML. The reader and the commands are not disposed.
+            // The stored state comes back as XML. The commands are not disposed.
             System.Xml.XmlReader reader = cmd.ExecuteXmlReader();
 
             // puts the xml into an XmlDocument for conversion into another type
@@ -748,6 +748,7 @@ namespace CustomActionLibrary
             // resolved.
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(reader);
+            reader.Close();
 
             // puts the xml into an XmlReader, which is appropriate to give as an argument to XmlSerializer
             System.Xml.XmlNodeReader xmlNodeReader = new System.Xml.XmlNodeReader(xmlDoc.DocumentElement);
