@@ -143,9 +143,16 @@ namespace FenvoBex.TruNav.Common
                 {
                     return false;
                 }
-                // Dictionary.Remove uses the key's own equality, so an equal but distinct instance
-                // can pass Contains and still return false here.
-                return _driversByPanel.Remove(panel);
+                // Dictionary.Remove uses the key's own equality, so the stored key is found with
+                // AreSamePanel first and that key is the one removed.
+                foreach (AccessControlPanel p in _driversByPanel.Keys)
+                {
+                    if (AreSamePanel(p, panel))
+                    {
+                        return _driversByPanel.Remove(p);
+                    }
+                }
+                return false;
             }
         }
 
