@@ -7,7 +7,7 @@ namespace FenvoBex.TruNav.Common
     /// <summary>
     /// Entry point for door and panel commands. Each call reuses the registered driver for the
     /// panel when there is one; otherwise it builds a new driver for that call only, which is not
-    /// kept.
+    /// kept, except that starting notifications registers the driver it uses.
     /// </summary>
     public class AccessControlFacade
     {
@@ -319,8 +319,8 @@ namespace FenvoBex.TruNav.Common
                 // connection then fails.
                 FireLogInfo(panel, string.Format("{0} Connecting", GetDeviceTitleAndAddress(panel)));
 
-                // Connecting is the only path, with DisconnectSync, that registers the driver, so
-                // later commands reuse this connected instance.
+                // Connecting registers the driver, so later commands reuse this connected
+                // instance.
                 GetDeviceDriverWithoutConnecting(panel).ConnectSync();
 
                 // Set only after ConnectSync returns; any failure below resets it to false.
@@ -538,11 +538,10 @@ namespace FenvoBex.TruNav.Common
                 if (_knownAccessControlDrivers.Contains(panel))
                     driver = _knownAccessControlDrivers.GetDeviceDriver(panel);
                 else
-                    driver = DeviceDriverInitialize(panel);
+                    driver = GetDeviceDriverWithoutConnecting(panel);
 
-                // When the driver was not registered, notifications start on a temporary driver
-                // that no later NotifcationStop call can reach, because that call would build yet
-                // another one.
+                // The driver is registered, so a later NotifcationStop call reaches the same
+                // instance.
                 driver.NotifcationStart();
             }
             catch (Exception ex)
