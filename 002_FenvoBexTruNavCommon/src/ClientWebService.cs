@@ -133,7 +133,7 @@ namespace FenvoBex.TruNav.Common
 		/// </summary>
 		private void AddUserHeader()
 		{
-			using (var scope = new OperationContextScope(_webService.InnerChannel))
+			OperationContext.Current = new OperationContext(_webService.InnerChannel);
 			{
 				var httpRequestMessageProperty = new HttpRequestMessageProperty();
 				// The header value is the current UserName, so it is empty until a user name has
