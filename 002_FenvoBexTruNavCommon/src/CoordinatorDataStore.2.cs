@@ -61,12 +61,15 @@ namespace FenvoBex.TruNav.Common
         /// </summary>
         public void SaveOfflineAuditHistory()
         {
-            var ds = new System.Data.DataSet();
-            ds.Tables.Add(_dataStore.Tables["AuditHistoryOffline"].Copy());
-            if (ds.Tables[0].Rows.Count > 0)
+            lock (this.DataStore)
             {
-                ds.WriteXml(OfflineAuditHistoryFilepath);
-                DataStore.AuditHistoryOffline.Rows.Clear();
+                var ds = new System.Data.DataSet();
+                ds.Tables.Add(_dataStore.Tables["AuditHistoryOffline"].Copy());
+                if (ds.Tables[0].Rows.Count > 0)
+                {
+                    ds.WriteXml(OfflineAuditHistoryFilepath);
+                    DataStore.AuditHistoryOffline.Rows.Clear();
+                }
             }
         }
 
