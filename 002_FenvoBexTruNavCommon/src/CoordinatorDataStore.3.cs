@@ -85,10 +85,10 @@ namespace FenvoBex.TruNav.Common
             // Only a connected status of exactly 1 counts as a response. Any other value,
             // including other non-zero values, reads as no response.
             info.DeviceResponded = (row.ConnectedStatus == 1) ? true : false;
-            info.PowerOnDuration = (!row.IsRecordDurationNull()) ? row.PowerOnDuration : string.Empty;
+            info.PowerOnDuration = (!row.IsPowerOnDurationNull()) ? row.PowerOnDuration : string.Empty;
             info.FanStatus = (!row.IsFanStatusNull())? row.FanStatus : string.Empty;
             info.DeviceTemperatureCelsius = (!row.IsSystemTemperatureCelsiusNull())? row.SystemTemperatureCelsius : string.Empty;
-            info.DeviceTemperatureFahrenheit = (!row.IsDiskTemperaturesFahrenheitNull())? row.SystemTemperatureFahrenheit : string.Empty;
+            info.DeviceTemperatureFahrenheit = (!row.IsSystemTemperatureFahrenheitNull())? row.SystemTemperatureFahrenheit : string.Empty;
             info.HddStatus = (!row.IsDiskHealthNull()) ? row.DiskHealth : string.Empty;
             info.HddTemperatureCelsius = (!row.IsDiskTemperaturesCelsiusNull())? row.DiskTemperaturesCelsius : string.Empty;
             info.HddTemperatureFahrenheit = (!row.IsDiskTemperaturesFahrenheitNull())? row.DiskTemperaturesFahrenheit : string.Empty;
@@ -1107,9 +1107,8 @@ namespace FenvoBex.TruNav.Common
             // for when we do show it
             info.Contact.City = row.IsContactCityNull() ? null : row.ContactCity;
             info.Contact.Name = row.IsContactNameNull() ? null : row.ContactName;
-            // This line checks ContactName for null, so a null ContactPhone with a non-null
-            // ContactName reaches the typed getter.
-            info.Contact.Phone = row.IsContactNameNull() ? null : row.ContactPhone;
+            // This line checks ContactPhone for null before the typed getter is read.
+            info.Contact.Phone = row.IsContactPhoneNull() ? null : row.ContactPhone;
             info.Contact.PostalCode = row.IsContactPostalCodeNull() ? null : row.ContactPostalCode;
             info.Contact.Country = row.IsContactRegion_CountryNull() ? null : row.ContactRegion_Country;
             info.Contact.StateOrProvince = row.IsContactState_ProvinceNull() ? null : row.ContactState_Province;
