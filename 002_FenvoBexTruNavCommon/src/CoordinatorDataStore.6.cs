@@ -94,12 +94,16 @@ namespace FenvoBex.TruNav.Common
 			// that list, Device is null.
 			var d = Devices.Find(delegate(Device d2)
 			{ return d2.Id == Convert.ToInt32(rows[0]["DeviceId"]); });
-			// The lease is rebuilt through LeaseDeviceCreate, so only the device and connection
-			// type come from the row; client, machine name, user and priority are taken from this
+			// The lease is rebuilt through LeaseDeviceCreate; the device, connection type, client,
+			// user and priority come from the row, and the machine name is taken from this
 			// client.
 			var leaseDevice = LeaseDeviceCreate(d, (ConnectionType)Convert.ToInt32(rows[0]["ConnectionType"]));
 			// LeaseDeviceCreate leaves Id unset, so the stored id is copied back here.
 			leaseDevice.Id = leaseDeviceId;
+			var storedRow = rows[0] as DataStore.LeaseDeviceRow;
+			leaseDevice.ClientId = storedRow.ClientId;
+			leaseDevice.User = UserGet(storedRow._RlmUserName);
+			leaseDevice.ConnectionPriority = storedRow.ConnectionPriority;
 			return leaseDevice;
 		}
 
@@ -1345,7 +1349,7 @@ namespace FenvoBex.TruNav.Common
 						lFolder = GetLogicalViewFolder(folder.LogicalViewFolderId);
 						lFolder.Title = folder.Title;
 						// The parent is rebuilt from the reloaded table as a fresh copy.
-						lFolder.Parent = LogicalViewFolderGet(folder.ParentFolderId);
+						lFolder.Parent = folder.IsParentFolderIdNull() ? null : LogicalViewFolderGet(folder.ParentFolderId);
 					}
 					else
 					{
