@@ -110,7 +110,7 @@ namespace FenvoBex.TruNav.Common
                     {
                         mapFolder = GetMapFolder(mapFolderRow.MapFolderId);
                         mapFolder.Title = mapFolderRow.Title;
-                        mapFolder.Parent = MapFolderGet(mapFolderRow.ParentFolderId);
+                        mapFolder.Parent = mapFolderRow.IsParentFolderIdNull() ? null : MapFolderGet(mapFolderRow.ParentFolderId);
                     }
                     else
                     {
@@ -362,11 +362,9 @@ namespace FenvoBex.TruNav.Common
                 return;
             }
 
-            DataAdapter.MapFoldersPopulate();
+            // Each refresh reloads its table and applies user permissions afterwards
             MapFoldersRefresh();
-
-            // Must apply user permissions to folders after the folders are refreshed
-            CoordinatorPermissions.ApplyUserPermissionsToAllFoldersDevicesAndCameras();
+            MapsRefresh();
         }
 
         public bool MapFolderTitleExists(string title)
@@ -450,10 +448,12 @@ namespace FenvoBex.TruNav.Common
                 }
             }
 
-            // Runs outside the lock; each call through Maps may rebuild the cache if it was
-            // cleared.
-            RemoveDeletedMaps(Maps);
-            UpdateMaps(Maps);
+            // Each call through Maps may rebuild the cache if it was cleared.
+            lock (DataStore)
+            {
+                RemoveDeletedMaps(Maps);
+                UpdateMaps(Maps);
+            }
 
             // Must apply user permissions to maps after the maps are refreshed
             CoordinatorPermissions.ApplyUserPermissionsToAllFoldersDevicesAndCameras();
@@ -538,10 +538,9 @@ namespace FenvoBex.TruNav.Common
         {
             try
             {
-                using (var mem = new MemoryStream(bytes))
-                {
-                    return Image.FromStream(mem);
-                }
+                // The stream must stay open for the lifetime of the image.
+                var mem = new MemoryStream(bytes);
+                return Image.FromStream(mem);
             }
             catch (Exception ex)
             {
@@ -616,19 +615,20 @@ namespace FenvoBex.TruNav.Common
                     {
                         return;
                     }
-                    // The local row and cached object are removed before the database call. If
-                    // that call throws, the error is only logged, and the local copy no longer has
-                    // the map.
+                    // The database call runs before the local row and cached object are removed.
+                    // If that call throws, the error is logged and rethrown, and the local copy
+                    // still has the map.
+                    DataAdapter.MapDelete(map.Id);
+
                     DataStore.Map.Rows.Remove(mapRow);
                     Maps.Remove(map);
-
-                    DataAdapter.MapDelete(map.Id);
 
                     DataStore.Map.AcceptChanges();
                 }
                 catch (Exception ex)
                 {
                     CoordinatorLogging.LogError(string.Format("Error deleting map ({0})", map.Title), ex);
+                    throw;
                 }
             }
         }
@@ -686,6 +686,10 @@ namespace FenvoBex.TruNav.Common
 
         private byte[] ImageToBytes(Image image)
         {
+            if (image == null)
+            {
+                return new byte[0];
+            }
             using (var mem = new MemoryStream())
             {
                 // The image is copied to a Bitmap and saved in the original's RawFormat, so the
@@ -810,14 +814,14 @@ namespace FenvoBex.TruNav.Common
             {
                 if (CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.AccsessControlPanel, panel.Id, PermissionCodeEnum.ManageAccessNotifications))
                 {
-                    if (!_permissionedDevices.ContainsKey(panel.Id))
+                    if (!_permissionedAccessControlDevices.ContainsKey(panel.Id))
                     {
                         _permissionedAccessControlDevices.Add(panel.Id, panel);
                     }
                 }
                 else
                 {
-                    return;
+                    continue;
                 }
             }
             
@@ -940,9 +944,8 @@ namespace FenvoBex.TruNav.Common
                 return true;
             }
 
-            // Here only a database null marks a device notification; a CameraId of -1 falls
-            // through to the camera check.
-            if (notificationHistoryRow.IsNull("CameraId"))
+            // Here a database null or a CameraId of -1 marks a device notification.
+            if (notificationHistoryRow.IsNull("CameraId") || Convert.ToInt32(notificationHistoryRow["CameraId"]) == -1)
             {
                 int deviceID;
                 if (!int.TryParse(notificationHistoryRow["DeviceId"].ToString(), out deviceID))
