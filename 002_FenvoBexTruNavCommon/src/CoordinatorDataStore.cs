@@ -702,7 +702,8 @@ namespace FenvoBex.TruNav.Common
                     {
                         acpFolder = GetAccessControlPanelFolder(row.AccessControlFolderId);
                         acpFolder.Title = row.Title;
-                        acpFolder.Parent = AccessControlPanelFolderGet(row.ParentFolderId);
+                        acpFolder.Parent = row.IsParentFolderIdNull() ?
+                            null : AccessControlPanelFolderGet(row.ParentFolderId);
                     }
                     else
                     {
@@ -943,7 +944,10 @@ namespace FenvoBex.TruNav.Common
             }
 
 
-            _accessControlPanels.Add(panel);
+            if (_accessControlPanels != null)
+            {
+                _accessControlPanels.Add(panel);
+            }
         }
 
         public void AccessControlPanelUpdate(AccessControlPanel panel)
@@ -1076,7 +1080,8 @@ namespace FenvoBex.TruNav.Common
                         acp.UserName = Decrypt(acp.Id, row.Username);
                         acp.Password = Decrypt(acp.Id, row.Password);
                         acp.UseSSL = row.IsSslEnable;
-                        acp.Folder = AccessControlPanelFolderGet(row.AccessControlFolderId);
+                        acp.Folder = row.IsAccessControlFolderIdNull() ?
+                            null : AccessControlPanelFolderGet(row.AccessControlFolderId);
                     }
                     else
                     {
