@@ -129,10 +129,10 @@ namespace FenvoBex.TruNav.Common
             mailMessage.Subject = subject;
             mailMessage.Body = body;
 
-            // SendAsync returns before delivery, and delivery failures do not reach this caller.
-            smtpClient.SendAsync(mailMessage, null);
+            // Send blocks until the server accepts the message; delivery failures reach this caller.
+            smtpClient.Send(mailMessage);
             
-            // EmailSent fires when the send is queued, not when delivery is confirmed.
+            // EmailSent fires once the server has accepted the message.
             FireEmailSent(mailMessage);
         }
 

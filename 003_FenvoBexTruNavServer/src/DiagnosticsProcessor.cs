@@ -1023,29 +1023,37 @@ namespace FenvoBex.TruNav.Server
         /// </summary>
         private void SendEmail(string subject, string body)
         {
-            if (Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail != null
-                && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail != string.Empty)
+            try
             {
-                Builder.CoordinatorEmail.SendMessage(
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
-                    Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail,
-                    string.Empty,
-                    subject,
-                    body);
-                FireEmailSent(body, Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail);
+                if (Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail != null
+                    && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail != string.Empty)
+                {
+                    Builder.CoordinatorEmail.SendMessage(
+                        CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
+                        CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
+                        Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail,
+                        string.Empty,
+                        subject,
+                        body);
+                    FireEmailSent(body, Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_PrimaryEmail);
+                }
+                if (Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail != null
+                    && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail != string.Empty)
+                {
+                    Builder.CoordinatorEmail.SendMessage(
+                        CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
+                        CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
+                        Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail,
+                        string.Empty,
+                        subject,
+                        body);
+                    FireEmailSent(body, Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail);
+                }
             }
-            if (Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail != null
-                && Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail != string.Empty)
+            catch (Exception ex)
             {
-                Builder.CoordinatorEmail.SendMessage(
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_EmailAddress),
-                    CoordinatorText.GetText(TextId.NotificationEmail_Sender_DisplayName),
-                    Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail,
-                    string.Empty,
-                    subject,
-                    body);
-                FireEmailSent(body, Builder.CoordinatorDataStore.Settings.Server.Service.Diagnostic_AlternateEmail);
+                // A mail server that rejects or cannot be reached must not stop the polling cycle.
+                CoordinatorLogging.LogError("Sending diagnostics email failed", ex);
             }
         }
         private void EmailDeviceOffline()
