@@ -68,7 +68,7 @@ namespace FenvoBex.TruNav.Common
 				// If a right has no permissions (not even false), then that means the user does not have that right...
 				if (permissionRows.Length == 0)
 				{
-					return false;
+					continue;
 				}
 
 				foreach (DataStore.UserRightPermissionRow permissionRow in permissionRows)
