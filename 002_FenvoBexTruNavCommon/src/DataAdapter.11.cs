@@ -293,7 +293,7 @@ namespace FenvoBex.TruNav.Common
                 // A lease expires only when the gap in seconds between now and HeartBeat is
                 // strictly greater than 60. A lease last beaten 61 seconds ago is removed; one
                 // beaten 60 seconds ago stays.
-                SqliteCmd.CommandText = @"DELETE  FROM LeaseTransferRequest WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now') - strftime('%s',HeartBeat) as time) > 60); DELETE  from LeaseCamera	WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now') - strftime('%s',HeartBeat) as time) >  60); DELETE  from LeaseDevice WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now') - strftime('%s',HeartBeat) as time) >  60);";
+                SqliteCmd.CommandText = @"DELETE  FROM LeaseTransferRequest WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now','localtime') - strftime('%s',HeartBeat) as time) > 60); DELETE  from LeaseCamera	WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now','localtime') - strftime('%s',HeartBeat) as time) >  60); DELETE  from LeaseDevice WHERE LeaseDeviceId IN (SELECT LeaseDeviceId FROM LeaseDevice WHERE (SELECT strftime('%s','now','localtime') - strftime('%s',HeartBeat) as time) >  60);";
 
                 SqliteCmd.ExecuteNonQuery();
             }
