@@ -34,8 +34,8 @@ namespace FenvoBex.TruNav.Common
                 command.Parameters.Add(new SQLiteParameter("@ClientId"));
                 command.Parameters[@"@ClientId"].Value = clientId;
 
-                // Only the first result set is given a mapped name here.
-                var tablMappings = new[] { "Table", _dataStore.LeaseDevice.TableName};
+                // Each result set is given a mapped name here, by position.
+                var tablMappings = new[] { "Table", _dataStore.LeaseDevice.TableName, "Table1", _dataStore.LeaseTransferRequest.TableName };
                 dataSet = this.SqliteDataSetGet(command, tablMappings);
             }
             finally
