@@ -282,9 +282,8 @@ namespace FenvoBex.TruNav.Common
                 sendEventLogContainer.Tables.Add(changedTable);
 
 
-                // The service's return value is stored in row.LogicalViewId, and the method
-                // returns row.Id, which this path does not change.
-                row.LogicalViewId = _clientWebService.LogicalViewCameraAdd(sendEventLogContainer);
+                // The service's return value is stored in row.Id, and the method returns it.
+                row.Id = _clientWebService.LogicalViewCameraAdd(sendEventLogContainer);
             }
             catch (Exception)
             {
@@ -716,7 +715,7 @@ namespace FenvoBex.TruNav.Common
 
             // Any ParentFolderId below -1 is reported as a duplicate without querying. The SQL
             // Server add applies the same rule.
-            if (row.ParentFolderId < -1) return true;
+            if (parentFolderId < -1) return true;
 
             SQLiteCommand command = this.SqliteCommandCreate(conn);
             // The "is null AND @ParentFolderId is null" branch is needed because NULL = NULL is
@@ -806,7 +805,7 @@ namespace FenvoBex.TruNav.Common
             {
                 // Raised before any connection opens, so the finally block closes a null
                 // connection.
-                if (row.ParentFolderId < -1) throw new DuplicateTitleException();
+                if (parentFolderId < -1) throw new DuplicateTitleException();
 
                 dataConnection = this.SqlServerConnectionOpen(this.ConnectionString);
 
@@ -814,7 +813,7 @@ namespace FenvoBex.TruNav.Common
                 // the same database. They are still separate statements, not one transaction.
                 System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand("SELECT * FROM LogicalViewFolder WHERE Title = @Title AND(ParentFolderID = @ParentFolderId OR(ParentFolderID is null AND @ParentFolderId is null));", dataConnection);
                 this.SqlServerParameterAdd(command, "@Title", SqlDbType.NVarChar, row.Title);
-                this.SqlServerParameterAdd(command, "@ParentFolderId", SqlDbType.Int, row.ParentFolderId);
+                this.SqlServerParameterAdd(command, "@ParentFolderId", SqlDbType.Int, row.IsParentFolderIdNull() ? System.DBNull.Value : (object)row.ParentFolderId);
                 var comResult = command.ExecuteScalar();
 
                 if (comResult != null)
