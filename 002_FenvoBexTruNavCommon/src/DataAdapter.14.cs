@@ -180,7 +180,7 @@ namespace FenvoBex.TruNav.Common
             // A ParentFolderId below -1 is reported as a duplicate without querying, so callers
             // raise DuplicateTitleException for it. -1 itself and larger values go on to the title
             // query.
-            if (row.ParentFolderId < -1)
+            if (parentFolderId < -1)
                 return true;
 
             var selectMapFolderByTitleCmd = SqliteCommandCreate(conn);
@@ -261,7 +261,7 @@ namespace FenvoBex.TruNav.Common
             {
                 // This is the same rule as the SQLite duplicate check: a ParentFolderId below -1
                 // is rejected as a duplicate title before any connection is opened.
-                if (row.ParentFolderId < -1)
+                if (!row.IsParentFolderIdNull() && row.ParentFolderId < -1)
                     throw new DuplicateTitleException();
 
                 conn = this.SqlServerConnectionOpen(this.ConnectionString);
@@ -274,7 +274,8 @@ namespace FenvoBex.TruNav.Common
                     OR(ParentFolderID is null AND @ParentFolderId is null));", conn);
 
                 this.SqlServerParameterAdd(cmd, "@Title", SqlDbType.NVarChar, row.Title);
-                this.SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int, row.ParentFolderId);
+                this.SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int,
+                    row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
                 object dupTitle1 = cmd.ExecuteScalar();
                 if (dupTitle1 != null)
                     throw new DuplicateTitleException();
