@@ -126,6 +126,7 @@ using System.Resources;
             {
 
                 x.Message.ToString();
+                throw;
             }
             finally
             {
@@ -316,6 +317,7 @@ using System.Resources;
             // Check groups permissions
             var groupsUserIsMemberOf = 0;
             command.CommandText = "Select UserGroupId from UserGroupMember where UserId = @userId ";
+            command.Parameters.Clear();
             command.Parameters.Add(new SQLiteParameter("@userId"));
             command.Parameters["@userId"].Value = userId;
 
@@ -430,6 +432,7 @@ using System.Resources;
                 "where urd.UserGroupId = @groupId and urd.DirectoryNodeTypeCode = @directoryItemType and" +
                 "\turd.DirectoryNodeId = @directoryItemId and urd._Active = 1 and urp.PermissionCode = @permission and urp.Allowed = 1";
 
+            command.Parameters.Clear();
             command.Parameters.Add(new SQLiteParameter("@groupId"));
             command.Parameters["@groupId"].Value = groupId;
 
@@ -477,6 +480,7 @@ using System.Resources;
                 "where urd.UserId = @userId and urd.DirectoryNodeTypeCode = @directoryItemType and urd.DirectoryNodeId = @directoryItemId and " +
                 "urd._Active = 1 and urp.PermissionCode = @permission and urp.Allowed = 1";
 
+            command.Parameters.Clear();
             command.Parameters.Add(new SQLiteParameter("@userId"));
             command.Parameters["@userId"].Value = userId;
 
@@ -677,6 +681,7 @@ using System.Resources;
                 // new PtzSequenceId comes back as the scalar result.
                 command.CommandText = "INSERT INTO PtzSequences(CameraId, SequenceName, Enabled, _RlmUserName, _RlmDateTime) " +
                     "VALUES (@CameraId, @SequenceName, @Enabled, @RlmUserName, DATETIME('now', 'localtime')); SELECT last_insert_rowid() AS [ptzSequenceId]";
+                command.Parameters.Clear();
 
                 command.Parameters.Add(new SQLiteParameter("@CameraId"));
                 command.Parameters["@CameraId"].Value = row.CameraId;
