@@ -852,9 +852,9 @@ namespace FenvoBex.TruNav.Common
             }
             catch (Exception ex)
             {
-                // Exceptions are caught and not rethrown, so after a failure the caller gets
-                // whatever ScheduledTaskId the row already held.
+                // Exceptions are rethrown, so the caller sees the failure.
                 ex.ToString();
+                throw;
             }
             finally
             {
