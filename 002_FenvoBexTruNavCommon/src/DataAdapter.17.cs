@@ -150,11 +150,9 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters.Add(new SQLiteParameter("@RemoveTaskOnCompleted"));
                 cmd.Parameters["@RemoveTaskOnCompleted"].Value = row.RemoveTaskOnCompleted;
 
-                // Double quotes are replaced with single quotes before storing, e.g. a="1" becomes
-                // a='1'; XML accepts either delimiter for attribute values.
-                string updatedXml = row.ParametersXml.Replace("\"", "'");
+                // The parameter XML is stored as given; a null value is stored as NULL.
                 cmd.Parameters.Add(new SQLiteParameter("@ParametersXml"));
-                cmd.Parameters["@ParametersXml"].Value = updatedXml;
+                cmd.Parameters["@ParametersXml"].Value = !row.IsParametersXmlNull() ? row.ParametersXml : (object)Convert.DBNull;
 
                 cmd.Parameters.Add(new SQLiteParameter("@RlmUserName"));
                 cmd.Parameters["@RlmUserName"].Value = row._rlmUserName;
@@ -192,7 +190,7 @@ namespace FenvoBex.TruNav.Common
                 // Null times in the row become DBNull so the procedure receives SQL NULL.
                 SqlServerParameterAddNullable(command, "@StartTime", SqlDbType.DateTime, !row.IsStartTimeNull() ? row.StartTime : (object)Convert.DBNull);
                 SqlServerParameterAddNullable(command, "@EndTime", SqlDbType.DateTime, !row.IsEndTimeNull() ? row.EndTime : (object)Convert.DBNull);
-                SqlServerParameterAdd(command, "@ParametersXml", SqlDbType.Xml, row.ParametersXml);
+                SqlServerParameterAddNullable(command, "@ParametersXml", SqlDbType.Xml, !row.IsParametersXmlNull() ? row.ParametersXml : (object)Convert.DBNull);
                 SqlServerParameterAdd(command, "@RemoveTaskOnCompleted", SqlDbType.TinyInt, row.RemoveTaskOnCompleted);
                 SqlServerParameterAdd(command, "@RlmUserName", SqlDbType.VarChar, row._rlmUserName);
 
@@ -639,6 +637,7 @@ namespace FenvoBex.TruNav.Common
                 string data = xmlElement.OuterXml;
 
                 var result = cmd.ExecuteScalar();
+                cmd.Parameters.Clear();
 
                 // With no existing row, a new one is inserted under the next free ServerStateId.
                 if (result == null)
