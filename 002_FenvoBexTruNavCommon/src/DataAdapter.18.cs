@@ -38,6 +38,7 @@ namespace FenvoBex.TruNav.Common
                 // before the database is touched.
                 string data = xmlElement.OuterXml; 
                 object scalar = command.ExecuteScalar();
+                command.Parameters.Clear();
 
                 #endregion
 
@@ -64,8 +65,8 @@ namespace FenvoBex.TruNav.Common
 
                     #endregion
 
-                    // The command is reused, so the parameters from the existence check stay in
-                    // the collection and are added again under the same names.
+                    // The command is reused; the parameters from the existence check were cleared,
+                    // so they are added again under the same names.
                     command.CommandText = "INSERT INTO ServerState(ServerStateId, Key, Data, _RlmUserName, _Active, _RlmDateTime ) " +
                                             "VALUES (@ServerStateId, @Key, @Data, @RlmUserName, 1, DATETIME('now', 'localtime') )";
                     command.Parameters.Add(new SQLiteParameter("@ServerStateId"));
@@ -293,6 +294,7 @@ namespace FenvoBex.TruNav.Common
 
                 string data = xmlElement.OuterXml; 
                 object scalar = command.ExecuteScalar();
+                command.Parameters.Clear();
 
                 #endregion
 
@@ -544,6 +546,7 @@ namespace FenvoBex.TruNav.Common
 
                 string data = xmlElement.OuterXml; 
                 object scalar = command.ExecuteScalar();
+                command.Parameters.Clear();
 
                 #endregion
 
