@@ -77,6 +77,7 @@ namespace FenvoBex.TruNav.Common
 					int.TryParse(commandResult.ToString(), out userId);
 					
 					// No lock or expiration found
+					sqliteCommand.Parameters.Clear();
 					sqliteCommand.CommandText = "Update User set FailedloginCount = 0 where UserName = @UserName AND PasswordHash =  @Password AND _Active =1 AND SystemAccount = 0";
 					sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
 					sqliteCommand.Parameters["@UserName"].Value = userName;
@@ -94,6 +95,7 @@ namespace FenvoBex.TruNav.Common
                     // updates nothing.
                     int currentNumberOfAttempts = GetCurrentNumberOfAttempts(sqliteConnection, userName);
                     currentNumberOfAttempts++;
+                    sqliteCommand.Parameters.Clear();
                     sqliteCommand.CommandText = "Update User set FailedloginCount = @FailedloginCount where UserName = @UserName AND _Active =1 AND SystemAccount = 0";
                     sqliteCommand.Parameters.Add(new SQLiteParameter("@FailedloginCount"));
                     sqliteCommand.Parameters["@FailedloginCount"].Value = currentNumberOfAttempts;
@@ -104,6 +106,7 @@ namespace FenvoBex.TruNav.Common
 					// The expiry check comes before the lockout check, so an expired password is
 					// reported as PasswordExpired even when the failure count is also over the
 					// limit.
+					sqliteCommand.Parameters.Clear();
 					sqliteCommand.CommandText = "Select userId from user where UserName=@UserName AND (ExpiryDate IS NOT NULL AND ExpiryDate <= DATETIME('now', 'localtime')) AND SystemAccount = 0 AND _Active =1 ";
 					sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
 					sqliteCommand.Parameters["@UserName"].Value = userName;
@@ -123,6 +126,7 @@ namespace FenvoBex.TruNav.Common
 					{
 						// This runs after the count was increased above. With a limit of 3 and a
 						// stored count of 2, this failure stores 3, and 3 >= 3 locks the account.
+						sqliteCommand.Parameters.Clear();
 						sqliteCommand.CommandText = "Select userId from user where UserName=@UserName AND FailedloginCount >= @maxNumberOfAttempts AND SystemAccount = 0 AND _Active = 1 ";
 						sqliteCommand.Parameters.Add(new SQLiteParameter("@UserName"));
 						sqliteCommand.Parameters["@UserName"].Value = userName;
@@ -465,9 +469,6 @@ namespace FenvoBex.TruNav.Common
 
                 sqliteCommand.Parameters.Add(new SQLiteParameter("@ConnectionPriority"));
 				sqliteCommand.Parameters["@ConnectionPriority"].Value = row.ConnectionPriority;
-
-				sqliteCommand.Parameters.Add(new SQLiteParameter("@PasswordHash"));
-				sqliteCommand.Parameters["@PasswordHash"].Value = row.PasswordHash;
 				
 				sqliteCommand.Parameters.Add(new SQLiteParameter("@PasswordExpirationDate"));
 				// A value of 0 days means the password never expires; a null ExpiryDate passes the
