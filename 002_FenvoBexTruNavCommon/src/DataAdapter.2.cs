@@ -197,7 +197,7 @@ namespace FenvoBex.TruNav.Common
 
                 // A negative ParentFolderId below -1 is treated as a duplicate and rejected before
                 // any connection is opened.
-                if (row.ParentFolderId< -1)
+                if (!row.IsParentFolderIdNull() && row.ParentFolderId< -1)
                 {
                     throw new DuplicateTitleException();
                 }
@@ -208,7 +208,7 @@ namespace FenvoBex.TruNav.Common
 
                 SqlCommand comm = new SqlCommand(sql,conn);
                 SqlServerParameterAdd(comm, "@Title", SqlDbType.NVarChar, row.Title);
-                SqlServerParameterAdd(comm, "@ParentFolderId", SqlDbType.Int, row.ParentFolderId);
+                SqlServerParameterAdd(comm, "@ParentFolderId", SqlDbType.Int, row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
 
                 //checking for Duplicate value
                 object o = comm.ExecuteScalar();
@@ -227,8 +227,8 @@ namespace FenvoBex.TruNav.Common
 
                 comm = new SqlCommand(sql, conn);
                 SqlServerParameterAdd(comm, "@Title", SqlDbType.NVarChar, row.Title);
-                // The duplicate check passes ParentFolderId directly, while the insert maps a null
-                // parent to DBNull so the column stores NULL.
+                // Both the duplicate check and the insert map a null parent to DBNull so the
+                // column stores NULL.
                 SqlServerParameterAdd(comm, "@ParentFolderId", SqlDbType.Int, row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
                 SqlServerParameterAdd(comm, "@RlmUserName", SqlDbType.NVarChar, row._RlmUserName);
                 SqlServerParameterAdd(comm, "@RlmDateTime", SqlDbType.DateTime, row._RlmDateTime);
@@ -302,9 +302,9 @@ namespace FenvoBex.TruNav.Common
                 ParentFolderId = row.ParentFolderId;
             }
 
-            // This reads ParentFolderId without checking for null, so it runs after the nullable
-            // copy above but still touches the typed property directly.
-            if (row.ParentFolderId < -1)
+            // This reads the nullable copy above, so a null parent does not touch the typed
+            // property.
+            if (ParentFolderId < -1)
                 {
                     return true;
                 }
