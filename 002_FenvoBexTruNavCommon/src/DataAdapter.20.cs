@@ -88,6 +88,7 @@ namespace FenvoBex.TruNav.Common
         // Permissions are deleted before their directories, because the subquery finds them
         // through UserRightDirectory rows that the next statement removes.
         cmd.CommandText = @"DELETE from UserRightPermission WHERE UserRightDirectoryID IN (SELECT UserRightDirectoryID FROM UserRightDirectory WHERE UserID = @UserId)";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@UserId"));
         cmd.Parameters["@UserId"].Value = userRow["UserId"];
         cmd.ExecuteNonQuery();
@@ -95,11 +96,13 @@ namespace FenvoBex.TruNav.Common
         // This delete, the group delete and the inserts below rebuild memberships and rights from
         // the DataSet, replacing what was stored. An empty child table leaves the user with none.
         cmd.CommandText = @"DELETE from UserRightDirectory WHERE UserID = @UserId";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@UserId"));
         cmd.Parameters["@UserId"].Value = userRow["UserId"];
         cmd.ExecuteNonQuery();
 
         cmd.CommandText = @"DELETE from UserGroupMember WHERE UserID = @UserId";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@UserId"));
         cmd.Parameters["@UserId"].Value = userRow["UserId"];
         cmd.ExecuteNonQuery();
@@ -107,6 +110,7 @@ namespace FenvoBex.TruNav.Common
         // Stamps the row with the caller's name, replacing the 'Admin' written by the first
         // UPDATE.
         cmd.CommandText = @"UPDATE User SET _RlmUserName = @RlmUserName WHERE UserId = @UserID";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@UserID"));
         cmd.Parameters["@UserID"].Value = userRow["UserId"];
         cmd.Parameters.Add(new SQLiteParameter("@RlmUserName"));
@@ -116,6 +120,7 @@ namespace FenvoBex.TruNav.Common
         foreach (DataRow iRow in dataSet.Tables["UserGroupMember"].Rows)
         {
           cmd.CommandText = @"INSERT INTO  UserGroupMember(UserGroupId,UserId ,_RlmUserName,_Active,_RlmDateTime) VALUES (@GroupId,@UserId,@RlmUserName,@Active,DATETIME('now', 'localtime'))";
+          cmd.Parameters.Clear();
           cmd.Parameters.Add(new SQLiteParameter("@GroupId"));
           cmd.Parameters["@GroupId"].Value = iRow["UserGroupId"];
 
@@ -138,6 +143,7 @@ namespace FenvoBex.TruNav.Common
         foreach (DataRow rightRow in dataSet.Tables["UserRightDirectory"].Rows)
         {
           cmd.CommandText = @"INSERT INTO UserRightDirectory(UserId,DirectoryNodeTypeCode,DirectoryNodeId ,_RlmUserName,_Active,_RlmDateTime) VALUES (@UserId,@DirectoryNodeType,@DirectoryNodeId,@RlmUserName,@Active,DATETIME('now', 'localtime'))";
+          cmd.Parameters.Clear();
           cmd.Parameters.Add(new SQLiteParameter("@UserId"));
           cmd.Parameters["@UserId"].Value = userRow["UserId"];
 
@@ -175,6 +181,7 @@ namespace FenvoBex.TruNav.Common
           foreach (DataRow permissionRow in rightPermissionRows)
           {
             cmd.CommandText = @"INSERT INTO  UserRightPermission(UserRightDirectoryId,PermissionCode ,Allowed,_RlmUserName,_Active,_RlmDateTime) VALUES (@UserRightDirectoryId,@PermissionCode,@Allowed,@RlmUserName,@Active,DATETIME('now', 'localtime'))";
+            cmd.Parameters.Clear();
             cmd.Parameters.Add(new SQLiteParameter("@UserRightDirectoryId"));
             cmd.Parameters["@UserRightDirectoryId"].Value = identity;
 
@@ -342,6 +349,7 @@ namespace FenvoBex.TruNav.Common
         cmd.ExecuteNonQuery();
 
         cmd.CommandText = @"UPDATE UserRightDirectory SET _Active = @ActiveStatus WHERE UserId = @UserId";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@ActiveStatus"));
         cmd.Parameters["@ActiveStatus"].Value = row._Active;
         cmd.Parameters.Add(new SQLiteParameter("@UserId"));
@@ -350,6 +358,7 @@ namespace FenvoBex.TruNav.Common
 
         // IsForceLoggedOut is set in the same statement as _Active, so both change together.
         cmd.CommandText = @"UPDATE User SET _Active = @ActiveStatus, IsForceLoggedOut = @IsForceLoggedOut  WHERE UserID = @UserId";
+        cmd.Parameters.Clear();
         cmd.Parameters.Add(new SQLiteParameter("@ActiveStatus"));
         cmd.Parameters["@ActiveStatus"].Value = row._Active;
         cmd.Parameters.Add(new SQLiteParameter("@IsForceLoggedOut"));
