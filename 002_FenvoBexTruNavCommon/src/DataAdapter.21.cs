@@ -290,7 +290,7 @@ namespace FenvoBex.TruNav.Common
         parentFolderId = row.ParentFolderId;
 
       //if was not a valid ID
-      if (row.ParentFolderId < -1)
+      if (parentFolderId < -1)
         return true;
 
       SQLiteCommand cmd = SqliteCommandCreate(conn);
@@ -373,7 +373,7 @@ namespace FenvoBex.TruNav.Common
       try
       {
         // An invalid parent id is reported as a duplicate title, matching the SQLite check.
-        if (row.ParentFolderId < -1) //if was not a valid ID
+        if (!row.IsParentFolderIdNull() && row.ParentFolderId < -1) //if was not a valid ID
           throw new DuplicateTitleException();
 
         conn = SqlServerConnectionOpen(ConnectionString);
@@ -385,8 +385,9 @@ namespace FenvoBex.TruNav.Common
                           "OR(ParentFolderID is null AND @ParentFolderId is null));", conn);
 
         SqlServerParameterAdd(cmd, "@Title", SqlDbType.NVarChar, row.Title);
-        // This binds ParentFolderId without a null check, unlike the insert below.
-        SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int, row.ParentFolderId);
+        // A null parent is bound as DBNull, as in the insert below.
+        SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int,
+      row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
 
         // ExecuteScalar yields the first column of the first match, or null when no row matches.
         object val = cmd.ExecuteScalar();
@@ -987,8 +988,9 @@ namespace FenvoBex.TruNav.Common
          new SqlCommand("Update WebSite Set WebSiteFolderId=@WebSiteFolderId, Title=@Title, Url=@Url, _RlmUserName=@RlmUserName, "
          + "_RlmDateTime= @RlmDateTime Where WebSiteId=@WebSiteId", conn);
 
-        // Folder id is read without a null check, unlike the SQLite update.
-        SqlServerParameterAdd(cmd, "@WebSiteFolderId", SqlDbType.Int, row.WebSiteFolderId);
+        // A missing folder id is bound as DBNull, as in the SQLite update.
+        SqlServerParameterAdd(cmd, "@WebSiteFolderId", SqlDbType.Int,
+        row.IsWebSiteFolderIdNull() ? DBNull.Value : (object)row.WebSiteFolderId);
         SqlServerParameterAdd(cmd, "@Title", SqlDbType.NVarChar, row.Title);
         SqlServerParameterAdd(cmd, "@Url", SqlDbType.NVarChar, row.Url);
         SqlServerParameterAdd(cmd, "@RlmUserName", SqlDbType.NVarChar, row._RlmUserName);
