@@ -118,6 +118,7 @@ namespace FenvoBex.TruNav.Common
                 if (num == null)
                 {
                     command.CommandText = "INSERT INTO  CustomView(UserId,Title ,ViewSettingsXml,_Active,_RlmUserName,_RlmDateTime) VALUES (@UserId,@Title,@ViewSettingsXml,'1',@RlmUserName, DATETIME('now', 'localtime'));SELECT last_insert_rowid() AS CustomViewID";
+                    command.Parameters.Clear();
 
                     command.Parameters.Add(new SQLiteParameter("@UserId"));
                     ((SQLiteParameter)command.Parameters["@UserId"]).Value = row.UserId;
@@ -699,11 +700,11 @@ namespace FenvoBex.TruNav.Common
                 command = SqliteCommandCreate(connection);
 
                 // Create our SQL command
-                command.CommandText = @"SELECT * FROM Diagnostic WHERE _RlmDateTime IN (
+                command.CommandText = @"SELECT * FROM Diagnostic d WHERE d._RlmDateTime = (
                     SELECT MAX(_RlmDateTime)
                     FROM Diagnostic
                     Where _RlmDateTime <= @Day
-                    GROUP BY DeviceId)";
+                    AND DeviceId = d.DeviceId)";
                 // Define the table mapping
                 string[] tableMapping = { "Table", _dataStore.Diagnostic.TableName };
                 // Setup the parameters
