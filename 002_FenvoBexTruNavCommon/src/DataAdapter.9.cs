@@ -730,6 +730,7 @@ namespace FenvoBex.TruNav.Common
                                     + "@Active, DATETIME('now', 'localtime')); "
                                     + "SELECT last_insert_rowid() AS [GroupId]";
 
+                command.Parameters.Clear();
                 command.Parameters.Add(new SQLiteParameter("@GroupName"));
                 command.Parameters["@GroupName"].Value = groupRow.Name;
                 command.Parameters.Add(new SQLiteParameter("@ConnectionPriority"));
