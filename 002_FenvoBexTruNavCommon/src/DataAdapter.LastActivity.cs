@@ -87,12 +87,13 @@ namespace FenvoBex.TruNav.Common
                 // made that the row's own group id matches.
                 foreach (DataRow r in dataSet.Tables["UserGroupMember"].Rows)
                 {
+                    sqliteCmd.Parameters.Clear();
                     sqliteCmd.CommandText =
                         "INSERT INTO " +
                         " UserGroupMember(UserGroupId, UserId , _RlmUserName, _Active, _RlmDateTime) " +
                         "VALUES (@GroupId, @UserId, @RlmUserName, @Active, DATETIME('now', 'localtime'))";
-                    sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@UserGroupId"));
-                    sqliteCmd.Parameters["@UserGroupId"].Value = groupRow["UserGroupId"];
+                    sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@GroupId"));
+                    sqliteCmd.Parameters["@GroupId"].Value = groupRow["UserGroupId"];
                     sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@UserId"));
                     sqliteCmd.Parameters["@UserId"].Value = r["UserId"];
                     sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@RlmUserName"));
@@ -313,6 +314,7 @@ namespace FenvoBex.TruNav.Common
                     break;
 
                 case DatabaseType.Remote:
+                case DatabaseType.RemoteSecure:
                     GroupDeleteRemote(groupRow);
                     break;
             }
