@@ -118,12 +118,11 @@ namespace FenvoBex.TruNav.Common
 					throw new System.ApplicationException(CoordinatorText.GetText(TextId.EffectivePermissionTree_ExceptionCannotChangeNodePermission));
 			}
 			
-			// When nothing is declared here, the effective list is edited instead. That object is
-			// later stored in the declared tree, or dropped when the rebuild at the end replaces
-			// the effective tree.
+			// When nothing is declared here, a copy of the effective list is edited instead. That
+			// copy is later stored in the declared tree, or dropped.
 			PermissionList permissions = _declaredTree.GetPermissionList(nodeType, nodeId);
 			if (permissions == null)
-				permissions = _effectiveTree.GetPermissionList(nodeType, nodeId);
+				permissions = new PermissionList(false, nodeType, _effectiveTree.GetPermissionList(nodeType, nodeId));
 			permissions.SetPermission(permissionCode, value, new PermissionList.AllowConfigServerDelegate(allowConfigServerHandler));
 			// Descendants must be reset before the declared tree changes. resetChildren compares
 			// the old effective list with the new one, and that difference would be empty once the
@@ -171,7 +170,7 @@ namespace FenvoBex.TruNav.Common
                         break;
                     case DirectoryNodeType.Map:
 						DataStore.MapRow mapRow = _coordinatorDataStore.DataStore.Map.FindByMapId(nodeId);
-                        if ((mapRow.MapFolderId < 0) || (mapRow.IsMapFolderIdNull()))
+                        if ((mapRow.IsMapFolderIdNull()) || (mapRow.MapFolderId < 0))
 							parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.Server, SERVER_DEFAULT_ID);
 						else
 							parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.MapFolder, mapRow.MapFolderId);
@@ -185,7 +184,7 @@ namespace FenvoBex.TruNav.Common
                         break;
                     case DirectoryNodeType.Website:
                         DataStore.WebSiteRow websiteRow = _coordinatorDataStore.DataStore.WebSite.FindByWebSiteId(nodeId);
-                        if ((websiteRow.WebSiteFolderId < 0) || (websiteRow.IsWebSiteFolderIdNull()))
+                        if ((websiteRow.IsWebSiteFolderIdNull()) || (websiteRow.WebSiteFolderId < 0))
                             parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.Server, SERVER_DEFAULT_ID);
                         else
                             parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.WebsiteFolder, websiteRow.WebSiteFolderId);
@@ -200,7 +199,7 @@ namespace FenvoBex.TruNav.Common
                         break;
                     case DirectoryNodeType.AccsessControlPanel:
                         DataStore.AccessControlPanelRow controlPanelRow = _coordinatorDataStore.DataStore.AccessControlPanel.FindById(nodeId);
-                        if ((controlPanelRow.AccessControlFolderId < 0) || (controlPanelRow.IsAccessControlFolderIdNull()))
+                        if ((controlPanelRow.IsAccessControlFolderIdNull()) || (controlPanelRow.AccessControlFolderId < 0))
                             parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.Server, SERVER_DEFAULT_ID);
                         else
                             parentPermissions = _effectiveTree.GetPermissionList(DirectoryNodeType.AccsessControlPanelFolder, controlPanelRow.AccessControlFolderId);
