@@ -494,8 +494,8 @@ namespace FenvoBex.TruNav.Common
         }
  
         /// <summary>
-        /// A deny cascades to dependents whatever their current value. WatchLiveVideo has no case
-        /// here, so denying it leaves playback and the other video permissions unchanged.
+        /// A deny cascades to dependents whatever their current value. Denying WatchLiveVideo also
+        /// denies every video permission that implies it.
         /// </summary>
         void ApplyPermissionDependencyForDenied(PermissionCodeEnum permissionCode)
         {
@@ -509,6 +509,14 @@ namespace FenvoBex.TruNav.Common
                     break;
                 case PermissionCodeEnum.ViewNotifications:
                     this.SetValue(PermissionCodeEnum.AcknowledgeNotifications, false);
+                    break;
+                case PermissionCodeEnum.WatchLiveVideo:
+                    this.SetValue(PermissionCodeEnum.WatchPlaybackVideo, false);
+                    this.SetValue(PermissionCodeEnum.WatchPlaybackVideoHBW, false);
+                    this.SetValue(PermissionCodeEnum.WatchVideoHBW, false);
+                    this.SetValue(PermissionCodeEnum.PanTiltZoom, false);
+                    this.SetValue(PermissionCodeEnum.ExportVideo, false);
+                    this.SetValue(PermissionCodeEnum.ViewDiskAnalysis, false);
                     break;
                 // Only the direct dependents are denied here. WatchVideoHBW and PanTiltZoom depend
                 // on live video, not on playback.
