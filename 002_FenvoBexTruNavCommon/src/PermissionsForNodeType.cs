@@ -336,8 +336,8 @@ namespace FenvoBex.TruNav.Common {
         /// </summary>
         /// <param name="permissionCode">Permission affected.</param>
         private void ApplyPermissionDependencyForDenied(PermissionCodeEnum permissionCode) {
-            // Denying a prerequisite denies what depends on it; only one level is applied, as
-            // SetValue does not run further rules.
+            // Denying a prerequisite denies what depends on it; SetValue does not run further
+            // rules, so indirect dependents are listed directly.
             switch (permissionCode) {
                 case PermissionCodeEnum.WatchPlaybackVideo:
                     SetValue(PermissionCodeEnum.WatchPlaybackVideoHBW, false);
@@ -352,6 +352,14 @@ namespace FenvoBex.TruNav.Common {
                     break;
                 case PermissionCodeEnum.ViewNotifications:
                     SetValue(PermissionCodeEnum.AcknowledgeNotifications, false);
+                    break;
+                case PermissionCodeEnum.WatchLiveVideo:
+                    SetValue(PermissionCodeEnum.WatchPlaybackVideo, false);
+                    SetValue(PermissionCodeEnum.PanTiltZoom, false);
+                    SetValue(PermissionCodeEnum.WatchVideoHBW, false);
+                    SetValue(PermissionCodeEnum.WatchPlaybackVideoHBW, false);
+                    SetValue(PermissionCodeEnum.ExportVideo, false);
+                    SetValue(PermissionCodeEnum.ViewDiskAnalysis, false);
                     break;
             }
         }
