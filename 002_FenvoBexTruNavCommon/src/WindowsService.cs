@@ -13,7 +13,7 @@ namespace FenvoBex.TruNav.Common
 
             try
             {
-                if (controller.Status.Equals(ServiceControllerStatus.Running) || controller.Status.Equals(ServiceControllerStatus.StartPending))
+                if (!controller.Status.Equals(ServiceControllerStatus.Stopped) && !controller.Status.Equals(ServiceControllerStatus.StopPending))
                 {
                     controller.Stop();
                 }
