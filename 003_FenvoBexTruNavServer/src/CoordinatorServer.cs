@@ -215,13 +215,20 @@ namespace FenvoBex.TruNav.Server
 
         /// <summary>
         /// Startup runs on a background thread so the caller is not blocked; an exception from
-        /// DoStart is thrown on that thread, not to the caller.
+        /// DoStart is logged on that thread, not thrown to the caller.
         /// </summary>
         public void Start()
         {
             new Thread(() =>
             {
-                DoStart();
+                try
+                {
+                    DoStart();
+                }
+                catch (Exception ex)
+                {
+                    CoordinatorLogging.LogError("CoordinatorServer failed to start", ex);
+                }
             })
             { Name = "CoordinatorServer.Start", IsBackground = true }.Start();
                 
