@@ -255,7 +255,7 @@ namespace SetupUi
                     SqlServerInstanceName = $".\\{SqlServer.Instances[0]}";
                     form.ExistingDatabase = sqlServer.ExistingTruNavDatabase;
                     Builder.FormConfirmSelections.SqlServerInstance = SqlServer.Instances[0];
-                    Builder.FormConfirmSelections.UseSqlServer = false;
+                    Builder.FormConfirmSelections.UseSqlServer = !UseInternalDatabase;
                 }
             }
             else
