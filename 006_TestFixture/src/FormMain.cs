@@ -423,12 +423,13 @@ namespace TestFixture
         /// </summary>
         void CameraShowLiveVideo(Video video)
         {
+            VideoPlayer videoPlayer = null;
             try
             {
                 Cursor = Cursors.WaitCursor;
                 StatusMessage = "Requesting live video...";
                 var flowLayoutPanel = videoTiledPanel.GetFirstAvailableTile();
-                var videoPlayer = new VideoPlayer();
+                videoPlayer = new VideoPlayer();
                 videoPlayer.Dock = DockStyle.Fill;
                 videoPlayer.Video = video;
                 videoPlayer.Clicked += VideoPlayer_Clicked;
@@ -454,6 +455,12 @@ namespace TestFixture
             }
             catch (Exception ex)
             {
+                if (videoPlayer != null && videoPlayer.Parent != null)
+                {
+                    videoTiledPanel.RemoveTile(videoPlayer.Parent);
+                }
+                Cursor = Cursors.Default;
+                StatusMessage = "Couldn't open live video";
                 MessageBox.Show(string.Format("Couldn't open live video for Camera {0}: {1}", video.Camera.Number, ex.Message));
             }
         }
@@ -465,12 +472,13 @@ namespace TestFixture
         /// </summary>
         void CameraShowPlaybackVideo(Video video)
         {
+            VideoPlayer videoPlayer = null;
             try
             {
                 Cursor = Cursors.WaitCursor;
                 StatusMessage = "Requesting live video...";
                 var flowLayoutPanel = videoTiledPanel.GetFirstAvailableTile();
-                var videoPlayer = new VideoPlayer();
+                videoPlayer = new VideoPlayer();
                 videoPlayer.Dock = DockStyle.Fill;
                 videoPlayer.Video = video;
                 videoPlayer.Clicked += VideoPlayer_Clicked;
@@ -490,6 +498,12 @@ namespace TestFixture
             }
             catch (Exception ex)
             {
+                if (videoPlayer != null && videoPlayer.Parent != null)
+                {
+                    videoTiledPanel.RemoveTile(videoPlayer.Parent);
+                }
+                Cursor = Cursors.Default;
+                StatusMessage = "Couldn't open playback video";
                 MessageBox.Show(string.Format("Couldn't open playback video for Camera {0}: {1}", video.Camera.Number, ex.Message));
             }
         }
@@ -509,8 +523,8 @@ namespace TestFixture
         }
 
         /// <summary>
-        /// Only cameras whose video already has a tile are included, because GetVideosFor finds
-        /// videos through the tiles. A device that reports zero live streams is skipped entirely.
+        /// Only cameras whose video has no tile yet are opened. A device that reports zero live
+        /// streams is skipped entirely.
         /// </summary>
         void DeviceLiveVideoAllCameras(Device device)
         {
@@ -518,10 +532,14 @@ namespace TestFixture
             {
                 return;
             }
-            // cache videos for device before user is allowed to open/close more cameras
-            var videos = Program.FormMain.GetVideosFor(device);
-            foreach (var video in videos)
+            // open a video for each camera of the device that has no tile yet
+            foreach (var camera in device.Cameras)
             {
+                if (VideoIsOpen(camera))
+                {
+                    continue;
+                }
+                var video = new Video(camera);
                 // Audio input follows the Playback tab setting at the moment each video is shown.
                 video.IsAudioInputEnabled = playback.AudioInputEnabled;
 
@@ -531,10 +549,14 @@ namespace TestFixture
 
         private void DevicePlaybackVideoAllCameras(Device device)
         {
-            // cache videos for device before user is allowed to open/close more cameras
-            var videos = Program.FormMain.GetVideosFor(device);
-            foreach (var video in videos)
+            // open a video for each camera of the device that has no tile yet
+            foreach (var camera in device.Cameras)
             {
+                if (VideoIsOpen(camera))
+                {
+                    continue;
+                }
+                var video = new Video(camera);
                 CameraShowPlaybackVideo(video);
             }
         }
@@ -546,8 +568,8 @@ namespace TestFixture
                 return;
             }
             StatusMessage = "Closing camera...";
-            // The third ancestor of the drawing surface is passed as the tile. Unlike VideoClose,
-            // this does not call _hal.VideoClose.
+            // The third ancestor of the drawing surface is its VideoPlayer; RemoveTile removes the
+            // player's tile. Unlike VideoClose, this does not call _hal.VideoClose.
             videoTiledPanel.RemoveTile(video.DrawingSurface.Parent.Parent.Parent);
             StatusMessage = "Camera closed";
         }
@@ -652,6 +674,7 @@ namespace TestFixture
             {
                 return;
             }
+            _hal.VideoClose(video);
             VideoRemoveTile(video);
             StatusMessage = string.Format("Closed video of camera {0} from {1}", camera.Title, camera.Device.Title);
         }
