@@ -183,6 +183,7 @@ namespace TestFixture
             checkBoxLowBandwidth.Enabled = _video.IsLive
                                                ? _video.Camera.Device.Capabilities.LiveBandwidthsKbps.Length > 1
                                                : _video.Camera.Device.Capabilities.PlaybackBandwidthsKbps.Length > 1;
+            checkBoxLowBandwidth.Checked = !_video.IsBandwidthHigh;
             _changingBandwidthProgrammatically = false;
 
             // Get the number of available streams and change the alternate
