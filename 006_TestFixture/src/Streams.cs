@@ -202,9 +202,10 @@ namespace TestFixture
             else
                 StreamClose();
 
-            // After this call the open flag follows the button caption. The feed controls are only
+            // After this the button caption follows the open flag. The feed controls are only
             // visible while it reads open.
-            _streamOpen = ButtonOpenToggle(buttonStreamOpen);
+            if (ButtonOpenToggle(buttonStreamOpen) != _streamOpen)
+                ButtonOpenToggle(buttonStreamOpen);
             panelStream.Visible = _streamOpen;
         }
 
@@ -413,6 +414,7 @@ namespace TestFixture
                 // An exception occurs if the user closes the stream by clicking File->Close Stream
                 // in the middle of a Hal_StreamVideoReceived event, so just close the file
                 _packetFile.Close();
+                _packetFile = null;
             }
         }
 
@@ -522,6 +524,7 @@ namespace TestFixture
 				// An exception occurs if the user closes the stream by clicking File->Close Stream
 				// in the middle of a Hal_StreamVideoReceived event, so just close the file
 				_videoFile.Close();
+				_videoFile = null;
 			}
 		}
 
@@ -548,6 +551,7 @@ namespace TestFixture
 				// An exception occurs if the user closes the stream by clicking File->Close Stream
 				// in the middle of a Hal_StreamVideoReceived event, so just close the file
 				_audioFile.Close();
+				_audioFile = null;
 			}
 		}
 
@@ -574,6 +578,7 @@ namespace TestFixture
 				// An exception occurs if the user closes the stream by clicking File->Close Stream
 				// in the middle of a Hal_StreamVideoReceived event, so just close the file
 				_metaDataFile.Close();
+				_metaDataFile = null;
 			}
 		}
 
