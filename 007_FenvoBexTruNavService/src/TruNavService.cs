@@ -98,6 +98,8 @@ namespace FenvoBex.TruNav.Service
         /// </summary>
         private void MessagePump()
         {           
+            try
+            {
             SystemEvents.TimeChanged += SystemEvents_TimeChanged;
             CoordinatorLogging.LogInfo(@"TruNavService instantiating. (Build)");
 
@@ -124,6 +126,16 @@ namespace FenvoBex.TruNav.Service
             Builder.CoordinatorServer.Dispatcher = Dispatcher.CurrentDispatcher;
             Builder.CoordinatorDataStore.Dispatcher = Dispatcher.CurrentDispatcher;
             Builder.CoordinatorDataStore.DataAdapter.Dispatcher = Dispatcher.CurrentDispatcher;
+            }
+            catch (Exception ex)
+            {
+                // Logging is set up as in OnStart, in case the start failed before it was.
+                var appDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    @"Lorreria\TruVision Navigator\Logs");
+                CoordinatorLogging.Initialize(LogLevel.Warning, appDataPath);
+                CoordinatorLogging.LogError("Couldn't start TruNav service", ex);
+                return;
+            }
 
             // Stop is checked every 50 ms; the dispatcher runs calls made to this thread in the
             // calling thread, so there are no messages to process between checks. Set in OnStop
@@ -200,7 +212,10 @@ namespace FenvoBex.TruNav.Service
             }
             catch (Exception ex)
             {
-                _webService.Abort();
+                if (_webService != null)
+                {
+                    _webService.Abort();
+                }
                 CoordinatorLogging.LogError("Failed to start web service", ex);
             }
         }
@@ -246,7 +261,10 @@ namespace FenvoBex.TruNav.Service
             }
             catch (Exception ex)
             {
-                _webServer.Abort();
+                if (_webServer != null)
+                {
+                    _webServer.Abort();
+                }
                 CoordinatorLogging.LogError("Failed to start web server", ex);
             }
         }
