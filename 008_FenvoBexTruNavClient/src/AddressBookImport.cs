@@ -18,7 +18,7 @@ namespace FenvoBex.TruNav.Client
 
 		#region Properties
 
-		/// Lines that were neither a folder nor a device.
+		/// Lines that were neither a folder nor a device, and device lines that could not be read.
 		public int ErrorCount { get; protected set; }
 
 		public List<AddressBookDeviceInfo> DevicesImported

@@ -182,6 +182,7 @@ namespace FenvoBex.TruNav.Client
             {
                 errorMessage += CoordinatorText.GetText(TextId.ImportDeviceError);
                 CoordinatorLogging.LogError(errorMessage, ex);
+                ErrorCount++;
             }
         }
     }
