@@ -292,12 +292,10 @@ namespace FenvoBex.TruNav.Client
             Image image = null;
             byte[] bytes = Convert.FromBase64String(imageAsBase64String);
 
-            // Bitmap normally needs its stream to stay open for the image's life; here the stream
-            // is disposed straight after the constructor.
-            using (MemoryStream ms = new MemoryStream(bytes))
-            {
-                image = new Bitmap(ms);
-            }
+            // Bitmap normally needs its stream to stay open for the image's life, so the stream
+            // is left open here; a MemoryStream holds no unmanaged resources.
+            MemoryStream ms = new MemoryStream(bytes);
+            image = new Bitmap(ms);
 
             return image;
         }
