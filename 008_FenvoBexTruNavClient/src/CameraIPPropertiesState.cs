@@ -59,6 +59,7 @@ namespace FenvoBex.TruNav.Client
             if (info == null)
             {
                 info = new CameraInfo();
+                camera.Tag = info;
             }
 
             if (info.Settings == null)
