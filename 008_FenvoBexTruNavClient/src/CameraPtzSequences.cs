@@ -185,7 +185,10 @@ namespace FenvoBex.TruNav.Client
             // make the ListBox rebind and show the refreshed contents.
             this.listBoxPresets.DataSource = _allPresets;
 
-            this.listBoxPresets.SelectedIndex = 0;
+            if (_allPresets.Count > 0)
+            {
+                this.listBoxPresets.SelectedIndex = 0;
+            }
         }
 
         /// <summary>
@@ -642,6 +645,16 @@ namespace FenvoBex.TruNav.Client
             // remove it from the database
             Builder.CoordinatorDataStore.PtzSequencePresetDelete(presetToRemove);
 
+            // keep the remaining orders matching their list positions
+            for (int i = 0; i < sequence.SequenceItems.Count; i++)
+            {
+                if (sequence.SequenceItems[i].PresetOrder != i)
+                {
+                    sequence.SequenceItems[i].PresetOrder = i;
+                    Builder.CoordinatorDataStore.PtzSequencePresetUpdate(sequence.SequenceItems[i]);
+                }
+            }
+
             // update ui to reflect collctions revised state
             this.bindingSourceDataGridView.ResetBindings(false);
         }
@@ -982,7 +995,7 @@ namespace FenvoBex.TruNav.Client
 
             // A true value means no test is in progress. It is cleared below before the worker
             // starts, and set back by the stop methods or by EnableUiAfterTestRunCompleted.
-            if (this.buttonTestStopToggleStateIsCanRunTest == true)
+            if (this.buttonTestStopToggleStateIsCanRunTest == true && this.backgroundWorker.IsBusy == false)
             {
                 // assure a viewer is open
                 bool isCameraInViewer = false;
