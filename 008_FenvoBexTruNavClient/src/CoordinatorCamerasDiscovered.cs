@@ -391,7 +391,7 @@ namespace FenvoBex.TruNav.Client
                     var hi = item.Tag as HardwareInfo;
                     if (hi != null)
                     {
-                        if (hi.MacAddress.Equals(hardwareInfo.MacAddress))
+                        if (hi.MacAddress != null && hi.MacAddress.Equals(hardwareInfo.MacAddress))
                         {
                             return true;
                         }
