@@ -175,8 +175,9 @@ namespace FenvoBex.TruNav.Client
         private Bitmap LoadImage(string filepath)
         {
             using (FileStream stream = new FileStream(filepath, FileMode.Open))
+            using (Image image = Image.FromStream(stream))
             {
-                return Image.FromStream(stream) as Bitmap;
+                return new Bitmap(image);
             }
         }
 
@@ -230,6 +231,7 @@ namespace FenvoBex.TruNav.Client
             {
                 video = new Video(camera);
             }
+            video.IsAlternateStream = isAlternateStream;
 
             List<BookmarkInfo> bookmarks = GetBookmarks(itemNode);
             bool isBookmarkAvailable = bookmarks != null && bookmarks.Count > 0;
@@ -1225,8 +1227,11 @@ namespace FenvoBex.TruNav.Client
         private void collectorItemSnapshot_EmailImage(CollectorItemSnapshot collectorItem, Image image)
         {
             // The temp attachment is named after the title, and it is overwritten if it already
-            // exists. Invalid filename characters in the title are not replaced here.
-            string filepath = Path.Combine(Path.GetTempPath(), collectorItem.Title);
+            // exists. Invalid filename characters in the title are replaced with '_'.
+            string attachmentName = collectorItem.Title;
+            foreach (char invalidChar in Path.GetInvalidFileNameChars())
+                attachmentName = attachmentName.Replace(invalidChar, '_');
+            string filepath = Path.Combine(Path.GetTempPath(), attachmentName);
             filepath = Path.ChangeExtension(filepath, "png");
 
             CreateSnapshotFile(filepath, collectorItem.Picture);
@@ -1536,9 +1541,9 @@ namespace FenvoBex.TruNav.Client
                     Builder.CoordinatorController.LocalRecordingStop(item.Video);
             }
 
-            // This loop removes from CollectorItems while enumerating it; RemoveItems() iterates
-            // over ToArray() so the panel's list can change during removal.
-            foreach (CollectorItem item in Builder.CollectorPanel.CollectorItems)
+            // This loop iterates over ToArray(), like RemoveItems(), so the panel's list can
+            // change during removal.
+            foreach (CollectorItem item in Builder.CollectorPanel.CollectorItems.ToArray())
                 RemoveItem(item);
 
             CalculateEstimatedExportFileSize();
@@ -1580,8 +1585,14 @@ namespace FenvoBex.TruNav.Client
             }
 
             Device device = Builder.CoordinatorDataStore.GetDevice(item.Video.Camera.Device.Id);
-            // GetDevice could return null for a removed device. That would throw here before
-            // PlayCollectorItemVideoClip's own null check is reached.
+            // GetDevice returns null for a removed device, which is reported as unable to play.
+            if (device == null)
+            {
+                string msg = string.Format(CoordinatorText.GetText(TextId.MessageUnableToPlay), item.Video.Camera.Device.Title);
+                CoordinatorLogging.LogInfo(msg);
+                Builder.FormMain.ShowStatusMessageError(msg);
+                return;
+            }
             if (!device.IsConnected)
             {
                 MessageBox.Show(string.Format(CoordinatorText.GetText(TextId.MessageCannotPlayVideo), device.Title), 
