@@ -1443,8 +1443,9 @@ namespace FenvoBex.TruNav.Client
             ControllerPanel.timeLineControls.trackbarTimeline.PlayTime = form.StartTime;
 
             // The Goto selection is one hour long but is capped at the latest analysed clip end,
-            // if one is known.
+            // if one is known and lies after the start.
             DateTime endTime = CalcEndTime(form.StartTime.AddHours(1));
+            if (endTime < form.StartTime) endTime = form.StartTime.AddHours(1);
             
             SetTimelineSelection(form.StartTime, endTime);
             Builder.CoordinatorController.CenterTimelineWithTime(form.StartTime);
@@ -2357,6 +2358,7 @@ namespace FenvoBex.TruNav.Client
         public void LocalRecordingStart(Video video)
         {
             CollectorItemLocalRecording item = null;
+            bool recordingStarted = false;
             //
             // If there is already a local recording in progress, then return
             //
@@ -2380,11 +2382,12 @@ namespace FenvoBex.TruNav.Client
                 UpdateControls();
 
                 Builder.FormMain.ShowStatusMessage(CoordinatorText.GetText(TextId.RecordingLocalyStarted));
+                recordingStarted = true;
             }
             catch (Exception ex)
             {
                 // If starting fails, the collector item and the recording state are undone. The
-                // finally block below still starts the button animation.
+                // finally block below starts the button animation only after a successful start.
                 Builder.CoordinatorCollector.RemoveItem(item);
                 video.LocalFileRecording = null;
                 ControllerPanel.timeLineControls.buttonRecording.StopAnimation();
@@ -2395,7 +2398,8 @@ namespace FenvoBex.TruNav.Client
             finally
             {
                 // Start annimation
-                Builder.ControllerPanel.timeLineControls.buttonRecording.StartAnimation();
+                if (recordingStarted)
+                    Builder.ControllerPanel.timeLineControls.buttonRecording.StartAnimation();
             }
         }
 
@@ -3395,6 +3399,7 @@ namespace FenvoBex.TruNav.Client
                 //
                 if (trackClips != null)
                     trackClips.Clear();
+                _trackClipKeys.Clear();
                 ControllerPanel.timeLineControls.trackbarTimeline.TrackClipsClear();
                 ControllerPanel.timeLineControls.trackbarTimeline.Refresh();
                 return;
@@ -3418,7 +3423,9 @@ namespace FenvoBex.TruNav.Client
                 if (r.EndTime > _clipEndTime)
                 { _clipEndTime = r.EndTime; }
                 // Clips accumulate across days and calls, and the list is only reset on a null
-                // update, so a day served twice is drawn twice.
+                // update; a clip already drawn is skipped when its day is served again.
+                string clipKey = String.Format("{0}|{1}|{2}", r.Type, r.StartTime.Ticks, r.EndTime.Ticks);
+                if (!_trackClipKeys.Add(clipKey)) continue;
                 trackClips.Add(new TrackClipTimeLine(r.Type, r.StartTime, r.EndTime));
             }
 
@@ -3923,6 +3930,7 @@ namespace FenvoBex.TruNav.Client
 
         #region Analysis
         private List<TrackClipTimeLine> trackClips;
+        private HashSet<string> _trackClipKeys = new HashSet<string>();
         private System.Windows.Forms.Timer _timelineCameraAnalysisTimer = null;
         private Camera _currentCamera = null;
 
