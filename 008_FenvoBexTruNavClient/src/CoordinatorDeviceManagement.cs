@@ -315,8 +315,10 @@ namespace FenvoBex.TruNav.Client
 
         private void FormDeviceManagement_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The close is cancelled and the form hidden instead, so the single form instance and
-            // its list survive for the next ShowForm.
+            // A close by the user is cancelled and the form hidden instead, so the single form
+            // instance and its list survive for the next ShowForm.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             _formDeviceManagement.Visible = false;
             e.Cancel = true;
         }
@@ -1556,11 +1558,11 @@ namespace FenvoBex.TruNav.Client
             }
             var info = new ProcessStartInfo(ieProgram);
             info.Arguments = string.Format("http://{0}", hi.IpAddress);
-            // From Windows Vista onward, major version 6, the browser is started elevated through
-            // the runas verb, which may bring up a UAC prompt.
+            // From Windows Vista onward, major version 6, the browser is started through the open
+            // verb, with the user's normal rights.
             if (Environment.OSVersion.Version.Major >= 6)
             {
-                info.Verb = "runas";
+                info.Verb = "open";
             }
             var process = new Process();
             process.StartInfo = info;
