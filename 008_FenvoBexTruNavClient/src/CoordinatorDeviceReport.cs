@@ -167,7 +167,7 @@ namespace FenvoBex.TruNav.Client
             {
                 // Moves on as soon as any snapshot is present or the snapshot thread has stopped,
                 // so a failed capture still lets the report build with no images.
-                while (_snapWorkerThread.ThreadState != System.Threading.ThreadState.Stopped) 
+                while (_snapWorkerThread.IsAlive) 
                 {
                     if (liveImages.Count > 0)
                         break;
