@@ -66,19 +66,26 @@ namespace FenvoBex.TruNav.Client
             List<Device> associatedDevices = new List<Device>();
 
             //Loop through all the maps and build up a list of devices.
-            foreach (MapControl map in Builder.CoordinatorViewer.Maps)
+            try
             {
-                List<Device> devices = Builder.CoordinatorViewer.GetDevicesByMap(map);
-
-                // Remove any duplicates
-                if (associatedDevices.Count > 0)
+                foreach (MapControl map in Builder.CoordinatorViewer.Maps)
                 {
-                    // A device shown on several maps is polled only once per tick.
-                    devices = devices.Except(associatedDevices).ToList();
-                }
+                    List<Device> devices = Builder.CoordinatorViewer.GetDevicesByMap(map);
 
-                // Add the devices to the list of associatedDevices
-                associatedDevices.AddRange(devices);
+                    // Remove any duplicates
+                    if (associatedDevices.Count > 0)
+                    {
+                        // A device shown on several maps is polled only once per tick.
+                        devices = devices.Except(associatedDevices).ToList();
+                    }
+
+                    // Add the devices to the list of associatedDevices
+                    associatedDevices.AddRange(devices);
+                }
+            }
+            catch (Exception ex)
+            {
+                CoordinatorLogging.LogWarning(ex.Message);
             }
 
             // check our digital output state and update the alarm output gui based on this state
