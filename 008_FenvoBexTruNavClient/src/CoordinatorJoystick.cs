@@ -222,7 +222,7 @@ namespace FenvoBex.TruNav.Client
             {
                 Builder.CoordinatorHal.PtzZoomIn(player.Video, maxSpeed);
             }
-            else
+            else if (zoomSpeed < 0)
             {
                 Builder.CoordinatorHal.PtzZoomOut(player.Video, maxSpeed);
             }
@@ -279,6 +279,7 @@ namespace FenvoBex.TruNav.Client
                 {
                     _digitalZoomTimer.Start();
                 }
+                return;
             }
             else
             {
