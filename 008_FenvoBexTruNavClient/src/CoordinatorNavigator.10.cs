@@ -649,11 +649,11 @@ namespace FenvoBex.TruNav.Client
                     Builder.CoordinatorServer.NotificationProcessor.NotificationsStart(Builder.CoordinatorDataStore.Devices);
                 }
 
-                // With no encoders this returns before the panoramic cameras are added to the
-                // tree.
-                if (device.Encoders.Count == 0)
+                // With no encoders and no panoramic cameras this returns, since there is nothing
+                // more to add to the tree.
+                if (device.Encoders.Count == 0 && device.PanoramicCameras.Count == 0)
                 {
-                    // No encoders to add to device, we're done here
+                    // No encoders or panoramic cameras to add to device, we're done here
                     return;
                 }
 
@@ -754,6 +754,7 @@ namespace FenvoBex.TruNav.Client
             catch (Exception ex)
             {
                 CoordinatorLogging.LogError(ex);
+                throw;
             }
             finally
             {
