@@ -399,6 +399,18 @@ namespace FenvoBex.TruNav.Client
 
             return topLevelImportFolder;
         }
+
+        // Objects whose folder id already holds an id assigned during the current import.
+        private readonly List<object> _importRemappedIds = new List<object>();
+
+        // Records the holder and returns true only the first time it is seen in this import.
+        private bool MarkRemapped(object holder)
+        {
+            foreach (object item in _importRemappedIds)
+                if (ReferenceEquals(item, holder)) return false;
+            _importRemappedIds.Add(holder);
+            return true;
+        }
         
         /// <summary>
         /// Adds each DeviceFolder found in AddressBook.FoldersImported to the db,
@@ -409,6 +421,7 @@ namespace FenvoBex.TruNav.Client
         {
             // Folders are added in the order FoldersImported lists them, so a child's Parent.Id is
             // remapped only if its parent's entry comes earlier in that list.
+            _importRemappedIds.Clear();
             foreach(AddressBookDeviceFolderInfo adbInfo in addressBook.FoldersImported)
             {
                 try
@@ -425,6 +438,7 @@ namespace FenvoBex.TruNav.Client
                     int oldFolderId = adbInfo.DeviceFolder.Id;
 
                     Builder.CoordinatorDataStore.DeviceFolderAdd(adbInfo.DeviceFolder);
+                    MarkRemapped(adbInfo.DeviceFolder);
 
                     // AdjustIds() adjusts ParentFolderIds only. 
                     // Changed DeviceFolder[x].Id, no ChildFolders, lets not bother resetting ChildFolders.
@@ -454,7 +468,7 @@ namespace FenvoBex.TruNav.Client
             // Parent pointed at the old id now points at the new one before it is inserted.
             foreach (AddressBookDeviceFolderInfo adbInfo in addressBook.FoldersImported)
             {
-                if (adbInfo.DeviceFolder.Id == oldFolderId)
+                if (adbInfo.DeviceFolder.Id == oldFolderId && MarkRemapped(adbInfo.DeviceFolder))
                 {
                     adbInfo.DeviceFolder.Id = newFolderId;                    
                 }
@@ -467,7 +481,7 @@ namespace FenvoBex.TruNav.Client
                     adbInfo.DeviceFolder.Parent = new DeviceFolder();
                 }
 
-                if (adbInfo.DeviceFolder.Parent.Id == oldFolderId)
+                if (adbInfo.DeviceFolder.Parent.Id == oldFolderId && MarkRemapped(adbInfo.DeviceFolder.Parent))
                 {
                     adbInfo.DeviceFolder.Parent.Id = newFolderId;
                 }
@@ -478,7 +492,7 @@ namespace FenvoBex.TruNav.Client
             // held the imported id follows its folder to the id the data store assigned on insert.
             foreach (AddressBookDeviceInfo adbInfo in addressBook.DevicesImported)
             {
-                if (adbInfo.Device.ParentFolderId == oldFolderId)
+                if (adbInfo.Device.ParentFolderId == oldFolderId && MarkRemapped(adbInfo.Device))
                 {
                     adbInfo.Device.ParentFolderId = newFolderId;
                 }
