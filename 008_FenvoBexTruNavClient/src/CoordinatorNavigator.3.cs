@@ -451,7 +451,7 @@ namespace FenvoBex.TruNav.Client
             // export devices and cameras
             foreach (Device device in Builder.CoordinatorDataStore.DeviceGetChildren(deviceFolder))
             {
-                if (!Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Device, device.Id, PermissionCodeEnum.ModifyDeviceAndCameras)) continue;
+                if (!Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Device, device.Id, PermissionCodeEnum.ModifyDevicesAndCameras)) continue;
                 XmlExportDeviceNode(xmlDoc, device);
             }
 
