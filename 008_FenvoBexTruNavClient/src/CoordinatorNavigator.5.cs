@@ -1113,12 +1113,14 @@ namespace FenvoBex.TruNav.Client
                 Map map = node.Tag as Map;
                 if (Builder.CoordinatorDataStore.ContainsMap(map.Id))
                 {
+                    // The store's current Map is compared, since the node's own Map may be an
+                    // older copy.
+                    map = Builder.CoordinatorDataStore.MapGet(map.Id);
                     if (HasMapAppearanceChange(map, node))
                     {
                         // The node's Tag is replaced with the store's current Map. The tree, the
                         // update list and the viewer reload then use the new object rather than
                         // the one the node held.
-                        map = Builder.CoordinatorDataStore.MapGet(map.Id);
                         node.Tag = map;
                         maps_Updated.Add(map);
                     }
@@ -1135,9 +1137,9 @@ namespace FenvoBex.TruNav.Client
                 return true;
             }
             if ((map.Parent == null) &&
-                (mapNode.Parent != treeNodeMaps))
+                (mapNode.Parent == treeNodeMaps))
             {
-                return true;
+                return false;
             }
             if (map.Parent == null)
             {
@@ -1148,6 +1150,11 @@ namespace FenvoBex.TruNav.Client
                 return true;
             }
 
+            if (map.Parent.Id ==
+                (mapNode.Parent.Tag as MapFolder).Id)
+            {
+                return false;
+            }
             return true;
         }
 
