@@ -863,10 +863,11 @@ namespace FenvoBex.TruNav.Client
 			var addedCameras = new List<Camera>();
 			foreach(Camera camera in cameras)
 			{
-				message += CameraAlreadyAdded(camera);
-				// Message accumulates across the loop, so once any camera reports a conflict every
-				// later camera is skipped as well, even if that camera itself is not a duplicate.
-				if (message.Length > 0) continue;
+				string cameraMessage = CameraAlreadyAdded(camera);
+				message += cameraMessage;
+				// Message accumulates across the loop, but only a camera that reports a conflict
+				// itself is skipped.
+				if (!string.IsNullOrEmpty(cameraMessage)) continue;
 				addedCameras.Add(camera);
 				// The device is assigned only to cameras that pass the check; rejected cameras
 				// keep whatever device they had.
