@@ -148,13 +148,13 @@ namespace FenvoBex.TruNav.Client
             device.Encoders.Clear();
             device.PanoramicCameras.Clear();
 
-            // The blocking disconnect runs on a pool thread so the GUI thread is not held; all the
-            // list cleanup above has already finished on the GUI thread by then.
-            ThreadPool.QueueUserWorkItem(DisconnectThreadProc, device);
+            // The disconnect completes here, before the caller reconnects with the new settings;
+            // all the list cleanup above has already finished on the GUI thread by then.
+            DisconnectThreadProc(device);
         }
 
         /// <summary>
-        /// Used to disconnect devices on a thread asynchronous to the GUI thread.
+        /// Disconnects the device; it blocks until the disconnect has completed.
         /// </summary>
         /// <param name="obj"></param>
         private void DisconnectThreadProc(object obj)
