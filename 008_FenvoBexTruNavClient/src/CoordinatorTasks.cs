@@ -263,7 +263,7 @@ namespace FenvoBex.TruNav.Client
 
             // A VideoStop is treated as a cancel only when it is for the camera of the current
             // export task.
-            if (commandType == Command.VideoStop && ((ScheduledTaskVideoExport)_currentTask).Video.Camera.Id == video.Camera.Id)
+            if (commandType == Command.VideoStop && _currentTask.Type == ScheduledTaskTypeEnum.VideoExport && ((ScheduledTaskVideoExport)_currentTask).Video.Camera.Id == video.Camera.Id)
             {
                 // Update task status to CANCELED
                 UpdateCanceledTask(_currentTask);
@@ -425,7 +425,7 @@ namespace FenvoBex.TruNav.Client
                     switch (scheduledTask.Type)
                     {
                         case Common.ScheduledTaskTypeEnum.VideoExport:
-                            if (((Common.ScheduledTaskVideoExport)scheduledTask).Video.Camera.Device.Id == d.Id)
+                            if (((Common.ScheduledTaskVideoExport)scheduledTask).Video.Camera != null && ((Common.ScheduledTaskVideoExport)scheduledTask).Video.Camera.Device.Id == d.Id)
                             {
                                 ids.Add(scheduledTask.Id);
                             }
