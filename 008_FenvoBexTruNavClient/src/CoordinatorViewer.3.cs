@@ -925,7 +925,7 @@ namespace FenvoBex.TruNav.Client
 				}
 				if (customView.Settings.IsCameraSquence)
 				{
-					customView.Settings.CameraSqeuenceDwellTime = _formCustomViewRename.DwellTime;
+					customView.Settings.CameraSqeuenceDwellTime = _formCustomViewRename.DwellTime * 1000;
 				}
 				// After the store is updated, tabs still showing the old title (any case) take the
 				// new one.
