@@ -25,7 +25,7 @@ namespace FenvoBex.TruNav.Client
                 // 1; those tiles still take a slot so later tile numbers stay aligned.
                 CustomViewItem customViewItem = GetCustomViewItem(tile);
 
-                if (tile != null && tile.VideoPlayer != null && tile.VideoPlayer.Video is VideoView)
+                if (customViewItem != null && tile != null && tile.VideoPlayer != null && tile.VideoPlayer.Video is VideoView)
                 {
                     var view = tile.VideoPlayer.Video as VideoView;
                     // Dewarp views also store mount type, display type, parent tile index and
@@ -443,6 +443,10 @@ namespace FenvoBex.TruNav.Client
         private void Viewer_CustomViewMakePublic(Viewer viewer)
         {
             CustomView customView = GetCustomView(viewer);
+            if (customView == null)
+            {
+                return;
+            }
 
             customView.IsPublic = true;
             Builder.CoordinatorDataStore.CustomViewUpdate(customView);
