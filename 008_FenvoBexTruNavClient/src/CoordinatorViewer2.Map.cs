@@ -371,6 +371,7 @@ namespace FenvoBex.TruNav.Client
                 }
             }
 
+            map.IsOpen = false;
             Builder.CoordinatorNavigator.MapUpdate(map);
             FireMapViewSelectionChanged();
         }
