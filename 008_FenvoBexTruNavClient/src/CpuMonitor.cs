@@ -51,7 +51,10 @@ namespace FenvoBex.TruNav.Client
         {
             _stopRequested = true;
             // Waits for the loop to see the flag, which can take up to the 1 s sleep.
-            _backgroundThread.Join();
+            if (_backgroundThread != null)
+            {
+                _backgroundThread.Join();
+            }
         }
 
         public void MonitorCpuPerformance()
