@@ -260,9 +260,6 @@ namespace FenvoBex.TruNav.Client
             if (comboBoxDeviceType.SelectedValue == null)
                 return;
 
-            if (_device == null)
-                return;
-
             var setList = new Dictionary<VideoStreamingProtocol, string>();
             VideoStreamingProtocol[] protocols = Builder.CoordinatorHal.SupportedStreamingProtocols(DeviceType);
             foreach (VideoStreamingProtocol protocol in protocols)
