@@ -450,8 +450,8 @@ namespace DeviceManager
                         if (ComboBoxResolutionSubStream.Items.Count > 0)
                         {
                             // Selects the fourth entry of the supported sub-stream list as the
-                            // default.
-                            ComboBoxResolutionSubStream.SelectedIndex = 3;
+                            // default, or the last entry when the list is shorter.
+                            ComboBoxResolutionSubStream.SelectedIndex = Math.Min(3, ComboBoxResolutionSubStream.Items.Count - 1);
                         }
                         else
                         {
@@ -560,6 +560,7 @@ namespace DeviceManager
                 // restored and false is returned before anything else is copied.
                 ResolutionMainText = oldMainResolution;
                 FrameRateMainText = oldMainFrameRate;
+                _isCopy = false;
                 return false;
             }
             VideoEncodingnMainIndex = cameraParameters.VideoEncodingnMainIndex;
@@ -630,8 +631,8 @@ namespace DeviceManager
         }
 
         /// <summary>
-        /// BitRates is indexed by the frame-rate combo's index, so each map's BitRates must line up
-        /// one to one with the frame-rate list that is bound.
+        /// Each map's BitRates lines up one to one with the full frame-rate list. The bound list may
+        /// drop leading entries, so the combo's index is shifted by the number dropped.
         /// </summary>
         public int GetBitRateKbpsMain()
         {
@@ -640,7 +641,7 @@ namespace DeviceManager
             int selectedindex = ComboBoxFrameRateMain.SelectedIndex;
             if (selectedindex > -1 && resolutionMapmain != null)
             {
-                bitRateKbpsMain = resolutionMapmain.BitRates[selectedindex];
+                bitRateKbpsMain = resolutionMapmain.BitRates[selectedindex + (resolutionMapmain.BitRates.Count - ComboBoxFrameRateMain.Items.Count)];
             }
 
             //If its High Quality, Multiply it with Quality Factor 
@@ -683,6 +684,7 @@ namespace DeviceManager
             if ((textBoxIpAddress.Text.Trim() != String.Empty) && (textBoxUsername.Text.Trim() != String.Empty) && (textBoxPassword.Text.Trim() != String.Empty))
             {
                 _errorMessage = String.Empty;
+                _snapShot = null;
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.DoWork += Worker_DoWork;
                 worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
