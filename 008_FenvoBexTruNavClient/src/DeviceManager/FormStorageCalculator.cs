@@ -28,11 +28,13 @@ namespace DeviceManager
         }
 
         /// <summary>
-        /// Closing is cancelled and the form only hidden, so this instance keeps its loaded data
-        /// and can be shown again; disposal never happens through closing.
+        /// When the user closes it, closing is cancelled and the form only hidden, so this instance keeps its loaded data
+        /// and can be shown again; disposal never happens through user closing.
         /// </summary>
         void FormStorageCalculator_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             this.Visible = false;
             e.Cancel = true;
         }
