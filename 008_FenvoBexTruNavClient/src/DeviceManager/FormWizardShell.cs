@@ -453,6 +453,9 @@ namespace DeviceManager
 
             LoadComplete();
             buttonPrevious.Visible = false;
+            buttonNext.Text = CoordinatorText.GetText(TextId.WizardComplete);
+            buttonNext.Visible = true;
+            Device_Busy(WizardState.Complete, false);
         }
 
         private void HandleSetupParameters()
