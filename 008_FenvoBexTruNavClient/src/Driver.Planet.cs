@@ -42,6 +42,7 @@ namespace FenvoBex.TruNav.Client
             }
             catch (Exception ex)
             {
+                _broadcastSocket = null;
                 CoordinatorLogging.LogError(ex.Message, ex);
             }
         }
