@@ -434,7 +434,7 @@ namespace FenvoBex.TruNav.StorageCalculator
                 ErrorProvider.SetError(NumericUpDownBitRateSubStream, "Exceeds channel's limit");
             }
 
-            StoragePerDayGb = GetStoragePerDayGb(BitRateKbpsMain, BitRateKbpsSubStream);
+            StoragePerDayGb = GetStoragePerDayGb(BitRateKbpsMain, IncludeSubStream ? BitRateKbpsSubStream : 0);
 
             FireParametersChanged();
         }
@@ -593,17 +593,16 @@ namespace FenvoBex.TruNav.StorageCalculator
 
         public void CopyValuesFrom(CameraParameters cameraParameters)
         {
-            // This flag must be set before any index is assigned. The encoding handlers would
-            // otherwise rebind the resolution and frame rate lists and reset the indexes that were
-            // just copied.
+            // The encoding indexes are assigned first, so their handlers bind the matching
+            // resolution and frame rate lists. The flag is set after that, before the other
+            // indexes are copied.
+            VideoEncodingnMainIndex = cameraParameters.VideoEncodingnMainIndex;
+            VideoEncodingnSubStreamIndex = cameraParameters.VideoEncodingnSubStreamIndex;
             this._isCopy = true;
 
             // Main parameters
             ResolutionMainIndex = cameraParameters.ResolutionMainIndex;
             FrameRateMain = cameraParameters.FrameRateMain;
-            // The encoding index is assigned after resolution and frame rate. Because of the copy
-            // flag, its handler does not rebind the lists.
-            VideoEncodingnMainIndex = cameraParameters.VideoEncodingnMainIndex;
             QualityMainIndex = cameraParameters.QualityMainIndex;
             /*End of main parameters*/
 
@@ -614,7 +613,6 @@ namespace FenvoBex.TruNav.StorageCalculator
             ResolutionSubStreamIndex = cameraParameters.ResolutionSubStreamIndex;
             FrameRateSubStreamIndex = cameraParameters.FrameRateSubStreamIndex;
             BitRateKbpsSubStream = cameraParameters.BitRateKbpsSubStream;
-            VideoEncodingnSubStreamIndex = cameraParameters.VideoEncodingnSubStreamIndex;
             // End of sunStream parameters
 
             UpdateEstimates();
