@@ -294,6 +294,8 @@ namespace FenvoBex.TruNav.Client
             // Configuration retrieved from source device. Add it to the panel.
             panelMiddleBottom.Controls.Clear();
             panelMiddleBottom.Controls.Add(ui);
+            // The buttons were disabled while the message label was shown.
+            EnableControls();
         }
 
         private void comboBoxDeviceType_SelectionChangeCommitted(object sender, EventArgs e)
@@ -446,7 +448,7 @@ namespace FenvoBex.TruNav.Client
                 errorProvider.Clear();
 
                 // At least one device must be selected (checked) for bulk upload.
-                if (destinationTree.DevicesChecked.Count == 0 || panelMiddleBottom.Controls.Count == 0)
+                if (destinationTree.DevicesChecked.Count == 0 || panelMiddleBottom.Controls.Count == 0 || !(panelMiddleBottom.Controls[0] is UserControl))
                 {
                     errorProvider.SetError(buttonConfigureNow, Common.CoordinatorText.GetText(Common.TextId.BulkConfigForm_NoDestinations));
                     errorProvider.SetIconAlignment(buttonConfigureNow, ErrorIconAlignment.TopLeft);
@@ -501,6 +503,15 @@ namespace FenvoBex.TruNav.Client
                 components.Dispose();
             }
             base.Dispose(disposing);
+        }
+
+        // The dialog is shown modally and not disposed by its caller, so the coordinator's
+        // handlers are removed when it closes.
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            Builder.CoordinatorHal.ConfigurationDeviceBulkRetrieved -= new CoordinatorHal.DeviceHandler(CoordinatorHal_BulkConfigurationDeviceRetrieved);
+            Builder.CoordinatorHal.Exception -= new CoordinatorHal.ExceptionHandler(CoordinatorHal_Exception);
+            base.OnFormClosed(e);
         }
 
         private void InitializeComponent()
