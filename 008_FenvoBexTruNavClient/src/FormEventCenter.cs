@@ -333,10 +333,14 @@ namespace FenvoBex.TruNav.Client
                 //Add the column data
                 rowOut.Add(row.DeviceTitle);
 
-                // Camera title is added only when the row has one.
+                // A null camera title is exported as an empty string.
                 if (!row.IsCameraTitleNull())
                 {
                     rowOut.Add(row.CameraTitle);
+                }
+                else
+                {
+                    rowOut.Add(string.Empty);
                 }
                 rowOut.Add(row.Alarms);
                 rowOut.Add(row.NotificationTypeCode);
