@@ -254,16 +254,16 @@ namespace FenvoBex.TruNav.Client
 
 		private void ProcessLeaseDeviceTransferRequest()
 		{
-			if(_leaseTransferRequest.TransferAccepted == LeaseTransferAcceptResult.RequestRejected)
+			if(_leaseTransferRequest.TransferAccepted != LeaseTransferAcceptResult.RequestRejected)
 			{
-				this.AddMessageLog(string.Format(CoordinatorText.GetText(TextId.FormLeaseRequestor_RequestorRejected), _leaseTransferRequest.UserName), _leaseTransferRequest.MessageResponse);
+				this.AddMessageLog(string.Format(CoordinatorText.GetText(TextId.FormLeaseRequestor_RequestorAccepted), _leaseTransferRequest.UserName), _leaseTransferRequest.MessageResponse);
 				Builder.CoordinatorDataStore.LeaseDeviceDeleteForRequestee(_leaseTransferRequest.LeaseDevice);
 				UpdateControlsAndReturnResponse();
 			}
 			else
 			{
-				this.AddMessageLog(string.Format(CoordinatorText.GetText(TextId.FormLeaseRequestor_RequestorAccepted), _leaseTransferRequest.UserName), _leaseTransferRequest.MessageResponse);
-				// After an accepted reply the user may send another message, and polling stops
+				this.AddMessageLog(string.Format(CoordinatorText.GetText(TextId.FormLeaseRequestor_RequestorRejected), _leaseTransferRequest.UserName), _leaseTransferRequest.MessageResponse);
+				// After a rejected reply the user may send another message, and polling stops
 				// until then.
 				EnableControlsAndWaitForUserInput();
 			}
@@ -341,7 +341,7 @@ namespace FenvoBex.TruNav.Client
 
 		private void UpdateControlsAndReturnResponse()
 		{
-			// Set on every path that ends the dialog here: rejection, timeout or a user who is
+			// Set on every path that ends the dialog here: acceptance, timeout or a user who is
 			// gone.
 			_transferAccepted = true;
 
