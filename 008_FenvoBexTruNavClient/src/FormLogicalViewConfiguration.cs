@@ -224,11 +224,16 @@ namespace FenvoBex.TruNav.Client
                     }     
                 }
             }
-            // The match count runs across the device's cameras, encoders and panoramic cameras. It
-            // is compared each time against the device's camera count.
+            // The match count runs across the device's cameras, encoder cameras and panoramic views. It
+            // is compared each time against the total count of those cameras.
             if (deviceData != null)
             {
                 index = 0;
+                int deviceCameraCount = deviceData.Cameras.Count;
+                foreach (Encoder encData in deviceData.Encoders)
+                    deviceCameraCount += encData.Cameras.Count;
+                foreach (CameraPanoramic pan in deviceData.PanoramicCameras)
+                    deviceCameraCount += pan.Cameras.Count;
                 foreach (Camera camData in deviceData.Cameras)
                 {
                     foreach (Camera cam in CameraList)
@@ -237,7 +242,7 @@ namespace FenvoBex.TruNav.Client
                         {
                             index++;
                         }
-                        if (index == deviceData.Cameras.Count)
+                        if (index == deviceCameraCount)
                         {
                             return;
                         }
@@ -246,13 +251,14 @@ namespace FenvoBex.TruNav.Client
                 
                 foreach (Encoder encData in deviceData.Encoders)
                 {
+                    foreach (Camera encCam in encData.Cameras)
                     foreach (Camera cam in CameraList)
                     {
-                        if (encData.Id == cam.Id)
+                        if (encCam.Id == cam.Id)
                         {
                             index++;
                         }
-                        if (index == deviceData.Cameras.Count)
+                        if (index == deviceCameraCount)
                         {
                             return;
                         }
@@ -261,13 +267,14 @@ namespace FenvoBex.TruNav.Client
                 
                 foreach (CameraPanoramic pan in deviceData.PanoramicCameras)
                 {
+                    foreach (Camera panCam in pan.Cameras)
                     foreach (Camera cam in CameraList)
                     {
-                        if (pan.Id == cam.Id)
+                        if (panCam.Id == cam.Id)
                         {
                             index++;
                         }
-                        if (index == deviceData.Cameras.Count)
+                        if (index == deviceCameraCount)
                         {
                             return;
                         }
