@@ -92,12 +92,17 @@ namespace FenvoBex.TruNav.Client
             // the list redraws once per batch, not once per item.
             BeginListViewUpdate();
 
-            while(!sr.EndOfStream)
+            try
             {
-               ProcessLine(sr);
+               while(!sr.EndOfStream)
+               {
+                  ProcessLine(sr);
+               }
             }
-
-            EndListViewUpdate();
+            finally
+            {
+               if(!this.IsDisposed) EndListViewUpdate();
+            }
 
             ShowResultCount();
 
@@ -124,7 +129,9 @@ namespace FenvoBex.TruNav.Client
 
       private void EndListViewUpdate()
       {
-         this.Invoke(new UniversalHandler(listViewMessages.EndUpdate));
+         // This also runs when a filter change aborts the reader. BeginInvoke does not wait, so
+         // the UI thread that aborts the reader is never blocked on it.
+         this.BeginInvoke(new UniversalHandler(listViewMessages.EndUpdate));
       }
 
       private void ShowResultCount()
@@ -186,7 +193,7 @@ namespace FenvoBex.TruNav.Client
 
          // Non-errors get a null Tag. An error with no trace lines gets an empty string. The
          // double-click handler ignores both.
-         if(logType != "Error") return null; // Errors only have stack traces
+         if(logType != "Error" && logType != "ERROR") return null; // Errors only have stack traces
 
          while(!sr.EndOfStream)
          {
@@ -265,11 +272,12 @@ namespace FenvoBex.TruNav.Client
       {
          switch(logType)
          {
+            case "ERROR":
             case "Error":   return true;  // Always show errors
             // Shown for the filter at ErrorsAndWarnings or above, that is combo index 1 or 2.
             case "Warning": return this.MessageFilter >= MessageFilter.ErrorsAndWarnings ? true : false; ;
             case "Info":    return this.MessageFilter == MessageFilter.All ? true : false; ;
-            // Any other type, including an uppercase "ERROR", is hidden.
+            // Any other type is hidden.
             default: return false;
          }
       }
