@@ -54,6 +54,7 @@ namespace FenvoBex.TruNav.Client
             string type = affectedAreaNode.Name;
 
             Shape shape = GetShape(type);
+            if (shape == null) { affectedAreaNode = affectedAreaNode.NextSibling; continue; }
             shape.FromXml(affectedAreaNode);
             // Shapes take the marker's current magnification after loading.
             shape.Magnification = Magnification;
