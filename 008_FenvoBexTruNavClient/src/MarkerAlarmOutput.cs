@@ -160,7 +160,7 @@ namespace FenvoBex.TruNav.Client {
 			xml.AppendFormat( "<CameraId>{0}</CameraId>", CameraId );
             xml.AppendFormat("<CameraSlot>{0}</CameraSlot>", CameraSlot);
 			xml.AppendFormat( "<DigitalOutputNumber>{0}</DigitalOutputNumber>", DigitalOutputNumber );
-            xml.AppendFormat("<Text>{0}</Text>", Text);
+            xml.AppendFormat("<Text>{0}</Text>", System.Security.SecurityElement.Escape(Text));
 			xml.Append( "</MarkerAlarmOutput>" );
 			return xml.ToString();
 		}
