@@ -188,8 +188,9 @@ namespace FenvoBex.TruNav.Client
         }
         Size SizeOfText(string text)
         {
-            Graphics graphics = Graphics.FromHwnd(label.Handle);
-            SizeF fSize = graphics.MeasureString(text, Font);
+            SizeF fSize;
+            using (Graphics graphics = Graphics.FromHwnd(label.Handle))
+                fSize = graphics.MeasureString(text, Font);
             // Fractions are truncated before the margin is added.
             return new Size((int)fSize.Width, (int)fSize.Height);
         }
