@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using FenvoBex.TruNav.Common;
 
@@ -158,7 +159,7 @@ namespace FenvoBex.TruNav.Client {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 
             stringBuilder.Append("<MarkerCameraBrick>");
-            stringBuilder.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             stringBuilder.AppendFormat("<CameraId>{0}</CameraId>", CameraId);
             stringBuilder.AppendFormat("<Orientation>{0}</Orientation>", Orientation);
             stringBuilder.Append("</MarkerCameraBrick>");
@@ -175,8 +176,8 @@ namespace FenvoBex.TruNav.Client {
 
             System.Xml.XmlNode node = markerNode.FirstChild; // <Center>...</Center>
 
-            float nX = float.Parse(node.Attributes["x"].Value);
-            float nY = float.Parse(node.Attributes["y"].Value);
+            float nX = ParseCoordinate(node.Attributes["x"].Value);
+            float nY = ParseCoordinate(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(nX, nY);
 
             node = node.NextSibling; // <CameraId>...</CameraId>
@@ -190,6 +191,13 @@ namespace FenvoBex.TruNav.Client {
             node = node.NextSibling; // <Orientation>...</Orientation>
 
             Orientation = (Direction)Enum.Parse(typeof(Direction), node.InnerText);
+        }
+
+        private static float ParseCoordinate(string value) {
+            float result;
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+                return result;
+            return float.Parse(value);
         }
 
         #endregion
