@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -71,7 +72,7 @@ namespace FenvoBex.TruNav.Client {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 
             stringBuilder.Append("<MarkerCameraDome>");
-            stringBuilder.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             stringBuilder.AppendFormat("<CameraId>{0}</CameraId>", CameraId);
             stringBuilder.Append("</MarkerCameraDome>");
 
@@ -87,8 +88,8 @@ namespace FenvoBex.TruNav.Client {
 
             System.Xml.XmlNode node = markerNode.FirstChild; // <Center>...</Center>
 
-            float nX = float.Parse(node.Attributes["x"].Value);
-            float nY = float.Parse(node.Attributes["y"].Value);
+            float nX = ParseCoordinate(node.Attributes["x"].Value);
+            float nY = ParseCoordinate(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(nX, nY);
 
             node = node.NextSibling; // <CameraId>...</CameraId>
@@ -98,6 +99,13 @@ namespace FenvoBex.TruNav.Client {
             if (camera != null) {
                 Text = String.Format("{0} on {1}", camera.Title, camera.Device.Title);
             }
+        }
+
+        private static float ParseCoordinate(string value) {
+            float result;
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+                return result;
+            return float.Parse(value);
         }
 
         #endregion
