@@ -98,7 +98,7 @@ namespace FenvoBex.TruNav.Client
             buffer.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             buffer.AppendFormat("<DeviceId>{0}</DeviceId>", DeviceId);
             buffer.AppendFormat("<DigitalOutputNumber>{0}</DigitalOutputNumber>", DigitalOutputNumber);
-            buffer.AppendFormat("<Text>{0}</Text>", Text );
+            buffer.AppendFormat("<Text>{0}</Text>", System.Security.SecurityElement.Escape(Text));
             buffer.Append("</MarkerDeviceDigitalOutput>");
             return buffer.ToString();
         }
