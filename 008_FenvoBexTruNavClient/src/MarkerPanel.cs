@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Security;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -127,7 +128,7 @@ namespace FenvoBex.TruNav.Client
         {
             var buffer = new StringBuilder();
             buffer.Append("<MarkerPanel>");
-            buffer.AppendFormat("<Title>{0}</Title>", Text);
+            buffer.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
             buffer.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             buffer.AppendFormat("<PanelId>{0}</PanelId>", PanelId);
             buffer.Append("</MarkerPanel>");
