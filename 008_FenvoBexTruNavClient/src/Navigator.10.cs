@@ -610,10 +610,10 @@ namespace FenvoBex.TruNav.Client
                 Camera camera = CameraGet(node);
                 // A camera is dragged only when it has a connected device and a subscriber allows
                 // dropping it on a video player.
-                if (camera == null) return;
-                if (camera.Device == null) return;
-                if (!camera.Device.IsConnected) return;                
-                if (!FireCameraDraggingToVideoPlayerAllowed(node,node.Tag as Camera)) return;
+                if (camera == null) { _selectionFromTreeView = false; return; }
+                if (camera.Device == null) { _selectionFromTreeView = false; return; }
+                if (!camera.Device.IsConnected) { _selectionFromTreeView = false; return; }
+                if (!FireCameraDraggingToVideoPlayerAllowed(node,node.Tag as Camera)) { _selectionFromTreeView = false; return; }
                 DoDragDrop(camera, DragDropEffects.Move);
                 _selectionFromTreeView = false;
             }
@@ -679,7 +679,7 @@ namespace FenvoBex.TruNav.Client
                     {
                         // Dragging stops at the first door a subscriber refuses, and no later
                         // doors in the selection are dragged.
-                        if (!FireAccessControlDoorDraggingAllowed(node, node.Tag as AccessControlDoor)) return;
+                        if (!FireAccessControlDoorDraggingAllowed(node, node.Tag as AccessControlDoor)) { _selectionFromTreeView = false; return; }
                         DoDragDrop(accessControlDoor, DragDropEffects.Move);
                     }
                 }
