@@ -1159,8 +1159,8 @@ namespace FenvoBex.TruNav.Client
 
             if ((deviceNode.Tag as Device) == null) return null;
 
-            // The first Encoder or panoramic child ends the search with its result, so cameras
-            // listed after it are never checked.
+            // Encoder and panoramic children are searched in turn; the search goes on to later
+            // children when one of them holds no match.
             foreach (TreeNode treeNode in deviceNode.Nodes)
             {
                 if (treeNode.Tag is Camera)
@@ -1171,11 +1171,13 @@ namespace FenvoBex.TruNav.Client
                 }
                 else if (treeNode.Tag is Encoder)
                 {
-                    return CameraNodeFind(treeNode, camera);
+                    TreeNode found = CameraNodeFind(treeNode, camera);
+                    if (found != null) return found;
                 }
                 else if (treeNode.Tag is CameraPanoramic)
                 {
-                    return CameraNodeFind(treeNode, camera);
+                    TreeNode found = CameraNodeFind(treeNode, camera);
+                    if (found != null) return found;
                 }
             }
             return null;
