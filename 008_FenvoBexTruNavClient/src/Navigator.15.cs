@@ -846,13 +846,18 @@ namespace FenvoBex.TruNav.Client
 
 
 
+            // A null Parent on the folder means it belongs directly under the root devices node.
+            // Otherwise the target parent is looked up by Id.
+            TreeNode parentNode = deviceFolder.Parent == null ? treeNodeDevices : DeviceFolderNodeFind(deviceFolder.Parent.Id);
+            if (parentNode == null)
+            {
+                return;
+            }
+
             // The node is detached before the new position is computed. Otherwise GetIndexOf could
             // return the node's own current slot.
             node.Parent.Nodes.Remove(node);
 
-            // A null Parent on the folder means it belongs directly under the root devices node.
-            // Otherwise the target parent is looked up by Id.
-            TreeNode parentNode = deviceFolder.Parent == null ? treeNodeDevices : DeviceFolderNodeFind(deviceFolder.Parent.Id);
             int index = GetIndexOf(parentNode, deviceFolder);
             if (index < 0)
             {
