@@ -204,10 +204,17 @@ namespace FenvoBex.TruNav.Client
 
             // The node is detached before the target is looked up, so the search cannot find the
             // node inside its own old position.
+            TreeNode oldParentNode = nodeFolder.Parent;
+            int oldIndex = nodeFolder.Index;
             nodeFolder.Parent.Nodes.Remove(nodeFolder);
 
-            // If the parent folder has no node, the target is null and the Add below fails.
+            // If the parent folder has no node, the node goes back to its old position.
             TreeNode targetNode = (folder.Parent == null) ? (treeNodeAccessControlPanels) : (this.AccessControlPanelFolderNodeFind(folder.Parent.Id));
+            if (targetNode == null)
+            {
+                oldParentNode.Nodes.Insert(oldIndex, nodeFolder);
+                return;
+            }
 
             // Folders are put into title order among the target's children. With no place found,
             // the node is added at the end.
