@@ -439,7 +439,7 @@ namespace FenvoBex.TruNav.Client
             // Duplicate guard: if a view with this id already exists under the given parent, or
             // under the whole tree when parrentNode is null, the existing node is returned
             // unchanged.
-            TreeNode lvNode = LogicalViewNodeFind(view.Id, parrentNode);
+            TreeNode lvNode = LogicalViewNodeFind(view.Id, parrentNode ?? treeNodeLogicalViews);
             if (lvNode != null)
             {
                 return lvNode;
@@ -492,16 +492,18 @@ namespace FenvoBex.TruNav.Client
             lvNode.Tag = view;
             lvNode.ToolTipText = view.Title;
 
-            // Unlike LogicalViewAdd, this rebuild lists every camera in the view without checking
-            // the user's access.
+            // As in LogicalViewAdd, this rebuild lists only the cameras the user may access.
             lvNode.Nodes.Clear();
             foreach (Camera camera in view.CameraList)
             {
-                int imageIndex = CameraGetImageIndex(camera);
-                TreeNode camNode = new TreeNode(camera.Title, imageIndex, imageIndex);
-                camNode.ToolTipText = CameraToolTip(camera);
-                camNode.Tag = camera;
-                lvNode.Nodes.Add(camNode);
+                if (true == Builder.CoordinatorNavigator.UserHasAccessToCamera(camera))
+                {
+                    int imageIndex = CameraGetImageIndex(camera);
+                    TreeNode camNode = new TreeNode(camera.Title, imageIndex, imageIndex);
+                    camNode.ToolTipText = CameraToolTip(camera);
+                    camNode.Tag = camera;
+                    lvNode.Nodes.Add(camNode);
+                }
             }
 
             treeNodeLogicalViews.Expand();
