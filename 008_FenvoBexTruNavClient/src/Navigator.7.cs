@@ -140,7 +140,7 @@ namespace FenvoBex.TruNav.Client
             if (website.Id == -1) return;
             
             if (websiteNode == null)
-                WebsiteAdd(treeNodeWebsites, website);
+                WebsiteAdd((website.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(website.Parent.Id), website);
             else
             {
                 // Opened websites show the viewer icon, but a matching URL below overrides it in
@@ -497,8 +497,8 @@ namespace FenvoBex.TruNav.Client
             // during the loop.
             foreach (var node in SelectedNodes.ToArray())
             {
-                // Null entries are skipped. Non-website nodes pass a null Website into the delete.
-                if(node == null)continue;
+                // Null entries and non-website nodes are skipped.
+                if(node == null || !(node.Tag is Website))continue;
                 Builder.CoordinatorNavigator.WebsiteDelete(node.Tag as Website);
             }
         }
