@@ -259,8 +259,12 @@ namespace FenvoBex.TruNav.Client
             {
                 return EncoderToolTip(device as FenvoBex.Hal.Encoder);
             }
-            // Offline but verified gets the not-live text. Every other state falls through to the
-            // offline/not-configured text.
+            // Connected gets the live text. Offline but verified gets the not-live text. Offline
+            // and unverified falls through to the offline/not-configured text.
+            if (device.IsConnected)
+            {
+                return tooltipLive;
+            }
             if (!device.IsConnected && ((FenvoBex.TruNav.Common.DeviceInfo)device.Tag).IsVerified)
             {
                 return FenvoBex.TruNav.Common.CoordinatorText.GetText(FenvoBex.TruNav.Common.TextId.MESSAGEBOX_ADD_NOT_LIVE);
