@@ -282,6 +282,10 @@ namespace FenvoBex.TruNav.Client
             {
                 this.settingsToolStripMenuItem.Enabled = false;
             }
+            else
+            {
+                this.settingsToolStripMenuItem.Enabled = true;
+            }
 
             //Enable Tasks menu button depending on status of offline server
             this.tasksToolStripMenuItem.Enabled = Builder.CoordinatorDataStore.IsServerOffline == false;
