@@ -404,7 +404,7 @@ namespace FenvoBex.TruNav.Client
 			if (device != null)
 			{
 				DeviceInfo info = device.Tag as DeviceInfo;
-				if (info.HasPermissions)
+				if (info != null && info.HasPermissions)
 				{
 					return true;
 				}
