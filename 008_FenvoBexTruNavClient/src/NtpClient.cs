@@ -67,6 +67,8 @@ namespace FenvoBex.TruNav.Client
             s.Connect(ep);
 
             InitializeRequest();
+            // A missing reply ends in a timeout exception, which reports false.
+            s.Client.ReceiveTimeout = 5000;
             s.Send(NtpData, NtpData.Length);
             // The reply replaces the request buffer, so InitializeRequest rewrites every byte
             // before each send.
