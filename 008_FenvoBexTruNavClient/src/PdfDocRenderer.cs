@@ -136,9 +136,9 @@ namespace FenvoBex.TruNav.Client
             // Controls are matched by Tag strings "Control 1", "Control 2" and so on, so the Tag
             // numbers give the order of output in the PDF. The count of top-level controls plus
             // the children of each Panel or GroupBox is an upper bound on the highest tag tried.
-            // Because the loop starts at 1 and stops one short of that count, a form that uses
-            // every number up to the count never emits its last tagged control.
-            for (int i = 1; i < iControls; i++)
+            // The loop runs from 1 up to and including that count, so every tag number in that
+            // range is tried.
+            for (int i = 1; i <= iControls; i++)
             {
                 skey = String.Format("Control {0}", i);
                 Control ctrl = FindControlTagOrder(skey, reportUI);
@@ -423,11 +423,11 @@ namespace FenvoBex.TruNav.Client
                         Unit cellWidth = (Unit)((float)cell.Column.Width - (float)cell.Column.Table.Borders.Width - (float)cell.Borders.Width);
                         if (IsfittedInCell(cellWidth, text))
                         {
-                            cell.AddParagraph(text);
+                            paragraph.AddText(text);
                         }
                         else                            
                         {                            
-                            cell.AddParagraph(FitLongStrToCell(cellWidth, text));
+                            paragraph.AddText(FitLongStrToCell(cellWidth, text));
                         }
                     }
                 }
