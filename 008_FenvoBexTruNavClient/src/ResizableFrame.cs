@@ -69,7 +69,7 @@ namespace FenvoBex.TruNav.Client
         #region 'selected'
         public bool Selected
         {
-            get { return _boxTopLeft.Parent != null; }
+            get { return _boxTopLeft.Visible; }
             set
             {
                 foreach (ResizeBox box in ResizeBoxes) box.Visible = value;
@@ -183,10 +183,9 @@ namespace FenvoBex.TruNav.Client
             Target.Height -= mouseDelta.Y;
             Target.Top += mouseDelta.Y;
 
+            Bounds = Target.Bounds;
             PositionResizeBoxes();
             InvalidateClientArea();
-
-            Bounds = Target.Bounds;
 
             // Paints the invalidated regions at once rather than waiting for the message queue, so
             // the drag redraws while it is in progress.
@@ -210,10 +209,9 @@ namespace FenvoBex.TruNav.Client
             Target.Height -= mouseDelta.Y;
             Target.Top += mouseDelta.Y;
 
+            Bounds = Target.Bounds;
             PositionResizeBoxes();
             InvalidateClientArea();
-
-            Bounds = Target.Bounds;
 
             Target.Parent.Update();
         }
@@ -233,10 +231,9 @@ namespace FenvoBex.TruNav.Client
             Target.Left += mouseDelta.X;
             Target.Height += mouseDelta.Y;
 
+            Bounds = Target.Bounds;
             PositionResizeBoxes();
             InvalidateClientArea();
-
-            Bounds = Target.Bounds;
 
             Target.Parent.Update();
         }
@@ -255,10 +252,9 @@ namespace FenvoBex.TruNav.Client
             Target.Width += mouseDelta.X;
             Target.Height += mouseDelta.Y;
 
+            Bounds = Target.Bounds;
             PositionResizeBoxes();
             InvalidateClientArea();
-
-            Bounds = Target.Bounds;
 
             Target.Parent.Update();
         }
