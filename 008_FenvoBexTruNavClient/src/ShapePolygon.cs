@@ -178,11 +178,11 @@ namespace FenvoBex.TruNav.Client {
             int boxNumber = (int)box.Tag;
 
             NormalizedVertices.RemoveAt(boxNumber);
+            ResizeBoxes.Remove(box);
             // Reassigning the current magnification rebuilds the region and moves the remaining
             // boxes onto the new vertex list.
             Magnification = Magnification;
 
-            ResizeBoxes.Remove(box);
             Parent.Controls.Remove(box);
         }
 
@@ -351,6 +351,9 @@ namespace FenvoBex.TruNav.Client {
             }
 
             AddResizeBox(point);
+            if (Parent != null) {
+                Parent.Controls.Add(ResizeBoxes[ResizeBoxes.Count - 1]);
+            }
             NormalizedVertices.Insert(insertionIndex, point);
             Magnification = Magnification;
         }
@@ -425,7 +428,7 @@ namespace FenvoBex.TruNav.Client {
             // The element order written here is the order FromXml reads, which goes by sibling
             // position and not by name.
             sb.AppendFormat("<ShapePolygon Id=\"{0}\">", Id);
-            sb.AppendFormat("<Title>{0}</Title>", TooltipText);
+            sb.AppendFormat("<Title>{0}</Title>", System.Security.SecurityElement.Escape(TooltipText));
             // The colour is written as a single ARGB integer, and FromXml turns it back with
             // Color.FromArgb.
             sb.AppendFormat("<FillColor>{0}</FillColor>", FillColor.ToArgb());
@@ -485,6 +488,7 @@ namespace FenvoBex.TruNav.Client {
 
                 // Each box gets the cursor that was saved for its vertex.
                 ResizeBox box = new ResizeBox(cursor);
+                box.Delete += ResizeBox_Delete;
                 box.MouseDown += ResizeBox_MouseDown;
                 box.MouseMove += ResizeBox_MouseMove;
                 box.MouseUp += ResizeBox_MouseUp;
