@@ -218,7 +218,7 @@ namespace FenvoBex.TruNav.Client
         {
             StringBuilder builder = new StringBuilder();
             builder.AppendFormat("<ShapeRectangle Id=\"{0}\">", Id);
-            builder.AppendFormat("<Title>{0}</Title>", TooltipText);
+            builder.AppendFormat("<Title>{0}</Title>", System.Security.SecurityElement.Escape(TooltipText));
             // The colour is written as a single ARGB integer, which Color.FromArgb turns back into
             // the same colour.
             builder.AppendFormat("<FillColor>{0}</FillColor>", FillColor.ToArgb());
