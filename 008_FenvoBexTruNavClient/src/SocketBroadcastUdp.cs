@@ -50,13 +50,7 @@ namespace FenvoBex.TruNav.Client
             _broadcastIpEndPoint = new IPEndPoint(IPAddress.Broadcast, sendToPort);
             _listenerPort = listenerPort;
 
-            _udpClient = new UdpClient(AddressFamily.InterNetwork);
-            // ReuseAddress has to be set before Bind so other sockets can share a fixed listener
-            // port.
-            _udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            var listenerEndPoint = new IPEndPoint(IPAddress.Any, listenerPort);
-            _udpClient.Client.Bind(listenerEndPoint);
-            _udpClient.EnableBroadcast = true;
+            _udpClient = CreateUdpClient();
 
             // The address list is static, so the first instance fills it and later instances reuse
             // it. NIC changes after that are not seen.
@@ -66,6 +60,18 @@ namespace FenvoBex.TruNav.Client
             }
 
             _myNicAddresses = GetMyNicAddresses();
+        }
+
+        private UdpClient CreateUdpClient()
+        {
+            var udpClient = new UdpClient(AddressFamily.InterNetwork);
+            // ReuseAddress has to be set before Bind so other sockets can share a fixed listener
+            // port.
+            udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            var listenerEndPoint = new IPEndPoint(IPAddress.Any, _listenerPort);
+            udpClient.Client.Bind(listenerEndPoint);
+            udpClient.EnableBroadcast = true;
+            return udpClient;
         }
 
         private List<string> GetMyNicAddresses()
@@ -119,6 +125,11 @@ namespace FenvoBex.TruNav.Client
         public void Start(string threadName)
         {
             _stopRequested = false;
+
+            if (_udpClient.Client == null)
+            {
+                _udpClient = CreateUdpClient();
+            }
 
             _listenerThread = new Thread(ProcessIncomingMessages);
             _listenerThread.Name = threadName;
