@@ -54,7 +54,19 @@ namespace FenvoBex.TruNav.Client {
             // The column order must match the headers. An unset LastSeen (DateTime.MinValue) is
             // written as an empty field.
             stringBuilderUsers.AppendFormat("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}{10}",
-                user.Name, user.FirstName, user.LastName, user.IsActive, user.IsLoggedIn, user.LastSeen == DateTime.MinValue ? string.Empty : user.LastSeen.ToString(), user.Email, user.Phone, user.PhoneExtension, user.Comments, Environment.NewLine);
+                CsvField(user.Name), CsvField(user.FirstName), CsvField(user.LastName), CsvField(user.IsActive), CsvField(user.IsLoggedIn), CsvField(user.LastSeen == DateTime.MinValue ? string.Empty : user.LastSeen.ToString()), CsvField(user.Email), CsvField(user.Phone), CsvField(user.PhoneExtension), CsvField(user.Comments), Environment.NewLine);
+        }
+
+        /// <summary>
+        /// Returns the value as a csv field, quoted when it contains a comma, quote or line break
+        /// </summary>
+        /// <param name="value"></param>
+        private static string CsvField(object value) {
+            string text = value == null ? string.Empty : value.ToString();
+            if (text.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0) {
+                return text;
+            }
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
