@@ -111,6 +111,13 @@ namespace VwSettings
         /// <param name="e">unused</param>
         void getConfigWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                this.SetStatusMessage("Failed");
+                this.ShowProgressBar(false, 0);
+                return;
+            }
+
             string pathString = Application.StartupPath;
             string xmlPath = Path.Combine(pathString, string.Format("tvn40_{0}_{1}.xml", this.IpText.Text.Replace(".", "-"), ConvertToUnixTime(DateTime.Now)));
             File.WriteAllText(xmlPath, e.Result.ToString());
@@ -191,7 +198,7 @@ namespace VwSettings
             {
                 string xml = File.ReadAllText(dlg.FileName);
 
-                Tvn40SettingsConfig config = new Tvn40SettingsConfig(this.IpText.Text, 3000);
+                Tvn40SettingsConfig config = new Tvn40SettingsConfig(this.IpText.Text, (int)this.tunnelPortNumeric.Value);
                 config.BaseXml = xml;
                 this.webpage.Navigate("file://" + dlg.FileName);
                 this.RaiseNavigatedOnMono(dlg.FileName);
@@ -202,6 +209,12 @@ namespace VwSettings
                 DialogResult dlgResult = MessageBox.Show("Do you want to push the configuration to the Tvn40?", "Push Configuration", MessageBoxButtons.YesNo);
                 if (dlgResult == DialogResult.Yes)
                 {
+                    if (!this.IsValidIp(this.IpText.Text.Trim()))
+                    {
+                        MessageBox.Show("Invalid IP Address!");
+                        return;
+                    }
+
                     this._filePath = dlg.FileName;
                     this._startTime = DateTime.Now;
                     BackgroundWorker setConfigWorker = new BackgroundWorker();
@@ -244,7 +257,7 @@ namespace VwSettings
         void setConfigWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The result is the bool returned by SetConfiguration in setConfigWorker_DoWork.
-            bool success = (bool)e.Result;
+            bool success = e.Error == null && (bool)e.Result;
             if (success)
             {
                 this.SetStatusMessage("Success");
@@ -404,7 +417,13 @@ namespace VwSettings
             }
 
             // Needs a file already shown via Get or Load. While _filePath is still empty,
-            // ReadAllText throws before any worker starts.
+            // nothing is pushed.
+            if (string.IsNullOrEmpty(this._filePath))
+            {
+                MessageBox.Show("No configuration loaded!");
+                return;
+            }
+
             string xml = File.ReadAllText(this._filePath);
             Tvn40SettingsConfig config = new Tvn40SettingsConfig(this.IpText.Text, (int)this.tunnelPortNumeric.Value);
             config.BaseXml = xml;
