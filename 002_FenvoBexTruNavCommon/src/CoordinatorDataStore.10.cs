@@ -312,7 +312,7 @@ namespace FenvoBex.TruNav.Common
                         currentFolder.Title = webSiteFolderRow.Title;
                         // The parent is resolved as a new object built from the table, not as the
                         // cached folder instance.
-                        currentFolder.Parent = WebSiteFolderGet(webSiteFolderRow.ParentFolderId);
+                        currentFolder.Parent = webSiteFolderRow.IsParentFolderIdNull() ? null : WebSiteFolderGet(webSiteFolderRow.ParentFolderId);
                     }
                     else
                     {

@@ -836,7 +836,7 @@ namespace FenvoBex.TruNav.Common
 						lView = GetLogicalView(view.LogicalViewId);
                         lView.Title = view.Title;
                         // The parent is a fresh copy built from the folder table.
-                        lView.Parent = LogicalViewFolderGet(view.LogicalViewFolderId);
+                        lView.Parent = view.IsLogicalViewFolderIdNull() ? null : LogicalViewFolderGet(view.LogicalViewFolderId);
                         lView.CameraList.Clear();                      
                         foreach (var cameralogicalview in LogicalViewCamerasCreate(lView))
                         {

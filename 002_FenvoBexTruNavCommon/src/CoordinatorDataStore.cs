@@ -436,7 +436,8 @@ namespace FenvoBex.TruNav.Common
                     {
                         acpFolder = GetAccessControlPanelFolder(row.AccessControlFolderId);
                         acpFolder.Title = row.Title;
-                        acpFolder.Parent = AccessControlPanelFolderGet(row.ParentFolderId);
+                        acpFolder.Parent = row.IsParentFolderIdNull() ?
+                            null : AccessControlPanelFolderGet(row.ParentFolderId);
                     }
                     else
                     {

@@ -991,10 +991,6 @@ namespace FenvoBex.TruNav.Client
             {
                 return;
             }
-            // The node is detached before the new parent's index is computed, so that it cannot
-            // compare against itself.
-            node.Parent.Nodes.Remove(node);
-
             TreeNode parentNode;
             if (folder.Parent == null)
             {
@@ -1004,6 +1000,14 @@ namespace FenvoBex.TruNav.Client
             {
                 parentNode = LogicalViewFolderNodeFind(folder.Parent.FolderId);
             }
+            if (parentNode == null)
+            {
+                return;
+            }
+
+            // The node is detached before the new parent's index is computed, so that it cannot
+            // compare against itself.
+            node.Parent.Nodes.Remove(node);
 
             int index = GetIndexOf(parentNode, folder);
             if (index < 0)

@@ -625,10 +625,11 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            folderNode.Parent.Nodes.Remove(folderNode);
+            var parentNode = (folder.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(folder.Parent.Id);
+            if (parentNode == null) return;
             // Moving a folder uses the same detach-then-reinsert order as websites, which keeps
             // folders ahead of websites under the new parent.
-            var parentNode = (folder.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(folder.Parent.Id);
+            folderNode.Parent.Nodes.Remove(folderNode);
             int insertIndex = GetIndexOf(parentNode, folder);
             if (insertIndex < 0)
                 parentNode.Nodes.Add(folderNode);

@@ -1111,10 +1111,14 @@ namespace FenvoBex.TruNav.Client
             // remove and put back in the directory
 
 
-            node.Parent.Nodes.Remove ( node );
-
             // A null parent means the folder goes back under the root maps node.
             TreeNode parentNode = folder.Parent == null ? treeNodeMaps : MapFolderNodeFind ( folder.Parent.Id );
+            if ( parentNode == null )
+            {
+                return;
+            }
+
+            node.Parent.Nodes.Remove ( node );
             int index = GetIndexOf ( parentNode, folder );
             if ( index < 0 )
             {
