@@ -60,6 +60,7 @@ namespace FenvoBex.TruNav.Common
                     "_RlmUserName, _RlmDateTime)\t" +
                     "VALUES (@SequenceId, @PresetId, @PresetOrder, @DwellSeconds, @RlmUserName, " +
                     "DATETIME('now', 'localtime')); SELECT last_insert_rowid() AS [PtzSequencePresetId]";
+                sqlCommand.Parameters.Clear();
                 sqlCommand.Parameters.Add(new SQLiteParameter("@SequenceId"));
                 sqlCommand.Parameters["@SequenceId"].Value = row.SequenceId;
                 sqlCommand.Parameters.Add(new SQLiteParameter("@PresetId"));
@@ -384,6 +385,7 @@ namespace FenvoBex.TruNav.Common
                 sqlCommand.CommandText = "INSERT INTO PtzPresets(CameraId, PresetNumber, PresetName, _RlmUserName, _RlmDateTime) " +
                     "VALUES (@CameraId, @PresetNumber, @PresetName, @RlmUserName, DATETIME('now', 'localtime')); " +
                     "SELECT last_insert_rowid() AS [PtzPresetId]";
+                sqlCommand.Parameters.Clear();
                 sqlCommand.Parameters.Add(new SQLiteParameter("@CameraId"));
                 sqlCommand.Parameters["@CameraId"].Value = row.CameraId;
                 sqlCommand.Parameters.Add(new SQLiteParameter("@PresetNumber"));
