@@ -297,8 +297,12 @@ namespace SetupUi
             }
 
             LogMessage(string.Format("PlanComplete (Status: {0})", e.Status));
-            // A negative status means planning failed, so nothing is applied.
-            if (e.Status < 0) return;
+            // A negative status means planning failed, so nothing is applied and the failure is shown.
+            if (e.Status < 0)
+            {
+                ShowCompletion(Result.Error);
+                return;
+            }
             LogMessage("Applying changes");
             Engine.Apply(Builder.FormMain.Handle);
         }
