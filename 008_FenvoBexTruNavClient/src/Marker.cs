@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -64,6 +65,18 @@ namespace FenvoBex.TruNav.Client
          }
 
          return affectedAreasNode.NextSibling;
+      }
+
+      /// <summary>
+      /// Map numbers are written with the invariant culture. A value that does not parse that way
+      /// was saved by an older client in its own culture, and is read with the current culture.
+      /// </summary>
+      internal static float ParseFloat(string value)
+      {
+         float result;
+         if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+            return result;
+         return float.Parse(value);
       }
 
       /// <summary>

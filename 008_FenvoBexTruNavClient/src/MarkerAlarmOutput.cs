@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -156,7 +157,7 @@ namespace FenvoBex.TruNav.Client {
 		public override string ToXml() {
 			StringBuilder xml = new StringBuilder();
 			xml.Append( "<MarkerAlarmOutput>" );
-			xml.AppendFormat( "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y );
+			xml.AppendFormat( CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y );
 			xml.AppendFormat( "<CameraId>{0}</CameraId>", CameraId );
             xml.AppendFormat("<CameraSlot>{0}</CameraSlot>", CameraSlot);
 			xml.AppendFormat( "<DigitalOutputNumber>{0}</DigitalOutputNumber>", DigitalOutputNumber );
@@ -176,8 +177,8 @@ namespace FenvoBex.TruNav.Client {
 			// writes them: Center, CameraId, CameraSlot, DigitalOutputNumber, Text. A missing
 			// element throws here.
 			XmlNode xmlNode = markerNode.FirstChild;
-			float x = float.Parse( xmlNode.Attributes[ "x" ].Value );
-			float y = float.Parse( xmlNode.Attributes[ "y" ].Value );
+			float x = ParseFloat( xmlNode.Attributes[ "x" ].Value );
+			float y = ParseFloat( xmlNode.Attributes[ "y" ].Value );
 			NormalizedCenter = new PointF( x, y );
 
 			xmlNode = xmlNode.NextSibling;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
@@ -289,8 +290,8 @@ namespace FenvoBex.TruNav.Client
             StringBuilder xmlString = new StringBuilder();
             xmlString.Append("<MarkerAnnotation>");
             xmlString.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
-            xmlString.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
-            xmlString.AppendFormat("<Magnification>{0}</Magnification>", Magnification);
+            xmlString.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            xmlString.AppendFormat(CultureInfo.InvariantCulture, "<Magnification>{0}</Magnification>", Magnification);
             xmlString.AppendFormat("<BorderStyle>{0}</BorderStyle>", BorderStyle.ToString());
             // Colours are stored as signed ARGB integers and restored with Color.FromArgb.
             xmlString.AppendFormat("<BackColor>{0}</BackColor>", BackColor.ToArgb());
@@ -298,7 +299,7 @@ namespace FenvoBex.TruNav.Client
             xmlString.AppendFormat("<Text>{0}</Text>", SecurityElement.Escape(Text));
             // Size is the scaled, on-screen size. FromXml divides it by Magnification to get back
             // the normalized size.
-            xmlString.AppendFormat("<Font name=\"{0}\" style=\"{1}\" size=\"{2}\"/>", SecurityElement.Escape(Font.Name), Font.Style, Font.Size);
+            xmlString.AppendFormat(CultureInfo.InvariantCulture, "<Font name=\"{0}\" style=\"{1}\" size=\"{2}\"/>", SecurityElement.Escape(Font.Name), Font.Style, Font.Size);
             xmlString.Append("</MarkerAnnotation>");
 
             return xmlString.ToString();
@@ -321,14 +322,14 @@ namespace FenvoBex.TruNav.Client
             Text = node.InnerText;
 
             node = node.NextSibling;
-            float x = float.Parse(node.Attributes["x"].Value);
-            float y = float.Parse(node.Attributes["y"].Value);
+            float x = ParseFloat(node.Attributes["x"].Value);
+            float y = ParseFloat(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(x, y);
 
             node = node.NextSibling;
             // On a fresh marker NormalizedFontSize is still 0 here, so the Magnification setter
             // leaves the font alone and the saved font is applied below.
-            Magnification = float.Parse(node.InnerText);
+            Magnification = ParseFloat(node.InnerText);
 
             node = node.NextSibling;
             BorderStyle = (BorderStyle)Enum.Parse(typeof(BorderStyle), node.InnerText);
@@ -345,7 +346,7 @@ namespace FenvoBex.TruNav.Client
             node = node.NextSibling;
             string fontName = node.Attributes["name"].Value;
             FontStyle fontStyle = (FontStyle)Enum.Parse(typeof(FontStyle), node.Attributes["style"].Value);
-            float fontSize = float.Parse(node.Attributes["size"].Value);
+            float fontSize = ParseFloat(node.Attributes["size"].Value);
             // The saved size is the on-screen size at the saved magnification. For example, 12 at
             // magnification 2 gives a normalized size of 6.
             NormalizedFontSize = fontSize / Magnification;

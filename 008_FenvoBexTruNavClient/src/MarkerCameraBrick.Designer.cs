@@ -176,8 +176,8 @@ namespace FenvoBex.TruNav.Client {
 
             System.Xml.XmlNode node = markerNode.FirstChild; // <Center>...</Center>
 
-            float nX = ParseCoordinate(node.Attributes["x"].Value);
-            float nY = ParseCoordinate(node.Attributes["y"].Value);
+            float nX = ParseFloat(node.Attributes["x"].Value);
+            float nY = ParseFloat(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(nX, nY);
 
             node = node.NextSibling; // <CameraId>...</CameraId>
@@ -191,13 +191,6 @@ namespace FenvoBex.TruNav.Client {
             node = node.NextSibling; // <Orientation>...</Orientation>
 
             Orientation = (Direction)Enum.Parse(typeof(Direction), node.InnerText);
-        }
-
-        private static float ParseCoordinate(string value) {
-            float result;
-            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-                return result;
-            return float.Parse(value);
         }
 
         #endregion

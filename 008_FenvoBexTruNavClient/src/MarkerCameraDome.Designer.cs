@@ -88,8 +88,8 @@ namespace FenvoBex.TruNav.Client {
 
             System.Xml.XmlNode node = markerNode.FirstChild; // <Center>...</Center>
 
-            float nX = ParseCoordinate(node.Attributes["x"].Value);
-            float nY = ParseCoordinate(node.Attributes["y"].Value);
+            float nX = ParseFloat(node.Attributes["x"].Value);
+            float nY = ParseFloat(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(nX, nY);
 
             node = node.NextSibling; // <CameraId>...</CameraId>
@@ -99,13 +99,6 @@ namespace FenvoBex.TruNav.Client {
             if (camera != null) {
                 Text = String.Format("{0} on {1}", camera.Title, camera.Device.Title);
             }
-        }
-
-        private static float ParseCoordinate(string value) {
-            float result;
-            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-                return result;
-            return float.Parse(value);
         }
 
         #endregion

@@ -82,9 +82,8 @@ namespace FenvoBex.TruNav.Client
         {
             var xml = new System.Text.StringBuilder();
             xml.Append("<MarkerCameraFisheye>");
-            // Both numbers are formatted with the current culture, the same culture float.Parse
-            // uses when FromXml reads them back.
-            xml.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>",
+            // Both numbers are formatted with the invariant culture, which ParseFloat reads back.
+            xml.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>",
                 NormalizedCenter.X, NormalizedCenter.Y);
             xml.AppendFormat("<CameraId>{0}</CameraId>", CameraId);
             xml.Append("</MarkerCameraFisheye>");
@@ -107,8 +106,8 @@ namespace FenvoBex.TruNav.Client
 
             // Fetch coordinates
             var centerNode = markerNode.FirstChild;
-            float x = float.Parse(centerNode.Attributes["x"].Value);
-            float y = float.Parse(centerNode.Attributes["y"].Value);
+            float x = ParseFloat(centerNode.Attributes["x"].Value);
+            float y = ParseFloat(centerNode.Attributes["y"].Value);
             NormalizedCenter = new System.Drawing.PointF(x, y);
 
             // Fetch Device ID

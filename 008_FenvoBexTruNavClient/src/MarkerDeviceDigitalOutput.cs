@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -95,7 +96,7 @@ namespace FenvoBex.TruNav.Client
         {
             var buffer = new StringBuilder();
             buffer.Append("<MarkerDeviceDigitalOutput>");
-            buffer.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            buffer.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             buffer.AppendFormat("<DeviceId>{0}</DeviceId>", DeviceId);
             buffer.AppendFormat("<DigitalOutputNumber>{0}</DigitalOutputNumber>", DigitalOutputNumber);
             buffer.AppendFormat("<Text>{0}</Text>", System.Security.SecurityElement.Escape(Text));
@@ -113,8 +114,8 @@ namespace FenvoBex.TruNav.Client
             if (markerNode.FirstChild == null) return;
 
             var innerNode = markerNode.FirstChild;
-            var pointXCord = Single.Parse(innerNode.Attributes["x"].Value);
-            var pointYCord = Single.Parse(innerNode.Attributes["y"].Value);
+            var pointXCord = ParseFloat(innerNode.Attributes["x"].Value);
+            var pointYCord = ParseFloat(innerNode.Attributes["y"].Value);
             NormalizedCenter = new PointF(pointXCord, pointYCord);
             innerNode = innerNode.NextSibling;
             DeviceId = int.Parse(innerNode.InnerText);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
@@ -90,7 +91,7 @@ namespace FenvoBex.TruNav.Client
         {
             StringBuilder xml = new StringBuilder();
             xml.Append("<MarkerDoor>");
-            xml.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             xml.AppendFormat("<DoorId>{0}</DoorId>", DoorId);
             xml.AppendFormat("<PanelId>{0}</PanelId>", ParrentId);
             xml.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
@@ -104,7 +105,7 @@ namespace FenvoBex.TruNav.Client
             if (markerNode == null || markerNode.FirstChild == null)
                 return;
             XmlNode node = markerNode.FirstChild;
-            NormalizedCenter = new PointF(float.Parse(node.Attributes["x"].Value), float.Parse(node.Attributes["y"].Value));
+            NormalizedCenter = new PointF(ParseFloat(node.Attributes["x"].Value), ParseFloat(node.Attributes["y"].Value));
             node = node.NextSibling;
             DoorId = int.Parse(node.InnerText);
             node = node.NextSibling;

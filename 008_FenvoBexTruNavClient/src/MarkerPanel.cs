@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
@@ -129,7 +130,7 @@ namespace FenvoBex.TruNav.Client
             var buffer = new StringBuilder();
             buffer.Append("<MarkerPanel>");
             buffer.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
-            buffer.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            buffer.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             buffer.AppendFormat("<PanelId>{0}</PanelId>", PanelId);
             buffer.Append("</MarkerPanel>");
             return buffer.ToString();
@@ -148,8 +149,8 @@ namespace FenvoBex.TruNav.Client
             var innerNode = markerNode.FirstChild;
             Text = innerNode.InnerText;
             innerNode = innerNode.NextSibling;
-            var pointXCord = float.Parse(innerNode.Attributes["x"].Value);
-            var pointYCord = float.Parse(innerNode.Attributes["y"].Value);
+            var pointXCord = ParseFloat(innerNode.Attributes["x"].Value);
+            var pointYCord = ParseFloat(innerNode.Attributes["y"].Value);
             NormalizedCenter = new PointF(pointXCord, pointYCord);
             innerNode = innerNode.NextSibling;
             PanelId = int.Parse(innerNode.InnerText);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
@@ -49,7 +50,7 @@ namespace FenvoBex.TruNav.Client
         {
             StringBuilder xmlString = new StringBuilder();
             xmlString.Append("<MarkerSubMap>");
-            xmlString.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            xmlString.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             xmlString.AppendFormat("<Id>{0}</Id>", Id);
             xmlString.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
             xmlString.Append("</MarkerSubMap>");
@@ -72,8 +73,8 @@ namespace FenvoBex.TruNav.Client
 
             // Parsed with the current culture, the same culture AppendFormat uses when writing the
             // values.
-            float x = float.Parse(node.Attributes["x"].Value);
-            float y = float.Parse(node.Attributes["y"].Value);
+            float x = ParseFloat(node.Attributes["x"].Value);
+            float y = ParseFloat(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(x, y);
 
             node = node.NextSibling;

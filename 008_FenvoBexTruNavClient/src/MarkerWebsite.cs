@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
@@ -33,7 +34,7 @@ namespace FenvoBex.TruNav.Client
         {
             StringBuilder xml = new StringBuilder();
             xml.Append("<MarkerWebsite>");
-            xml.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             xml.AppendFormat("<Id>{0}</Id>", WebsiteId);
             xml.AppendFormat("<Title>{0}</Title>", SecurityElement.Escape(Text));
             xml.Append("</MarkerWebsite>");
@@ -45,7 +46,7 @@ namespace FenvoBex.TruNav.Client
             if (markerNode == null || markerNode.FirstChild == null)
                 return;
             XmlNode node = markerNode.FirstChild;
-            NormalizedCenter = new PointF(float.Parse(node.Attributes["x"].Value), float.Parse(node.Attributes["y"].Value));
+            NormalizedCenter = new PointF(ParseFloat(node.Attributes["x"].Value), ParseFloat(node.Attributes["y"].Value));
             node = node.NextSibling;
             WebsiteId = int.Parse(node.InnerText);
             node = node.NextSibling;

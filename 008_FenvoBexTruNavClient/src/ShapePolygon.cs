@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -435,7 +436,7 @@ namespace FenvoBex.TruNav.Client {
             sb.AppendFormat("<Bounds x=\"{0}\" y=\"{1}\" width=\"{2}\" height=\"{3}\"></Bounds>", Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
             sb.AppendFormat("<Vertices>");
             for (int i = 0; i < NormalizedVertices.Count; i++) {
-                sb.AppendFormat("<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
             }
             sb.AppendFormat("</Vertices>");
             sb.Append("</ShapePolygon>");
@@ -479,8 +480,8 @@ namespace FenvoBex.TruNav.Client {
             NormalizedVertices.Clear();
             ResizeBoxes.Clear();
             for (; node != null; node = node.NextSibling) {
-                float X = float.Parse(node.Attributes["x"].Value);
-                float Y = float.Parse(node.Attributes["y"].Value);
+                float X = Marker.ParseFloat(node.Attributes["x"].Value);
+                float Y = Marker.ParseFloat(node.Attributes["y"].Value);
                 Cursor cursor = GetCursorFromNode(node.Attributes["cursor"].Value);
 
                 PointF point = new PointF(X, Y);

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -228,7 +229,7 @@ namespace FenvoBex.TruNav.Client
             {
                 // Vertices are written normalized. The cursor text is what FromXml later passes to
                 // GetCursorFromNode.
-                builder.AppendFormat("<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
+                builder.AppendFormat(CultureInfo.InvariantCulture, "<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
             }
             builder.AppendFormat("</Vertices>",  new object[0]);
             builder.Append("</ShapeRectangle>");
@@ -266,8 +267,8 @@ namespace FenvoBex.TruNav.Client
             ResizeBoxes.Clear();
             while (node != null)
             {
-                float vertexX = float.Parse(node.Attributes["x"].Value);
-                float vertexY = float.Parse(node.Attributes["y"].Value);
+                float vertexX = Marker.ParseFloat(node.Attributes["x"].Value);
+                float vertexY = Marker.ParseFloat(node.Attributes["y"].Value);
                 Cursor cursor = GetCursorFromNode(node.Attributes["cursor"].Value);
                 PointF center = new PointF(vertexX, vertexY);
                 NormalizedVertices.Add(center);
