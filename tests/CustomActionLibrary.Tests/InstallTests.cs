@@ -152,6 +152,12 @@ namespace CustomActionLibrary.Tests
             Install(new UserProperties { IsStandAloneMode = true, UseInternalDatabase = true, UseExistingDatabase = true });
 
             Assert.Equal(9, SettingsMachine.Load().SelectedAutoStreamSwitchLayout);
+
+            // Client only, installed twice: its settings name no database.
+            Install(new UserProperties { ClientOnlySetupFilePath = "ClientOnlySetup.exe", WebServicePort = 19754 });
+            Install(new UserProperties { ClientOnlySetupFilePath = "ClientOnlySetup.exe", WebServicePort = 19754 });
+
+            Assert.Equal(9, SettingsMachine.Load().SelectedAutoStreamSwitchLayout);
         }
 
         [Fact]

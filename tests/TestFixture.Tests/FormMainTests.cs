@@ -343,6 +343,25 @@ namespace TestFixture.Tests
         }
 
         [Fact]
+        public void LiveVideoAllCameras_OpensEachCameraOnce_AndCloseVideoClosesIt()
+        {
+            OnUiThread(() =>
+            {
+                var formMain = Start(Password);
+                var device = NewDevice(_port);
+                var video = ConnectAndShowLive(formMain, device);
+
+                Call(formMain, "Navigator_DeviceLiveVideoAllCameras", device);
+                Assert.Equal(device.Cameras, formMain.videoTiledPanel.VideoPlayers.Select(player => player.Video.Camera));
+
+                Call(formMain, "Navigator_CameraClosed", video.Camera);
+                Assert.Equal(VideoState.Closed, video.State);
+                Assert.Single(formMain.videoTiledPanel.VideoPlayers);
+                formMain.Close();
+            });
+        }
+
+        [Fact]
         public void StreamsTab_WritesDecodedVideoAudioAndMetadataAndCloseKeepsTheTile()
         {
             var folder = Path.Combine(Path.GetTempPath(), "TestFixtureRawStreams" + _port);

@@ -68,6 +68,16 @@ namespace VwSettings.Tests
         }
 
         [Fact]
+        public void GetFromNoRecorderFails()
+        {
+            MainForm form = NewForm("127.0.0.1", 1);
+
+            Call(typeof(MainForm), form, "btGet_Click", null, EventArgs.Empty);
+
+            Assert.Equal("Failed", Status(form, s => !s.StartsWith("Getting")));
+        }
+
+        [Fact]
         public void PushSetsTheCurrentFileOnTheRecorder()
         {
             string trimmed;
