@@ -84,6 +84,19 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void MapFolder_AtTheTopLevel_IsRenamed_AndKeptByTheNextRefresh()
+        {
+            var folder = new MapFolder { Title = "Site maps" };
+            Builder.CoordinatorDataStore.MapFolderAdd(folder);
+
+            folder.Title = "Campus maps";
+            Builder.CoordinatorDataStore.MapFolderUpdate(folder);
+            Builder.CoordinatorDataStore.MapFoldersRefresh();
+
+            Assert.Equal("Campus maps", Builder.CoordinatorDataStore.MapFolders.Single(f => f.Id == folder.Id).Title);
+        }
+
+        [Fact]
         public void StorageCalculator_OneCameraAtTheDefaultStream_TakesItsBitRateForADay()
         {
             var calculator = new DeviceManager.StorageCalculatorControl();
@@ -184,6 +197,19 @@ namespace Client.Tests
 
             Assert.Contains(folder.Text, Field<string>(question, "msgbox_text"));
             Assert.DoesNotContain(folder, Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>());
+        }
+
+        [Fact]
+        public void UpdateFolder_MovedUnderAFolderWithoutANode_KeepsItsNode()
+        {
+            Builder.CoordinatorNavigator.Navigator_DevicesAddFolder(Builder.Navigator.TreeNodeDevices);
+            TreeNode folder = Builder.Navigator.SelectedNode;
+            var deviceFolder = (DeviceFolder)folder.Tag;
+            deviceFolder.Parent = new DeviceFolder { Id = deviceFolder.Id + 1000, Title = "Not in the tree" };
+
+            Builder.Navigator.DeviceFolderUpdate(deviceFolder);
+
+            Assert.Contains(folder, Builder.Navigator.TreeNodeDevices.Nodes.Cast<TreeNode>());
         }
 
         [Fact]

@@ -51,6 +51,25 @@ namespace Client.Tests
             Assert.Contains(Builder.CoordinatorDataStore.DataStore.EventCenter, row => row.NotificationTypeCode == "MotionDetected");
         }
 
+        [Fact]
+        public void Export_OfANotificationWithNoCamera_HasTheAlarmsUnderTheirHeader()
+        {
+            DataStore.EventCenterRow row = Builder.CoordinatorDataStore.DataStore.EventCenter.NewEventCenterRow();
+            row.DeviceTitle = "Export recorder";
+            row.Alarms = "Disk full";
+            row.NotificationTypeCode = "HddError";
+            row.StartDateTime = DateTime.Now;
+            row.Message = "Disk 1";
+            row.IsAcknowledged = false;
+            Builder.CoordinatorDataStore.DataStore.EventCenter.AddEventCenterRow(row);
+
+            var header = (System.Collections.Generic.List<string>)Call(Builder.FormEventCenter, "GetExportHeader");
+            var data = (System.Collections.Generic.List<System.Collections.Generic.List<object>>)Call(Builder.FormEventCenter, "GetExportData");
+            System.Collections.Generic.List<object> exported = data.Single(r => (string)r[0] == "Export recorder");
+            Assert.Equal(header.Count, exported.Count);
+            Assert.Equal("Disk full", exported[header.IndexOf(CoordinatorText.GetText(TextId.Alarms))]);
+        }
+
         private static void Wait(Func<bool> done)
         {
             ClientMachine.WaitUntil(done, 30);

@@ -378,5 +378,26 @@ namespace Client.Tests
             Call(Builder.CoordinatorCollector, "ExportCollectorItems", DateTime.Now, false);
             Assert.Single(Directory.GetFiles(folder));
         }
+
+        [Fact]
+        public void MapMarker_SavedWhereTheDecimalSeparatorIsAComma_LoadsAtTheSamePlaceElsewhere()
+        {
+            var saved = new MarkerCameraBrick { NormalizedCenter = new System.Drawing.PointF(0.25f, 0.5f) };
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            var loaded = new MarkerCameraBrick();
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var xml = new System.Xml.XmlDocument();
+                xml.LoadXml(saved.ToXml());
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                loaded.FromXml(xml.DocumentElement);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(saved.NormalizedCenter, loaded.NormalizedCenter);
+        }
     }
 }
