@@ -468,7 +468,7 @@ namespace FenvoBex.TruNav.Client
                 if (scheduledTask.Type == Common.ScheduledTaskTypeEnum.VideoExport)
                 {
                     Common.ScheduledTaskVideoExport scheduledTaskVideoExport = (Common.ScheduledTaskVideoExport)scheduledTask;
-                    if (scheduledTaskVideoExport.Video.Camera.Device.Id == camera.Device.Id && scheduledTaskVideoExport.Video.Camera.Id == camera.Id)
+                    if (scheduledTaskVideoExport.Video.Camera != null && scheduledTaskVideoExport.Video.Camera.Device.Id == camera.Device.Id && scheduledTaskVideoExport.Video.Camera.Id == camera.Id)
                     {
                         // A running export is aborted before its row is deleted.
                         CancelTask(scheduledTaskVideoExport);
@@ -1424,7 +1424,7 @@ namespace FenvoBex.TruNav.Client
         {
             // The && short-circuit means the cast runs only on tasks already known to be video
             // exports.
-            return Builder.CoordinatorDataStore.ScheduledTasks.Where(cameraTasks => cameraTasks != null && (cameraTasks.Status == Common.ScheduledTaskStatusEnum.Processing || cameraTasks.Status == Common.ScheduledTaskStatusEnum.Scheduled) && cameraTasks.Type == Common.ScheduledTaskTypeEnum.VideoExport && ((Common.ScheduledTaskVideoExport)cameraTasks).Video.Camera.Id == camera.Id).ToList();
+            return Builder.CoordinatorDataStore.ScheduledTasks.Where(cameraTasks => cameraTasks != null && (cameraTasks.Status == Common.ScheduledTaskStatusEnum.Processing || cameraTasks.Status == Common.ScheduledTaskStatusEnum.Scheduled) && cameraTasks.Type == Common.ScheduledTaskTypeEnum.VideoExport && ((Common.ScheduledTaskVideoExport)cameraTasks).Video.Camera != null && ((Common.ScheduledTaskVideoExport)cameraTasks).Video.Camera.Id == camera.Id).ToList();
         }
 
         #region Events
