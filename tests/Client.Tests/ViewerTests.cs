@@ -279,6 +279,34 @@ namespace Client.Tests
             Assert.Contains("Corrected title", Builder.CoordinatorDataStore.CustomViews.Select(view => view.Title));
         }
 
+        [Fact]
+        public void RenameCameraSequenceLayout_KeepsItsDwellTime()
+        {
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            var sequence = new CustomView { Title = "Sequence layout" };
+            sequence.Settings.IsCameraSquence = true;
+            sequence.Settings.CameraSqeuenceDwellTime = 5000;
+            Builder.CoordinatorDataStore.CustomViewAdd(sequence);
+            Builder.CoordinatorViewer.PopulateCustomViews();
+            // The list reports a selection only once its window exists, as when the user opens it.
+            Assert.NotEqual(IntPtr.Zero, viewer.FormLayoutDropDown.listViewCustomViews.Handle);
+            viewer.FormLayoutDropDown.listViewCustomViews.Items.Cast<ListViewItem>().Single(item => ((CustomView)item.Tag).Title == "Sequence layout").Selected = true;
+            var clicks = new System.Windows.Forms.Timer { Interval = 300 };
+            clicks.Tick += (s, e) =>
+            {
+                FormCustomViewRename dialog = Application.OpenForms.OfType<FormCustomViewRename>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible) return;
+                dialog.NewTitle = "Renamed sequence";
+                dialog.buttonOk.PerformClick();
+            };
+            clicks.Start();
+
+            Call(Builder.CoordinatorViewer, "Viewer_CustomViewRename", viewer);
+            clicks.Stop();
+
+            Assert.Equal(5000, Builder.CoordinatorDataStore.CustomViews.Single(view => view.Title == "Renamed sequence").Settings.CameraSqeuenceDwellTime);
+        }
+
         [DllImport("libX11.so.6")]
         private static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")]
