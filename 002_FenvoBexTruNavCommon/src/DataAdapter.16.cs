@@ -817,12 +817,9 @@ namespace FenvoBex.TruNav.Common
                 sqlCommand.Parameters.Add(new SQLiteParameter("@StatusMessage"));
                 sqlCommand.Parameters["@StatusMessage"].Value = row.StatusMessage;
 
-                // Double quotes in the XML are turned into single quotes before storing, so the
-                // stored text differs from row.ParametersXml. ParametersXml must not be null here,
-                // because Replace is called on it.
-                string parametersXml = row.ParametersXml.Replace("\"", "'");
+                // The parameter XML is stored as given; a null value is stored as NULL.
                 sqlCommand.Parameters.Add(new SQLiteParameter("@ParametersXml"));
-                sqlCommand.Parameters["@ParametersXml"].Value = parametersXml;
+                sqlCommand.Parameters["@ParametersXml"].Value = !row.IsParametersXmlNull() ? row.ParametersXml : (object)Convert.DBNull;
 
                 sqlCommand.Parameters.Add(new SQLiteParameter("@MachineId"));
                 // MachineId is always stored as the empty Guid on insert; the row's own value is
