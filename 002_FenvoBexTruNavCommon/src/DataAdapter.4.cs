@@ -751,11 +751,11 @@ namespace FenvoBex.TruNav.Common
                 using (SqlCommand command = connection.CreateCommand())
                 {
                     command.CommandType = System.Data.CommandType.Text;
-                    command.CommandText = @"SELECT * FROM Diagnostic WHERE _RlmDateTime IN (
+                    command.CommandText = @"SELECT * FROM Diagnostic d WHERE d._RlmDateTime = (
                     SELECT MAX(_RlmDateTime)
                     FROM Diagnostic
                     Where _RlmDateTime <= @Day
-                    GROUP BY DeviceId)";
+                    AND DeviceId = d.DeviceId)";
 
                     // Define the table mapping
                     string[] tableMapping = { "Table", _dataStore.Diagnostic.TableName };
