@@ -76,6 +76,7 @@ namespace FenvoBex.TruNav.Common {
                     "      @ContactState_Province, @ContactPostalCode,      @ContactRegion_Country,      @Notes,      @Settings,      @MacAddress,      @Active, " +
                     "     @RlmUserName,      @IsVerified,      @ParentDeviceId, DATETIME('now', 'localtime')); " +
                     "SELECT last_insert_rowid() AS [DeviceId]";
+                command.Parameters.Clear();
 
                 // Parameters bind to placeholders by name, not by position. @DeviceInfo can
                 // therefore be added last even though it comes early in the column list.

@@ -422,6 +422,7 @@ namespace FenvoBex.TruNav.Common
                     // ACCESS GRANTED, ADD PRODUCT TO THE AccessibleDevices TEMP TABLE...
                     command.CommandText = "Insert Into AccessibleDevices(DeviceId, Title, Address, DeviceType) " +
                                           "Values( @deviceId, @title, @deviceAddress, @deviceTypeCode)";
+                    command.Parameters.Clear();
 
                     command.Parameters.Add(new SQLiteParameter("@deviceId"));
                     command.Parameters["@deviceId"].Value = deviceId;
@@ -457,6 +458,7 @@ namespace FenvoBex.TruNav.Common
                     // ACCESS GRANTED, ADD PRODUCT TO THE AccessibleDevices TEMP TABLE...
                     command.CommandText = "Insert Into AccessibleDevices(DeviceId, Title, Address, DeviceType) " +
                                           "Values( @deviceId, @title, @deviceAddress, @deviceTypeCode)";
+                    command.Parameters.Clear();
 
                     command.Parameters.Add(new SQLiteParameter("@deviceId"));
                     command.Parameters["@deviceId"].Value = deviceId;

@@ -113,6 +113,7 @@ namespace FenvoBex.TruNav.Common
                     // The same statement inserts the directory and returns the id SQLite gave it.
                     // The permissions below need that new id, not the one the row had in the data
                     // set.
+                    sqliteCmd.Parameters.Clear();
                     sqliteCmd.CommandText =
                         "INSERT INTO " +
                         " UserGroupRightDirectory(UserGroupId, DirectoryNodeTypeCode, DirectoryNodeId , _RlmUserName, _Active, _RlmDateTime) " +
@@ -139,6 +140,7 @@ namespace FenvoBex.TruNav.Common
                     foreach (DataRow p in dataSet.Tables["UserGroupRightPermission"]
                         .Select("UserGroupRightDirectoryId=" + r["UserGroupRightDirectoryId"].ToString()))
                     {
+                        sqliteCmd.Parameters.Clear();
                         sqliteCmd.CommandText =
                             "INSERT INTO " +
                             " UserGroupRightPermission" +

@@ -394,6 +394,7 @@ namespace FenvoBex.TruNav.Common
 
                 //Determine if there is a panel with matching title and macaddress:
                 cmd.CommandText = "Select Id from AccessControlPanel where Title = @title and MacAddress = @macAddress";
+                cmd.Parameters.Clear();
 
                 cmd.Parameters.Add(new SQLiteParameter("@title"));
                 cmd.Parameters["@title"].Value = row.Title;
@@ -413,6 +414,7 @@ namespace FenvoBex.TruNav.Common
                 cmd.CommandText = "INSERT INTO AccessControlPanel(AccessControlFolderId, Title, Type, Address, Port, MacAddress, Manufacturer, FirmwareVersion, SerialNumber, Model, UserName, Password, IsSslEnable, Settings, _RlmUserName, _RlmDateTime) " +
                                         "VALUES ( @PanelFolderId, @Title, @Type, @Address, @Port, @MacAddress, @Manufacturer, @FirmwareVersion, @SerialNumber, @Model, @UserName, @Password, @IsSslEnable, @settings,  @RlmUserName, DATETIME('now', 'localtime')); " +
                                         " SELECT last_insert_rowid() AS [Id]";
+                cmd.Parameters.Clear();
 
                 cmd.Parameters.Add(new SQLiteParameter("@PanelFolderId"));
                 cmd.Parameters["@PanelFolderId"].Value = row.AccessControlFolderId;
