@@ -30,5 +30,38 @@ namespace Client.Tests
             Assert.Equal(1, Builder.CoordinatorDataStore.DataAdapter.ScheduledTasksByStatus(ScheduledTaskStatusEnum.Successful.ToString(), true).Tables["ScheduledTask"].Rows.Count);
             Builder.CoordinatorTasks.Stop();
         }
+
+        [Fact]
+        public void TaskParametersWithQuotesAndApostrophes_AreStoredAsGiven()
+        {
+            // Bookmark notes as a video export writes them: an apostrophe inside a double-quoted
+            // attribute, and a quote in text.
+            const string added = "<TaskParameter><BookmarkInfo notes=\"Gate's view\" /></TaskParameter>";
+            const string updated = "<TaskParameter>Say \"cheese\"<BookmarkInfo notes=\"It's late\" /></TaskParameter>";
+            DataAdapter adapter = Builder.CoordinatorDataStore.DataAdapter;
+            DataStore.ScheduledTaskRow row = new DataStore().ScheduledTask.NewScheduledTaskRow();
+            row.UserId = Builder.CoordinatorDataStore.CurrentUser.Id;
+            row.ScheduledTaskTypeCode = ScheduledTaskTypeEnum.VideoExport.ToString();
+            row.ScheduledTime = DateTime.Now.AddHours(1);
+            row.ScheduledTaskStatusCode = ScheduledTaskStatusEnum.Pending.ToString();
+            row.StatusMessage = string.Empty;
+            row.MachineName = Environment.MachineName;
+            row.RemoveTaskOnCompleted = 0;
+            row._Active = 1;
+            row._rlmUserName = "admin";
+            row.ParametersXml = added;
+            int id = adapter.ScheduledTaskAdd(row);
+            try
+            {
+                Assert.Equal(added, adapter.ScheduledTaskById(id).Tables["ScheduledTask"].Rows[0]["ParametersXml"]);
+                row.ParametersXml = updated;
+                adapter.ScheduledTaskUpdate(row);
+                Assert.Equal(updated, adapter.ScheduledTaskById(id).Tables["ScheduledTask"].Rows[0]["ParametersXml"]);
+            }
+            finally
+            {
+                adapter.ScheduledTaskDelete(id);
+            }
+        }
     }
 }

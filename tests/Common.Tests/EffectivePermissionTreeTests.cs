@@ -52,5 +52,18 @@ namespace Common.Tests
             Assert.Equal(AuthorizationCodeEnum.Allowed, alice.GetPermission(PermissionCodeEnum.ExportVideo));
             Assert.Equal(AuthorizationCodeEnum.NotAllowed, alice.GetPermission(PermissionCodeEnum.WatchLiveVideo));
         }
+
+        [Fact]
+        public void DenyingLiveVideoDeniesTheVideoRightsThatNeedIt()
+        {
+            PermissionList list = new PermissionList(false, DirectoryNodeType.Server);
+            list.SetPermission(PermissionCodeEnum.ExportVideo, AuthorizationCodeEnum.Allowed, null);
+            list.SetPermission(PermissionCodeEnum.PanTiltZoom, AuthorizationCodeEnum.Allowed, null);
+            list.SetPermission(PermissionCodeEnum.WatchLiveVideo, AuthorizationCodeEnum.Denied, null);
+
+            Assert.Equal(AuthorizationCodeEnum.Denied, list.GetPermission(PermissionCodeEnum.WatchPlaybackVideo));
+            Assert.Equal(AuthorizationCodeEnum.Denied, list.GetPermission(PermissionCodeEnum.ExportVideo));
+            Assert.Equal(AuthorizationCodeEnum.Denied, list.GetPermission(PermissionCodeEnum.PanTiltZoom));
+        }
     }
 }
