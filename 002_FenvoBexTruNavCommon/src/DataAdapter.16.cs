@@ -60,6 +60,7 @@ namespace FenvoBex.TruNav.Common
                     "_RlmUserName, _RlmDateTime)\t" +
                     "VALUES (@SequenceId, @PresetId, @PresetOrder, @DwellSeconds, @RlmUserName, " +
                     "DATETIME('now', 'localtime')); SELECT last_insert_rowid() AS [PtzSequencePresetId]";
+                sqlCommand.Parameters.Clear();
                 sqlCommand.Parameters.Add(new SQLiteParameter("@SequenceId"));
                 sqlCommand.Parameters["@SequenceId"].Value = row.SequenceId;
                 sqlCommand.Parameters.Add(new SQLiteParameter("@PresetId"));
@@ -384,6 +385,7 @@ namespace FenvoBex.TruNav.Common
                 sqlCommand.CommandText = "INSERT INTO PtzPresets(CameraId, PresetNumber, PresetName, _RlmUserName, _RlmDateTime) " +
                     "VALUES (@CameraId, @PresetNumber, @PresetName, @RlmUserName, DATETIME('now', 'localtime')); " +
                     "SELECT last_insert_rowid() AS [PtzPresetId]";
+                sqlCommand.Parameters.Clear();
                 sqlCommand.Parameters.Add(new SQLiteParameter("@CameraId"));
                 sqlCommand.Parameters["@CameraId"].Value = row.CameraId;
                 sqlCommand.Parameters.Add(new SQLiteParameter("@PresetNumber"));
@@ -815,12 +817,9 @@ namespace FenvoBex.TruNav.Common
                 sqlCommand.Parameters.Add(new SQLiteParameter("@StatusMessage"));
                 sqlCommand.Parameters["@StatusMessage"].Value = row.StatusMessage;
 
-                // Double quotes in the XML are turned into single quotes before storing, so the
-                // stored text differs from row.ParametersXml. ParametersXml must not be null here,
-                // because Replace is called on it.
-                string parametersXml = row.ParametersXml.Replace("\"", "'");
+                // The parameter XML is stored as given; a null value is stored as NULL.
                 sqlCommand.Parameters.Add(new SQLiteParameter("@ParametersXml"));
-                sqlCommand.Parameters["@ParametersXml"].Value = parametersXml;
+                sqlCommand.Parameters["@ParametersXml"].Value = !row.IsParametersXmlNull() ? row.ParametersXml : (object)Convert.DBNull;
 
                 sqlCommand.Parameters.Add(new SQLiteParameter("@MachineId"));
                 // MachineId is always stored as the empty Guid on insert; the row's own value is
@@ -852,9 +851,9 @@ namespace FenvoBex.TruNav.Common
             }
             catch (Exception ex)
             {
-                // Exceptions are caught and not rethrown, so after a failure the caller gets
-                // whatever ScheduledTaskId the row already held.
+                // Exceptions are rethrown, so the caller sees the failure.
                 ex.ToString();
+                throw;
             }
             finally
             {

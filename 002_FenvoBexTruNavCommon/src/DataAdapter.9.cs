@@ -422,6 +422,7 @@ namespace FenvoBex.TruNav.Common
                     // ACCESS GRANTED, ADD PRODUCT TO THE AccessibleDevices TEMP TABLE...
                     command.CommandText = "Insert Into AccessibleDevices(DeviceId, Title, Address, DeviceType) " +
                                           "Values( @deviceId, @title, @deviceAddress, @deviceTypeCode)";
+                    command.Parameters.Clear();
 
                     command.Parameters.Add(new SQLiteParameter("@deviceId"));
                     command.Parameters["@deviceId"].Value = deviceId;
@@ -457,6 +458,7 @@ namespace FenvoBex.TruNav.Common
                     // ACCESS GRANTED, ADD PRODUCT TO THE AccessibleDevices TEMP TABLE...
                     command.CommandText = "Insert Into AccessibleDevices(DeviceId, Title, Address, DeviceType) " +
                                           "Values( @deviceId, @title, @deviceAddress, @deviceTypeCode)";
+                    command.Parameters.Clear();
 
                     command.Parameters.Add(new SQLiteParameter("@deviceId"));
                     command.Parameters["@deviceId"].Value = deviceId;
@@ -730,6 +732,7 @@ namespace FenvoBex.TruNav.Common
                                     + "@Active, DATETIME('now', 'localtime')); "
                                     + "SELECT last_insert_rowid() AS [GroupId]";
 
+                command.Parameters.Clear();
                 command.Parameters.Add(new SQLiteParameter("@GroupName"));
                 command.Parameters["@GroupName"].Value = groupRow.Name;
                 command.Parameters.Add(new SQLiteParameter("@ConnectionPriority"));

@@ -87,12 +87,13 @@ namespace FenvoBex.TruNav.Common
                 // made that the row's own group id matches.
                 foreach (DataRow r in dataSet.Tables["UserGroupMember"].Rows)
                 {
+                    sqliteCmd.Parameters.Clear();
                     sqliteCmd.CommandText =
                         "INSERT INTO " +
                         " UserGroupMember(UserGroupId, UserId , _RlmUserName, _Active, _RlmDateTime) " +
                         "VALUES (@GroupId, @UserId, @RlmUserName, @Active, DATETIME('now', 'localtime'))";
-                    sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@UserGroupId"));
-                    sqliteCmd.Parameters["@UserGroupId"].Value = groupRow["UserGroupId"];
+                    sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@GroupId"));
+                    sqliteCmd.Parameters["@GroupId"].Value = groupRow["UserGroupId"];
                     sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@UserId"));
                     sqliteCmd.Parameters["@UserId"].Value = r["UserId"];
                     sqliteCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@RlmUserName"));
@@ -112,6 +113,7 @@ namespace FenvoBex.TruNav.Common
                     // The same statement inserts the directory and returns the id SQLite gave it.
                     // The permissions below need that new id, not the one the row had in the data
                     // set.
+                    sqliteCmd.Parameters.Clear();
                     sqliteCmd.CommandText =
                         "INSERT INTO " +
                         " UserGroupRightDirectory(UserGroupId, DirectoryNodeTypeCode, DirectoryNodeId , _RlmUserName, _Active, _RlmDateTime) " +
@@ -138,6 +140,7 @@ namespace FenvoBex.TruNav.Common
                     foreach (DataRow p in dataSet.Tables["UserGroupRightPermission"]
                         .Select("UserGroupRightDirectoryId=" + r["UserGroupRightDirectoryId"].ToString()))
                     {
+                        sqliteCmd.Parameters.Clear();
                         sqliteCmd.CommandText =
                             "INSERT INTO " +
                             " UserGroupRightPermission" +
@@ -313,6 +316,7 @@ namespace FenvoBex.TruNav.Common
                     break;
 
                 case DatabaseType.Remote:
+                case DatabaseType.RemoteSecure:
                     GroupDeleteRemote(groupRow);
                     break;
             }

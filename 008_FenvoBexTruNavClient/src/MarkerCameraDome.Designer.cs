@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -71,7 +72,7 @@ namespace FenvoBex.TruNav.Client {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 
             stringBuilder.Append("<MarkerCameraDome>");
-            stringBuilder.AppendFormat("<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
+            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "<Center x=\"{0}\" y=\"{1}\"></Center>", NormalizedCenter.X, NormalizedCenter.Y);
             stringBuilder.AppendFormat("<CameraId>{0}</CameraId>", CameraId);
             stringBuilder.Append("</MarkerCameraDome>");
 
@@ -87,8 +88,8 @@ namespace FenvoBex.TruNav.Client {
 
             System.Xml.XmlNode node = markerNode.FirstChild; // <Center>...</Center>
 
-            float nX = float.Parse(node.Attributes["x"].Value);
-            float nY = float.Parse(node.Attributes["y"].Value);
+            float nX = ParseFloat(node.Attributes["x"].Value);
+            float nY = ParseFloat(node.Attributes["y"].Value);
             NormalizedCenter = new PointF(nX, nY);
 
             node = node.NextSibling; // <CameraId>...</CameraId>

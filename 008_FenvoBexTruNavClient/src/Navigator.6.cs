@@ -439,7 +439,7 @@ namespace FenvoBex.TruNav.Client
             // Duplicate guard: if a view with this id already exists under the given parent, or
             // under the whole tree when parrentNode is null, the existing node is returned
             // unchanged.
-            TreeNode lvNode = LogicalViewNodeFind(view.Id, parrentNode);
+            TreeNode lvNode = LogicalViewNodeFind(view.Id, parrentNode ?? treeNodeLogicalViews);
             if (lvNode != null)
             {
                 return lvNode;
@@ -492,16 +492,18 @@ namespace FenvoBex.TruNav.Client
             lvNode.Tag = view;
             lvNode.ToolTipText = view.Title;
 
-            // Unlike LogicalViewAdd, this rebuild lists every camera in the view without checking
-            // the user's access.
+            // As in LogicalViewAdd, this rebuild lists only the cameras the user may access.
             lvNode.Nodes.Clear();
             foreach (Camera camera in view.CameraList)
             {
-                int imageIndex = CameraGetImageIndex(camera);
-                TreeNode camNode = new TreeNode(camera.Title, imageIndex, imageIndex);
-                camNode.ToolTipText = CameraToolTip(camera);
-                camNode.Tag = camera;
-                lvNode.Nodes.Add(camNode);
+                if (true == Builder.CoordinatorNavigator.UserHasAccessToCamera(camera))
+                {
+                    int imageIndex = CameraGetImageIndex(camera);
+                    TreeNode camNode = new TreeNode(camera.Title, imageIndex, imageIndex);
+                    camNode.ToolTipText = CameraToolTip(camera);
+                    camNode.Tag = camera;
+                    lvNode.Nodes.Add(camNode);
+                }
             }
 
             treeNodeLogicalViews.Expand();
@@ -989,10 +991,6 @@ namespace FenvoBex.TruNav.Client
             {
                 return;
             }
-            // The node is detached before the new parent's index is computed, so that it cannot
-            // compare against itself.
-            node.Parent.Nodes.Remove(node);
-
             TreeNode parentNode;
             if (folder.Parent == null)
             {
@@ -1002,6 +1000,14 @@ namespace FenvoBex.TruNav.Client
             {
                 parentNode = LogicalViewFolderNodeFind(folder.Parent.FolderId);
             }
+            if (parentNode == null)
+            {
+                return;
+            }
+
+            // The node is detached before the new parent's index is computed, so that it cannot
+            // compare against itself.
+            node.Parent.Nodes.Remove(node);
 
             int index = GetIndexOf(parentNode, folder);
             if (index < 0)

@@ -140,7 +140,7 @@ namespace FenvoBex.TruNav.Client
             if (website.Id == -1) return;
             
             if (websiteNode == null)
-                WebsiteAdd(treeNodeWebsites, website);
+                WebsiteAdd((website.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(website.Parent.Id), website);
             else
             {
                 // Opened websites show the viewer icon, but a matching URL below overrides it in
@@ -497,8 +497,8 @@ namespace FenvoBex.TruNav.Client
             // during the loop.
             foreach (var node in SelectedNodes.ToArray())
             {
-                // Null entries are skipped. Non-website nodes pass a null Website into the delete.
-                if(node == null)continue;
+                // Null entries and non-website nodes are skipped.
+                if(node == null || !(node.Tag is Website))continue;
                 Builder.CoordinatorNavigator.WebsiteDelete(node.Tag as Website);
             }
         }
@@ -625,10 +625,11 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            folderNode.Parent.Nodes.Remove(folderNode);
+            var parentNode = (folder.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(folder.Parent.Id);
+            if (parentNode == null) return;
             // Moving a folder uses the same detach-then-reinsert order as websites, which keeps
             // folders ahead of websites under the new parent.
-            var parentNode = (folder.Parent == null) ? treeNodeWebsites : WebsiteFolderNodeFind(folder.Parent.Id);
+            folderNode.Parent.Nodes.Remove(folderNode);
             int insertIndex = GetIndexOf(parentNode, folder);
             if (insertIndex < 0)
                 parentNode.Nodes.Add(folderNode);

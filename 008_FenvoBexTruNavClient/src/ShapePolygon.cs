@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -178,11 +179,11 @@ namespace FenvoBex.TruNav.Client {
             int boxNumber = (int)box.Tag;
 
             NormalizedVertices.RemoveAt(boxNumber);
+            ResizeBoxes.Remove(box);
             // Reassigning the current magnification rebuilds the region and moves the remaining
             // boxes onto the new vertex list.
             Magnification = Magnification;
 
-            ResizeBoxes.Remove(box);
             Parent.Controls.Remove(box);
         }
 
@@ -351,6 +352,9 @@ namespace FenvoBex.TruNav.Client {
             }
 
             AddResizeBox(point);
+            if (Parent != null) {
+                Parent.Controls.Add(ResizeBoxes[ResizeBoxes.Count - 1]);
+            }
             NormalizedVertices.Insert(insertionIndex, point);
             Magnification = Magnification;
         }
@@ -425,14 +429,14 @@ namespace FenvoBex.TruNav.Client {
             // The element order written here is the order FromXml reads, which goes by sibling
             // position and not by name.
             sb.AppendFormat("<ShapePolygon Id=\"{0}\">", Id);
-            sb.AppendFormat("<Title>{0}</Title>", TooltipText);
+            sb.AppendFormat("<Title>{0}</Title>", System.Security.SecurityElement.Escape(TooltipText));
             // The colour is written as a single ARGB integer, and FromXml turns it back with
             // Color.FromArgb.
             sb.AppendFormat("<FillColor>{0}</FillColor>", FillColor.ToArgb());
             sb.AppendFormat("<Bounds x=\"{0}\" y=\"{1}\" width=\"{2}\" height=\"{3}\"></Bounds>", Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
             sb.AppendFormat("<Vertices>");
             for (int i = 0; i < NormalizedVertices.Count; i++) {
-                sb.AppendFormat("<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "<Vertex x=\"{0}\" y=\"{1}\" cursor=\"{2}\"></Vertex>", NormalizedVertices[i].X, NormalizedVertices[i].Y, ResizeBoxes[i].Cursor);
             }
             sb.AppendFormat("</Vertices>");
             sb.Append("</ShapePolygon>");
@@ -476,8 +480,8 @@ namespace FenvoBex.TruNav.Client {
             NormalizedVertices.Clear();
             ResizeBoxes.Clear();
             for (; node != null; node = node.NextSibling) {
-                float X = float.Parse(node.Attributes["x"].Value);
-                float Y = float.Parse(node.Attributes["y"].Value);
+                float X = Marker.ParseFloat(node.Attributes["x"].Value);
+                float Y = Marker.ParseFloat(node.Attributes["y"].Value);
                 Cursor cursor = GetCursorFromNode(node.Attributes["cursor"].Value);
 
                 PointF point = new PointF(X, Y);
@@ -485,6 +489,7 @@ namespace FenvoBex.TruNav.Client {
 
                 // Each box gets the cursor that was saved for its vertex.
                 ResizeBox box = new ResizeBox(cursor);
+                box.Delete += ResizeBox_Delete;
                 box.MouseDown += ResizeBox_MouseDown;
                 box.MouseMove += ResizeBox_MouseMove;
                 box.MouseUp += ResizeBox_MouseUp;
