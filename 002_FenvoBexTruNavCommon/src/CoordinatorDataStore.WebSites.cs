@@ -164,11 +164,10 @@ namespace FenvoBex.TruNav.Common
 
         /// <summary>
         /// Clears and reloads the table from the central database on every call, so earlier rows
-        /// are thrown away. When ignoreCurrentUser is true, only the requests whose RequestUserId
-        /// equals userId are kept, which keeps the current user's requests despite what the flag's
-        /// name says.
+        /// are thrown away. When currentUserOnly is true, only the requests whose RequestUserId
+        /// equals userId are kept.
         /// </summary>
-        public List<LeaseTransferRequest> LeaseTransferRequestGet (int userId, Guid clientId, bool ignoreCurrentUser)
+        public List<LeaseTransferRequest> LeaseTransferRequestGet (int userId, Guid clientId, bool currentUserOnly)
 		{
 			List<LeaseTransferRequest> leaseTransferRequests = new List<LeaseTransferRequest>();
 
@@ -181,7 +180,7 @@ namespace FenvoBex.TruNav.Common
 			foreach (DataStore.LeaseTransferRequestRow ltrRow in DataStore.LeaseTransferRequest.Rows)
 			{
 				LeaseTransferRequest ltr = LeaseTransferRequestGet (ltrRow);
-				if (ignoreCurrentUser)
+				if (currentUserOnly)
 				{
                     if (Convert.ToInt32(ltrRow["RequestUserId"]) == userId)
                     {

@@ -114,10 +114,10 @@ namespace FenvoBex.TruNav.Common
 
         public string SerializeToXml()
         {
-            XmlSerializer coci = new XmlSerializer(typeof(CustomViewItem));
+            XmlSerializer serializer = new XmlSerializer(typeof(CustomViewItem));
             using (StringWriter sw = new StringWriter())
             {
-                coci.Serialize(sw, this);
+                serializer.Serialize(sw, this);
                 return sw.ToString();
             }
         }
@@ -132,10 +132,10 @@ namespace FenvoBex.TruNav.Common
             {
                 return new CustomViewItem();
             }
-            XmlSerializer coci = new XmlSerializer(typeof(CustomViewItem));
+            XmlSerializer serializer = new XmlSerializer(typeof(CustomViewItem));
             using (StringReader sr = new StringReader(xml))
             {
-                return (CustomViewItem)coci.Deserialize(sr);
+                return (CustomViewItem)serializer.Deserialize(sr);
             }
         }
     }

@@ -28,10 +28,10 @@ namespace FenvoBex.TruNav.Common
 
         public string SerializeToXml()
         {
-            XmlSerializer coci = new XmlSerializer(typeof(CustomViewSettings));
+            XmlSerializer serializer = new XmlSerializer(typeof(CustomViewSettings));
             using (StringWriter sw = new StringWriter())
             {
-                coci.Serialize(sw, this);
+                serializer.Serialize(sw, this);
                 return sw.ToString();
             }
         }
@@ -46,10 +46,10 @@ namespace FenvoBex.TruNav.Common
             {
                 return new CustomViewSettings();
             }
-            XmlSerializer coci = new XmlSerializer(typeof(CustomViewSettings));
+            XmlSerializer serializer = new XmlSerializer(typeof(CustomViewSettings));
             using (StringReader sr = new StringReader(viewXml))
             {
-                return (CustomViewSettings)coci.Deserialize(sr);
+                return (CustomViewSettings)serializer.Deserialize(sr);
             }
         }
     }

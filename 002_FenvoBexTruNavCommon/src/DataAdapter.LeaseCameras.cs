@@ -10,11 +10,10 @@ namespace FenvoBex.TruNav.Common
     public partial class DataAdapter
     {
         /// <summary>
-        /// Counts every row in every table of a DataStore and returns that total, so it is a row
-        /// count and not only modified rows. Any DataSet that is not a DataStore, including null,
-        /// yields 0.
+        /// Counts every row in every table of a DataStore and returns that total. Any DataSet that
+        /// is not a DataStore, including null, yields 0.
         /// </summary>
-        public static int GetChanges(DataSet dataset)
+        public static int CountRows(DataSet dataset)
         {
             var dataStore = dataset as DataStore;
 

@@ -259,9 +259,9 @@ namespace FenvoBex.TruNav.Server
 
                 return currentState;
             }
-            catch (CouldntConnectRecorderException ncan)
+            catch (CouldntConnectRecorderException connectException)
             {
-                CoordinatorLogging.LogWarning(ncan.Message);
+                CoordinatorLogging.LogWarning(connectException.Message);
                 return DeviceState.Offline;
             }
             catch (Exception ex)
@@ -788,7 +788,7 @@ namespace FenvoBex.TruNav.Server
                 // answers holds its block until MaxResponseTime.
                 _coordinatorHal.DiagnosticsRetrieve(device);
             }
-            catch (CouldntConnectRecorderException ncanexp)
+            catch (CouldntConnectRecorderException connectException)
             {
                 // The event is set first, so the block wait can end while this handler is still
                 // writing results. _deviceOffline can therefore get entries while
@@ -797,7 +797,7 @@ namespace FenvoBex.TruNav.Server
                 {
                     _threadsWaitingForResponse[device].Set();
                 }
-                CoordinatorLogging.LogWarning(ncanexp.Message);
+                CoordinatorLogging.LogWarning(connectException.Message);
                 _coordinatorHal.Disconnect(device);
 
                 DeviceDiagnostics diagnostics = new DeviceDiagnostics(DateTime.Now);

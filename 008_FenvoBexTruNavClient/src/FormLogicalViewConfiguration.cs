@@ -349,7 +349,7 @@ namespace FenvoBex.TruNav.Client
             if (DialogResult == DialogResult.Cancel)
                 return;
 
-            e.Cancel = ValidateFields();
+            e.Cancel = HasValidationErrors();
         }
 
         /// <summary>
@@ -359,16 +359,16 @@ namespace FenvoBex.TruNav.Client
         private void buttonOK_Click(object sender, EventArgs e)
         {
             errorProvider.Clear();
-            ValidateFields();
+            HasValidationErrors();
         }
         #endregion
 
         #region Private Methods
         /// <summary>
-        /// Returns true when validation failed, which is the opposite of a success flag. A name of
-        /// only spaces counts as empty. Both errors can be shown at once.
+        /// Returns true when validation failed. A name of only spaces counts as empty. Both errors
+        /// can be shown at once.
         /// </summary>
-        private bool ValidateFields()
+        private bool HasValidationErrors()
         {
             bool validationFailed = false;
             if (listBoxCameras.Items.Count > 0 && textBoxLogicalViewName.Text.Trim().Length > 0)

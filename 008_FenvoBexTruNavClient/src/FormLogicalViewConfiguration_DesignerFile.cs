@@ -287,7 +287,7 @@ namespace FenvoBex.TruNav.Client
         private System.Windows.Forms.Button buttonDown;
         private System.Windows.Forms.Button buttonUp;
         /// <summary>
-        /// Shows the missing-name and empty-list errors set by ValidateFields.
+        /// Shows the missing-name and empty-list errors set by HasValidationErrors.
         /// </summary>
         private System.Windows.Forms.ErrorProvider errorProvider;
         private System.Windows.Forms.ToolTip toolTip;
