@@ -163,11 +163,7 @@ namespace FenvoBex.TruNav.Client
 
             openFileDialog.Title = CoordinatorText.GetText(TextId.NavigatorMainMenuImportNodesDialogHeading);
             
-            #region issue#12482 - 001
-
             openFileDialog.Filter = CoordinatorText.GetText(TextId.NavigatorFileFilterExPartImport);
-
-            #endregion
 
             openFileDialog.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);  
             openFileDialog.RestoreDirectory = true;
@@ -180,8 +176,6 @@ namespace FenvoBex.TruNav.Client
             string msg = string.Format(CoordinatorText.GetText(TextId.NavigatorImportNodesPleaseWaitMsg));
             Builder.FormMain.ShowStatusMessage(msg);
 
-#region issue#12482 - 001
-
             // The comparison is case-sensitive, so only a lower-case ".csv" extension goes to the
             // address-book import. Any other file is read as a saved tree.
             if (Path.GetExtension(openFileDialog.FileName) == ".csv")
@@ -189,8 +183,6 @@ namespace FenvoBex.TruNav.Client
                 this.DevicesAddressBookImport(openFileDialog.FileName);
                 return;
             }
-
-#endregion
 
             var addressBook = new AddressBookImportedTreeNodes(openFileDialog.FileName);
                 
@@ -279,8 +271,6 @@ namespace FenvoBex.TruNav.Client
         /// </summary>
         private void UpdateImportedDeviceCamerasToDataStore(AddressBookImport addressBook)
         {
-#region issue#12675
-
             foreach (AddressBookDeviceInfo di in addressBook.DevicesImported)
             {
                 try
@@ -350,8 +340,6 @@ namespace FenvoBex.TruNav.Client
                     di.ErrorMessage = ex.Message;
                 }
             }
-
-#endregion
         }
 
         void FormImportNodesError_Export(AddressBookImportedTreeNodes addressbook)
