@@ -72,7 +72,7 @@ namespace SetupUi.Tests
         [Fact]
         public void ClientOnlySetupRefusesWhileTheClientRuns()
         {
-            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../008_FenvoBexTruNavClient/bin/Release/net48") });
+            var client = Process.Start(new ProcessStartInfo("mono", "TruVisionNavigator.exe") { WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../FenvoBex.TruNav.Client/bin/Release/net48") });
             AppDomain domain = Domain();
             try
             {
