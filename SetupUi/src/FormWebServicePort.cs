@@ -24,8 +24,7 @@ namespace SetupUi {
                 if (!firewall.IsPortInUse(this.WebServicePort))
                     return true;
                 else {
-                    var message = CoordinatorText.GetText(TextId.FormWebServicePort_ErrorPortBeingUsed);
-                    errorProvider.SetError(this.numericUpDownWebServicePort, message);
+                    errorProvider.SetError(this.numericUpDownWebServicePort, CoordinatorText.GetText(TextId.FormWebServicePort_ErrorPortBeingUsed));
                     return false;
                 }
             }

@@ -223,7 +223,7 @@ namespace SetupUi
             // Standalone gets port 0, the same value the standalone branches of the custom path
             // use; client-server gets a fixed port here instead of a free one looked up through
             // the firewall.
-            Builder.FormConfirmSelections.WebServicePort = IsStandAloneMode ? 0 : 19738;
+            Builder.FormConfirmSelections.WebServicePort = IsStandAloneMode ? 0 : SettingsMachine.DefaultWebServicePort;
             if (UseExistingDatabase)
             {
                 // A SQLite file found on disk wins over a SQL Server database when both are

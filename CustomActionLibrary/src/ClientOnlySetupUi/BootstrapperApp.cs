@@ -42,8 +42,7 @@ namespace ClientOnlySetupUi
             if (IsServerInstalled) return;
 
             var productInfo = ProductKeys.LatestProductInfo;
-            string logMessage = string.Format("Launching bootstrapper for TruNav version {0}", productInfo.FullProductVersion);
-            LogMessage(logMessage);
+            LogMessage(string.Format("Launching bootstrapper for TruNav version {0}", productInfo.FullProductVersion));
             LogMessage("-------------------------");
 
             Builder.CoordinatorMain.StatusMessage += CoordinatorMain_StatusMessage;
@@ -128,8 +127,7 @@ namespace ClientOnlySetupUi
             // ShowCompletion in upgrade mode. OK gives exit code 0 and any other result gives 1.
             var dialogResult = Builder.FormMain.ShowDialog();
             int exitCode = dialogResult == System.Windows.Forms.DialogResult.OK ? 0 : 1;
-            string message = string.Format("Closing down TruNav bootstrapper UI. Result: {0}  DialogResult: {1}", exitCode, dialogResult);
-            LogMessage(message);
+            LogMessage(string.Format("Closing down TruNav bootstrapper UI. Result: {0}  DialogResult: {1}", exitCode, dialogResult));
             Engine.Quit(exitCode);
         }
 
@@ -395,8 +393,7 @@ namespace ClientOnlySetupUi
                 bool isAdmin = principal.IsInRole(WindowsBuiltInRole.Administrator);
                 if (isAdmin) return true;
 
-                string message = CoordinatorText.GetText(TextId.MessageBox_NotAdministrator);
-                MessageBox.Show(message);
+                MessageBox.Show(CoordinatorText.GetText(TextId.MessageBox_NotAdministrator));
                 Engine.Quit((int)DialogResult.Abort);
                 return false;
             }
@@ -413,8 +410,7 @@ namespace ClientOnlySetupUi
                     Process.GetProcessesByName("mono-sgen").Any(p => p.Modules.Cast<ProcessModule>().Any(m => m.ModuleName.Equals("TruvisionNavigator.exe", StringComparison.OrdinalIgnoreCase)));
                 if (!isRunning) return false;
 
-                string message = CoordinatorText.GetText(TextId.MessageBox_TruNavRunning);
-                MessageBox.Show(message);
+                MessageBox.Show(CoordinatorText.GetText(TextId.MessageBox_TruNavRunning));
                 Engine.Quit(-1);
                 return true;
             }
@@ -623,8 +619,7 @@ namespace ClientOnlySetupUi
             // changes. The field starts at -1 so the first report, even 0, is shown.
             if (e.ProgressPercentage == _lastProgressValue) return;
 
-            string message = string.Format("ExecuteProgress: {0}", e.ProgressPercentage);
-            LogMessage(message);
+            LogMessage(string.Format("ExecuteProgress: {0}", e.ProgressPercentage));
 
             Guid guidOut;
             // A package id that parses as a GUID is shown as "Setup.msi" instead of the raw GUID.

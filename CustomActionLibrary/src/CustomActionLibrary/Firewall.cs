@@ -16,7 +16,7 @@ namespace CustomActionLibrary
         {
             // Scans upward from 19738 and tests only active TCP listeners. UDP use, or ports taken
             // after the check, are not seen.
-            for (int i = 19738; i < 65535; ++i)
+            for (int i = SettingsMachine.DefaultWebServicePort; i < 65535; ++i)
             {
                 if (!IsPortInUse(i))
                     return i;

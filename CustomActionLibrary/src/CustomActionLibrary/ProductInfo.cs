@@ -58,9 +58,7 @@ namespace CustomActionLibrary
 	    {
 	        get
 	        {
-	            string value = string.Format("{0} {1} ({2})", Name, FullProductVersion, IsClientServer ? "Server" : "Client");
-	        
-                return value;
+	            return string.Format("{0} {1} ({2})", Name, FullProductVersion, IsClientServer ? "Server" : "Client");
 	        }
 	    }
 
@@ -117,8 +115,7 @@ namespace CustomActionLibrary
             // Version 6.0, SP2, server gives {20141225-0600-0020-0001-DEC252014000}. Version and
             // SP numbers with more decimal places give non-integer text, which breaks the GUID
             // format.
-            var guid = string.Format("{{20141225-{0:0000}-{1:0000}-{2:0000}-DEC252014000}}", Version * 100, ServicePackNumber * 10, IsClientServer ? 1 : 0);
-            return guid;
+            return string.Format("{{20141225-{0:0000}-{1:0000}-{2:0000}-DEC252014000}}", Version * 100, ServicePackNumber * 10, IsClientServer ? 1 : 0);
         }
     }
 

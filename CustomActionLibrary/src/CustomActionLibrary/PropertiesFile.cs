@@ -91,8 +91,7 @@ namespace CustomActionLibrary
             {
                 foreach (var key in _properties.Keys)
                 {
-                    string outputLine = string.Format("{0}{1}{2}", key, NameValueDelimiter, _properties[key]);
-                    file.WriteLine(outputLine);
+                    file.WriteLine(string.Format("{0}{1}{2}", key, NameValueDelimiter, _properties[key]));
                 }
             }
         }

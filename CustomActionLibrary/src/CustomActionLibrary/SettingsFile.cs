@@ -157,7 +157,7 @@ namespace CustomActionLibrary
 
             // Remote-only settings leave dbName empty, so they are left unconverted.
             if (!string.IsNullOrEmpty(dbName) && !dbName.Equals("TruNav.db") && !dbName.Equals("TruNav"))
-                settings.SelectedAutoStreamSwitchLayout = GetTileLayoutBeforeTruNav6(Convert.ToInt32(settings.SelectedAutoStreamSwitchLayout));
+                settings.SelectedAutoStreamSwitchLayout = GetTileLayoutBeforeTruNav6(settings.SelectedAutoStreamSwitchLayout);
         }
 
         /// <summary>
@@ -392,8 +392,7 @@ namespace CustomActionLibrary
 			get 
 			{
 				var appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-				var folder = $"{appDataFolder}\\{"Northwind Systems"}\\{"TruVision Navigator"}";
-				return folder;
+				return $"{appDataFolder}\\{"Northwind Systems"}\\{"TruVision Navigator"}";
 			}
 		}
 		
@@ -428,8 +427,7 @@ namespace CustomActionLibrary
 				if (!Exists)
 					return true;
 
-				var settings = Load();
-				return settings.IsStandaloneMode;
+				return Load().IsStandaloneMode;
 			}
 		}
 		
@@ -440,8 +438,7 @@ namespace CustomActionLibrary
 				if (!Exists)
 					return false;
 				
-				var settings = Load();
-				return (settings.DatabaseTypeServer == DatabaseType.SqlServer);
+				return (Load().DatabaseTypeServer == DatabaseType.SqlServer);
 			}
 		}
 
@@ -452,8 +449,7 @@ namespace CustomActionLibrary
 				if (!Exists)
 					return SettingsMachine.DefaultWebServicePort;
 				
-				var settings = Load();
-				return settings.WebServerPort;
+				return Load().WebServerPort;
 			}
 		}
 		

@@ -85,8 +85,7 @@ namespace CustomActionLibrary
 				if (index == 0)
 						return "";
 						
-				var result = authority.Substring(0, index);
-				return result;
+				return authority.Substring(0, index);
 			} 
 		}
 		
@@ -257,8 +256,7 @@ namespace CustomActionLibrary
 				return value;
 
 			byte[] frombase64 = Convert.FromBase64String(value.Substring(EncryptKeyword.Length));
-			string FromConv = UTF8Encoding.UTF8.GetString(frombase64);
-			return FromConv;
+			return UTF8Encoding.UTF8.GetString(frombase64);
 		}
 
 		string EncodeString(string value)

@@ -311,10 +311,10 @@ namespace CustomActionLibrary
                 SqlCommand command = new SqlCommand(selectSql, conn);
                 // A null name is sent as DBNull, which matches no row, so the result is false.
                 command.Parameters.AddWithValue("@name", (object)truNavDatabaseName ?? DBNull.Value);
-                string newCommand = Convert.ToString(command.ExecuteScalar());
+                string foundName = Convert.ToString(command.ExecuteScalar());
                 // ExecuteScalar returns null when there is no row, and Convert.ToString turns that
                 // into an empty string.
-                if (string.IsNullOrEmpty(newCommand))
+                if (string.IsNullOrEmpty(foundName))
                     return false;
             }
             catch (SqlException se)
@@ -591,7 +591,7 @@ namespace CustomActionLibrary
                     {
                         if (useExistingDatabase)
                         {
-                            FireStatusMessage(string.Format("Encrypting the existing SQLServer database for version {0}", oldTruNavVersion.ToString()));
+                            FireStatusMessage(string.Format("Encrypting the existing SQLServer database for version {0}", oldTruNavVersion));
                             // new Version throws on text that isn't two to four numeric parts.
                             // That is caught below and wrapped as an upgrade error.
                             Version lastTruNavVersion = new Version(oldTruNavVersion);
@@ -713,7 +713,7 @@ namespace CustomActionLibrary
                 SqlServerParameterAdd(cmd, "@UserId", SqlDbType.Int, row["UserId"]);
                 // The user name is lowercased and encrypted with a fixed 19, not the row's id.
                 // This lets the same name always give the same stored value for lookups.
-                SqlServerParameterAdd(cmd, "@UsernameEnc", SqlDbType.VarChar, Sqlite.Encrypt(19, row["UserName"].ToString().ToLower()));
+                SqlServerParameterAdd(cmd, "@UsernameEnc", SqlDbType.VarChar, Sqlite.Encrypt(Sqlite.UserKey, row["UserName"].ToString().ToLower()));
                 // The answer is decoded with DecodeString first, and the decoded text is what gets
                 // encrypted.
                 SqlServerParameterAdd(cmd, "@ChallengeAnswerEnc", SqlDbType.NVarChar, Sqlite.Encrypt(Convert.ToInt32(row["UserId"]), Sqlite.DecodeString(row["ChallengeAnswer"].ToString())));
@@ -757,8 +757,8 @@ namespace CustomActionLibrary
             // If the XML is not a SettingsServer, or Business is missing, the next line throws
             // NullReferenceException.
             SettingsServer settingsServer = xmlSerializer.Deserialize(xmlNodeReader) as SettingsServer;
-            settingsServer.Business.SmtpUsername = Sqlite.Encrypt(2, settingsServer.Business.SmtpUsername);
-            settingsServer.Business.SmtpPassword = Sqlite.Encrypt(2, settingsServer.Business.SmtpPassword);
+            settingsServer.Business.SmtpUsername = Sqlite.Encrypt(Sqlite.UserAdmin, settingsServer.Business.SmtpUsername);
+            settingsServer.Business.SmtpPassword = Sqlite.Encrypt(Sqlite.UserAdmin, settingsServer.Business.SmtpPassword);
 
             xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(SettingsServer));
             StringWriter textWriter = new StringWriter();

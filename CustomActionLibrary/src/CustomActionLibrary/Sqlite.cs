@@ -230,7 +230,7 @@ namespace CustomActionLibrary
                     DeviceDeleteSVR(conn);
                     if (!string.IsNullOrWhiteSpace(oldTruNavVersion))
                     {
-                        FireStatusMessage(String.Format("Encrypting the existing SQLite database for version {0}", oldTruNavVersion.ToString()));
+                        FireStatusMessage(String.Format("Encrypting the existing SQLite database for version {0}", oldTruNavVersion));
                         Version oldTruNavVersionTemp = new Version(oldTruNavVersion);
                         Version version = new Version(7, 0, 0, 0);
                         if (oldTruNavVersionTemp.CompareTo(version) < 0)
@@ -432,9 +432,7 @@ namespace CustomActionLibrary
 
             byte[] valueBytes = System.Convert.FromBase64String(value);
 
-            string decodedString = System.Text.Encoding.UTF8.GetString(valueBytes);
-
-            return decodedString;
+            return System.Text.Encoding.UTF8.GetString(valueBytes);
         }
 
         public static string Encrypt(int id, string text)

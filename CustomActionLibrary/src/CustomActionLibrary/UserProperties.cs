@@ -13,7 +13,7 @@ namespace CustomActionLibrary
         public string SqlServerInstanceName;
         public string SqlServerUsername;
         public string SqlServerPassword;
-        public int WebServicePort = 19738;
+        public int WebServicePort = SettingsMachine.DefaultWebServicePort;
         public string ClientOnlySetupFilePath;
         public bool IsStandAloneMode;
         public bool UseInternalDatabase;
@@ -44,7 +44,7 @@ namespace CustomActionLibrary
             SqlServerUsername = Decode(properties.StringValue("SqlServerUsername"));
             SqlServerPassword = Decode(properties.StringValue("SqlServerPassword"));
             ClientOnlySetupFilePath = properties.StringValue("ClientOnlySetupFilePath");
-            WebServicePort = properties.IntValue("WebServicePort", 19738);
+            WebServicePort = properties.IntValue("WebServicePort", SettingsMachine.DefaultWebServicePort);
             IsStandAloneMode = properties.BoolValue("IsStandAloneMode");
             UseInternalDatabase = properties.BoolValue("UseInternalDatabase");
             UseExistingDatabase = properties.BoolValue("UseExistingDatabase");
