@@ -1566,8 +1566,7 @@ namespace TestFixture
             this.Update();
             ToolStripMenuItem toolStripMenuItemDevice = (sender as ToolStripMenuItem).Tag as ToolStripMenuItem;
             Device device = toolStripMenuItemDevice.Tag as Device;
-            DialogResult dialogResult = MessageBox.Show("Are you sure you want to Delete device?", "Delete Device", MessageBoxButtons.OKCancel);
-            if (dialogResult == DialogResult.OK)
+            if (MessageBox.Show("Are you sure you want to Delete device?", "Delete Device", MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 TestDevicesFileRemoveDevice(device);
                 ToolStripMenuItem parentMenuItem = toolStripMenuItemDevice.OwnerItem as ToolStripMenuItem;

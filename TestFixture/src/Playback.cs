@@ -147,16 +147,14 @@ namespace TestFixture
 
         private void Hal_StreamSelectedChanged(Video video)
         {
-            var message = String.Format(
-                "Video selection changed to {0} stream.", video.IsAlternateStream ? "alternate" : "primary");
-            FireStatusMessage(message);
+            FireStatusMessage(String.Format(
+                "Video selection changed to {0} stream.", video.IsAlternateStream ? "alternate" : "primary"));
         }
 
         private void Hal_BandwidthChanged(Video video)
         {
-            var message = String.Format(
-                "Video bandwidth changed to {0} bandwidth.", video.IsBandwidthHigh ? "high" : "low");
-            FireStatusMessage(message);
+            FireStatusMessage(String.Format(
+                "Video bandwidth changed to {0} bandwidth.", video.IsBandwidthHigh ? "high" : "low"));
         }
 
         private void Hal_CommandCompleted(Device device, Command command)

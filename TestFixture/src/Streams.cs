@@ -465,7 +465,7 @@ namespace TestFixture
             waveFormat.nSamplesPerSec = sampleRate;
             // With 2 channels of 16 bits, a block is 2 * (16 / 8) = 4 bytes. At 8000 Hz that gives
             // 32000 bytes per second. The division by 8 is integer division.
-            waveFormat.nBlockAlign = (ushort)(wChannels * (wBitsPerSample / (ushort)8));
+            waveFormat.nBlockAlign = (ushort)(wChannels * (wBitsPerSample / 8));
             waveFormat.wBitsPerSample = wBitsPerSample;
             waveFormat.cbSize = 0;
             waveFormat.nAvgBytesPerSec = sampleRate * waveFormat.nBlockAlign;

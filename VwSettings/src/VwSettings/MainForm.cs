@@ -206,8 +206,7 @@ namespace VwSettings
 
                 this.UpdateTab(config);
 
-                DialogResult dlgResult = MessageBox.Show("Do you want to push the configuration to the Tvn40?", "Push Configuration", MessageBoxButtons.YesNo);
-                if (dlgResult == DialogResult.Yes)
+                if (MessageBox.Show("Do you want to push the configuration to the Tvn40?", "Push Configuration", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     if (!this.IsValidIp(this.IpText.Text.Trim()))
                     {
@@ -298,9 +297,9 @@ namespace VwSettings
             }
 
             TreeNodeCollection nodes = this.AddNodeToTree(node, parentNode);
-            foreach (XmlNode node1 in node.ChildNodes)
+            foreach (XmlNode childNode in node.ChildNodes)
             {
-                this.FillTree(node1, nodes);
+                this.FillTree(childNode, nodes);
             }
         }
 
@@ -374,7 +373,7 @@ namespace VwSettings
             // instead.
             if ((e.Node.Parent.Tag as System.Xml.XmlNode) != null)
             {
-                this.propertyGrid.SelectedObject = (e.Node.Parent.Tag as System.Xml.XmlNode);
+                this.propertyGrid.SelectedObject = e.Node.Parent.Tag;
             }
         }
 
