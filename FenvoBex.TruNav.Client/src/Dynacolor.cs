@@ -82,9 +82,9 @@ namespace FenvoBex.TruNav.Client
             hardwareInfo.Manufacturer = EquipmentManufacturer.Lorreria;
             hardwareInfo.Type = GetDeviceType(fields[4]);
             hardwareInfo.Model = hardwareInfo.Type.ToUpper();
-            hardwareInfo.IpAddress = IPAddress.Parse(fields[5]);
-            hardwareInfo.SubnetMask = GetSubnetMask(fields[7]);
-            hardwareInfo.Port = GetPort(fields[6]);
+            hardwareInfo.IpAddress = IPAddress.Parse(fields[MessageFieldIpAddress]);
+            hardwareInfo.SubnetMask = GetSubnetMask(fields[MessageFieldNetworkMask]);
+            hardwareInfo.Port = GetPort(fields[MessageFieldPort]);
             hardwareInfo.MacAddress = GetMacAddress(fields[MessageFieldMacAddress]);
             hardwareInfo.FirmwareVersion = firmwareVersion;
 

@@ -799,8 +799,8 @@ namespace FenvoBex.TruNav.Client
                 TreeNode deviceNode = DeviceNodeFind(panoCamera);
                 if (deviceNode != null)
                 {
-                    deviceNode.ImageIndex = (int)DeviceCameraPanoramicImageIndexGet(panoCamera);
-                    deviceNode.SelectedImageIndex = (int)DeviceCameraPanoramicImageIndexGet(panoCamera);
+                    deviceNode.ImageIndex = DeviceCameraPanoramicImageIndexGet(panoCamera);
+                    deviceNode.SelectedImageIndex = DeviceCameraPanoramicImageIndexGet(panoCamera);
                 }
             }
         }
@@ -822,7 +822,7 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            var imageIndex = (int)CameraGetImageIndex(camera);
+            var imageIndex = CameraGetImageIndex(camera);
             if (cameraNode.Text != camera.Title)
             {
                 cameraNode.Text = camera.Title;
@@ -1031,7 +1031,7 @@ namespace FenvoBex.TruNav.Client
                 return null;
             }
 
-            var imageIndex = (int)CameraGetImageIndex(camera);
+            var imageIndex = CameraGetImageIndex(camera);
             var newTreeNode = new TreeNode(camera.Title, imageIndex, imageIndex);
             // Name is the bare title here, while CameraAppend uses "device_title".
             newTreeNode.Name = camera.Title;
@@ -1070,7 +1070,7 @@ namespace FenvoBex.TruNav.Client
                 return null;
             }
 
-            var imageIndex = (int)CameraGetImageIndex(camera);
+            var imageIndex = CameraGetImageIndex(camera);
             var newTreeNode = new TreeNode(camera.Title, imageIndex, imageIndex);
 
             var parentDevice = deviceNode.Tag as Device;

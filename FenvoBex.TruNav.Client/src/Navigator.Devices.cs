@@ -342,17 +342,17 @@ namespace FenvoBex.TruNav.Client
             }
             else if (device is FenvoBex.Hal.Encoder)
             {
-                return 43;
+                return ImageIndex.EncoderOn;
             }
             else if (!device.IsConnected && !deviceInfo.IsVerified)
             {
-                return 13;
+                return ImageIndex.DeviceOffline;
             }
             else if(  !device.IsConnected && deviceInfo.IsVerified)
             {
-                return 17;
+                return ImageIndex.DeviceWarning;
             }
-            return 14;
+            return ImageIndex.DeviceOnline;
         }
 
         /// <summary>
@@ -364,9 +364,9 @@ namespace FenvoBex.TruNav.Client
             // cameras counts as closed and gets 8.
             if (!IsPanoramicCameraOpen(panoramicCamera as FenvoBex.Hal.CameraPanoramic ))
             {
-                return 8;
+                return ImageIndex.CameraFishEyeOff;
             }
-            return 9;
+            return ImageIndex.CameraFishEyeOn;
         }
 
         private bool IsPanoramicCameraOpen(FenvoBex.Hal.CameraPanoramic cameraPanoramic)

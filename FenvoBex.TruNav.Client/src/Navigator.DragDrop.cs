@@ -1277,7 +1277,7 @@ namespace FenvoBex.TruNav.Client
 
 		protected virtual int DevicesImageIndexGet()
 		{
-			return 14;
+			return ImageIndex.DeviceOnline;
 		}
 
 

@@ -61,8 +61,8 @@ namespace FenvoBex.TruNav.Client
                     TreeNode tn = new TreeNode(door.Title);
                     tn.Tag = door;
                     tn.ToolTipText = CoordinatorText.GetText(TextId.LabelAccessControlDoor);
-                    tn.ImageIndex = 65;
-                    tn.SelectedImageIndex = 65;
+                    tn.ImageIndex = ImageIndex.AccessControllerDoorClosed;
+                    tn.SelectedImageIndex = ImageIndex.AccessControllerDoorClosed;
                     panelNode.Nodes.Add(tn);
                 }
             }
@@ -445,7 +445,7 @@ namespace FenvoBex.TruNav.Client
                 return lvNode;
             }
 
-            lvNode = new TreeNode(view.Title, 71, 71);
+            lvNode = new TreeNode(view.Title, ImageIndex.LogicalViewDevice, ImageIndex.LogicalViewDevice);
             lvNode.Tag = view;
             lvNode.ToolTipText = view.Title;
             foreach (Camera camera in view.CameraList)

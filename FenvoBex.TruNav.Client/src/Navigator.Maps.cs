@@ -411,7 +411,7 @@ namespace FenvoBex.TruNav.Client
 
 			toolStripMenuItemPanoramicCameraViewPresetSequences.Visible = ((Camera)cameraView).PtzEnabled && Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.Camera,((Camera)cameraView).Id,PermissionCodeEnum.PtzControlPresetTourControl);
 
-			List<ToolStripMenuItem> sequences = FireCameraPtzSequencesGet((Camera)cameraView);
+			List<ToolStripMenuItem> sequences = FireCameraPtzSequencesGet(cameraView);
 
 			if ( sequences == null )
 			{

@@ -17,7 +17,7 @@ namespace FenvoBex.TruNav.Client
         {
             // Image 18 is the folder icon, and AccessControlPanelFolderUpdate reapplies the same
             // index.
-            var nodeFolder = new TreeNode(folder.Title) { Tag = folder, ImageIndex = 18, SelectedImageIndex = 18 };
+            var nodeFolder = new TreeNode(folder.Title) { Tag = folder, ImageIndex = ImageIndex.Folder, SelectedImageIndex = ImageIndex.Folder };
 
             if (folder.Parent == null)
             {

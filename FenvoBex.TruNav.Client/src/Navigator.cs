@@ -43,7 +43,7 @@ namespace FenvoBex.TruNav.Client
             foreach (var door in panel.Doors)
             {
                 var nodeDoor = new TreeNode(door.Title) { Tag = door, ToolTipText = Common.CoordinatorText.GetText(Common.TextId.TreeNodeToolTipHardwareDoor) };
-                nodeDoor.ImageIndex = 65;
+                nodeDoor.ImageIndex = ImageIndex.AccessControllerDoorClosed;
                 nodeDoor.SelectedImageIndex = nodeDoor.ImageIndex;
                 nodePanel.Nodes.Add(nodeDoor);
             }
@@ -78,7 +78,7 @@ namespace FenvoBex.TruNav.Client
             foreach (var door in panel.Doors)
             {
                 var nodeDoor = new TreeNode(door.Title) { Tag = door, ToolTipText = Common.CoordinatorText.GetText(Common.TextId.TreeNodeToolTipHardwareDoor) };
-                nodeDoor.ImageIndex = 65;
+                nodeDoor.ImageIndex = ImageIndex.AccessControllerDoorClosed;
                 nodeDoor.SelectedImageIndex = nodeDoor.ImageIndex;
                 nodePanel.Nodes.Add(nodeDoor);
             }

@@ -222,43 +222,43 @@ namespace FenvoBex.TruNav.Client
 		{
 			if (server.HasPermissions)
 			{
-				return 25;
+				return ImageIndex.ServerBlueDot;
 			}
 			if (DevicesHasChildrenWithPermissions())
 			{
-				return 26;
+				return ImageIndex.ServerGrayDot;
 			}
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.MapDirectory))
 			{
-				return 26;
+				return ImageIndex.ServerGrayDot;
 			}
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.WebsiteDirectory))
 			{
-				return 26;
+				return ImageIndex.ServerGrayDot;
 			}
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.AccessControlDirectory))
 			{
-				return 26;
+				return ImageIndex.ServerGrayDot;
 			}
-			return 24;
+			return ImageIndex.Server;
 		}
 
 		protected override int DevicesImageIndexGet()
 		{
 			if (DevicesHasChildrenWithPermissions())
 			{
-				return 16;
+				return ImageIndex.DeviceOnlineGrayDot;
 			}
-			return 14;
+			return ImageIndex.DeviceOnline;
 		}
 
 		private int GetDevicesFolderImageIndex()
 		{
 			if (DevicesHasChildrenWithPermissions())
 			{
-				return 20;
+				return ImageIndex.FolderGrayDot;
 			}
-			return 18;
+			return ImageIndex.Folder;
 		}
 
 		protected override int DeviceFolderImageIndexGet(DeviceFolder deviceFolder)
@@ -272,22 +272,22 @@ namespace FenvoBex.TruNav.Client
 
 			if (deviceFolder.HasPermissions)
 			{
-				return 19;
+				return ImageIndex.FolderBlueDot;
 			}
 
 			TreeNode node = DeviceFolderNodeFind(deviceFolder.Id);
 			// A folder that is not in the tree falls back to the plain folder icon.
 			if (node == null)
 			{
-				return 18;
+				return ImageIndex.Folder;
 			}
 
 			if (HasChildrenWithPermissions(node))
 			{
-				return 20;
+				return ImageIndex.FolderGrayDot;
 			}
 
-			return 18;
+			return ImageIndex.Folder;
 		}
 
         /// <summary>
@@ -303,9 +303,9 @@ namespace FenvoBex.TruNav.Client
 				{
                     if (device is Hal.CameraPanoramic)
 					{
-						return 10;
+						return ImageIndex.CameraFishEyeOnBlueDot;
 					}
-					return 15;
+					return ImageIndex.DeviceOnlineBlueDot;
 				}
 			}
 
@@ -313,16 +313,16 @@ namespace FenvoBex.TruNav.Client
 			{
                 if (device is Hal.CameraPanoramic)
 				{
-					return 11;
+					return ImageIndex.CameraFishEyeOnGrayDot;
 				}
-				return 16;
+				return ImageIndex.DeviceOnlineGrayDot;
 			}
 
 			if (device is Hal.CameraPanoramic)
 			{
-				return 8;
+				return ImageIndex.CameraFishEyeOff;
 			}
-			return 14;
+			return ImageIndex.DeviceOnline;
 		}
 			
 
@@ -337,25 +337,25 @@ namespace FenvoBex.TruNav.Client
                     // with and without permission: view 48/44, PTZ 6/4, other 2/0.
                     if (camera is Hal.CameraView)
 					{
-						return 48;
+						return ImageIndex.CameraFishEyeViewBlueDot;
 					}
 					if (camera.PtzEnabled)
 					{
-						return 6;
+						return ImageIndex.CameraDomeOnBlueDot;
 					}
-					return 2;
+					return ImageIndex.CameraBrickOnBlueDot;
 				}
 			}
 
             if (camera is Hal.CameraView)
 			{
-				return 44;
+				return ImageIndex.CameraFishEyeViewOff;
 			}
 			if (camera.PtzEnabled)
 			{
-				return 4;
+				return ImageIndex.CameraDomeOff;
 			}
-			return 0;
+			return ImageIndex.CameraBrickOff;
 		}
 
 		#endregion
@@ -494,15 +494,15 @@ namespace FenvoBex.TruNav.Client
 			}
 			if (node == null)
 			{
-				return 18;
+				return ImageIndex.Folder;
 			}
 
 			if (FolderHasChildrenWithPermissions(node, nodeType))
 			{
-				return 20;
+				return ImageIndex.FolderGrayDot;
 			}
 
-			return 18;
+			return ImageIndex.Folder;
 		}
 
 		/// <summary>
@@ -584,18 +584,18 @@ namespace FenvoBex.TruNav.Client
 		{
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.MapDirectory))
 			{
-				return 50;
+				return ImageIndex.MapsGrayDot;
 			}
-			return 33;
+			return ImageIndex.Maps;
 		}
 
 		protected int MapGetImageIndex(Map map)
 		{
 			if (map.HasPermissions)
 			{
-				return 36;
+				return ImageIndex.MapBlueDot;
 			}
-			return 34;
+			return ImageIndex.MapOff;
 		}
 
 		private bool MapFolderHasChildrenWithPermissions(TreeNode node)
@@ -633,9 +633,9 @@ namespace FenvoBex.TruNav.Client
 		{
 			if (web.HasPermission == true)
 			{
-				return 55;
+				return ImageIndex.WebsiteOffBlueDot;
 			}
-			return 54;
+			return ImageIndex.WebsiteOff;
 		}
 
 		protected int WebsiteImageIndexGet()
@@ -643,9 +643,9 @@ namespace FenvoBex.TruNav.Client
 
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.WebsiteDirectory))
 			{
-				return 53;
+				return ImageIndex.WebsitesGeyDot;
 			}
-			return 51;
+			return ImageIndex.Websites;
 		}
 
 		private bool WebsiteFolderHasChildrenWithPermissions(TreeNode node)
@@ -682,10 +682,10 @@ namespace FenvoBex.TruNav.Client
 		{
 			if (NodeHasChildrenWithPermissions(DirectoryNodeType.AccessControlDirectory))
 			{
-				return 59;
+				return ImageIndex.AccessControllersGrayDot;
 			}
 
-			return 58;
+			return ImageIndex.AccessControllers;
 		}
 
 		/// <summary>
@@ -696,14 +696,14 @@ namespace FenvoBex.TruNav.Client
 		{
 			if (panel.HasPermission)
 			{
-				return 63;
+				return ImageIndex.AccessControllerPaneBlueDot;
 			}
 			else if (!panel.IsOnline)
 			{
-				return 62;
+				return ImageIndex.AccessControllerPanelOffline;
 			}
 
-			return 60;
+			return ImageIndex.AccessControllerPanelOnline;
 		}
 
 		protected int AccsessControlDoorGetImageIndex(AccessControlDoor door)
@@ -711,9 +711,9 @@ namespace FenvoBex.TruNav.Client
 			// The door icon follows its panel's permission, not a permission of the door itself.
 			if (door.Panel.HasPermission)
 			{
-				return 67;
+				return ImageIndex.AccessControllerDoorClosedBlueDot;
 			}
-			return 65;
+			return ImageIndex.AccessControllerDoorClosed;
 		}
 
 		private bool AccessControlFolderHasChildrenWithPermissions(TreeNode node)

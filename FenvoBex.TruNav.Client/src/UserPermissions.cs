@@ -276,12 +276,12 @@ namespace FenvoBex.TruNav.Client
             }
             else
             {
-                User useraux = group.Users.Find(delegate(User u) { return u.Id == _user.Id; });
+                User groupMember = group.Users.Find(delegate(User u) { return u.Id == _user.Id; });
 
-                if (useraux != null)
+                if (groupMember != null)
                 {
                     // Removes only the first entry with a matching Id.
-                    group.Users.Remove(useraux);
+                    group.Users.Remove(groupMember);
                 }
             }
         }

@@ -767,14 +767,12 @@ namespace DeviceManager
 
         private Sdk.SadpError GetLastErrorSadp()
         {
-            uint error = Sdk.SADP_GetLastError();
-            return (Sdk.SadpError)error;
+            return (Sdk.SadpError)Sdk.SADP_GetLastError();
         }
 
         private Sdk.SdkError GetLastErrorSdk()
         {
-            uint error = Sdk.NET_DVR_GetLastError();
-            return (Sdk.SdkError)error;
+            return (Sdk.SdkError)Sdk.NET_DVR_GetLastError();
         }
         #endregion
 
@@ -960,7 +958,7 @@ namespace DeviceManager
         private void LogError()
         {
             Sdk.SadpError error = this.GetLastErrorSadp();
-            if (error == 0) return;
+            if (error == Sdk.SadpError.None) return;
             _lastError = error.ToString();
             CoordinatorLogging.LogWarning(error.ToString());
         }
@@ -1335,7 +1333,7 @@ namespace DeviceManager
 
                 Sdk.SdkError error = (Sdk.SdkError)Sdk.NET_DVR_GetLastError();
 
-                if ((int)error == 0)
+                if (error == Sdk.SdkError.None)
                     task.Message = string.Empty; // Clear the message.
                 else
                     task.Status += string.Format(" [Error Code = {0}]", error.ToString());
@@ -2077,10 +2075,10 @@ namespace DeviceManager
         }
         void WorkerConfig_DoWork(object sender, DoWorkEventArgs e)
         {
-            object[] dVar = e.Argument as object[];
-            Device cam = dVar[0] as Device;
-            bool encyption = (bool)dVar[1];
-            string file = (string)dVar[2];
+            object[] arguments = e.Argument as object[];
+            Device cam = arguments[0] as Device;
+            bool encyption = (bool)arguments[1];
+            string file = (string)arguments[2];
 
             Builder.CoordinatorDeviceManager.RebootDevice( cam);
             Builder.CoordinatorDeviceManager.SetErrorMessage("Reboot");
@@ -2092,8 +2090,8 @@ namespace DeviceManager
                 isOnline = TestPing(cam, 10 * 1000);
                 if (isOnline)
                 {
-                    var xx = IsApi.GetDeviceInfo(cam.IPAddress, cam.HttpPort, cam.Username, cam.Password, encyption);
-                    if (xx == null)
+                    var deviceInfo = IsApi.GetDeviceInfo(cam.IPAddress, cam.HttpPort, cam.Username, cam.Password, encyption);
+                    if (deviceInfo == null)
                         continue;
                     break;
                 }
@@ -2103,8 +2101,7 @@ namespace DeviceManager
             if (isOnline)
             {
                 bool result = UploadIPCamera(cam, file, encyption);
-                object[] resultObj = new object[] { cam, result };
-                e.Result = resultObj;
+                e.Result = new object[] { cam, result };
             }
         }
 
@@ -2174,16 +2171,15 @@ namespace DeviceManager
         void CameraWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             bool boolResult = false;
-            object[] doWorkResult = e.Argument as object[];
-            Device device = doWorkResult[0] as Device;
-            string file = (string)doWorkResult[1];
-            bool IsEncrypt = (bool)doWorkResult[2];
+            object[] arguments = e.Argument as object[];
+            Device device = arguments[0] as Device;
+            string file = (string)arguments[1];
+            bool IsEncrypt = (bool)arguments[2];
 
             if (IsApi.UploadIpcFile(device.IPAddress, device.HttpPort, device.Username, device.Password, file, IsEncrypt))
             {
                 boolResult = false;
-                object[] resultObj = new object[] { device, boolResult }; 
-                e.Result = resultObj;
+                e.Result = new object[] { device, boolResult };
                 return;
             }
 
@@ -2201,8 +2197,7 @@ namespace DeviceManager
             {
                 boolResult = true;
             }
-            object[] resultObject = new object[]{device,boolResult};
-            e.Result = resultObject;
+            e.Result = new object[]{device,boolResult};
         }
                 
         private Dictionary<int, string> LoadData(string file)
@@ -2574,8 +2569,7 @@ namespace DeviceManager
 
             if (nPicSize > 32)
             {
-                byte[] content = sJpegPicBuffer;
-                return new Bitmap(Image.FromStream(new MemoryStream(content)));
+                return new Bitmap(Image.FromStream(new MemoryStream(sJpegPicBuffer)));
             }
             else
                 return null;
