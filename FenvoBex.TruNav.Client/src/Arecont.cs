@@ -160,8 +160,7 @@ namespace FenvoBex.TruNav.Client
             // Bytes are used in the order received, so 192,168,1,10 gives 192.168.1.10.
             Array.Copy(tftpPayload, 28, bytes, 0, bytes.Length);
 
-            var ipAddress = new IPAddress(bytes);
-            return ipAddress;
+            return new IPAddress(bytes);
         }
         
         private PhysicalAddress GetMacAddress(byte[] tftpPayload)
@@ -169,8 +168,7 @@ namespace FenvoBex.TruNav.Client
             var bytes = new byte[6];
             Array.Copy(tftpPayload, 22, bytes, 0, 6);
 
-            var macAddress = new PhysicalAddress(bytes);
-            return macAddress;
+            return new PhysicalAddress(bytes);
         }
 
         private string GetCameraModel(byte[] tftpPayload)
@@ -185,8 +183,7 @@ namespace FenvoBex.TruNav.Client
             // Two big-endian bytes read as a decimal number. With prefix "AV" and bytes 0x1F,0xF4
             // this gives 31*256+244 = 8180, so "AV8180".
             var suffix = (suffixBytes[0] << 8) + suffixBytes[1];
-            var cameraModel = $"{prefix}{suffix}";
-            return cameraModel;
+            return $"{prefix}{suffix}";
         }
 
         private string GetFirmwareVersion(byte[] response)

@@ -305,10 +305,10 @@ namespace FenvoBex.TruNav.Client
         public void UseUnsafeHeaderParsing()
         {
             var assembly = Assembly.GetAssembly(typeof(SettingsSection));
-            if (assembly == (Assembly)null)
+            if (assembly == null)
                 return;
             var type = assembly.GetType("System.Net.Configuration.SettingsSectionInternal");
-            if (type == (Type)null)
+            if (type == null)
                 return;
             var obj = type.InvokeMember("Section",
                 BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.NonPublic, null, null, new object[0]);
@@ -316,7 +316,7 @@ namespace FenvoBex.TruNav.Client
                 return;
             var field = type.GetField("useUnsafeHeaderParsing",
                 BindingFlags.Instance | BindingFlags.NonPublic);
-            if (field == (FieldInfo)null)
+            if (field == null)
                 return;
             field.SetValue(obj, true);
         }

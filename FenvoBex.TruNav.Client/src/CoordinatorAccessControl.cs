@@ -30,7 +30,7 @@ namespace FenvoBex.TruNav.Client
                 foreach (var currentMap in Builder.CoordinatorDataStore.Maps)
                 {
                     var linkedCameras =
-                        currentMap.GetAccesPanelLinkedCameras(((AccessControlDevice)panel).Id, notificaiton.DoorId);
+                        currentMap.GetAccesPanelLinkedCameras(panel.Id, notificaiton.DoorId);
                     foreach (var cameraNumber in linkedCameras)
                     {
                         notificaiton.CameraNumbers.Add(cameraNumber);

@@ -780,7 +780,7 @@ namespace FenvoBex.TruNav.Client
                 SendMessageItem(columnHeader, HdmGetItem, lastColumnSortedIndex, ref columnHeaderItem);
 
                 // Remove the sorting glpyhs
-                columnHeaderItem.fmt &= ~((int)HdfSortUp | (int)(HdfSortDown));
+                columnHeaderItem.fmt &= ~(HdfSortUp | HdfSortDown);
 
                 // Set the HdItem
                 SendMessageItem(columnHeader, HdmSetItem, lastColumnSortedIndex, ref columnHeaderItem);
@@ -793,10 +793,10 @@ namespace FenvoBex.TruNav.Client
             SendMessageItem(columnHeader, HdmGetItem, columnIndex, ref columnHeaderItem);
 
             // Remove the sorting glpyhs
-            columnHeaderItem.fmt &= ~((int)HdfSortUp | (int)(HdfSortDown));
+            columnHeaderItem.fmt &= ~(HdfSortUp | HdfSortDown);
 
             // Determine the sort order
-            columnHeaderItem.fmt |= (_formCamerasDiscovered.listViewCamerasDiscovered.Sorting == SortOrder.Ascending) ? (int)HdfSortUp : (int)HdfSortDown;
+            columnHeaderItem.fmt |= (_formCamerasDiscovered.listViewCamerasDiscovered.Sorting == SortOrder.Ascending) ? HdfSortUp : HdfSortDown;
 
             // Set the HdItem
             SendMessageItem(columnHeader, HdmSetItem, columnIndex, ref columnHeaderItem);

@@ -799,7 +799,6 @@ namespace FenvoBex.TruNav.Client
         {
             get
             {
-                // NVMS-2110, NVMS-3485 - Using timeline without watch playback permission
                 foreach (VideoPlayer player in VideoPlayersSelected)
                 {
                     // Local file playback needs no playback permission.
@@ -1166,7 +1165,6 @@ namespace FenvoBex.TruNav.Client
 
         private void trackBarTimeline_TimelineDoubleClicked(DateTime cursorTime)
         {
-            // NVMS-3485 - Using timeline without watch playback permission
             if (!UserHasWatchPlaybackVideoPermission) return;
 
             foreach (VideoPlayer player in VideoPlayersSelected)
@@ -1506,8 +1504,7 @@ namespace FenvoBex.TruNav.Client
                         }
                         else
                         {
-                            /* NVMS-2483 - User Control panel in Timeline is disabled in viewer query testing.
-                            * To prevent playback from coming to focus and hide message box.*/
+                            // To prevent playback from coming to focus and hide message box.
                             Application.DoEvents();
                             VideoInstantPlayback(tile);
                         }
@@ -1559,7 +1556,7 @@ namespace FenvoBex.TruNav.Client
                 }
                 if (time == DateTime.MinValue) return;
 
-                // get time difference from options dialog per VS1086604
+                // get time difference from options dialog
                 TimeSpan futureTime = Builder.CoordinatorDataStore.Settings.Server.Business.InstantReplayInterval;
                 // For example, a device time of 10:00:00 with a 30-second interval seeks to
                 // 09:59:30.
@@ -1629,7 +1626,7 @@ namespace FenvoBex.TruNav.Client
                 Builder.CoordinatorViewer.SetPosMode(player);
                 player.Video.IsAudioInputEnabled = Builder.CoordinatorDataStore.Settings.Machine.AudioInputEnabled & player.IsSelected && VideoPlayersSelected.Count == 1;
                 Builder.CoordinatorHal.AudioInputEnable(player.Video, player.Video.IsAudioInputEnabled);
-                Builder.CoordinatorController.UpdateControls(); // NVMS-4490 - device inputs not updated in timeline after live switch
+                Builder.CoordinatorController.UpdateControls();
             }
             catch (Exception ex)
             {
@@ -2031,7 +2028,6 @@ namespace FenvoBex.TruNav.Client
 
         private void buttonFramePrevious_Click(object sender, EventArgs e)
         {
-            // NVMS-3173 - Restricted users cannot get the next/previous frame
             try
             {
                 List<Device> deviceList = new List<Device>();
@@ -2119,8 +2115,6 @@ namespace FenvoBex.TruNav.Client
         {
             try
             {
-                // NVMS-3173 - Restricted users cannot get live video
-                // NVMS-3173 - Restricted users cannot get the next/previous frame
                 List<Device> deviceList = new List<Device>();
                 foreach (VideoPlayer player in VideoPlayersSelected)
                 {
@@ -2141,7 +2135,6 @@ namespace FenvoBex.TruNav.Client
         {
             try
             {
-                // NVMS-3173 - Restricted users cannot pause main window video
                 List<Device> deviceList = new List<Device>();
                 foreach (VideoPlayer player in VideoPlayersSelected)
                 {
@@ -2308,7 +2301,6 @@ namespace FenvoBex.TruNav.Client
         }
         private void buttonFrameNext_Click(object sender, EventArgs e)
         {
-            // NVMS-3173 - Restricted users cannot get the next/previous frame
             try
             {
                 List<Device> deviceList = new List<Device>();
@@ -2742,7 +2734,6 @@ namespace FenvoBex.TruNav.Client
         public void CoordinatorHal_VideoStateChanged(Video video)
         {
             // Check camera permission for post running.
-            // NVMS-1674 Scenario 2: Revoking camera permission of currently display camera
             foreach (Viewer viewer in Builder.CoordinatorViewer.TabbedViewer.Viewers)
             {
                 foreach (VideoPlayer player in viewer.VideoPlayers)
@@ -3235,7 +3226,6 @@ namespace FenvoBex.TruNav.Client
             }
             Builder.CoordinatorCollector.AddSnapshot(player.Video, show, timestamp, _isActiveViewerSnapshot);
 
-            // VS1014129 - Make History item when automatically when adding to collector
             string item = CoordinatorText.GetText(TextId.SnapshotTaken);
             string history = string.Format("{0}: {1}", item, text);
 

@@ -171,12 +171,12 @@ namespace FenvoBex.TruNav.Client
             {
                 if (MapNavigator.Navigator.IsAccessControlPanelNode(treeNode))
                 {
-                    treeNode.ImageIndex = 61;
+                    treeNode.ImageIndex = Navigator.ImageIndex.AccessControllerPanelGrayedOut;
                     treeNode.SelectedImageIndex = treeNode.ImageIndex;
                 }
                 else if (MapNavigator.Navigator.IsAccessControlDoorNode(treeNode))
                 {
-                    treeNode.ImageIndex = 66;
+                    treeNode.ImageIndex = Navigator.ImageIndex.AccessControllerDoorClosedGrayedOut;
                     treeNode.SelectedImageIndex = treeNode.ImageIndex;
                 }
             }
@@ -254,8 +254,8 @@ namespace FenvoBex.TruNav.Client
             // The check runs against the door stored in the tree node, not the marker, so the icon
             // reflects what remains on the map after a delete.
             bool mapContainsDoor = MapControl.ContainsAccessControlDoor(door.ParrentId, door.Id);
-            int normalImageIndex = 65;
-            int greyedOutImageIndex = 66;
+            int normalImageIndex = Navigator.ImageIndex.AccessControllerDoorClosed;
+            int greyedOutImageIndex = Navigator.ImageIndex.AccessControllerDoorClosedGrayedOut;
             doorNode.ImageIndex = mapContainsDoor ? normalImageIndex : greyedOutImageIndex;
         }
 
@@ -299,7 +299,7 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            doorNode.ImageIndex = 65;
+            doorNode.ImageIndex = Navigator.ImageIndex.AccessControllerDoorClosed;
             doorNode.SelectedImageIndex = doorNode.ImageIndex;
         }
 
@@ -365,7 +365,7 @@ namespace FenvoBex.TruNav.Client
             }
 
             bool mapContainsPanel = MapContainsPanel(panel);
-            panelNode.ImageIndex = mapContainsPanel ? 60 : 61;
+            panelNode.ImageIndex = mapContainsPanel ? Navigator.ImageIndex.AccessControllerPanelOnline : Navigator.ImageIndex.AccessControllerPanelGrayedOut;
             panelNode.SelectedImageIndex = panelNode.ImageIndex;
         }
 
@@ -407,7 +407,7 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            panelNode.ImageIndex = 60;
+            panelNode.ImageIndex = Navigator.ImageIndex.AccessControllerPanelOnline;
             panelNode.SelectedImageIndex = panelNode.ImageIndex;
         }
 

@@ -132,7 +132,7 @@ namespace FenvoBex.TruNav.Client
             if (panel == null) return;
 
             // When memory is in the limited range, no new web tab is opened.
-            if (Builder.CoordinatorViewer.IsMemoryInLimittedRange()) //#FR29085
+            if (Builder.CoordinatorViewer.IsMemoryInLimittedRange())
             {
                 MessageBox.Show(CoordinatorText.GetText(TextId.MsgMemoryInLimittedRange));
                 return;
@@ -701,7 +701,6 @@ namespace FenvoBex.TruNav.Client
             return AccessControlPanelAddDo(panel, parentNode);
         }
 
-        //SDM-3537
         private TreeNode AccessControlPanelAddDo(AccessControlPanel panel, TreeNode parentNode)
         {
             TreeNode acpNode = _navigator.AccessControlPanelAdd(parentNode, panel);
@@ -880,7 +879,7 @@ namespace FenvoBex.TruNav.Client
             _navigator.AccessPanelRefreshLicenseStatus(expand);
         }
 
-        public void Navigator_WebsiteFolderAddFolder(System.Windows.Forms.TreeNode parentNode)  //#761
+        public void Navigator_WebsiteFolderAddFolder(System.Windows.Forms.TreeNode parentNode)
         {
             // Bail out if user cannot add a folder..
             bool adminAddFolderPermission = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.System, 0, PermissionCodeEnum.WebPageRootAdd);

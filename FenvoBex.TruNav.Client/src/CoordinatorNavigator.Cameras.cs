@@ -698,11 +698,11 @@ namespace FenvoBex.TruNav.Client
             deviceOrEncoderOrPanoramicCamera.Capabilities = Builder.CoordinatorHal.GetDeviceCapabilities(deviceOrEncoderOrPanoramicCamera.Type);
 
 			bool hasAnyCameraAccessible = IsAnyCameraAccessibleToUser(deviceOrEncoderOrPanoramicCamera);
-            bool hsaSystemUpdatePermission = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.ganRecorder, deviceOrEncoderOrPanoramicCamera.Id, PermissionCodeEnum.permRecorderConfigSystemUpdates);
-            bool hsaSetupPermission = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.ganRecorder, deviceOrEncoderOrPanoramicCamera.Id, PermissionCodeEnum.permRecorderConfigSetup);
+            bool hasSystemUpdatePermission = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.ganRecorder, deviceOrEncoderOrPanoramicCamera.Id, PermissionCodeEnum.permRecorderConfigSystemUpdates);
+            bool hasSetupPermission = Builder.CoordinatorPermissions.CurrentUserPermissions.IsUserAuthorized(DirectoryNodeType.ganRecorder, deviceOrEncoderOrPanoramicCamera.Id, PermissionCodeEnum.permRecorderConfigSetup);
             // A device is hidden unless the user has a recorder configuration permission or can
             // see at least one of its cameras.
-            if (hsaSystemUpdatePermission == false && hsaSetupPermission == false && hasAnyCameraAccessible == false)
+            if (hasSystemUpdatePermission == false && hasSetupPermission == false && hasAnyCameraAccessible == false)
 				return null;
 
 			TreeNode deviceNode = _navigator.DeviceAdd(parentNode, deviceOrEncoderOrPanoramicCamera);

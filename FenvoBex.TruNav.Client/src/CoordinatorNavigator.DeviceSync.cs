@@ -613,10 +613,10 @@ namespace FenvoBex.TruNav.Client
         /// </summary>
         private bool HasConnectionChanged(TreeNode deviceNode, Device device)
         {
-            bool status = (bool)Builder.CoordinatorDataStore.
+            bool status = Builder.CoordinatorDataStore.
                 GetConnectedStatus(device.Id);
 
-            bool verifiedStatus = (bool)Builder.CoordinatorDataStore.
+            bool verifiedStatus = Builder.CoordinatorDataStore.
                GetVerifiedStatus(device.Id);
 
             device.IsConnected = status;

@@ -281,7 +281,7 @@ namespace FenvoBex.TruNav.Client
                     
 
                     //before opening a camera's video, check to ensure we don't exceed memory threshold
-                    if (memoryInUse >= 1150)
+                    if (memoryInUse >= MemoryThreashold)
                     {
                         //try to perform garbage collection to free memory.
                         Program.CleanMemory();
@@ -290,7 +290,7 @@ namespace FenvoBex.TruNav.Client
                         memoryInUse = Builder.CoordinatorMain.CurrentMemoryUtilizationInMb;
 
                         //if the memory stays above 1150, then stay put, and don;t load video for this camera.
-                        if (memoryInUse >= 1150)
+                        if (memoryInUse >= MemoryThreashold)
                         {
                             System.Windows.Forms.Application.UseWaitCursor = false;
                             Builder.FormMain.ShowStatusMessage("");

@@ -144,7 +144,7 @@ namespace FenvoBex.TruNav.Client
                         // or default background, so only the latest alarm stays highlighted.
                         foreach (VideoPlayer player in viewer.VideoPlayers)
                         {
-                            Control playerControl = player as Control;
+                            Control playerControl = player;
                             Tile tile = playerControl.Parent as Tile;
                             if (playerControl == hotTilePlayer)
                             {

@@ -409,8 +409,8 @@ namespace FenvoBex.TruNav.Client
         if (!camera.IsVisible) { return null; }
 
         // If camera is already open, do not open a new player and new stream.
-        bool isMlti = Builder.CoordinatorViewer.IsMultiStreamSupport(camera.Device);
-        if (camera.Videos.Count > 0 && !isMlti)
+        bool isMulti = Builder.CoordinatorViewer.IsMultiStreamSupport(camera.Device);
+        if (camera.Videos.Count > 0 && !isMulti)
         {
           return VideoGet(camera);
         }
@@ -450,8 +450,8 @@ namespace FenvoBex.TruNav.Client
         // The status text reuses the playback-failure message. If the device has dropped its
         // connection, the navigator marks it offline.
         VideoPlayerCloseSilent(tile.VideoPlayer, true);
-        string msgForsSatusBar = string.Format(CoordinatorText.GetText(TextId.MSG_CAMERA_CANT_OPEN_PLAYBACK), camera.Title);
-        string msg = string.Format("{0} {1}.", msgForsSatusBar, ex.Message);
+        string msgForStatusBar = string.Format(CoordinatorText.GetText(TextId.MSG_CAMERA_CANT_OPEN_PLAYBACK), camera.Title);
+        string msg = string.Format("{0} {1}.", msgForStatusBar, ex.Message);
         Builder.FormMain.ShowStatusMessageError(msg);
         if (!camera.Device.IsConnected)
         {

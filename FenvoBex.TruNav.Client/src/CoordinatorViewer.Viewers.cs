@@ -149,43 +149,41 @@ namespace FenvoBex.TruNav.Client
 		/// </summary>
 		public void SetDefaultTabTitle(Viewer viewer)
 		{
-			int num = 0;
+			int index = 0;
 			int count = TabbedViewer.Viewers.Count;
 			while (true)
 			{
-				if (!(num < count))
+				if (!(index < count))
 				{
 					break;
 				}
-				string title = CoordinatorText.GetText(TextId.TabViewer) + " " + (num + 1);
-				bool flag = TabViewerDefaultTitleIsExists(title);
-				if (!flag)
+				string title = CoordinatorText.GetText(TextId.TabViewer) + " " + (index + 1);
+				if (!TabViewerDefaultTitleIsExists(title))
 				{
 					viewer.TabButton.Text = title;
 					break;
 				}
-				num++;
+				index++;
 			}
 		}
 
 		private bool TabViewerDefaultTitleIsExists(string title)
 		{
-			int num = 0;
+			int index = 0;
 			int count = TabbedViewer.Viewers.Count;
 			while (true)
 			{
-				if (num >= count)
+				if (index >= count)
 				{
 					break;
 				}
 				// Titles are matched with current culture ignoring case, so "viewer 2" blocks
 				// "Viewer 2".
-				int num2 = string.Compare(TabbedViewer.Viewers[num].TabButton.Text, title, StringComparison.CurrentCultureIgnoreCase);
-				if (num2 == 0)
+				if (string.Compare(TabbedViewer.Viewers[index].TabButton.Text, title, StringComparison.CurrentCultureIgnoreCase) == 0)
 				{
 					return true;
 				}
-				num++;
+				index++;
 			}
 			return false;
 		}
@@ -272,9 +270,9 @@ namespace FenvoBex.TruNav.Client
 				{
 					string text = CoordinatorText.GetText(TextId.TextCloseAllViewsLocalRecordingInProgress);
 					string caption = CoordinatorText.GetText(TextId.TextCloseAllViewsLocalRecordingInProgressTitle);
-					DialogResult dialogResult2 = MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+					DialogResult recordingDialogResult = MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					viewer.tableLayoutPanel.Invalidate();
-					if (dialogResult2 == DialogResult.No)
+					if (recordingDialogResult == DialogResult.No)
 					{
 						return false;
 					}
@@ -302,9 +300,9 @@ namespace FenvoBex.TruNav.Client
 						tile.Padding = new Padding(0);
 					}
 				}
-				foreach (VideoPlayer videoPlayer2 in viewer.VideoPlayers)
+				foreach (VideoPlayer videoPlayer in viewer.VideoPlayers)
 				{
-					VideoPlayerCloseSilent(videoPlayer2, inSync);
+					VideoPlayerCloseSilent(videoPlayer, inSync);
 				}
 				foreach (MapControl map in viewer.Maps)
 				{
@@ -499,25 +497,25 @@ namespace FenvoBex.TruNav.Client
 		/// </summary>
 		private bool ExceededMaxMainStream(VideoPlayer videoPlayer)
 		{
-			int num = 0;
+			int liveMainStreamCount = 0;
 			int maxMainStream = Builder.CoordinatorDataStore.Settings.Machine.MaxMainStream;
-			foreach (VideoPlayer videoPlayer2 in Builder.CoordinatorViewer.VideoPlayers)
+			foreach (VideoPlayer otherVideoPlayer in Builder.CoordinatorViewer.VideoPlayers)
 			{
-				if (videoPlayer2 != videoPlayer)
+				if (otherVideoPlayer != videoPlayer)
 				{
-					if (videoPlayer2.Video.IsLive)
+					if (otherVideoPlayer.Video.IsLive)
 					{
-						if (!videoPlayer2.Video.IsAlternateStream)
+						if (!otherVideoPlayer.Video.IsAlternateStream)
 						{
 							// This is a checked addition, so an overflow throws instead of
 							// wrapping.
-							num = checked(num + 1);
+							liveMainStreamCount = checked(liveMainStreamCount + 1);
 						}
 					}
 				}
 			}
 			bool result;
-			if (num < maxMainStream)
+			if (liveMainStreamCount < maxMainStream)
 			{
 				result = false;
 			}
@@ -550,15 +548,15 @@ namespace FenvoBex.TruNav.Client
 		/// </summary>
 		public bool IsPlaybackFitMemory(Video video)
 		{
-			int num = checked(video.Camera.ResolutionHeight * video.Camera.ResolutionWidth * 30 / 1024 / 1024);
-			if (num == 0)
+			int playbackCost = checked(video.Camera.ResolutionHeight * video.Camera.ResolutionWidth * 30 / 1024 / 1024);
+			if (playbackCost == 0)
 			{
-				num = 10;
+				playbackCost = 10;
 			}
 			// The cost fits only if it keeps memory at or below 950. When it does not fit, local
 			// file playback is refused outright. Device playback may still fit by switching to the
 			// alternate stream, which requires more than one playback stream and storage mode 2.
-			if (Builder.StatusBar.MemoryUsedInTime + (double)num > 950.0)
+			if (Builder.StatusBar.MemoryUsedInTime + (double)playbackCost > 950.0)
 			{
 				if (video.IsLocalFilePlayback)
 				{
@@ -710,13 +708,13 @@ namespace FenvoBex.TruNav.Client
 					Builder.CoordinatorController.LocalRecordingStop(selected.Video);
 				}
 			}
-			foreach (VideoPlayer selected2 in VideoPlayersSelected)
+			foreach (VideoPlayer selected in VideoPlayersSelected)
 			{
-				VideoPlayerClose(selected2);
+				VideoPlayerClose(selected);
 			}
-			foreach (MapControl selected3 in MapsSelected)
+			foreach (MapControl selectedMap in MapsSelected)
 			{
-				MapClose(selected3);
+				MapClose(selectedMap);
 			}
 		}
 
@@ -786,8 +784,8 @@ namespace FenvoBex.TruNav.Client
 					CustomView customView = new CustomView();
 					customView.Title = _formCustomViewSave.Title;
 
-					bool flag = false;
-					bool flag2 = false;
+					bool hasMapOrWebsite = false;
+					bool hasCamera = false;
 					customView.Settings = CustomViewGetSettings(viewer);
 					customView.Settings.IsCameraSquence = _formCustomViewSave.IsCameraSequence;
 					customView.Settings.CameraSqeuenceDwellTime = _formCustomViewSave.DwellTimeInMs;
@@ -800,19 +798,19 @@ namespace FenvoBex.TruNav.Client
 								string type = customViewItem.Type.ToString();
 								if (type.Equals("Map", StringComparison.CurrentCultureIgnoreCase) || type.Equals("Website", StringComparison.CurrentCultureIgnoreCase))
 								{
-									flag = true;
+									hasMapOrWebsite = true;
 								}
 								else
 								{
-									flag2 = true;
+									hasCamera = true;
 								}
 							}
 						}
-						if (flag && flag2)
+						if (hasMapOrWebsite && hasCamera)
 						{
 							MessageBox.Show(CoordinatorText.GetText(TextId.TextCannotSaveCustomViewSequenceCameraOrVideo), CoordinatorText.GetText(TextId.TextCannotSaveCustomViewSequenceCameraOrVideo1));
 						}
-						else if (!flag2)
+						else if (!hasCamera)
 						{
 							MessageBox.Show(CoordinatorText.GetText(TextId.TextCannotSaveCustomViewSequenceCameraOrCamera), CoordinatorText.GetText(TextId.TabControlMain));
 							return;
@@ -931,12 +929,12 @@ namespace FenvoBex.TruNav.Client
 				// new one.
 				Builder.CoordinatorDataStore.CustomViewUpdate(customView);
 				PopulateCustomViews();
-				foreach (Viewer viewer2 in TabbedViewer.Viewers)
+				foreach (Viewer tabViewer in TabbedViewer.Viewers)
 				{
-					if (title.Equals(viewer2.TabButton.Text, StringComparison.InvariantCultureIgnoreCase))
+					if (title.Equals(tabViewer.TabButton.Text, StringComparison.InvariantCultureIgnoreCase))
 					{
-						viewer2.layoutSelector.ShowLayoutTitle(customView.Title);
-						viewer2.TabButton.Text = customView.Title;
+						tabViewer.layoutSelector.ShowLayoutTitle(customView.Title);
+						tabViewer.TabButton.Text = customView.Title;
 					}
 				}
 				Builder.FormMain.ShowStatusMessage(CoordinatorText.GetText(TextId.TextLayoutUpdated));
