@@ -1285,7 +1285,7 @@ namespace FenvoBex.TruNav.Common
             {
                 foreach (DataStore.UserGroupRightDirectoryRow Row in selectedDirRows)
                 {
-                    UserGroupDirectories.ImportRow((System.Data.DataRow)Row);
+                    UserGroupDirectories.ImportRow(Row);
 
                     // Get Permissions for this Directory
                     string selectionDir = string.Format("UserGroupRightDirectoryId={0}", Row.UserGroupRightDirectoryId);
@@ -1296,7 +1296,7 @@ namespace FenvoBex.TruNav.Common
                     {
                         foreach (DataStore.UserGroupRightPermissionRow row2 in selectedPermRows)
                         {
-                            UserGroupPermissions.ImportRow((System.Data.DataRow)row2);
+                            UserGroupPermissions.ImportRow(row2);
                         }
                     }
                 }

@@ -187,7 +187,7 @@ namespace FenvoBex.TruNav.Common
 			{
 				var row = LeaseDeviceRowCreate(leaseDevice);
 
-                DataAdapter.LeaseDeviceAdd(row, 5);
+                DataAdapter.LeaseDeviceAdd(row, AllowedInactiveMinutes);
 				// AcceptChanges marks the new row as unchanged so a later adapter update on this
 				// table does not send it again.
 				DataStore.LeaseDevice.AcceptChanges();

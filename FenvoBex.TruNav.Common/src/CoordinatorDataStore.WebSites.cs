@@ -679,10 +679,10 @@ namespace FenvoBex.TruNav.Common
                 }
             }
 
-            List<Website> newTutSites = WebSites;
+            List<Website> newWebSites = WebSites;
 
-            RemoveDeletedWebSites(newTutSites);
-            UpdateWebSites(newTutSites);
+            RemoveDeletedWebSites(newWebSites);
+            UpdateWebSites(newWebSites);
         }
 
         private void RemoveDeletedWebSites(List<Website> newWebSites)

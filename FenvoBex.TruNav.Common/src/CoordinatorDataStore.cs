@@ -219,8 +219,7 @@ namespace FenvoBex.TruNav.Common
                 return string.Empty;
             }
             byte[] dataToEncode = Encoding.Unicode.GetBytes(input);
-            string b64 = Convert.ToBase64String(dataToEncode);
-            return b64;
+            return Convert.ToBase64String(dataToEncode);
         }
 
         public void CompactSqliteDatabase()

@@ -448,7 +448,7 @@ namespace FenvoBex.TruNav.Common
                     cameraId = Convert.ToInt32(scalarResult);
                     // Writing the id back to the row is what lets a later Merge match the row; see
                     // the note above CameraAdd.
-                    row.CameraId = (int)cameraId;
+                    row.CameraId = cameraId;
                 }
             }
             finally

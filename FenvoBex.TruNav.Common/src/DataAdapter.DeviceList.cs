@@ -206,7 +206,7 @@ namespace FenvoBex.TruNav.Common
                 SqlCommand command = SqlServerCommandCreate(connection, "SN2_SP_Service_PurgeDiagnostics");
                 // The purge can touch many rows, so it gets a longer timeout than a normal
                 // command.
-                command.CommandTimeout = 300; // 5 minutes
+                command.CommandTimeout = PurgeTimeoutInSeconds; // 5 minutes
                 SqlServerParameterAdd(command, "@PurgeDate", SqlDbType.DateTime, purgeDate);
                 command.ExecuteNonQuery();
             }

@@ -748,7 +748,7 @@ namespace FenvoBex.TruNav.Common
 
                 //Block the client until there is some differences in database tables that the client cares about.
                 bool gotLock =
-                    r.Semaphore.WaitOne(TimeSpan.FromSeconds(45));
+                    r.Semaphore.WaitOne(TimeSpan.FromSeconds(LastActivityLongPollSeconds));
                 lock (typeof(DataAdapter))
                 {
                     if (!gotLock)

@@ -464,8 +464,7 @@ namespace FenvoBex.TruNav.Common
             dataTable.Rows.Add(dr);
             var ds = new DataSet();
             ds.Tables.Add(dataTable);
-            var result = _clientWebService.LeaseDeviceAdd(ds, allowedInactiveMinutes);
-            return result;
+            return _clientWebService.LeaseDeviceAdd(ds, allowedInactiveMinutes);
         }
 
         #endregion LeaseDeviceAdd(DataStore.LeaseDeviceRow row)

@@ -75,8 +75,7 @@ namespace FenvoBex.TruNav.Common
         
         DataSet LeaseTransferRequestGetRemote(int userId, Guid clientId)
         {
-            DataSet dataSet = _clientWebService.LeaseTransferRequestGet(userId, clientId);
-            return dataSet;
+            return _clientWebService.LeaseTransferRequestGet(userId, clientId);
         }
 
 
@@ -207,8 +206,7 @@ namespace FenvoBex.TruNav.Common
             var requestDataSet = new DataSet();
             requestDataSet.Tables.Add(requestDataTable);
 
-            int resId = _clientWebService.LeaseTransferRequestAdd(requestDataSet);
-            return resId;
+            return _clientWebService.LeaseTransferRequestAdd(requestDataSet);
         }
 
 
@@ -642,8 +640,7 @@ namespace FenvoBex.TruNav.Common
 
         DataSet LogicalViewPopulateRemote()
         {
-            var dataSet = _clientWebService.LogicalViewPopulate();
-            return dataSet;
+            return _clientWebService.LogicalViewPopulate();
         }
 
         /// <summary>

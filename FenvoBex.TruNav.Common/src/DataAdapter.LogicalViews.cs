@@ -124,9 +124,9 @@ namespace FenvoBex.TruNav.Common
         /// </summary>
         private DataSet LogicalViewCameraPopulateRemote()
         {
-            // The service returns a DataSet, which is cast and not copied. A null result skips the
+            // The service's DataSet is returned as it is, not copied. A null result skips the
             // merge in the caller.
-            return (DataSet)_clientWebService.LogicalViewCameraPopulate();
+            return _clientWebService.LogicalViewCameraPopulate();
         }
 
         /// <summary>
@@ -675,7 +675,7 @@ namespace FenvoBex.TruNav.Common
 
         private DataSet LogicalViewFoldersPopulateRemote()
         {
-            return (DataSet)_clientWebService.LogicalViewFoldersPopulate();
+            return _clientWebService.LogicalViewFoldersPopulate();
         }
 
         public int LogicalViewFolderAdd(DataStore.LogicalViewFolderRow row)

@@ -196,8 +196,8 @@ namespace FenvoBex.TruNav.Common
             selectMapFolderByTitleCmd.Parameters["@ParentFolderId"].Value = parentFolderId;
             // ExecuteScalar returns the first column of the first row, or null when no row
             // matches. Any matching folder therefore makes this a duplicate.
-            object ts2 = selectMapFolderByTitleCmd.ExecuteScalar();
-            if (ts2 != null)
+            object scalarResult = selectMapFolderByTitleCmd.ExecuteScalar();
+            if (scalarResult != null)
             {
                 return true;
             }
@@ -235,12 +235,12 @@ namespace FenvoBex.TruNav.Common
                 cmd.Parameters["@RlmUserName"].Value = row._RlmUserName;
 
                 // Perform the write.
-                object ts2 = cmd.ExecuteScalar();
+                object scalarResult = cmd.ExecuteScalar();
                 // If the insert yields no id, mapFolderId stays 0 and the row's id is left
                 // unchanged.
-                if (ts2 != null)
+                if (scalarResult != null)
                 {
-                    mapFolderId = Convert.ToInt32(ts2);
+                    mapFolderId = Convert.ToInt32(scalarResult);
                     row.MapFolderId = mapFolderId;
                 }
             }
@@ -276,8 +276,8 @@ namespace FenvoBex.TruNav.Common
                 this.SqlServerParameterAdd(cmd, "@Title", SqlDbType.NVarChar, row.Title);
                 this.SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int,
                     row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
-                object dupTitle1 = cmd.ExecuteScalar();
-                if (dupTitle1 != null)
+                object scalarResult = cmd.ExecuteScalar();
+                if (scalarResult != null)
                     throw new DuplicateTitleException();
                 cmd.Dispose();
 
@@ -296,10 +296,10 @@ namespace FenvoBex.TruNav.Common
                 // not the server clock.
                 this.SqlServerParameterAdd(cmd, "@RlmDateTime", SqlDbType.DateTime, row._RlmDateTime);
 
-                dupTitle1 = (int)cmd.ExecuteScalar();
-                if (dupTitle1 != null)
+                scalarResult = (int)cmd.ExecuteScalar();
+                if (scalarResult != null)
                 {
-                    mapFolderId = Convert.ToInt32(dupTitle1);
+                    mapFolderId = Convert.ToInt32(scalarResult);
                     row.MapFolderId = mapFolderId;
                 }
 
@@ -439,8 +439,8 @@ namespace FenvoBex.TruNav.Common
                 this.SqlServerParameterAdd(cmd, "@Title", SqlDbType.NVarChar, row.Title);
                 this.SqlServerParameterAdd(cmd, "@ParentFolderId", SqlDbType.Int,
                     row.IsParentFolderIdNull() ? DBNull.Value : (object)row.ParentFolderId);
-                object dupTitle1 = cmd.ExecuteScalar();
-                if (dupTitle1 != null)
+                object scalarResult = cmd.ExecuteScalar();
+                if (scalarResult != null)
                     throw new DuplicateTitleException();
                 cmd.Dispose();
 
@@ -710,10 +710,10 @@ Select last_insert_rowid() AS [MapId]";
                 cmd.Parameters["@RlmUserName"].Value = row._RlmUserName;
 
                 // Perform the write.
-                object ts2 = cmd.ExecuteScalar();
-                if (ts2 != null)
+                object scalarResult = cmd.ExecuteScalar();
+                if (scalarResult != null)
                 {
-                    mapId = Convert.ToInt32(ts2);
+                    mapId = Convert.ToInt32(scalarResult);
                     row.MapId = mapId;
                 }
             }

@@ -214,7 +214,7 @@ using System.Resources;
                 sqlConnection = SqlServerConnectionOpen(this.ConnectionString);
                 SqlCommand sqlCommand = SqlServerCommandCreate(sqlConnection, "SN2_SP_Service_PurgeNotificationHistory");
                 // Set to 300 seconds because this table can grow large.
-                sqlCommand.CommandTimeout = 300; //allow a longer timeout for this task, as this table gets big
+                sqlCommand.CommandTimeout = PurgeTimeoutInSeconds; //allow a longer timeout for this task, as this table gets big
                 SqlServerParameterAdd(sqlCommand, "@PurgeDate", SqlDbType.DateTime, purgeDate);
                 sqlCommand.ExecuteNonQuery();
             }
@@ -500,8 +500,7 @@ using System.Resources;
                 return false;
             }
 
-            var coutnInt = Convert.ToInt32(count);
-            return (coutnInt > 0);
+            return Convert.ToInt32(count) > 0;
         }
 
         #endregion
@@ -672,8 +671,7 @@ using System.Resources;
                 if (result != null)
                 {
                     newRowPtzSequenceId = -2;
-                    Exception ex = new Exception("SequenceItemTitleNotUnique");
-                    throw ex;
+                    throw new Exception("SequenceItemTitleNotUnique");
                     
                 }
                 
@@ -733,8 +731,7 @@ using System.Resources;
                 int result = (int)sqlCommand.Parameters["@PtzSequenceId"].Value;
                 if (result == -2)
                 {
-                    Exception ex = new Exception("SequenceItemTitleNotUnique");
-                    throw ex;
+                    throw new Exception("SequenceItemTitleNotUnique");
                 }
 
                 row.PtzSequenceId = result;
@@ -767,15 +764,13 @@ using System.Resources;
 
                 if (result == -2)
                 {
-                    Exception ex = new Exception("SequenceItemTitleNotUnique");
-                    throw ex;
+                    throw new Exception("SequenceItemTitleNotUnique");
                 }
             }
 
             catch (Exception)
             {
-                DuplicateTitleException dc = new DuplicateTitleException();
-                throw dc;
+                throw new DuplicateTitleException();
             }
 
             return result;

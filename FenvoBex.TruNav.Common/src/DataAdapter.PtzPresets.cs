@@ -729,8 +729,7 @@ namespace FenvoBex.TruNav.Common
 
         private DataSet ScheduledTasksByStatusRemote(string status, bool bSelectAll)
         {
-            DataSet dataSet = _clientWebService.ScheduledTasksByStatus(status, bSelectAll);
-            return dataSet;
+            return _clientWebService.ScheduledTasksByStatus(status, bSelectAll);
         }
         #endregion
 

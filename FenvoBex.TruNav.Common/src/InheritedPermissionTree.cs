@@ -161,11 +161,11 @@ namespace FenvoBex.TruNav.Common
                     
                     // Every parent with an enabled status must have an entry in the priorities
                     // map, or this lookup throws.
-                    int objectRelativeCPX = _inheritedConnectionPriorities[objectId];
+                    int objectConnectionPriority = _inheritedConnectionPriorities[objectId];
 
-                    if (objectRelativeCPX < _aggregateConnectionPriority) //in enumeration - lower number is higher priorty
+                    if (objectConnectionPriority < _aggregateConnectionPriority) //in enumeration - lower number is higher priorty
                     {
-                        _aggregateConnectionPriority = objectRelativeCPX;
+                        _aggregateConnectionPriority = objectConnectionPriority;
                     }
                 }
             }

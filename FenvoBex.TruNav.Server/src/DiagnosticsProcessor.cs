@@ -388,12 +388,12 @@ namespace FenvoBex.TruNav.Server
 
             // This request is made on every ping and every TCP fallback for a host name, so an
             // unreachable name can block the calling worker for up to the 15 second timeout.
-            HttpWebRequest _webRequest = (HttpWebRequest)(object)WebRequest.Create(url);
-            _webRequest.Proxy = WebRequest.GetSystemWebProxy();
-            _webRequest.KeepAlive = false;
-            _webRequest.Timeout = 15000;
-            _webRequest.Headers["Accept-Encoding"] = "gzip";
-            _webRequest.UseDefaultCredentials = true;
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
+            webRequest.Proxy = WebRequest.GetSystemWebProxy();
+            webRequest.KeepAlive = false;
+            webRequest.Timeout = 15000;
+            webRequest.Headers["Accept-Encoding"] = "gzip";
+            webRequest.UseDefaultCredentials = true;
 
             // Blank credentials are replaced with admin/admin before the request; the caller's own
             // strings are not changed.
@@ -404,9 +404,9 @@ namespace FenvoBex.TruNav.Server
                 
             }
           
-            _webRequest.Credentials = new NetworkCredential(username, password);
+            webRequest.Credentials = new NetworkCredential(username, password);
 
-            using (HttpWebResponse webResponse = (HttpWebResponse)(object)_webRequest.GetResponse())
+            using (HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse())
             {
                 Stream dataStream = webResponse.GetResponseStream();
 

@@ -223,8 +223,7 @@ namespace FenvoBex.TruNav.Server
             }
             catch (Exception ex)
             {
-                var ex2 = new Exception("Failed to start notification listener", ex);
-                FireException(ex2);
+                FireException(new Exception("Failed to start notification listener", ex));
             }
         }
 
