@@ -660,7 +660,7 @@ namespace FenvoBex.TruNav.Common
             }
             catch (AuthenticationException ex)
             {
-                if (ex.Result != AuthenticationResult.LoginSuccess)
+                if (ex.Result != AuthenticationResult.LoginError)
                 {
                     throw ex;
                 }
