@@ -29,6 +29,10 @@ namespace FenvoBex.TruNav.WcfServer
 
             string webFile = relativePath.Replace('/', '\\');
             assemblyLocation = Path.Combine(result, webFile);
+            if(!Path.GetFullPath(assemblyLocation.Replace('\\', Path.DirectorySeparatorChar)).StartsWith(Path.GetFullPath(result) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+            {
+                return String.Empty;
+            }
             return assemblyLocation;
         }
 

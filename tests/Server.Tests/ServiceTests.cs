@@ -154,6 +154,18 @@ namespace Server.Tests
         }
 
         [Fact] // S7
+        public void WebServerAnswers404ForAFileOutsideItsFolder()
+        {
+            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TruNavService.exe.config");
+            using (var web = new WebClient())
+            {
+                // The service's own settings file asked for by its rooted path, backslashes escaped as a URL carries them.
+                var outside = Assert.Throws<WebException>(() => web.DownloadData(WebServerUrl("%5C%5C" + config.TrimStart('/').Replace("/", "%5C"))));
+                Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)outside.Response).StatusCode);
+            }
+        }
+
+        [Fact] // S7
         public void WebServerSendsTheThemeOnlyWhenItIsNewerThanTheClientsCopy()
         {
             string theme = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Theme", "theme.xml");
