@@ -7,9 +7,9 @@ namespace FenvoBex.TruNav.Common
     {
         public List<AccessControlRole> Roles { get { return _roles; } }
         /// <summary>
-        /// A person with no roles counts as an admin, so clearing Roles grants admin.
+        /// A person is an admin only through a role named admin, so a person with no roles is not.
         /// </summary>
-        public bool IsAdmin { get { return Roles.Count == 0; } }
+        public bool IsAdmin { get { return Roles.Exists(role => role.Name != null && role.Name.ToLower().Trim() == User.Admin); } }
         
         public int Id { get; set; }
         public AccessControlPanel Panel { get; set; }
