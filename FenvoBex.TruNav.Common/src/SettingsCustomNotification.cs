@@ -28,10 +28,8 @@ namespace FenvoBex.TruNav.Common
         public int ObjectCountingAvailableThreshold;
         public int ObjectCountingExitThreshold;
         /// <summary>
-        /// Not serialized, so a condition read back from XML is false here, whichever constructor
-        /// first built it.
+        /// Serialized with the condition, so a door condition read back from XML stays true.
         /// </summary>
-        [XmlIgnore]
         public bool IsAccessControl;
         public List<NotificationType> NotificationTypes;
 

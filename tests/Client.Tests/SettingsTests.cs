@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using FenvoBex.Hal;
 using FenvoBex.TruNav.Client;
 using FenvoBex.TruNav.Common;
 using Xunit;
@@ -22,6 +25,18 @@ namespace Client.Tests
             var saved = SettingsMachine.Load();
             Assert.Equal(8, saved.MaxMainStream);
             Assert.Equal(60, saved.CpuCopThreshold);
+        }
+
+        [Fact]
+        public void DoorConditionOfACustomNotification_IsReadBackAsAccessControl()
+        {
+            ClientMachine.Use();
+            ClientMachine.LogInAdministrator();
+            var rule = new CustomNotification { Title = "Door" };
+            rule.NotificationConditions.Add(new CustomNotificationCondition(new AccessControlPanel { Id = 3 }, new AccessControlDoor { Id = 4 }, new List<NotificationType>()));
+            Builder.CoordinatorDataStore.SettingsCustomNotificationSave(new SettingsCustomNotification { CustomNotifications = { rule } });
+
+            Assert.True(Builder.CoordinatorDataStore.CustomNotificationGet().CustomNotifications.Single().NotificationConditions.Single().IsAccessControl);
         }
     }
 }
