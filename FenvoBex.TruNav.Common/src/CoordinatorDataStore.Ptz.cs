@@ -519,9 +519,13 @@ namespace FenvoBex.TruNav.Common
                 throw new Exception("PtzSequence not found");
             }
 
-            DataAdapter.PtzSequencePresetDelete(ptzSequence.Id);
+            foreach (DataStore.PtzSequencePresetsRow itemRow in DataStore.PtzSequencePresets.Select(string.Concat("SequenceId=", ptzSequence.Id)))
+            {
+                DataAdapter.PtzSequencePresetDelete(itemRow.PtzSequencePresetId);
+                DataStore.PtzSequencePresets.Rows.Remove(itemRow);
+            }
 
-            DataStore.PtzPresets.AcceptChanges();
+            DataStore.PtzSequencePresets.AcceptChanges();
         }
 
         public void PtzPresetsSyncWithServer()
