@@ -10,10 +10,10 @@ namespace FenvoBex.TruNav.Common
     public partial class DataAdapter
     {
         /// <summary>
-        /// Counts every row in every table of a DataStore and returns that total. Any DataSet that
-        /// is not a DataStore, including null, yields 0.
+        /// Counts the added, modified and deleted rows in every table of a DataStore and returns
+        /// that total. Any DataSet that is not a DataStore, including null, yields 0.
         /// </summary>
-        public static int CountRows(DataSet dataset)
+        public static int GetChanges(DataSet dataset)
         {
             var dataStore = dataset as DataStore;
 
@@ -22,8 +22,7 @@ namespace FenvoBex.TruNav.Common
 
             var changeCount = 0;
 
-            // Each table adds its full row count, so a store holding 3 cameras and 2 users returns
-            // 5.
+            // Each table adds its changed rows, so a freshly loaded store with no edits returns 0.
             foreach (DataTable t in dataStore.Tables)
             {
                 // Are there any rows?
@@ -33,6 +32,9 @@ namespace FenvoBex.TruNav.Common
 
                     foreach (DataRow r in t.Rows)
                     {
+                        if (r.RowState == DataRowState.Unchanged)
+                            continue;
+
                         changeCount++;
                         rowCount++;
                     }
