@@ -104,8 +104,12 @@ namespace FenvoBex.TruNav.Server
             {
                 // The dictionary is reused for each block, so it only ever holds the events of the
                 // current block. Workers from an earlier block that are still running find no
-                // entry for their device, or a closed one.
-                _threadsWaitingForPingResponse.Clear();
+                // entry for their device, or a closed one. The map is locked wherever it changes
+                // or its events are set or closed, as those workers run on pool threads.
+                lock (_threadsWaitingForPingResponse)
+                {
+                    _threadsWaitingForPingResponse.Clear();
+                }
 
                 for (
                     int i = startingIndex;
@@ -124,7 +128,10 @@ namespace FenvoBex.TruNav.Server
         {
             
                 ManualResetEvent resetEvent = new ManualResetEvent(false);
-                _threadsWaitingForPingResponse.Add(device, resetEvent);
+                lock (_threadsWaitingForPingResponse)
+                {
+                    _threadsWaitingForPingResponse.Add(device, resetEvent);
+                }
                 ThreadPool.QueueUserWorkItem(ThreadPoolPing_Worker, device);
                 
             
@@ -190,10 +197,14 @@ namespace FenvoBex.TruNav.Server
             {
                 // Signalling in finally releases WaitUntilPingDone even on an early return or an
                 // exception. The IsClosed check skips events already closed after a wait that
-                // timed out.
-                if (_threadsWaitingForPingResponse.ContainsKey(device) && !_threadsWaitingForPingResponse[device].SafeWaitHandle.IsClosed)
+                // timed out; the lock keeps the map from being cleared, and the event from being
+                // closed, between that check and the Set.
+                lock (_threadsWaitingForPingResponse)
                 {
-                    _threadsWaitingForPingResponse[device].Set();
+                    if (_threadsWaitingForPingResponse.ContainsKey(device) && !_threadsWaitingForPingResponse[device].SafeWaitHandle.IsClosed)
+                    {
+                        _threadsWaitingForPingResponse[device].Set();
+                    }
                 }
             }
         }
@@ -301,12 +312,15 @@ namespace FenvoBex.TruNav.Server
             var _resetEvents = new ManualResetEvent[_threadsWaitingForPingResponse.Values.Count];
             _threadsWaitingForPingResponse.Values.CopyTo(_resetEvents, 0);
             // Returns false when the 15 second limit runs out. The events are still closed after
-            // that, even though workers may still be running and checking them.
+            // that, even though workers may still be running; they check them under the lock.
             bool completed = ManualResetEvent.WaitAll(_resetEvents, MaxResponseTime);
-            foreach (ManualResetEvent resetEvent in _threadsWaitingForPingResponse.Values)
+            lock (_threadsWaitingForPingResponse)
             {
-                resetEvent.Close();
-                resetEvent.Dispose();
+                foreach (ManualResetEvent resetEvent in _threadsWaitingForPingResponse.Values)
+                {
+                    resetEvent.Close();
+                    resetEvent.Dispose();
+                }
             }
             if (completed)
                 return;
