@@ -744,7 +744,10 @@ namespace FenvoBex.TruNav.Server
         {
             try
             {
-                _threadsWaitingForResponse.Clear();
+                lock (_threadsWaitingForResponse)
+                {
+                    _threadsWaitingForResponse.Clear();
+                }
 
                 for (
                     int i = startingIndex;
@@ -778,7 +781,10 @@ namespace FenvoBex.TruNav.Server
                 }
 
                 var resetEvent = new ManualResetEvent(false);
-                _threadsWaitingForResponse.Add(device, resetEvent);
+                lock (_threadsWaitingForResponse)
+                {
+                    _threadsWaitingForResponse.Add(device, resetEvent);
+                }
                 ThreadPool.QueueUserWorkItem(ThreadPool_Worker, device);
             }
             catch (Exception ex)
@@ -807,9 +813,12 @@ namespace FenvoBex.TruNav.Server
                 // The event is set first, so the block wait can end while this handler is still
                 // writing results. _deviceOffline can therefore get entries while
                 // DiagnosticsTimer_Elapsed reads it.
-                if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+                lock (_threadsWaitingForResponse)
                 {
-                    _threadsWaitingForResponse[device].Set();
+                    if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+                    {
+                        _threadsWaitingForResponse[device].Set();
+                    }
                 }
                 CoordinatorLogging.LogWarning(connectException.Message);
                 _coordinatorHal.Disconnect(device);
@@ -830,9 +839,12 @@ namespace FenvoBex.TruNav.Server
             }
             catch (Exception ex)
             {
-                if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+                lock (_threadsWaitingForResponse)
                 {
-                    _threadsWaitingForResponse[device].Set();
+                    if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+                    {
+                        _threadsWaitingForResponse[device].Set();
+                    }
                 }
                 string deviceTitle = device == null ? "<unknown title>" : device.Title;
                 string deviceAddress = device == null ? "<unknown address>" : device.Address;
@@ -858,10 +870,13 @@ namespace FenvoBex.TruNav.Server
                 var _resetEvents = new ManualResetEvent[_threadsWaitingForResponse.Values.Count];
                 _threadsWaitingForResponse.Values.CopyTo(_resetEvents, 0);
                 bool completed = ManualResetEvent.WaitAll(_resetEvents, MaxResponseTime);
-                foreach (ManualResetEvent resetEvent in _threadsWaitingForResponse.Values)
+                lock (_threadsWaitingForResponse)
                 {
-                    resetEvent.Close();
-                    resetEvent.Dispose();
+                    foreach (ManualResetEvent resetEvent in _threadsWaitingForResponse.Values)
+                    {
+                        resetEvent.Close();
+                        resetEvent.Dispose();
+                    }
                 }
             }
             else throw new Exception("No requests outstanding");
@@ -873,9 +888,12 @@ namespace FenvoBex.TruNav.Server
                 CoordinatorLogging.LogInfo(String.Format("Diagnostic retrieved  for deviceid = {0}", device!=null?device.Id.ToString():"null"));
             // Signals the waiting block before the record is stored and emailed, so this work can
             // still be running when the next block starts.
-            if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+            lock (_threadsWaitingForResponse)
             {
-                _threadsWaitingForResponse[device].Set();
+                if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
+                {
+                    _threadsWaitingForResponse[device].Set();
+                }
             }
             diagnostics.Device = device;
             FireDiagnosticsResponseReceived(diagnostics);
