@@ -335,7 +335,6 @@ namespace FenvoBex.TruNav.Client
 
         private void Door_Secure(MarkerDoor markerDoor)
         {
-            // The marker is shown as Locked, and the command sent below is DoorUnlock.
             markerDoor.State = AccessConntrolDoorState.Locked;
 
             var door = Builder.CoordinatorDataStore.AccessControlDoorGet(markerDoor.ParrentId, markerDoor.DoorId);
@@ -343,7 +342,7 @@ namespace FenvoBex.TruNav.Client
             {
                 return;
             }
-            Builder.CoordinatorAccessControl.DoorUnlock(door);
+            Builder.CoordinatorAccessControl.DoorSecure(door);
             markerDoor.UpdateIconStatus();
         }
 

@@ -213,5 +213,20 @@ namespace Client.Tests
 
             Assert.Equal("127.0.0.9", DeviceManager.TruportalWebService.NetworkSettingsGatewayGet(device));
         }
+
+        [Fact]
+        public void DoorSecure_FromTheDoorsMapMarker_LocksTheDoorOnThePanel()
+        {
+            TreeNode node = AddPanel(Panel("demo"));
+            Builder.CoordinatorNavigator.Navigator_AccessControlDoorUnlock(node.Nodes[1]);
+            var marker = new MarkerDoor { DoorId = 2, ParrentId = ((AccessControlPanel)node.Tag).Id };
+            var map = new MapControl();
+            map.Markers.Add(marker);
+            new CoordinatorMapControl { MapControl = map };
+
+            Field<PictureBox>(marker, "pictureBox").ContextMenuStrip.Items[2].PerformClick();
+
+            Assert.Equal(AccessConntrolDoorState.Locked, OnThePanel().GetDoor(2).State);
+        }
     }
 }
