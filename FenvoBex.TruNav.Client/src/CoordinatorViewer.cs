@@ -98,12 +98,12 @@ namespace FenvoBex.TruNav.Client
 
         private void Viewer_CameraSequenceResume(Viewer viewer)
         {
-            PauseCameraSequence(viewer);
+            ResumeCameraSequence(viewer);
         }
 
         private void Viewer_CameraSequencePause(Viewer viewer)
         {
-            ResumeCameraSequence(viewer);
+            PauseCameraSequence(viewer);
         }
 
         public void StartCameraSequence(Viewer viewer)

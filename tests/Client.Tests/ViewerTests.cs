@@ -427,5 +427,26 @@ namespace Client.Tests
             }
             Assert.Equal(saved.NormalizedCenter, loaded.NormalizedCenter);
         }
+
+        [Fact]
+        public void CameraSequencePause_StopsTheSequencesTimer_AndResumeStartsItAgain()
+        {
+            Viewer viewer = Builder.CoordinatorViewer.TabbedViewer.ActiveViewer;
+            System.Windows.Forms.Timer kept = viewer.SequenceTimer;
+            viewer.SequenceTimer = new System.Windows.Forms.Timer { Interval = 60000 };
+            viewer.SequenceTimer.Start();
+            try
+            {
+                Call(Builder.CoordinatorViewer, "Viewer_CameraSequencePause", viewer);
+                Assert.False(viewer.SequenceTimer.Enabled);
+                Call(Builder.CoordinatorViewer, "Viewer_CameraSequenceResume", viewer);
+                Assert.True(viewer.SequenceTimer.Enabled);
+            }
+            finally
+            {
+                viewer.SequenceTimer.Stop();
+                viewer.SequenceTimer = kept;
+            }
+        }
     }
 }
