@@ -442,6 +442,11 @@ namespace FenvoBex.TruNav.Client
                 string caption = CMN.CoordinatorText.GetText(CMN.TextId.NotificationCantAcknowledgeAll);
                 MessageBox.Show(message, caption);
             }
+            finally
+            {
+                //Resume notifications
+                Builder.Notifier.Resume();
+            }
         }
 
         private void buttonClose_Click(object sender, EventArgs e)

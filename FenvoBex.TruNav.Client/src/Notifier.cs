@@ -63,11 +63,19 @@ namespace FenvoBex.TruNav.Client
         }
 
         /// <summary>
-        /// Silences the notifications being acknowledged now; the next one sounds again.
+        /// Silences the next notification that arrives while notifications are being acknowledged.
         /// </summary>
         public void Pause()
         {
             _isPaused = true;
+        }
+
+        /// <summary>
+        /// Ends a pause once the acknowledging is done, so the next notification sounds again.
+        /// </summary>
+        public void Resume()
+        {
+            _isPaused = false;
         }
 
         /// <summary>

@@ -70,6 +70,26 @@ namespace Client.Tests
             Assert.Equal("Disk full", exported[header.IndexOf(CoordinatorText.GetText(TextId.Alarms))]);
         }
 
+        [Fact]
+        public void AcknowledgeAll_Confirmed_LeavesTheNotifierSoundingForTheNextNotification()
+        {
+            DataStore.EventCenterRow row = Builder.CoordinatorDataStore.DataStore.EventCenter.NewEventCenterRow();
+            row.DeviceTitle = "Acknowledged recorder";
+            row.NotificationTypeCode = "MotionDetected";
+            row.StartDateTime = DateTime.Now;
+            row.IsAcknowledged = false;
+            Builder.CoordinatorDataStore.DataStore.EventCenter.AddEventCenterRow(row);
+            var yes = new System.Windows.Forms.Timer { Interval = 200 };
+            yes.Tick += (s, e) => { Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"); if (box != null) box.DialogResult = DialogResult.Yes; };
+            yes.Start();
+
+            Call(Builder.FormEventCenter, "buttonAcknowledgeAll_Click", null, EventArgs.Empty);
+            yes.Stop();
+
+            Assert.Empty(Builder.CoordinatorDataStore.DataStore.EventCenter);
+            Assert.False(Field<bool>(Builder.Notifier, "_isPaused"));
+        }
+
         private static void Wait(Func<bool> done)
         {
             ClientMachine.WaitUntil(done, 30);
