@@ -239,5 +239,24 @@ namespace Client.Tests
                 recorder.Kill();
             }
         }
+
+        [Fact]
+        public void FirmwareDownloadComplete_ReachesItsHandler()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            string completed = null;
+            CoordinatorDeviceManager.DeviceFirmwareDownloadProgressHandler handler = (path, percent) => completed = path;
+            manager.FirmwareDownloadComplete += handler;
+            try
+            {
+                Call(manager, "FireFirmewareDownloadComplete", new Firmware { Path = "Recorders/V2.0.0/fw.dav" }, 100);
+            }
+            finally
+            {
+                manager.FirmwareDownloadComplete -= handler;
+            }
+            Assert.Equal("Recorders/V2.0.0/fw.dav", completed);
+        }
+
     }
 }

@@ -826,7 +826,7 @@ namespace DeviceManager
         {
             if (this.FirmwareDownloadComplete == null) return;
 
-            FireFirmewareDownloadComplete(firmware, percent);
+            this.FirmwareDownloadComplete(firmware.Path, percent);
         }
 
         public void FireRefresh()
