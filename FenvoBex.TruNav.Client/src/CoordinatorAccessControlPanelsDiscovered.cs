@@ -370,13 +370,12 @@ namespace FenvoBex.TruNav.Client
 
         private string FormattedMacAddress(PhysicalAddress macAddress)
         {
-            if (macAddress == null || macAddress == PhysicalAddress.None)
+            if (macAddress == null || macAddress.Equals(PhysicalAddress.None))
                 return "<none>";
 
             var bytes = macAddress.GetAddressBytes();
-            // This requires at least six address bytes, and any bytes past the sixth are not
-            // shown. Example: bytes 0,26,43,60,77,94 give "00-1a-2b-3c-4d-5e".
-            return string.Format("{0:x2}-{1:x2}-{2:x2}-{3:x2}-{4:x2}-{5:x2}", bytes[0], bytes[1], bytes[2], bytes[3], bytes[4], bytes[5]);
+            // Every address byte is shown. Example: bytes 0,26,43,60,77,94 give "00-1a-2b-3c-4d-5e".
+            return BitConverter.ToString(bytes).ToLowerInvariant();
 
         }
 

@@ -511,17 +511,14 @@ namespace FenvoBex.TruNav.Client
 
         private string FormattedMacAddress(PhysicalAddress macAddress)
         {
-            // PhysicalAddress.None and null both show the localized placeholder. The format
-            // assumes at least six bytes, for example 00-1a-2b-3c-4d-5e.
-            if (macAddress == null || macAddress == PhysicalAddress.None)
+            // An empty address and null both show the localized placeholder. Every byte is
+            // shown, for example 00-1a-2b-3c-4d-5e.
+            if (macAddress == null || macAddress.Equals(PhysicalAddress.None))
             {
                 return CoordinatorText.GetText(TextId.MacAddressNull);
             }
             byte[] address = macAddress.GetAddressBytes();
-            return string.Format("{0:x2}-{1:x2}-{2:x2}-{3:x2}-{4:x2}-{5:x2}",
-                                 address[0], address[1], address[2],
-                                 address[3], address[4], address[5]
-                );
+            return BitConverter.ToString(address).ToLowerInvariant();
         }
 
         private string FormattedPort(int port)

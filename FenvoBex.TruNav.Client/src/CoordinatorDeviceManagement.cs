@@ -629,12 +629,11 @@ namespace FenvoBex.TruNav.Client
 
         private string FormattedMacAddress(PhysicalAddress macAddress)
         {
-            // Assumes a 6-byte MAC. Any other non-empty length would throw or drop bytes when
-            // indexed below.
-            if ((macAddress == null) || (macAddress == PhysicalAddress.None))
+            // Every byte of the address is shown; an empty one shows as none.
+            if ((macAddress == null) || (macAddress.Equals(PhysicalAddress.None)))
                 return "<none>";
             var bytes = macAddress.GetAddressBytes();
-            return string.Format("{0:x2}-{1:x2}-{2:x2}-{3:x2}-{4:x2}-{5:x2}", bytes[0], bytes[1], bytes[2], bytes[3], bytes[4], bytes[5]);
+            return BitConverter.ToString(bytes).ToLowerInvariant();
         }
 
         private string FormattedPort(int port)

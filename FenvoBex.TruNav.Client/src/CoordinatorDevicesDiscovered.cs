@@ -480,21 +480,15 @@ namespace FenvoBex.TruNav.Client
         /// </summary>
         public static string FormattedMacAddress(PhysicalAddress macAddress)
         {
-            if (macAddress == null || macAddress == PhysicalAddress.None)
+            if (macAddress == null || macAddress.Equals(PhysicalAddress.None))
             {
                 return "<none>";
             }
 
-            // Only the first six bytes are formatted. For example, bytes 00 1A 2B 3C 4D 5E become
+            // Every byte is formatted. For example, bytes 00 1A 2B 3C 4D 5E become
             // "00-1a-2b-3c-4d-5e".
             byte[] addressBytes = macAddress.GetAddressBytes();
-            return string.Format("{0:x2}-{1:x2}-{2:x2}-{3:x2}-{4:x2}-{5:x2}", 
-                                 addressBytes[0], 
-                                 addressBytes[1], 
-                                 addressBytes[2], 
-                                 addressBytes[3],
-                                 addressBytes[4], 
-                                 addressBytes[5]);
+            return BitConverter.ToString(addressBytes).ToLowerInvariant();
         }
 
         private string FormattedPort(int port)

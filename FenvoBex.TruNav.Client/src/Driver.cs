@@ -38,10 +38,10 @@ namespace FenvoBex.TruNav.Client
 
         public static string FormattedMacAddress(PhysicalAddress macAddress)
         {
-            if (macAddress == null || macAddress == PhysicalAddress.None) return "<none>";
+            if (macAddress == null || macAddress.Equals(PhysicalAddress.None)) return "<none>";
 
             var mac = macAddress.GetAddressBytes();
-            return string.Format("{0:x2}-{1:x2}-{2:x2}-{3:x2}-{4:x2}-{5:x2}", mac[0], mac[1], mac[2], mac[3], mac[4], mac[5]);
+            return BitConverter.ToString(mac).ToLowerInvariant();
         }
 
         protected virtual string Base64Encode(string text)

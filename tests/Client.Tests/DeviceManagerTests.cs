@@ -258,5 +258,12 @@ namespace Client.Tests
             Assert.Equal("Recorders/V2.0.0/fw.dav", completed);
         }
 
+        /// A hardware address that is empty (not the None instance) or not six bytes long.
+        [Fact]
+        public void MacAddressText_OfAnEmptyOrEightByteAddress()
+        {
+            Assert.Equal("<none>", FenvoBex.TruNav.Client.Driver.FormattedMacAddress(new System.Net.NetworkInformation.PhysicalAddress(new byte[0])));
+            Assert.Equal("00-1a-2b-3c-4d-5e-6f-70", FenvoBex.TruNav.Client.CoordinatorDevicesDiscovered.FormattedMacAddress(System.Net.NetworkInformation.PhysicalAddress.Parse("001A2B3C4D5E6F70")));
+        }
     }
 }
