@@ -174,6 +174,8 @@ namespace FenvoBex.TruNav.Client {
             this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "CameraDomeGray.png");
+            this.imageList.Images.SetKeyName(1, "CameraDomeBlue.png");
+            this.imageList.Images.SetKeyName(2, "CameraDomeRed.png");
             // 
             // contextMenuStrip
             // 

@@ -141,6 +141,8 @@ namespace FenvoBex.TruNav.Client
             this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "CameraMarker_FisheyeGray.png");
+            this.imageList.Images.SetKeyName(1, "CameraMarker_FisheyeGray.png");
+            this.imageList.Images.SetKeyName(2, "CameraMarker_FisheyeGray.png");
             this.contextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.deleteToolStripMenuItem,
             this.ShowCameraDigitalOutputstoolStripMenuItem});

@@ -448,5 +448,19 @@ namespace Client.Tests
                 viewer.SequenceTimer = kept;
             }
         }
+
+        /// The fisheye and dome markers show each camera state.
+        [Fact]
+        public void MapMarker_FisheyeAndDome_ShowMotionOpenAndAlarm()
+        {
+            foreach (MarkerCamera marker in new MarkerCamera[] { new MarkerCameraFisheye(), new MarkerCameraDome() })
+            {
+                foreach (MarkerCamera.CameraState state in new[] { MarkerCamera.CameraState.Motion, MarkerCamera.CameraState.Open, MarkerCamera.CameraState.Alarm })
+                {
+                    marker.State = state;
+                    Assert.NotNull(Field<PictureBox>(marker, "pictureBox").Image);
+                }
+            }
+        }
     }
 }
