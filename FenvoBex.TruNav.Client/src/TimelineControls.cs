@@ -74,8 +74,8 @@ namespace FenvoBex.TruNav.Client
             switchButtonLivePlayback.StateOnText = CoordinatorText.GetText(TextId.buttonVideoPlayback);
             switchButtonMainSubstream.StateOffText = CoordinatorText.GetText(TextId.NavigatorMain);
             switchButtonMainSubstream.StateOnText = CoordinatorText.GetText(TextId.NavigatorSubstream);
-            switchButtonBandwidthHighLow.StateOffText = CoordinatorText.GetText(TextId.NavigatorLow);
-            switchButtonBandwidthHighLow.StateOnText = CoordinatorText.GetText(TextId.NavigatorHigh); 
+            switchButtonBandwidthHighLow.StateOffText = CoordinatorText.GetText(TextId.NavigatorHigh);
+            switchButtonBandwidthHighLow.StateOnText = CoordinatorText.GetText(TextId.NavigatorLow); 
 
             // right buttons
             buttonExportVideo.Text = CoordinatorText.GetText(TextId.ButtonClips);

@@ -112,6 +112,18 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void BandwidthSwitch_ShowsHighWhileTheStreamIsHigh_AndLowWhileItIsLow()
+        {
+            SwitchButton bandwidth = Builder.ControllerPanel.timeLineControls.switchButtonBandwidthHighLow;
+            Func<string> shown = () => bandwidth.State == SwitchButton.ButtonState.Off ? bandwidth.StateOffText : bandwidth.StateOnText;
+
+            Builder.CoordinatorController.UpdateBandwidth(true);
+            Assert.Equal(CoordinatorText.GetText(TextId.NavigatorHigh), shown());
+            Builder.CoordinatorController.UpdateBandwidth(false);
+            Assert.Equal(CoordinatorText.GetText(TextId.NavigatorLow), shown());
+        }
+
+        [Fact]
         public void PlaybackLeases_ThreeLiveTilesOfATwoPlaybackDvrSwitchedToPlayback_AreLeasedTillTheyClose()
         {
             int port = DeviceTreeFixture.FreePort();
