@@ -134,6 +134,7 @@ namespace FenvoBex.TruNav.Client
             Builder.Navigator.WebsiteFolderMoved += Builder.CoordinatorNavigator.Navigator_WebsiteFolderMoved;
             Builder.Navigator.WebsiteFolderTitleEdited += Builder.CoordinatorNavigator.Navigator_WebsiteFolderTitleEdited;
             Builder.Navigator.WebsiteMoved += Builder.CoordinatorNavigator.Navigator_WebsiteMoved;
+            Builder.Navigator.WebsiteTitleEdited += Builder.CoordinatorNavigator.Navigator_WebsiteTitleEdited;
             Builder.Navigator.WebsitesAddWebsite += Builder.CoordinatorNavigator.Navigator_WebsitesAddWebsite;
         }
 

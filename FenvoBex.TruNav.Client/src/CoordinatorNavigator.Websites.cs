@@ -110,6 +110,16 @@ namespace FenvoBex.TruNav.Client
             return webFolder.Title;
         }
 
+        public string Navigator_WebsiteTitleEdited(TreeNode treeNode, string newTitle)
+        {
+            var website = treeNode.Tag as Common.Website;
+            // NodeTextEdited refuses a blank title or one with a comma and shortens a long one, as
+            // for the folders.
+            website.Title = NodeTextEdited(treeNode, website.Title, newTitle, 50);
+            Builder.CoordinatorDataStore.WebSiteUpdate(website);
+            return website.Title;
+        }
+
         public void Navigator_WebsiteFolderMoved(TreeNode node, WebsiteFolder websiteFolder)
         {
             Builder.CoordinatorDataStore.WebSiteFolderUpdate(websiteFolder);

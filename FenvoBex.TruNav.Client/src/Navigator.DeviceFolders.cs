@@ -77,6 +77,7 @@ namespace FenvoBex.TruNav.Client
         public delegate string RenameMapFolderHandler(TreeNode node, MapFolder mapFolder, string newName);
         public delegate string RenameMapHandler(TreeNode node, Map map, string newName);
         public delegate string RenameWebsiteFolderHandler(TreeNode parentNode, string newTitle);
+        public delegate string RenameWebsiteHandler(TreeNode node, string newTitle);
         public delegate string UserStringHandler(User user, string newName);
 
         #region Nested Definitions

@@ -471,6 +471,12 @@ namespace FenvoBex.TruNav.Client
                     return;
                 }
 
+                if (IsWebsiteNode(e.Node))
+                {
+                    newName = FireWebsiteTitleEdited(e.Node, e.Label);
+                    return;
+                }
+
                 if (IsAccessControlPanelFolderNode(e.Node))
                 {
                     newName = FireAccessControlPanelFolderTitleEdited(e.Node, e.Node.Tag as AccessControlPanelFolder, e.Label);

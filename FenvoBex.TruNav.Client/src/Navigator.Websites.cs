@@ -391,6 +391,14 @@ namespace FenvoBex.TruNav.Client
             WebsiteDoubleClicked(node, website);
         }
 
+        public event RenameWebsiteHandler WebsiteTitleEdited;
+        private string FireWebsiteTitleEdited(TreeNode node, string newTitle)
+        {
+            // With no subscriber, the typed title is kept.
+            if (WebsiteTitleEdited == null) return newTitle;
+            return WebsiteTitleEdited(node, newTitle);
+        }
+
         public event NodeWebsiteHandler WebsiteMoved;
         private void FireWebsiteMoved(TreeNode node, Website website)
         {

@@ -84,6 +84,22 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void Website_RenamedInTheTree_ShowsAndKeepsItsNewTitle()
+        {
+            var website = new Website { Title = "Intranet", Url = "http://127.0.0.1/" };
+            Builder.CoordinatorDataStore.WebSiteAdd(website);
+            TreeNode node = Builder.Navigator.WebsiteAdd(Builder.Navigator.TreeNodeWebsites, website);
+
+            node.BeginEdit();
+            Call(Builder.Navigator, "TreeView_AfterLabelEdit", null, new NodeLabelEditEventArgs(node, "Extranet"));
+
+            Assert.Equal("Extranet", node.Text);
+            CoordinatorDataStore reopened = Reopened();
+            reopened.WebSitesPopulate();
+            Assert.Equal("Extranet", reopened.WebSiteGet(website.Id).Title);
+        }
+
+        [Fact]
         public void MapFolder_AtTheTopLevel_IsRenamed_AndKeptByTheNextRefresh()
         {
             var folder = new MapFolder { Title = "Site maps" };
