@@ -58,7 +58,7 @@ namespace FenvoBex.TruNav.Client
             sb.AppendFormat("Folder,{0},{1},{2}{3}",
                 deviceFolder.Id,
                 parentId,
-                deviceFolder.Title,
+                Quote(deviceFolder.Title),
                 System.Environment.NewLine
                 );
         }
@@ -73,15 +73,24 @@ namespace FenvoBex.TruNav.Client
 
             sb.AppendFormat("Device,{0},{1},{2},{3},{4},{5},{6},{7}{8}",
                 device.Type.ToString(),
-                device.Title,
+                Quote(device.Title),
                 device.Address,
                 device.Port.ToString(),
                 device.StreamingProtocol.ToString(),
-                device.UserName,
+                Quote(device.UserName),
                 System.Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(device.Password)),
                 device.ParentFolderId,
                 System.Environment.NewLine
                 );
+        }
+
+        /// <summary>
+        /// Puts a text field in quotes, with its own quotes doubled, so that a comma in it stays in
+        /// its column; the import reads it back whole. A null text is written empty, as before.
+        /// </summary>
+        protected static string Quote(string text)
+        {
+            return "\"" + (text ?? string.Empty).Replace("\"", "\"\"") + "\"";
         }
     }
 }

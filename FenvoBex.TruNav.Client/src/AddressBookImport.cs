@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 
 namespace FenvoBex.TruNav.Client
 {
@@ -99,6 +100,42 @@ namespace FenvoBex.TruNav.Client
 		protected string GetWord(string[] words, int index)
 		{
 			return index < words.Length ? words[index].Trim().Trim('"') : string.Empty;
+		}
+
+		/// <summary>
+		/// Splits a line at its commas, except those inside a field that starts with a quote; that
+		/// field loses its quotes, and a doubled quote in it stands for one. A line without quotes
+		/// splits at every comma.
+		/// </summary>
+		protected string[] SplitLine(string line)
+		{
+			List<string> words = new List<string>();
+			StringBuilder word = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < line.Length; i++)
+			{
+				char c = line[i];
+				if (quoted && c == '"' && i + 1 < line.Length && line[i + 1] == '"')
+				{
+					word.Append('"');
+					i++;
+				}
+				else if (c == '"' && (quoted || word.Length == 0))
+				{
+					quoted = !quoted;
+				}
+				else if (c == ',' && !quoted)
+				{
+					words.Add(word.ToString());
+					word.Length = 0;
+				}
+				else
+				{
+					word.Append(c);
+				}
+			}
+			words.Add(word.ToString());
+			return words.ToArray();
 		}
 
 		#endregion Methods

@@ -44,7 +44,8 @@ namespace FenvoBex.TruNav.Client
         protected override void ImportFolder(string line, int lineNumber)
         {
             // Line format:
-            //  Folder,123,3,title
+            //  Folder,123,3,"title"
+            // (the title is quoted by the export; an unquoted title of an older file reads too)
             // Contents:
             //   "Folder","Unique ID","Unique ID of Parent Folder", "Title"
             string errorMessage = string.Empty;
@@ -52,7 +53,7 @@ namespace FenvoBex.TruNav.Client
             int parentUniqueId = 0;
             string title = string.Empty;
 
-            string[] words = line.Split(",".ToCharArray());
+            string[] words = SplitLine(line);
             int i = 1;      // work thru array, starting with second word
             try
             {
@@ -95,7 +96,8 @@ namespace FenvoBex.TruNav.Client
         protected override void ImportDevice(string line, int lineNumber)
         {
             // Line format:
-            //  Device, type, title, address, port, protocol, username, encoded-passwd, folder
+            //  Device, type, "title", address, port, protocol, "username", encoded-passwd, folder
+            // (title and username are quoted by the export; unquoted ones of an older file read too)
             string errorMessage = string.Empty;
             FenvoBex.Hal.DeviceType deviceType = FenvoBex.Hal.DeviceType.None;
             string title = string.Empty;
@@ -106,7 +108,7 @@ namespace FenvoBex.TruNav.Client
             string username = string.Empty;
             int parentFolderUniqueId = 0;       // should be negative, and used to find/update
 
-            string[] words = line.Split(",".ToCharArray());
+            string[] words = SplitLine(line);
             int i = 1;      // work thru array, starting with second word
             try
             {

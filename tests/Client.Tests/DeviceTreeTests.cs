@@ -72,6 +72,27 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void AddressBook_TitlesWithACommaImportWhole_AndAnOlderFileStillReads()
+        {
+            AddDevice("Gate, north");
+            Builder.CoordinatorDataStore.DeviceFolderAdd(new DeviceFolder { Title = "Site, east" });
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            new AddressBookExport(file).ExportToFile();
+            File.AppendAllText(file, "Device,HikNvr,Older recorder,127.0.0.2,8000,Tcp,admin,MQAyADMANAA=,-1" + Environment.NewLine);
+
+            var import = new AddressBookImportGeNav(file);
+            import.ImportFromFile();
+
+            AddressBookDeviceInfo imported = import.DevicesImported.Single(i => i.Device.Title == "Gate, north");
+            Assert.Equal(_fixture.RecorderPort, imported.Device.Port);
+            Assert.Equal("1234", imported.Device.Password);
+            Assert.Contains(import.FoldersImported, f => f.DeviceFolder.Title == "Site, east");
+            AddressBookDeviceInfo older = import.DevicesImported.Single(i => i.Device.Title == "Older recorder");
+            Assert.Equal(8000, older.Device.Port);
+            Assert.Equal("1234", older.Device.Password);
+        }
+
+        [Fact]
         public void RenameUser_IsStored_AndAnEmptyNameIsRefused()
         {
             var user = new User("operator1") { FirstName = "Op", LastName = "One", Email = "op@example.com", Password = "Passw0rd!x" };
