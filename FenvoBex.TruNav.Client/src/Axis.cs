@@ -220,11 +220,11 @@ namespace FenvoBex.TruNav.Client
                 return;
             }
 
-            // The reply is parsed as "key=value" lines. Lines without exactly one '=' are skipped,
-            // so a value that itself contains '=' is dropped. StringDictionary keys are
-            // case-insensitive, and Add throws if the same key appears twice.
+            // The reply is parsed as "key=value" lines, ended by LF or CRLF. Lines without exactly
+            // one '=' are skipped, so a value that itself contains '=' is dropped. StringDictionary
+            // keys are case-insensitive, and Add throws if the same key appears twice.
             var settings = new StringDictionary();
-            var lines = param.Split('\n');
+            var lines = param.Split('\r', '\n');
             foreach (var line in lines)
             {
                 var setting = line.Split('=');
@@ -237,9 +237,9 @@ namespace FenvoBex.TruNav.Client
             // If a key is missing, the field keeps whatever it had before.
             if (settings.ContainsKey("Network.eth0.SubnetMask"))
             {
-                // IPAddress.Parse throws if the value is malformed, and nothing in this method
-                // catches that.
-                hardwareInfo.SubnetMask = IPAddress.Parse(settings["Network.eth0.SubnetMask"]);
+                // A malformed value falls back to IPAddress.Any, as a failed request does.
+                IPAddress subnetMask;
+                hardwareInfo.SubnetMask = IPAddress.TryParse(settings["Network.eth0.SubnetMask"], out subnetMask) ? subnetMask : IPAddress.Any;
             }
 
             if (settings.ContainsKey("Properties.Firmware.Version"))

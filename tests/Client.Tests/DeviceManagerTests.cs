@@ -210,6 +210,38 @@ namespace Client.Tests
             Assert.Equal("SIM-HikNvr", recorder.Model);
         }
 
+        /// An Axis camera's mDNS reply (PTR, then its SRV and A records), its parameters asked by HTTP and answered
+        /// in CRLF lines.
+        [Fact]
+        public void AxisDiscovery_ReportsTheCameraWithItsSubnetMaskAndFirmware()
+        {
+            int port = DeviceTreeFixture.FreePort();
+            var camera = new System.Net.HttpListener();
+            camera.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            camera.Start();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var context = camera.GetContext();
+                bool asked = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd().Contains("Network.eth0.SubnetMask");
+                byte[] answer = System.Text.Encoding.ASCII.GetBytes(asked ? "Properties.Firmware.Version=5.40.9\r\nNetwork.eth0.SubnetMask=255.255.255.0\r\n" : string.Empty);
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            });
+            Func<string, byte[]> name = n => n.Split('|').SelectMany(l => new[] { (byte)l.Length }.Concat(System.Text.Encoding.ASCII.GetBytes(l))).Concat(new byte[] { 0 }).ToArray();
+            Func<string, int, byte[], byte[]> record = (n, type, data) => name(n).Concat(new byte[] { 0, (byte)type, 0, 1, 0, 0, 0, 120, 0, (byte)data.Length }).Concat(data).ToArray();
+            string service = "AXIS M1031 - 00408C123456|_axis-video|_tcp|local";
+            byte[] reply = new byte[] { 0, 0, 0x84, 0, 0, 0, 0, 1, 0, 0, 0, 2 }.Concat(record("_axis-video|_tcp|local", 12, name(service)))
+                .Concat(record(service, 33, new byte[] { 0, 0, 0, 0, (byte)(port >> 8), (byte)port, 0 })).Concat(record(service, 1, new byte[] { 127, 0, 0, 1 })).ToArray();
+            var found = new System.Collections.Generic.List<FenvoBex.TruNav.Client.HardwareInfo>();
+            var axis = new FenvoBex.TruNav.Client.Axis();
+            axis.HardwareFound += found.Add;
+            axis.ResponseReceived(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 5353), reply);
+            axis.Dispose();
+            camera.Stop();
+            Assert.Equal("255.255.255.0", found.Single().SubnetMask.ToString());
+            Assert.Equal("5.40.9", found.Single().FirmwareVersion);
+        }
+
         [Fact]
         public void StorageCalculatorRow_ShowsTheFailurePictureThenTheSnapshotOfTheTypedRecorder()
         {
