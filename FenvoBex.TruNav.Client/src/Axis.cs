@@ -276,9 +276,11 @@ namespace FenvoBex.TruNav.Client
             request.Timeout = (int)explicitTimeout.TotalMilliseconds;
             request.Method = "POST";
 
-            Stream outgoingStream = request.GetRequestStream();
-            var data = Encoding.UTF8.GetBytes(requestBody);
-            outgoingStream.Write(data, 0, data.Length);
+            using (Stream outgoingStream = request.GetRequestStream())
+            {
+                var data = Encoding.UTF8.GetBytes(requestBody);
+                outgoingStream.Write(data, 0, data.Length);
+            }
 
             using (var response = (HttpWebResponse)request.GetResponse())
             {
