@@ -77,6 +77,16 @@ namespace Client.Tests
             Assert.False(manager.TestCredentials(active));
         }
 
+        /// A new password longer than the recorder's sixteen-byte field is not set, and the change is reported failed.
+        [Fact]
+        public void ChangePassword_LongerThanTheDeviceTakes_IsReportedFailed()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            Device active = Discovered("127.0.0.2", "1234");
+            Assert.False(manager.ChangePassword(active, "seventeen-letters"));
+            Assert.True(manager.TestCredentials(active));
+        }
+
         [Fact]
         public void ChangeNetworkSettings_TheRecorderAnswersOnItsNewAddressAndReboots()
         {

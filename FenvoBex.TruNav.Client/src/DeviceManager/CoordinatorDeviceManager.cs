@@ -2027,6 +2027,8 @@ namespace DeviceManager
             {
 
                 CoordinatorLogging.LogError(ex);
+                device.Status = DeviceStatus.ErrorPasswordChange;
+                return false;
             }
             finally
             {
