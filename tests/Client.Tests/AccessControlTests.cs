@@ -214,6 +214,18 @@ namespace Client.Tests
             Assert.Equal("127.0.0.9", DeviceManager.TruportalWebService.NetworkSettingsGatewayGet(device));
         }
 
+        /// A panel whose network settings can't be read (the reply's address, 127.0.0.15, has no panel) is listed all the same.
+        [Fact]
+        public void DiscoveredPanel_WhoseNetworkSettingsCantBeRead_IsListed()
+        {
+            var manager = DeviceManager.Builder.CoordinatorDeviceManager;
+            manager.StartListening();
+            byte[] reply = PanelReply();
+            reply[reply.Length - 1] = 15;
+            Received(manager, "_truPortal", reply);
+            Wait(() => manager.Devices.Any(d => d.IPAddress == "127.0.0.15" && d.Port == _fixture.PanelPort));
+        }
+
         [Fact]
         public void DoorSecure_FromTheDoorsMapMarker_LocksTheDoorOnThePanel()
         {

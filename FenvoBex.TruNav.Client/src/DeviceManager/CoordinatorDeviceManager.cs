@@ -388,6 +388,10 @@ namespace DeviceManager
             {
                 device.Gateway = TruportalWebService.NetworkSettingsGatewayGet(device);
             }
+            catch (Exception ex)
+            {
+                CoordinatorLogging.LogError(ex);
+            }
             finally
             {
                 e.Result = device;
