@@ -2097,9 +2097,8 @@ namespace DeviceManager
                 if (isOnline)
                 {
                     var deviceInfo = IsApi.GetDeviceInfo(cam.IPAddress, cam.HttpPort, cam.Username, cam.Password, encyption);
-                    if (deviceInfo == null)
-                        continue;
-                    break;
+                    if (deviceInfo != null)
+                        break;
                 }
                 if ((DateTime.Now.Subtract(now).TotalMinutes > 10))
                     break;
