@@ -770,7 +770,7 @@ namespace FenvoBex.TruNav.Server
             try
             {
                 // A device skipped here gets no wait event. If a whole block is skipped,
-                // WaitUntilDone throws, and the catch in PollDevices ends the rest of the cycle.
+                // WaitUntilDone has nothing to wait for and the next block follows.
                 if (!_coordinatorHal.IsDriverInstalled(device.Type))
                 {
                     return;
@@ -879,7 +879,6 @@ namespace FenvoBex.TruNav.Server
                     }
                 }
             }
-            else throw new Exception("No requests outstanding");
         }
         public void Hal_DiagnosticsRetrieved(Device device, DeviceDiagnostics diagnostics)
         {

@@ -120,6 +120,29 @@ namespace Server.Tests
             Assert.NotNull(_fixture.Smtp.WaitFor(Wait, "<" + ServiceFixture.DiagnosticsMail + ">"));
         }
 
+        [Fact] // S4
+        public void DiagnosticsPollGoesOnPastABlockOfDevicesWithNoDriver()
+        {
+            // Devices of a type with no driver here, so many that one block of twenty holds nothing else whatever came
+            // before them, then a recorder after them.
+            var client = _fixture.Login("admin", "admin");
+            for (int i = 0; i < 39; i++)
+            {
+                Device other = NewDevice("No driver " + i, "127.0.0.5");
+                other.Type = DeviceType.DynNvr;
+                client.DeviceAdd(other);
+            }
+            Device last = NewDevice("After the block", "127.0.0.6");
+            client.DeviceAdd(last);
+            client.Settings.Server.Service.DiagnosticPolling_PollingStartTimeOfDay = DateTime.Now.AddSeconds(20).TimeOfDay;
+            client.Settings.SettingsServerSave();
+            // Restarted, the service polls at the new time.
+            _fixture.Service.DoStop();
+            _fixture.StartService();
+
+            Assert.True(_fixture.WaitForRow(Wait, "select count(*) from Diagnostic where DeviceId = @p0", last.Id));
+        }
+
         [Fact] // S5
         public void PingFindsTheRecorderOnlineAndMailsIt()
         {
