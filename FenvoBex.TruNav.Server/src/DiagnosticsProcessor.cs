@@ -619,12 +619,16 @@ namespace FenvoBex.TruNav.Server
 
             PollDevices();
             // _deviceOffline is filled by the workers during PollDevices and sent as one combined
-            // email per cycle. It is then emptied so the next cycle starts fresh.
-            if (_deviceOffline.Count > 0)
+            // email per cycle. It is then emptied so the next cycle starts fresh. Workers whose
+            // block timed out may still add to it, so it is locked as the workers lock it.
+            lock (_deviceOffline)
             {
-                EmailDeviceOffline();
+                if (_deviceOffline.Count > 0)
+                {
+                    EmailDeviceOffline();
+                }
+                _deviceOffline.Clear();
             }
-            _deviceOffline.Clear();
 
             DateTime nextStartTime = NextPollTime();
             TimeSpan startDelay = nextStartTime.Subtract(DateTime.Now);
@@ -812,7 +816,8 @@ namespace FenvoBex.TruNav.Server
             {
                 // The event is set first, so the block wait can end while this handler is still
                 // writing results. _deviceOffline can therefore get entries while
-                // DiagnosticsTimer_Elapsed reads it.
+                // DiagnosticsTimer_Elapsed reads it, and from several workers at once, so it is
+                // locked.
                 lock (_threadsWaitingForResponse)
                 {
                     if (_threadsWaitingForResponse.ContainsKey(device) && !_threadsWaitingForResponse[device].SafeWaitHandle.IsClosed)
@@ -832,9 +837,12 @@ namespace FenvoBex.TruNav.Server
                 Builder.CoordinatorDataStore.DiagnosticsAdd(diagnostics);
                 // Only connection failures put a device on the offline email list. Other
                 // exceptions store a diagnostics record but send no offline email.
-                if (!_deviceOffline.ContainsKey(device))
+                lock (_deviceOffline)
                 {
-                    _deviceOffline.Add(device, diagnostics);
+                    if (!_deviceOffline.ContainsKey(device))
+                    {
+                        _deviceOffline.Add(device, diagnostics);
+                    }
                 }
             }
             catch (Exception ex)
