@@ -2620,11 +2620,23 @@ namespace FenvoBex.TruNav.WcfServer
             }
         }
 
+        /// <summary>
+        /// The server state stored under the key: the server settings or the custom notification
+        /// settings. Another key has no stored state and gives null, as a key with no row does.
+        /// </summary>
         public XmlElement GetServerState(WebServiceAccessToken token, string key)
         {
             try
             {
-                return _coordinatorDataStore.DataAdapter.SettingsServerGet();
+                if (string.Equals(key, "CustomNotificationSettings", StringComparison.OrdinalIgnoreCase))
+                {
+                    return _coordinatorDataStore.DataAdapter.SettingsCustomNotificationGet();
+                }
+                if (string.Equals(key, "GlobalConfigSettings", StringComparison.OrdinalIgnoreCase))
+                {
+                    return _coordinatorDataStore.DataAdapter.SettingsServerGet();
+                }
+                return null;
             }
             catch (Exception e)
             {

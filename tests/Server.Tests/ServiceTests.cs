@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.ServiceModel;
 using System.Threading;
 using FenvoBex.Hal;
 using FenvoBex.TruNav.Common;
@@ -49,6 +50,14 @@ namespace Server.Tests
             var webService = new ClientWebService(SettingsMachine.Load().WebServiceUri);
             Assert.True(webService.AuthenticateClientVersion("admin", typeof(DataAdapter).Assembly.GetName().Version.ToString()));
             Assert.False(webService.AuthenticateClientVersion("admin", "1.2.3.4"));
+        }
+
+        [Fact] // S1
+        public void WebServiceAnswersTheServerStateOfTheKeyAskedFor()
+        {
+            var webService = new FenvoBex.TruNav.Common.TruNavServer.TruNavWebServiceClient(new BasicHttpBinding(), new EndpointAddress(SettingsMachine.Load().WebServiceUri));
+            var token = new FenvoBex.TruNav.Common.TruNavServer.WebServiceAccessToken();
+            Assert.Contains(ServiceFixture.RuleTitle, webService.GetServerState(token, "CustomNotificationSettings").OuterXml);
         }
 
         [Fact] // S2
