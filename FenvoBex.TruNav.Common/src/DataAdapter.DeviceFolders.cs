@@ -193,8 +193,9 @@ namespace FenvoBex.TruNav.Common
             }
             catch (Exception sqlEx)
             {
-                // Rollback the transaction.
+                // Rollback the transaction, then pass the error on: the device was not deleted.
                 sqlTransaction.Rollback();
+                throw;
             }
             finally
             {
