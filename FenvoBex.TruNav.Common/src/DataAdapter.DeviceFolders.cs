@@ -532,11 +532,13 @@ namespace FenvoBex.TruNav.Common
                 // well as returned.
                 row.DeviceFolderId = _clientWebService.DeviceFolderAdd(dataSet);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Every failure from the remote add, whatever its cause, surfaces to the caller as
-                // DuplicateTitleException.
-                throw new DuplicateTitleException();
+                // A duplicate reported by the service surfaces to the caller as
+                // DuplicateTitleException; any other failure is rethrown as it is.
+                if (ex.Message.Contains("ExceptionDuplicateTitle") || ex.Message.Contains("DuplicateTitleException"))
+                    throw new DuplicateTitleException();
+                throw;
             }
             
             return row.DeviceFolderId;

@@ -284,8 +284,8 @@ namespace FenvoBex.TruNav.Common {
 
         /// <summary>
         /// Sends the device to the web service inside a one-row DataSet and stores the id the
-        /// service returns. Any exception from the copy or the call, whatever its cause, reaches
-        /// the caller as DuplicateTitleException.
+        /// service returns. A duplicate reported by the service reaches the caller as
+        /// DuplicateTitleException; any other failure is rethrown as it is.
         /// </summary>
         private int DeviceAddRemote(DataStore.DeviceRow row) {
             try {
@@ -303,8 +303,10 @@ namespace FenvoBex.TruNav.Common {
                 // The id is written back to the caller's row only when the service call returns
                 // normally.
                 row.DeviceId = _clientWebService.DeviceAdd(ds);
-            } catch (Exception) {
-                throw new DuplicateTitleException();
+            } catch (Exception ex) {
+                if (ex.Message.Contains("ExceptionDuplicateTitle") || ex.Message.Contains("DuplicateTitleException"))
+                    throw new DuplicateTitleException();
+                throw;
             }
             return row.DeviceId;
         }

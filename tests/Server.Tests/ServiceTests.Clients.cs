@@ -49,6 +49,29 @@ namespace Server.Tests
             }
         }
 
+        /// The client's server goes: nothing listens on its port any more.
+        private static void LoseTheServer(CoordinatorDataStore client)
+        {
+            var gone = new TcpListener(IPAddress.Loopback, 0);
+            gone.Start();
+            client.DataAdapter.WebServiceUri = string.Format("http://127.0.0.1:{0}/TruNavWebService", ((IPEndPoint)gone.LocalEndpoint).Port);
+            gone.Stop();
+        }
+
+        [Fact] // S2
+        public void RemoteAdd_ATitleTakenIsADuplicate_AndALostServerIsNot()
+        {
+            var client = _fixture.Login("admin", "admin");
+            client.DeviceFolderAdd(new DeviceFolder { Title = "Taken folder" });
+            Assert.Throws<DuplicateTitleException>(() => client.DeviceFolderAdd(new DeviceFolder { Title = "Taken folder" }));
+
+            LoseTheServer(client);
+            Exception folderError = Record.Exception(() => client.DeviceFolderAdd(new DeviceFolder { Title = "Unsent folder" }));
+            Exception deviceError = Record.Exception(() => client.DeviceAdd(NewDevice("Unsent device", "127.0.0.5")));
+            Assert.False(folderError == null || folderError is DuplicateTitleException, folderError?.ToString());
+            Assert.False(deviceError == null || deviceError is DuplicateTitleException, deviceError?.ToString());
+        }
+
         [Fact] // S1
         public void StopReleasesTheChangePollsItHolds()
         {
