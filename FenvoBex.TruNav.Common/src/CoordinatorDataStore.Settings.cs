@@ -955,9 +955,9 @@ namespace FenvoBex.TruNav.Common
         {
             if (UserNameExists(user.Name))
             {
-                Users.Remove(user.Name);
+                Users.Remove(user.Name.ToLower());
                 user.Name = newName;
-                Users.Add(newName, user);
+                Users.Add(newName.ToLower(), user);
             }
         }
 
@@ -1020,11 +1020,11 @@ namespace FenvoBex.TruNav.Common
 
                 DataStore.User.AcceptChanges();
 
-                if (!_users.ContainsKey(user.Name)) 
+                if (!_users.ContainsKey(user.Name.ToLower())) 
                 {
                     return;
                 }
-                _users[user.Name].IsActive = user.IsActive;
+                _users[user.Name.ToLower()].IsActive = user.IsActive;
             }
         }
 
@@ -1064,8 +1064,8 @@ namespace FenvoBex.TruNav.Common
         {
             lock (_users)
             {
-                _users.Remove(oldUsername);
-                _users.Add(user.Name, user);
+                _users.Remove(oldUsername.ToLower());
+                _users.Add(user.Name.ToLower(), user);
             }
         }
 

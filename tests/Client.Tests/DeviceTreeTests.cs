@@ -105,6 +105,18 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void RenameUser_WithCapitals_IsFoundByItsNewNameOnly()
+        {
+            var user = new User("Operator1") { FirstName = "Op", LastName = "One", Email = "op@example.com", Password = "Passw0rd!x" };
+            Builder.CoordinatorDataStore.UserAdd(user);
+
+            Builder.CoordinatorNavigator.Navigator_UserNameEdited(user, "Operator2");
+
+            Assert.Same(user, Builder.CoordinatorDataStore.UserGet("Operator2"));
+            Assert.False(Builder.CoordinatorDataStore.UserNameExists("Operator1"));
+        }
+
+        [Fact]
         public void Website_RenamedInTheTree_ShowsAndKeepsItsNewTitle()
         {
             var website = new Website { Title = "Intranet", Url = "http://127.0.0.1/" };
