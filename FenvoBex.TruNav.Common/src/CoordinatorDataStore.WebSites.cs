@@ -824,9 +824,8 @@ namespace FenvoBex.TruNav.Common
         }
 
         /// <summary>
-        /// Errors are logged rather than thrown, so callers such as WebSiteFolderDelete carry on
-        /// with their next step. The local row is removed before the database delete, so a failure
-        /// there leaves the local table and the database out of step.
+        /// Errors are logged and passed on, so callers such as WebSiteFolderDelete stop there. The
+        /// database delete runs first, so a failure there leaves the local table as it was.
         /// </summary>
         public void WebSiteDelete(Website webSite)
         {
@@ -849,14 +848,14 @@ namespace FenvoBex.TruNav.Common
                         return;
                     }
 
+                    // remove it from the database
+                    DataAdapter.WebSiteDelete(webSite.Id);
+
                     // remove it from the local table
                     DataStore.WebSite.Rows.Remove(row);
 
                     // remove it from the in-memory collection
                     WebSites.Remove(webSite);
-
-                    // remove it from the database
-                    DataAdapter.WebSiteDelete(webSite.Id);
 
                     // save changes to local data store
                     DataStore.WebSite.AcceptChanges();
@@ -865,6 +864,7 @@ namespace FenvoBex.TruNav.Common
                 catch (Exception ex)
                 {
                     CoordinatorLogging.LogError(string.Format ("Error deleting web site ({0})", webSite.Title), ex);
+                    throw;
                 }
             }
         }

@@ -72,6 +72,18 @@ namespace Server.Tests
             Assert.False(deviceError == null || deviceError is DuplicateTitleException, deviceError?.ToString());
         }
 
+        [Fact] // S2
+        public void RemoteWebSiteDelete_WithTheServerLost_FailsAndKeepsTheSite()
+        {
+            var client = _fixture.Login("admin", "admin");
+            var site = new Website { Title = "Kept site", Url = "http://kept.local/" };
+            client.WebSiteAdd(site);
+            LoseTheServer(client);
+
+            Assert.ThrowsAny<Exception>(() => client.WebSiteDelete(site));
+            Assert.Contains(site, client.WebSites);
+        }
+
         [Fact] // S1
         public void StopReleasesTheChangePollsItHolds()
         {
