@@ -589,9 +589,10 @@ namespace FenvoBex.TruNav.Common
             {
                 return;
             }
-            // refresh web site folders and update local tables
+            // refresh web site folders and web sites and update local tables
             DataAdapter.WebSiteFoldersPopulate();
             this.WebSiteFoldersRefresh();
+            this.WebSitesRefresh();
         }
 
         public Boolean WebSiteFolderTitleExists(String title)

@@ -133,6 +133,16 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void WebSite_AddedByAnotherClient_IsLoadedByTheFoldersAndWebSitesRefresh()
+        {
+            Reopened().WebSiteAdd(new Website { Title = "Staff site", Url = "http://intranet.local/" });
+
+            Builder.CoordinatorDataStore.WebSiteFoldersAndWebSitesRefresh();
+
+            Assert.Contains(Builder.CoordinatorDataStore.WebSites, w => w.Title == "Staff site");
+        }
+
+        [Fact]
         public void MapFolder_AtTheTopLevel_IsRenamed_AndKeptByTheNextRefresh()
         {
             var folder = new MapFolder { Title = "Site maps" };
