@@ -877,7 +877,7 @@ namespace FenvoBex.TruNav.Common
         {                
             // This thread will be disrupted by the thread that populates the Event Center, 
             // so clear out the Event Center on this thread first
-            lock (DataStore.EventCenter)
+            lock (DataStore)
             {
                 DataStore.EventCenter.Clear();
             }
