@@ -95,11 +95,13 @@ namespace Server.Tests
         {
             var watchers = new List<CoordinatorDataStore>();
             var changed = new CountdownEvent(3);
+            var seen = new HashSet<CoordinatorDataStore>();
             for (int i = 0; i < 3; i++)
             {
                 var watcher = _fixture.Login("admin", "admin");
                 watcher.DevicesAndCamerasPopulate();
-                watcher.LastActivityChangedDevice += () => { if (!changed.IsSet) changed.Signal(); };
+                // Each watcher counts once, when its change event (raised after its refresh) finds the device in its list.
+                watcher.LastActivityChangedDevice += () => { lock (seen) { if (watcher.Devices.Exists(d => d.Title == "Synced device") && seen.Add(watcher)) changed.Signal(); } };
                 watcher.LastActivityPollingStart();
                 watchers.Add(watcher);
             }
@@ -113,7 +115,6 @@ namespace Server.Tests
                 fourth.DeviceAdd(NewDevice("Synced device", "127.0.0.4"));
 
                 Assert.True(changed.Wait(Wait));
-                Assert.All(watchers, watcher => Assert.Contains(watcher.Devices, d => d.Title == "Synced device"));
             }
             finally
             {
