@@ -857,8 +857,8 @@ namespace FenvoBex.TruNav.Common
 
         #region Configuration
 
-        private const string CustomNotificationSettingsKey = "CustomNotificationSettings";
-        private const string ServerSettingsKey = "GlobalConfigSettings";
+        public const string CustomNotificationSettingsKey = "CustomNotificationSettings";
+        public const string ServerSettingsKey = "GlobalConfigSettings";
         private const string UserSettingsKey = "UserSettings";
         private const string UserViewStateKey = "UserViewState";
 

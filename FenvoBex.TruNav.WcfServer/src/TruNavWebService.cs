@@ -2628,11 +2628,11 @@ namespace FenvoBex.TruNav.WcfServer
         {
             try
             {
-                if (string.Equals(key, "CustomNotificationSettings", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(key, DataAdapter.CustomNotificationSettingsKey, StringComparison.OrdinalIgnoreCase))
                 {
                     return _coordinatorDataStore.DataAdapter.SettingsCustomNotificationGet();
                 }
-                if (string.Equals(key, "GlobalConfigSettings", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(key, DataAdapter.ServerSettingsKey, StringComparison.OrdinalIgnoreCase))
                 {
                     return _coordinatorDataStore.DataAdapter.SettingsServerGet();
                 }
